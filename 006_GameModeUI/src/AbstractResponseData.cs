@@ -1,0 +1,6 @@
+/// <summary>
+/// An empty base type; responses derive from it.
+/// </summary>
+public class AbstractResponseData
+{
+}
