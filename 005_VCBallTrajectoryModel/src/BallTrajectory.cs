@@ -1,3 +1,5 @@
+using BTModel = BTM.ELSAVEL;
+
 namespace VCBallTrajectoryModel
 {
     public class BallTrajectory
