@@ -1,0 +1,43 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.IO.Ports;
+using System.Threading;
+
+// A pseudo-terminal pair made by socat: the program opens one end, the test plays the device on the
+// other. The program's end is linked in the working folder under an upper-case name, since the code
+// upper-cases the port names it is given.
+public sealed class SerialPair : IDisposable
+{
+    private readonly Process socat;
+    public readonly string ProgramPort;
+    public readonly SerialPort Device;
+
+    public SerialPair(string name)
+    {
+        ProgramPort = name.ToUpperInvariant();
+        string devicePath = Path.Combine(Path.GetTempPath(), name + "_" + Process.GetCurrentProcess().Id);
+        socat = Process.Start(new ProcessStartInfo("socat",
+            $"pty,raw,echo=0,link={Path.GetFullPath(ProgramPort)} pty,raw,echo=0,link={devicePath}") { UseShellExecute = false });
+        for (int i = 0; i < 50 && !(File.Exists(devicePath) && File.Exists(ProgramPort)); i++)
+            Thread.Sleep(100);
+        Device = new SerialPort(devicePath, 9600, Parity.None, 8, StopBits.One) { ReadTimeout = 5000 };
+        Device.Open();
+    }
+
+    public string ReadUntil(char end)
+    {
+        string text = "";
+        while (!text.EndsWith(end.ToString()))
+            text += (char)Device.ReadChar();
+        return text;
+    }
+
+    public void Dispose()
+    {
+        Device.Close();
+        if (!socat.HasExited)
+            socat.Kill();
+        socat.WaitForExit();
+    }
+}
