@@ -5,6 +5,7 @@ using System.IO;
 using UnityEngine.Networking;
 using System;
 using System.Diagnostics;
+using Debug = UnityEngine.Debug;
 
 public class UIFirstSceneAssetLoader : MonoBehaviour
 {

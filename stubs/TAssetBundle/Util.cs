@@ -75,17 +75,17 @@ namespace TAssetBundle
     {
         public static void Log(string message)
         {
-            Console.WriteLine("[TAssetBundle] " + message);
+            UnityEngine.Debug.Log("[TAssetBundle] " + message);
         }
 
         public static void Warning(string message)
         {
-            Console.WriteLine("[TAssetBundle] Warning: " + message);
+            UnityEngine.Debug.LogWarning("[TAssetBundle] " + message);
         }
 
         public static void Error(string message)
         {
-            Console.WriteLine("[TAssetBundle] Error: " + message);
+            UnityEngine.Debug.LogError("[TAssetBundle] " + message);
         }
     }
 }

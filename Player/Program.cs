@@ -1,0 +1,42 @@
+using System;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+namespace Player
+{
+    /// <summary>
+    /// The host's part of the engine: loads the first scene and runs frames until the program quits,
+    /// until the frame limit, or until the scene after the first has run a while.
+    /// Arguments: [first scene] [--frames N] [--linger N].
+    /// </summary>
+    public static class Program
+    {
+        public static int Main(string[] args)
+        {
+            string firstScene = Scenes.FirstScene;
+            int maxFrames = 36000, linger = 300;
+            for (int i = 0; i < args.Length; i++)
+            {
+                if (args[i] == "--frames") maxFrames = int.Parse(args[++i]);
+                else if (args[i] == "--linger") linger = int.Parse(args[++i]);
+                else firstScene = args[i];
+            }
+
+            Scenes.Register();
+            int lastLoad = -1;
+            SceneManager.sceneLoaded += (scene, mode) =>
+            {
+                if (scene.name != firstScene) lastLoad = Time.frameCount;
+            };
+            StandIn.LoadFirstScene(firstScene);
+            while (!StandIn.QuitRequested && Time.frameCount < maxFrames
+                && (lastLoad < 0 || Time.frameCount - lastLoad < linger))
+            {
+                StandIn.Frame();
+            }
+            Console.WriteLine("[Player] stopped at frame " + Time.frameCount + (StandIn.QuitRequested ? ", the program quit" : ""));
+            StandIn.Shutdown();
+            return 0;
+        }
+    }
+}
