@@ -38,12 +38,11 @@ public class AssetLoaderTests
     [Fact]
     public void WithTheServerUnreachableItStillGoesOnFromTheCache()
     {
-        string cache;
-        using (var online = new GameHost())
+        string cache = GameHost.NewCachePath();
+        using (var online = new GameHost(cachePath: cache))
         {
             online.Start();
             Assert.True(StandIn.RunUntil(() => SceneManager.GetActiveScene().name == "1.ChooseMode", 900));
-            cache = online.CachePath;
         }
         using (var offline = new GameHost(withServer: false, cachePath: cache))
         {
@@ -53,6 +52,7 @@ public class AssetLoaderTests
             Assert.True(offline.Logged("Cannot connect to destination host"));
             Assert.True(offline.Logged("don't need to download"));
         }
+        Directory.Delete(cache, true);
     }
 
     [Fact]

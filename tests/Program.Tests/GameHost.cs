@@ -19,11 +19,13 @@ public sealed class GameHost : IDisposable
 {
     public readonly StandInServer Server;
     public readonly string CachePath;
+    private readonly bool ownCache;
 
     public GameHost(bool withServer = true, string cachePath = null)
     {
         StandIn.Reset();
-        CachePath = cachePath ?? Path.Combine(Path.GetTempPath(), "cache_" + Guid.NewGuid().ToString("N"));
+        ownCache = cachePath == null;
+        CachePath = cachePath ?? NewCachePath();
         StandIn.CachePath = CachePath;
         StandInHosts.Clear();
         if (withServer)
@@ -38,6 +40,11 @@ public sealed class GameHost : IDisposable
             StandInHosts.Set("assets.example", "http://127.0.0.1:9");
         }
         Player.Scenes.Register();
+    }
+
+    public static string NewCachePath()
+    {
+        return Path.Combine(Path.GetTempPath(), "cache_" + Guid.NewGuid().ToString("N"));
     }
 
     public void Start(string scene = Player.Scenes.FirstScene)
@@ -56,5 +63,7 @@ public sealed class GameHost : IDisposable
     {
         StandIn.Shutdown();
         Server?.Stop();
+        if (ownCache && Directory.Exists(CachePath))
+            Directory.Delete(CachePath, true);
     }
 }

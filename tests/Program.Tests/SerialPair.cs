@@ -12,11 +12,12 @@ public sealed class SerialPair : IDisposable
     private readonly Process socat;
     public readonly string ProgramPort;
     public readonly SerialPort Device;
+    private readonly string devicePath;
 
     public SerialPair(string name)
     {
         ProgramPort = name.ToUpperInvariant();
-        string devicePath = Path.Combine(Path.GetTempPath(), name + "_" + Process.GetCurrentProcess().Id);
+        devicePath = Path.Combine(Path.GetTempPath(), name + "_" + Process.GetCurrentProcess().Id);
         socat = Process.Start(new ProcessStartInfo("socat",
             $"pty,raw,echo=0,link={Path.GetFullPath(ProgramPort)} pty,raw,echo=0,link={devicePath}") { UseShellExecute = false });
         for (int i = 0; i < 50 && !(File.Exists(devicePath) && File.Exists(ProgramPort)); i++)
@@ -39,5 +40,7 @@ public sealed class SerialPair : IDisposable
         if (!socat.HasExited)
             socat.Kill();
         socat.WaitForExit();
+        File.Delete(devicePath);
+        File.Delete(ProgramPort);
     }
 }
