@@ -24,6 +24,15 @@ namespace UnityEngine
         ReachableViaLocalAreaNetwork = 2,
     }
 
+    public enum SystemLanguage
+    {
+        English = 10,
+        Japanese = 22,
+        Korean = 23,
+        Portuguese = 28,
+        Russian = 30,
+    }
+
     public static class Application
     {
         public delegate void LogCallback(string condition, string stackTrace, LogType type);
@@ -63,6 +72,7 @@ namespace UnityEngine
         public static int targetFrameRate { get; set; } = -1;
         public static bool runInBackground { get; set; }
         public static NetworkReachability internetReachability => StandIn.InternetReachability;
+        public static SystemLanguage systemLanguage => StandIn.SystemLanguage;
 
         public static void Quit() { StandIn.QuitRequested = true; }
         public static void Quit(int exitCode) { StandIn.QuitRequested = true; }

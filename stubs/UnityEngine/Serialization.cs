@@ -168,7 +168,13 @@ namespace UnityEngine
                 {
                     GameObject blank = new GameObject(f.Name, t == typeof(RectTransform) ? new[] { t } : Type.EmptyTypes);
                     blank.transform.SetParent(c.transform, false);
-                    f.SetValue(c, t == typeof(GameObject) ? blank : t == typeof(Transform) || t == typeof(RectTransform) ? blank.transform : (object)blank.AddComponent(t));
+                    object value = t == typeof(GameObject) ? blank : t == typeof(Transform) || t == typeof(RectTransform) ? blank.transform : (object)blank.AddComponent(t);
+                    if (value is Collider collider)
+                    {
+                        // A blank stands for a collider elsewhere in the scene, so it is no shape of its own until enabled.
+                        collider.enabled = false;
+                    }
+                    f.SetValue(c, value);
                 }
                 else if (!typeof(Object).IsAssignableFrom(t))
                 {

@@ -31,10 +31,15 @@ namespace UnityEngine
         public static string CachePath { get; set; }
         public static string AppVersion { get; set; }
         public static NetworkReachability InternetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
+        public static SystemLanguage SystemLanguage { get; set; } = SystemLanguage.English;
+
+        // Names a layer for LayerMask.NameToLayer (the built-in layers and the project's own come named; see LayerMask).
+        public static void SetLayerName(int layer, string name) { LayerMask.Names[layer] = name; }
 
         // What the program asked of the engine.
         public static bool QuitRequested { get; set; }
         public static List<string> OpenedUrls { get; } = new List<string>();
+        public static List<KeyValuePair<string, IDictionary<string, object>>> AnalyticsEvents { get; } = new List<KeyValuePair<string, IDictionary<string, object>>>();
 
         // The last lines the Debug log wrote (a copy).
         public static IReadOnlyList<string> LogLines
@@ -197,6 +202,7 @@ namespace UnityEngine
                 {
                     Engine.fixedSteps++;
                     Engine.RunUpdates(h => h.FixedUpdate);
+                    Physics.Simulate(Time.fixedDeltaTime);
                     Coroutines.Run(Coroutines.Fixed);
                 }
                 finally
@@ -263,6 +269,7 @@ namespace UnityEngine
             Coroutines.Reset();
             Invokes.Reset();
             SceneManager.Reset();
+            Physics.Reset();
             builtAssets.Clear();
             while (posted.TryDequeue(out _))
             {
@@ -277,6 +284,10 @@ namespace UnityEngine
             lock (OpenedUrls)
             {
                 OpenedUrls.Clear();
+            }
+            lock (AnalyticsEvents)
+            {
+                AnalyticsEvents.Clear();
             }
             lock (logLines)
             {
