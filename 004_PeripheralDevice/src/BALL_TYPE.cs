@@ -1,11 +1,5 @@
 using UnityEngine;
-using BTMRange;
-using VactorSensor;
-using PC;
 using BRAVATIA;
-using BRAVATIA.UI;
-using PC.Launch.Parameters;
-using PC.Launch.DataPreviewCard;
 using UnityEngine.SceneManagement;
 
 /// <summary>

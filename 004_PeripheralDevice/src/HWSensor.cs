@@ -281,6 +281,38 @@ public abstract class HWSensor : MonoBehaviour
   }
 
   /// <summary>
+  /// The loft of the club in use, in degrees, from the usual lofts of each club; 0 for Error.
+  /// </summary>
+  public float GetGolfShotLoftAngle()
+  {
+    switch (nowClubType)
+    {
+      case Define.ClubTypeZentetix.Driver: return 10.5f;
+      case Define.ClubTypeZentetix.Wood2: return 13f;
+      case Define.ClubTypeZentetix.Wood3: return 15f;
+      case Define.ClubTypeZentetix.Wood4: return 17f;
+      case Define.ClubTypeZentetix.Wood5: return 18f;
+      case Define.ClubTypeZentetix.Wood6: return 19f;
+      case Define.ClubTypeZentetix.Wood7: return 21f;
+      case Define.ClubTypeZentetix.Wood8: return 23f;
+      case Define.ClubTypeZentetix.Wood9: return 24f;
+      case Define.ClubTypeZentetix.Util2: return 17f;
+      case Define.ClubTypeZentetix.Util3: return 19f;
+      case Define.ClubTypeZentetix.Util4: return 22f;
+      case Define.ClubTypeZentetix.Util5: return 25f;
+      case Define.ClubTypeZentetix.Util7: return 31f;
+      case Define.ClubTypeZentetix.PW: return 46f;
+      case Define.ClubTypeZentetix.GW: return 50f;
+      case Define.ClubTypeZentetix.SW: return 56f;
+      case Define.ClubTypeZentetix.LW: return 60f;
+      case Define.ClubTypeZentetix.Putter: return 3f;
+      case Define.ClubTypeZentetix.Error: return 0f;
+      // Irons from Iron3 at 21 degrees rise 4 degrees a club up to Iron9 at 45.
+      default: return 21f + 4f * (nowClubType - Define.ClubTypeZentetix.Iron3);
+    }
+  }
+
+  /// <summary>
   /// Stores 100 minus the strength, rounded. Example: a strength of 30 is stored as 70, GeDecValue
   /// gives sqrt(0.70) ≈ 0.837 and GetDecrementPer reports "30%".
   /// </summary>

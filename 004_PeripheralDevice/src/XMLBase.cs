@@ -27,7 +27,7 @@ public class XMLBase
 
         if (!File.Exists(path))
         {
-            xmlBase.xmlDoc.Save(path);
+            File.WriteAllText(path, string.Empty);
         }
 
         try

@@ -256,7 +256,7 @@ namespace Foundation
             int length = angleRate.Count - 1;
             for (int i = 0; i <= length; i++)
             {
-                if (angleRate[i] > index && angleRate[i] < angle)
+                if (i > index && angleRate[i] < angle)
                 {
                     index = i;
                 }
@@ -293,7 +293,7 @@ namespace Foundation
             int length = velRate.Count - 1;
             for (int i = 0; i <= length; i++)
             {
-                if (velRate[i] > index && velRate[i] < vel)
+                if (i > index && velRate[i] < vel)
                 {
                     index = i;
                 }

@@ -4,6 +4,7 @@ using System;
 using System.Text;
 using System.IO.Ports;
 using UnityEngine;
+using Object = System.Object;
 
 namespace PeripheralDevice
 { 

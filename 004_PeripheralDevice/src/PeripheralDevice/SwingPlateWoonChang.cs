@@ -78,11 +78,11 @@ namespace PeripheralDevice
             float Z2 = (float)y;
             float Z3 = (float)0.0f;
 
-            ConvertSlope(golfClub, teeShot, Z1, Z2, Z3);
+            ConvertSlope(golfClub, teeShot, ref Z1, ref Z2, ref Z3);
 
             Send(Z1, Z2, Z3);
         }
-        private void ConvertSlope(int golfClub, bool teeShot, float Z1, float Z2, float Z3)
+        private void ConvertSlope(int golfClub, bool teeShot, ref float Z1, ref float Z2, ref float Z3)
         {
             float fHole = 24.5f;
             float fData1 = 0;
