@@ -34,6 +34,15 @@ public sealed class SerialPair : IDisposable
         return text;
     }
 
+    // The next count bytes the program sent, one char per byte.
+    public string Read(int count)
+    {
+        string text = "";
+        while (text.Length < count)
+            text += (char)Device.ReadByte();
+        return text;
+    }
+
     public void Dispose()
     {
         Device.Close();
