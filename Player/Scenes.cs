@@ -16,6 +16,7 @@ namespace Player
         public static void Register()
         {
             StandIn.RegisterPrefab(Bundled + "Prefabs/FastLineRenderer.prefab", () => new GameObject("FastLineRenderer"));
+            StandIn.RegisterPrefab(Bundled + "Prefabs/BallShadow.prefab", () => new GameObject("BallShadow"));
             StandIn.RegisterPrefab("Assets/Prefabs/AssetBundleInfo.prefab", AssetBundleInfoPrefab);
             StandIn.RegisterScene(FirstScene, AssetLoaderScene);
         }
@@ -29,7 +30,7 @@ namespace Player
         {
             var go = new GameObject("AssetBundleInfo");
             var info = go.AddComponent<AssetBundleInfo>();
-            info.listAssetRef = new List<AssetRef>();
+            info.listAssetRef = new List<AssetRef> { new AssetRef(Bundled + "Prefabs/BallShadow.prefab") };
             info.listMatRef = new List<AssetRef>();
             info.pfFastLineRenderer = new AssetRef(Bundled + "Prefabs/FastLineRenderer.prefab");
             info.listScene = new List<SceneAssetRef> { SceneRef("1.ChooseMode"), SceneRef("3.GUI") };
