@@ -115,6 +115,11 @@ public class HWDefault : HWSensor
         // Any shot resets the idle sleep timer, including ones ignored later.
         HWSensor.ResetSensorSleepTimer();
 
+        if (Ball.Instance.GetBallSpeed() > 0.0f)
+        {
+            return false;
+        }
+
         if (!Ball.IsPuttingMode())
         {
             float ballSpeed = (float)dballSpeed;
@@ -175,11 +180,6 @@ public class HWDefault : HWSensor
         }
 
         UnityEngine.Debug.LogWarning("########## Max H : " + fMaxHeight.ToString());
-
-            if (Ball.Instance.GetBallSpeed() > 0.0f)
-            {
-                return false;
-            }
 
             if (false == Ball.Instance.IsMoving())
             {

@@ -551,7 +551,7 @@ namespace UnityEngine
         internal sealed class Hooks
         {
             private static readonly Dictionary<Type, Hooks> cache = new Dictionary<Type, Hooks>();
-            internal MethodInfo Awake, OnEnable, Start, FixedUpdate, Update, LateUpdate, OnDisable, OnDestroy, OnApplicationQuit;
+            internal MethodInfo Awake, OnEnable, Start, FixedUpdate, Update, LateUpdate, OnRenderObject, OnDisable, OnDestroy, OnApplicationQuit;
 
             internal static Hooks Of(Type t)
             {
@@ -567,6 +567,7 @@ namespace UnityEngine
                             FixedUpdate = Method(t, "FixedUpdate", 0),
                             Update = Method(t, "Update", 0),
                             LateUpdate = Method(t, "LateUpdate", 0),
+                            OnRenderObject = Method(t, "OnRenderObject", 0),
                             OnDisable = Method(t, "OnDisable", 0),
                             OnDestroy = Method(t, "OnDestroy", 0),
                             OnApplicationQuit = Method(t, "OnApplicationQuit", 0),

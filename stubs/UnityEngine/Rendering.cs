@@ -141,15 +141,16 @@ namespace UnityEngine
     {
     }
 
-    // Immediate-mode drawing: nothing is drawn.
+    // Immediate-mode drawing: nothing is drawn; the vertices are kept for the host (StandIn.GLVertices).
     public static class GL
     {
         public const int LINES = 1;
+        internal static readonly List<Vector3> Drawn = new List<Vector3>();
 
         public static void Begin(int mode) { }
         public static void End() { }
         public static void Color(UnityEngine.Color c) { }
         public static void TexCoord2(float x, float y) { }
-        public static void Vertex(Vector3 v) { }
+        public static void Vertex(Vector3 v) { Drawn.Add(v); }
     }
 }

@@ -41,6 +41,9 @@ namespace UnityEngine
         public static List<string> OpenedUrls { get; } = new List<string>();
         public static List<KeyValuePair<string, IDictionary<string, object>>> AnalyticsEvents { get; } = new List<KeyValuePair<string, IDictionary<string, object>>>();
 
+        // The vertices that GL drew in the last frame's rendering (a copy).
+        public static Vector3[] GLVertices => GL.Drawn.ToArray();
+
         // The last lines the Debug log wrote (a copy).
         public static IReadOnlyList<string> LogLines
         {
@@ -215,6 +218,12 @@ namespace UnityEngine
             Coroutines.Run(Coroutines.Normal);
             Invokes.Run();
             Engine.RunUpdates(h => h.LateUpdate);
+            // Rendering: OnRenderObject once a frame, as for the one camera.
+            GL.Drawn.Clear();
+            if (Camera.main != null)
+            {
+                Engine.RunUpdates(h => h.OnRenderObject);
+            }
             Coroutines.Run(Coroutines.EndOfFrame);
             Engine.ProcessDestroys();
             Time.Advance();
@@ -276,6 +285,7 @@ namespace UnityEngine
             }
             Time.Reset();
             Input.Reset();
+            GL.Drawn.Clear();
             Screen.Reset();
             Random.InitState(0);
             PlayerPrefs.Reload();

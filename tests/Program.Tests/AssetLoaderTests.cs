@@ -70,7 +70,7 @@ public class AssetLoaderTests
             // The installer is the server's file; starting it through explorer.exe fails here.
             Assert.Equal(StandInServers.AssetCdn.Installer(StandInServers.AssetCdn.InstallerName("2027.01.01.00.00"), "2027.01.01.00.00"), File.ReadAllBytes(installer));
             Assert.True(game.Logged("설치 파일 실행 취소 또는 에러"));
-            Assert.Null(AssetBundleInfo.i);
+            Assert.True(AssetBundleInfo.i == null); // the engine's null: one left by an earlier test is destroyed
         }
         File.Delete(installer);
     }
