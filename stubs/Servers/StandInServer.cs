@@ -46,10 +46,11 @@ namespace StandInServers
         public string DataDir { get; private set; }
         public List<IStandInService> Services { get; } = new List<IStandInService>();
         public AssetCdn AssetCdn { get; }
+        public ShotService ShotService { get; } = new ShotService();
         public Action<string> Log = Console.WriteLine;
         TcpListener listener;
 
-        public StandInServer() { AssetCdn = new AssetCdn(this); Services.Add(AssetCdn); }
+        public StandInServer() { AssetCdn = new AssetCdn(this); Services.Add(AssetCdn); Services.Add(ShotService); }
 
         public T Service<T>() where T : IStandInService => Services.OfType<T>().FirstOrDefault();
 
