@@ -1,5 +1,5 @@
 using UnityEngine;
-using Define;
+using static Define;
 
 // Kiosk 인풋 블록 처리
 public class NewUIKioskInputBlock : MonoBehaviour

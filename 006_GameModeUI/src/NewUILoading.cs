@@ -1,5 +1,5 @@
 using UnityEngine;
-using Define;
+using static Define;
 
 // 로딩 UI
 public class NewUILoading : MonoBehaviour

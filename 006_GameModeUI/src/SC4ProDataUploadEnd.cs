@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Reflection;
-using NET;
 using UnityEngine;
 using static Constants;
 

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Xml;
 using UnityEngine;
-using Define;
+using static Define;
 using BRAVATIA.Event;
 using VC.Util;
 using GameModeUI;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Xml;
 using System;
-using Notify;
 using Newtonsoft.Json;
 
 /// <summary>

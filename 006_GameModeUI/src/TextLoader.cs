@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Xml;
 using UnityEngine;
-using Define;
+using static Define;
 
 /// <summary>
 /// Lazily built text table for the language in SettingInfo at the time of first use; changing the

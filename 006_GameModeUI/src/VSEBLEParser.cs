@@ -1,11 +1,10 @@
 #nullable disable
 using System;
-using SC4ProDeviceSettingAckDataInfo;
-using SC4ProDeviceStatusAckDataInfo;
-using SC4ProEqSettingsAckDataInfo;
-using SC4ProShotDataInfo;
+using static SC4ProDeviceSettingAckDataInfo;
+using static SC4ProDeviceStatusAckDataInfo;
+using static SC4ProEqSettingsAckDataInfo;
+using static SC4ProShotDataInfo;
 using UnityEngine;
-using UnityEngine.Profiling;
 
 /// <summary>
 /// Factory mapping a BLE characteristic and payload to the parser for that message; every

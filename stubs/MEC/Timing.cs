@@ -1,5 +1,5 @@
 // Stand-in for the More Effective Coroutines (MEC) library: coroutines that yield floats, driven
-// each frame by a hidden object, and a switch that runs the rest of a coroutine on a worker thread.
+// each frame by a hidden object, and a switch that runs a coroutine's next part on a worker thread.
 using System.Collections.Generic;
 using System.Threading;
 using UnityEngine;
@@ -61,7 +61,7 @@ namespace MEC
             float value = coroutine.Current;
             if (float.IsNaN(value))
             {
-                new Thread(() => RunExternal(coroutine)) { IsBackground = true, Priority = Threading.priority }.Start();
+                StandIn.RunInBackground(() => RunExternal(coroutine));
                 return false;
             }
             if (value > LocalTime)
@@ -69,27 +69,36 @@ namespace MEC
             return true;
         }
 
-        // On a worker thread a wait is a sleep; a next-frame yield sleeps about a frame.
-        private static void RunExternal(IEnumerator<float> coroutine)
+        // On a worker thread the coroutine runs to its next yield; any yield but another switch
+        // brings it back to the host thread, where it waits as that yield says.
+        private void RunExternal(IEnumerator<float> coroutine)
         {
-            while (coroutine.MoveNext())
+            if (!coroutine.MoveNext())
+                return;
+            float value = coroutine.Current;
+            if (float.IsNaN(value))
             {
-                float wait = coroutine.Current - LocalTime;
-                Thread.Sleep(wait > 0 ? (int)(wait * 1000) : 15);
+                StandIn.RunInBackground(() => RunExternal(coroutine));
+                return;
             }
+            StandIn.Post(() =>
+            {
+                if (!this)
+                    return;
+                if (value > LocalTime)
+                    resumeAt[coroutine] = value;
+                running.Add(coroutine);
+            });
         }
     }
 
     public static class Threading
     {
-        internal static ThreadPriority priority = ThreadPriority.Normal;
-
         /// <summary>
-        /// Yielded from a coroutine, moves the rest of it to a worker thread.
+        /// Yielded from a coroutine, runs its next part on a worker thread.
         /// </summary>
         public static float SwitchToExternalThread(ThreadPriority threadPriority = ThreadPriority.Normal)
         {
-            priority = threadPriority;
             return float.NaN;
         }
     }

@@ -11,6 +11,8 @@ namespace UnityEngine
 
     public static class GUIUtility
     {
+        public static string systemCopyBuffer { get; set; } = string.Empty;
+
         public static void ScaleAroundPivot(Vector2 scale, Vector2 pivotPoint)
         {
             GUI.matrix = Matrix4x4.TRS(pivotPoint, Quaternion.identity, new Vector3(scale.x, scale.y, 1f)) * Matrix4x4.TRS(-pivotPoint, Quaternion.identity, Vector3.one) * GUI.matrix;
