@@ -43,10 +43,15 @@ public class Define
     public enum CountryCode
     {
         KOR,
+        CN_KOR = KOR,
         JAPAN,
+        CN_JPN = JAPAN,
 		USA,
+		CN_USA = USA,
 		AUST,
-		DOMI
+		CN_AUS = AUST,
+		DOMI,
+		CN_DOM = DOMI,
     }
     public enum Language
     {
@@ -64,10 +69,15 @@ public class Define
     public enum NiceShot
     {
         NiceOn,
+        ON = NiceOn,
         NiceShot,
+        Nice = NiceShot,
         NicePutting,
+        Putting = NicePutting,
         NiceAproach,
-        GoodShot
+        Aproach = NiceAproach,
+        GoodShot,
+        Shot = GoodShot,
     }
 
 
@@ -79,6 +89,7 @@ public class Define
     {
         NONE = 0,
         ROUNDING = 1,       // 라운딩
+        StrokePlay = ROUNDING,
         DRIVINGRANGE = 2,   // 드라이빙 레인지
         GreenAttackRange = 3,
         CourseTeeShot = 4,
@@ -93,7 +104,10 @@ public class Define
         Approach_Stroke = 511,
 
         NearPin = 512,
-        LongDrive = 513
+        Game_NearPin = NearPin,
+        LongDrive = 513,
+        Game_LongDrive = LongDrive,
+        PVG,
 
     }
     public enum MainSearchType
@@ -258,7 +272,8 @@ public class Define
         DoubleBogey,    // 더블보기
         TrippleBogey,   // 트리플보기
         Quadruple,		//쿼드러플
-        DoublePar		//더블파
+        DoublePar,		//더블파
+        Ace,
     }
 
     public enum PuttingSpeed
@@ -272,9 +287,13 @@ public class Define
 	public enum BackgroundMusic
 	{
 		Type1,
+		Adventure = Type1,
 		Type2,
+		Ktties = Type2,
 		Type3,
+		Thoughts = Type3,
 		Type4,
+		Palace = Type4,
 		Type5,
 		Type6
 	}
@@ -282,46 +301,78 @@ public class Define
     public enum PlayerState {
         TeeShot,
         SecondShot,
-        HoleEnd
+        HoleEnd,
+        GOAL = HoleEnd,
     }
 
     public enum SoundEffect
     {
         PLAYERREADY=0,
+        Etc_Player_Ready = PLAYERREADY,
         DRIVER,
+        Shot_Driver = DRIVER,
         IRON,
+        Shot_Iron = IRON,
         PUTTING,
+        Shot_Putting = PUTTING,
         SAND,
+        Shot_Sand = SAND,
         BALLROCK,
+        Ground_Soft = BALLROCK,
         BALLFWAY1,
+        Ground_FWay1 = BALLFWAY1,
         BALLFWAY2,
+        Ground_FWay2 = BALLFWAY2,
         BALLFWAY3,
+        Ground_FWay3 = BALLFWAY3,
         BALLGREEN1,
+        Ground_Green1 = BALLGREEN1,
         BALLGREEN2,
+        Ground_Green2 = BALLGREEN2,
         BALLRUF1,
+        Ground_Rough1 = BALLRUF1,
         BALLRUF2,
+        Ground_Rough2 = BALLRUF2,
         BALLRUF3,
+        Ground_Rough3 = BALLRUF3,
         BALLSAND1,
+        Ground_Sand1 = BALLSAND1,
         BALLSAND2,
+        Ground_Sand2 = BALLSAND2,
         BALLSAND3,
+        Ground_Sand3 = BALLSAND3,
         HOLECUP,
+        Ground_Flag = HOLECUP,
         WATER,
+        Ground_Water = WATER,
         BALLBRUSH,
+        Ground_Light_Rough = BALLBRUSH,
         BALLLEAF,
+        Ground_No_Object = BALLLEAF,
         MISS1,
+        Etc_Miss1 = MISS1,
         MISS2,
-        Click
+        Etc_Miss2 = MISS2,
+        Click,
+        Ui_Click = Click,
     }
 
     public enum CCType
     {
         Forest,
+        ct_forest = Forest,
         River,
+        ct_river = River,
         Hilly,
+        ct_hilly = Hilly,
         Mountain,
+        ct_mountain = Mountain,
         Coast,
+        ct_coastal = Coast,
         City,
-        DrivingRange = 7
+        ct_urban = City,
+        DrivingRange = 7,
+        ct_practice = DrivingRange,
     }
 
     public enum CAMERA_MODE
@@ -773,7 +824,8 @@ public class Define
         RED,
         BLUE,
         BLACK,
-        GREEN
+        GREEN,
+        Iron,
     }
 
     public enum PlayStyle
@@ -804,25 +856,37 @@ public class Define
     public enum GroundAttributes
     {
         green,
+        Green = green,
         teeground,
+        Tee = teeground,
         fairway,
+        FWay = fairway,
         fairway_drivingrange,
         lightrough,
+        LightRough = lightrough,
         heavyrough,
+        Rough = heavyrough,
         apron,
         bunker,
+        Sand = bunker,
         common,
         waterhazard,
+        Water = waterhazard,
         concrete,       //포장된 곳은 이쪽.
+        Rock = concrete,
         holecup,
         outofbound,
+        OB = outofbound,
         treetrunk,
+        Tree = treetrunk,
         treebrush,
         perfect_elasticity,     //완전 반사 처리.
         inelastic,              //비탄성 충돌
         dirtroad,           //비포장
         road,               //포장된
         outofbound_safe,
+        Hazard,
+        Building,
     }
 
 
@@ -830,13 +894,21 @@ public class Define
     public enum EffectType
     {
         HitBunker,
+        Bounding_Bunker = HitBunker,
         HitFairway,
+        Bounding_Fairway = HitFairway,
         HitRough,
+        Bounding_Rough = HitRough,
         HitWater,
+        Shot_Water = HitWater,
         ShotBunker,
+        Shot_Bunker = ShotBunker,
         ShotFairway,
+        Shot_Ordinary = ShotFairway,
         ShotRough,
-        ShotTee
+        Shot_RoughShallow = ShotRough,
+        ShotTee,
+        Bounding_Tee = ShotTee,
     }
 
 

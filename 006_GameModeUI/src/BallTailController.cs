@@ -27,7 +27,7 @@ public class BallTailController : MonoBehaviour
                 traceRenderer = gameObject.AddComponent<TrailRenderer>();
             }
             
-            if (TELDANO_Setting.i.GetProModeOn())
+            if (VSE_Setting.i.GetProModeOn())
             {
                 traceRenderer.startWidth = fStartWidthEditPro;
                 traceRenderer.endWidth = fEndWidthEditPro;

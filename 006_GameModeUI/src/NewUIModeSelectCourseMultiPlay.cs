@@ -495,7 +495,7 @@ public class NewUIModeSelectCourseMultiPlay : MonoBehaviour
     /// names are skipped, so two blank names are not reported. A list of fewer than two players
     /// always returns false.
     /// </summary>
-    public bool IsNameDuplicated(List<GameDataModel.PlayerData> existingPlayers)
+    public bool IsNameDuplicated(List<GameModeUI.PlayerData> existingPlayers)
     {
         if (existingPlayers == null || existingPlayers.Count < 2)
             return false;

@@ -2,7 +2,7 @@ using System;
 using System.Text.RegularExpressions;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
-using static GameDataModel;
+using GameModeUI;
 
 /// <summary>
 /// One slot in the player setup list. It shows either a filled player panel, an "add player" panel

@@ -39,7 +39,7 @@ public class SC4ProDeviceStatusAckDataInfo : DataInfo
         {
             // Each value arrives as a hex string; a value with its top bit set wraps when cast
             // from int to uint.
-            uint value = (uint)DRAVELIAUtil.HexStringToInt32(kv.Value);
+            uint value = (uint)VCBLEUtil.HexStringToInt32(kv.Value);
             // A key with no matching public field makes GetField return null and the call throw,
             // so the keys must match the field names exactly.
             typeof(SC4ProDeviceStatusAckDataInfo).GetField(kv.Key).SetValue(this, value);

@@ -41,7 +41,7 @@ public class SC4ProEqSettingsAckDataInfo : DataInfo
         {
             // The hex string is read as a signed int and cast to uint, so all three fields share
             // one conversion.
-            uint value = (uint)DRAVELIAUtil.HexStringToInt32(kv.Value);
+            uint value = (uint)VCBLEUtil.HexStringToInt32(kv.Value);
             // The key must name a public field exactly, or GetField returns null and SetValue
             // throws.
             typeof(SC4ProEqSettingsAckDataInfo).GetField(kv.Key).SetValue(this, value);

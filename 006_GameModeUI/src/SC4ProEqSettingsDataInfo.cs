@@ -40,7 +40,7 @@ public class SC4ProEqSettingsDataInfo : DataInfo
         {
             // Parsed once as a signed int, then stored as uint or int to match each field's
             // declared type.
-            int hexValue = DRAVELIAUtil.HexStringToInt32(kv.Value);
+            int hexValue = VCBLEUtil.HexStringToInt32(kv.Value);
 
             // Only these three fields are uint; SetValue throws if the boxed type differs from the
             // field type.

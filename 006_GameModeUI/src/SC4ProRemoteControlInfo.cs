@@ -35,7 +35,7 @@ public class SC4ProRemoteControlInfo : DataInfo
         {
             // Each hex value is cast to uint; SetValue needs the boxed type to match the uint
             // fields.
-            uint value = (uint)DRAVELIAUtil.HexStringToInt32(kv.Value);
+            uint value = (uint)VCBLEUtil.HexStringToInt32(kv.Value);
             typeof(SC4ProRemoteControlInfo).GetField(kv.Key).SetValue(this, value);
         }
     }

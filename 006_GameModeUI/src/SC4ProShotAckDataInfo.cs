@@ -35,7 +35,7 @@ public class SC4ProShotAckDataInfo : DataInfo
         foreach (var kv in data)
         {
             // Hex strings are read as signed ints and cast to uint for all three fields.
-            uint value = (uint)DRAVELIAUtil.HexStringToInt32(kv.Value);
+            uint value = (uint)VCBLEUtil.HexStringToInt32(kv.Value);
             typeof(SC4ProShotAckDataInfo).GetField(kv.Key).SetValue(this, value);
         }
     }

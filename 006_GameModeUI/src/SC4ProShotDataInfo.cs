@@ -45,7 +45,7 @@ public class SC4ProShotDataInfo : DataInfo
             {
                 // A key with no public field of that name makes GetField return null and SetValue
                 // throw.
-                uint value = (uint)DRAVELIAUtil.HexStringToInt32(kv.Value);
+                uint value = (uint)VCBLEUtil.HexStringToInt32(kv.Value);
                 typeof(SC4ProShotDataInfo).GetField(kv.Key).SetValue(this, value);
             }
         }

@@ -35,7 +35,7 @@ public class SC4ProShotReadyAckDataInfo : DataInfo
         foreach (var kv in data)
         {
             // Hex strings are read as signed ints and cast to uint for every field.
-            uint value = (uint)DRAVELIAUtil.HexStringToInt32(kv.Value);
+            uint value = (uint)VCBLEUtil.HexStringToInt32(kv.Value);
             typeof(SC4ProShotReadyAckDataInfo).GetField(kv.Key).SetValue(this, value);
         }
     }

@@ -33,7 +33,7 @@ public class SC4ProShotReadyDataInfo : DataInfo
         foreach (var kv in data)
         {
             // Any value is hex-parsed and cast to uint before being stored.
-            uint value = (uint)DRAVELIAUtil.HexStringToInt32(kv.Value);
+            uint value = (uint)VCBLEUtil.HexStringToInt32(kv.Value);
             typeof(SC4ProShotReadyDataInfo).GetField(kv.Key).SetValue(this, value);
         }
     }

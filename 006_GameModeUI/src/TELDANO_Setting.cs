@@ -47,12 +47,12 @@ public class TELDANO_SettingData
 /// Lazily created singleton holding the current settings; teldano_data stays null until LoadData
 /// runs, so most accessors check it first.
 /// </summary>
-public class TELDANO_Setting
+public class VSE_Setting
 {
-    static TELDANO_Setting instance = null;
+    static VSE_Setting instance = null;
 
 
-    public TELDANO_SettingData teldano_data;
+    public TELDANO_SettingData vse_data;
 
 
     public bool bAutoReplay = true;
@@ -69,13 +69,13 @@ public class TELDANO_Setting
     string filePath;
 
     #region Get
-    public static TELDANO_Setting i
+    public static VSE_Setting i
     {
         get
         {
             if (instance == null)
             {
-                instance = new TELDANO_Setting();
+                instance = new VSE_Setting();
             }
             return instance;
         }
@@ -88,12 +88,12 @@ public class TELDANO_Setting
     /// </summary>
     public int GetScreenMoveLength()
     {
-        if (null == teldano_data)
+        if (null == vse_data)
         {
             Debug.LogError("Error... GetScreenMoveLength()...  if(null == teldano_data)..");
             return 0;
         }
-        return teldano_data.ScreenLeftRight * 25 + teldano_data.ScreenLeftRight2 * 5;
+        return vse_data.ScreenLeftRight * 25 + vse_data.ScreenLeftRight2 * 5;
     }
 
     #region SettingData
@@ -116,8 +116,8 @@ public class TELDANO_Setting
                 // defaults below.
                 if (null != fileContents && 10 < fileContents.Length)
                 {
-                    teldano_data = Newtonsoft.Json.JsonConvert.DeserializeObject<TELDANO_SettingData>(fileContents);
-                    if (null != teldano_data)
+                    vse_data = Newtonsoft.Json.JsonConvert.DeserializeObject<TELDANO_SettingData>(fileContents);
+                    if (null != vse_data)
                     {
                         // V1.04.66 add
                         EventManager.Notify(EventEnum.UI_OPTION_UPDATE_LOGO_);
@@ -126,40 +126,40 @@ public class TELDANO_Setting
                         // A zero or negative sentinel in any listed field resets most fields to
                         // defaults at once, not just the bad one; coursePlayerMax, concede, camera
                         // and TeeHeight_OnOff keep their stored value when it is valid.
-                        if (teldano_data.CameraFrame == 0 || teldano_data.CameraFrameBack == 0 || teldano_data.ClubImageColor == 0 ||
-                            teldano_data.PioIronDelayTime < 0 || teldano_data.PioDriverDelayTime < 0 || teldano_data.Meter_Yard < 0 || teldano_data.Speed < 0 || teldano_data.ReplayTime < 0 ||
-                             teldano_data.backSpinType < 0 ||
-                             teldano_data.coursePlayerMax < 0 || teldano_data.accessServer < 0 || teldano_data.playSpeed < 0
-                            || teldano_data.drLightColor < 0
-                            || teldano_data.ScreenLeftRight2 < -900
-                            || teldano_data.concede < 0 || teldano_data.camera < 0 || teldano_data.TeeHeight_OnOff < 0)
+                        if (vse_data.CameraFrame == 0 || vse_data.CameraFrameBack == 0 || vse_data.ClubImageColor == 0 ||
+                            vse_data.PioIronDelayTime < 0 || vse_data.PioDriverDelayTime < 0 || vse_data.Meter_Yard < 0 || vse_data.Speed < 0 || vse_data.ReplayTime < 0 ||
+                             vse_data.backSpinType < 0 ||
+                             vse_data.coursePlayerMax < 0 || vse_data.accessServer < 0 || vse_data.playSpeed < 0
+                            || vse_data.drLightColor < 0
+                            || vse_data.ScreenLeftRight2 < -900
+                            || vse_data.concede < 0 || vse_data.camera < 0 || vse_data.TeeHeight_OnOff < 0)
                         {
                             // videoSaveDay, RealGame_18_Flag and XdworksLog are not reset here, so
                             // their stored values survive.
-                            teldano_data.TELDANOLogo_Ratio = SettingInfo.Instance.ProjectorWH;
-                            teldano_data.ScreenLeftRight = 0;
-                            teldano_data.CameraFrame = 120;
-                            teldano_data.CameraFrameBack = 120;
-                            teldano_data.ClubImageColor = 180;
-                            teldano_data.PioIronDelayTime = 0.05f;
-                            teldano_data.PioDriverDelayTime = 0.05f;
-                            teldano_data.backSpinType = 0;
-                            if (teldano_data.coursePlayerMax < 0) { teldano_data.coursePlayerMax = 1; }
-                            teldano_data.accessServer = 0; // 0 허용  , 1 보안
-                            teldano_data.playSpeed = 1; // 0:1.5배, 1:2배, 2:3배
-                            teldano_data.drLightColor = 255;
-                            teldano_data.drLightIntens = 2.5f;
-                            teldano_data.ccLightColor = 255;
-                            teldano_data.ccLightIntens = 0.6f;
-                            teldano_data.ScreenLeftRight2 = 0;
-                            if (teldano_data.concede < 0) { teldano_data.concede = 2; }
-                            if (teldano_data.camera < 0) {  teldano_data.camera = 2; }
-                            teldano_data.Meter_Yard = 1;
-                            teldano_data.Speed = 2;
-                            teldano_data.ReplayTime = 2.5f;
-                            if (bTorchCpu) { teldano_data.ReplayTime = 3.0f; }
+                            vse_data.TELDANOLogo_Ratio = SettingInfo.Instance.ProjectorWH;
+                            vse_data.ScreenLeftRight = 0;
+                            vse_data.CameraFrame = 120;
+                            vse_data.CameraFrameBack = 120;
+                            vse_data.ClubImageColor = 180;
+                            vse_data.PioIronDelayTime = 0.05f;
+                            vse_data.PioDriverDelayTime = 0.05f;
+                            vse_data.backSpinType = 0;
+                            if (vse_data.coursePlayerMax < 0) { vse_data.coursePlayerMax = 1; }
+                            vse_data.accessServer = 0; // 0 허용  , 1 보안
+                            vse_data.playSpeed = 1; // 0:1.5배, 1:2배, 2:3배
+                            vse_data.drLightColor = 255;
+                            vse_data.drLightIntens = 2.5f;
+                            vse_data.ccLightColor = 255;
+                            vse_data.ccLightIntens = 0.6f;
+                            vse_data.ScreenLeftRight2 = 0;
+                            if (vse_data.concede < 0) { vse_data.concede = 2; }
+                            if (vse_data.camera < 0) {  vse_data.camera = 2; }
+                            vse_data.Meter_Yard = 1;
+                            vse_data.Speed = 2;
+                            vse_data.ReplayTime = 2.5f;
+                            if (bTorchCpu) { vse_data.ReplayTime = 3.0f; }
 
-                            if (teldano_data.TeeHeight_OnOff < 0) { teldano_data.TeeHeight_OnOff = 1; }  // 기본 ON
+                            if (vse_data.TeeHeight_OnOff < 0) { vse_data.TeeHeight_OnOff = 1; }  // 기본 ON
 
                             // Writes the repaired data back so the reset is not repeated on the
                             // next start.
@@ -170,15 +170,15 @@ public class TELDANO_Setting
                         // language.
                         if (Application.systemLanguage != SystemLanguage.Korean)
                         {
-                            UiOptionDR.Meter_Yard = (UiOptionDR.MeterYard)teldano_data.Meter_Yard;
-                            UiOptionDR.Speed_Unit = (UiOptionDR.SpeedUnit)teldano_data.Speed;
+                            UiOptionDR.Meter_Yard = (UiOptionDR.MeterYard)vse_data.Meter_Yard;
+                            UiOptionDR.Speed_Unit = (UiOptionDR.SpeedUnit)vse_data.Speed;
                         }
 
-                        if (teldano_data.XdworksLog == 0) { bXdworksLog = false; }
+                        if (vse_data.XdworksLog == 0) { bXdworksLog = false; }
                         else { bXdworksLog = true; }
 
                         // backSpinType
-                        if (1 == teldano_data.backSpinType)
+                        if (1 == vse_data.backSpinType)
                             HWSensor.bUseSEM = true;    // 백스핀 - Auto
                         else
                             HWSensor.bUseSEM = false;   // 백스핀 - Manual
@@ -195,41 +195,41 @@ public class TELDANO_Setting
             }
         }
 
-        teldano_data = new TELDANO_SettingData();
-        teldano_data.TELDANOLogo_Ratio = SettingInfo.Instance.ProjectorWH;
-        teldano_data.ScreenLeftRight = 0;
-        teldano_data.CameraFrame = 120;
-        teldano_data.CameraFrameBack = 120;
-        teldano_data.ClubImageColor = 180;
-        teldano_data.PioIronDelayTime = 0.05f;
-        teldano_data.PioDriverDelayTime = 0.05f;
-        teldano_data.ReplayTime = 2.5f;
-        teldano_data.backSpinType = 0;
-        teldano_data.coursePlayerMax = 1;
-        teldano_data.accessServer = 0; // 0 허용  , 1 보안
-        teldano_data.playSpeed = 1; // 0:1.5배, 1:2배, 2:3배
-        teldano_data.videoSaveDay = 1; // 저장일자
-        teldano_data.drLightColor = 255;
-        teldano_data.drLightIntens = 2.5f;
-        teldano_data.ccLightColor = 255;
-        teldano_data.ccLightIntens = 0.6f;
-        teldano_data.ScreenLeftRight2 = 0;
-        teldano_data.concede = 2;
-        teldano_data.camera = 2;
+        vse_data = new TELDANO_SettingData();
+        vse_data.TELDANOLogo_Ratio = SettingInfo.Instance.ProjectorWH;
+        vse_data.ScreenLeftRight = 0;
+        vse_data.CameraFrame = 120;
+        vse_data.CameraFrameBack = 120;
+        vse_data.ClubImageColor = 180;
+        vse_data.PioIronDelayTime = 0.05f;
+        vse_data.PioDriverDelayTime = 0.05f;
+        vse_data.ReplayTime = 2.5f;
+        vse_data.backSpinType = 0;
+        vse_data.coursePlayerMax = 1;
+        vse_data.accessServer = 0; // 0 허용  , 1 보안
+        vse_data.playSpeed = 1; // 0:1.5배, 1:2배, 2:3배
+        vse_data.videoSaveDay = 1; // 저장일자
+        vse_data.drLightColor = 255;
+        vse_data.drLightIntens = 2.5f;
+        vse_data.ccLightColor = 255;
+        vse_data.ccLightIntens = 0.6f;
+        vse_data.ScreenLeftRight2 = 0;
+        vse_data.concede = 2;
+        vse_data.camera = 2;
 
-        teldano_data.TeeHeight_OnOff = 1;
+        vse_data.TeeHeight_OnOff = 1;
         // Must run after ReplayTime is set above, or the longer replay for this mode would be
         // lost.
-        if (bTorchCpu) { teldano_data.ReplayTime = 3.0f; }
+        if (bTorchCpu) { vse_data.ReplayTime = 3.0f; }
 
 
-        teldano_data.Meter_Yard = 1;
-        teldano_data.Speed = 2;   // miles/h
+        vse_data.Meter_Yard = 1;
+        vse_data.Speed = 2;   // miles/h
 
         if (Application.systemLanguage != SystemLanguage.Korean)
         {
-            UiOptionDR.Meter_Yard = (UiOptionDR.MeterYard)teldano_data.Meter_Yard;
-            UiOptionDR.Speed_Unit = (UiOptionDR.SpeedUnit)teldano_data.Speed;
+            UiOptionDR.Meter_Yard = (UiOptionDR.MeterYard)vse_data.Meter_Yard;
+            UiOptionDR.Speed_Unit = (UiOptionDR.SpeedUnit)vse_data.Speed;
         }
 
         // Saving creates the file so later loads take the read path.
@@ -251,7 +251,7 @@ public class TELDANO_Setting
             System.IO.StreamWriter sw = System.IO.File.CreateText(filePath);
             if (null != sw)
             {
-                string jsonData = Newtonsoft.Json.JsonConvert.SerializeObject(teldano_data);
+                string jsonData = Newtonsoft.Json.JsonConvert.SerializeObject(vse_data);
                 sw.WriteLine(jsonData);
                 // The writer is closed only on success; an exception in serialization or writing
                 // skips Close.
@@ -269,78 +269,78 @@ public class TELDANO_Setting
     #endregion
     public void ScreenMoveInit()
     {
-        if(null == teldano_data)
+        if(null == vse_data)
         {
             Debug.LogError("Error...  ScreenMoveLeft()..  if(null == teldano_data)");
             return;
         }
-        teldano_data.ScreenLeftRight = 0;
-        teldano_data.ScreenLeftRight2 = 0;
+        vse_data.ScreenLeftRight = 0;
+        vse_data.ScreenLeftRight2 = 0;
         SaveSettingData();
     }
 
     public void ScreenMoveLeft()
     {
-        if (null == teldano_data) {
+        if (null == vse_data) {
             Debug.LogError("Error...  ScreenMoveLeft()..  if(null == teldano_data)");
             return;
         }
-        teldano_data.ScreenLeftRight--;
+        vse_data.ScreenLeftRight--;
         // Clamps the combined shift to -250 px; when exceeded it snaps to -10 coarse steps with
         // the fine part cleared, i.e. exactly -250.
-        if (teldano_data.ScreenLeftRight * 25 + teldano_data.ScreenLeftRight2 * 5  < -250)
+        if (vse_data.ScreenLeftRight * 25 + vse_data.ScreenLeftRight2 * 5  < -250)
         {
-            teldano_data.ScreenLeftRight = -10;
-            teldano_data.ScreenLeftRight2 = 0;
+            vse_data.ScreenLeftRight = -10;
+            vse_data.ScreenLeftRight2 = 0;
         }
         SaveSettingData();
     }
     public void ScreenMoveLeftSmall()
     {
-        if (null == teldano_data)
+        if (null == vse_data)
         {
             Debug.LogError("Error...  ScreenMoveLeft()..  if(null == teldano_data)");
             return;
         }
-        teldano_data.ScreenLeftRight2--;
+        vse_data.ScreenLeftRight2--;
         // Same -250 px limit as ScreenMoveLeft, so coarse and fine moves share one range.
-        if ((teldano_data.ScreenLeftRight*25) + (teldano_data.ScreenLeftRight2*5)   < -250)
+        if ((vse_data.ScreenLeftRight*25) + (vse_data.ScreenLeftRight2*5)   < -250)
         {
-            teldano_data.ScreenLeftRight = -10;
-            teldano_data.ScreenLeftRight2 = 0;
+            vse_data.ScreenLeftRight = -10;
+            vse_data.ScreenLeftRight2 = 0;
         }
         SaveSettingData();
     }
     public void ScreenMoveRight()
     {
-        if (null == teldano_data)
+        if (null == vse_data)
         {
             Debug.LogError("Error...  ScreenMoveRight()..  if(null == teldano_data)");            
             return;
         }
-        teldano_data.ScreenLeftRight++;
+        vse_data.ScreenLeftRight++;
 
         // Upper limit of 250 px, snapped to 10 coarse steps and no fine steps.
-        if (teldano_data.ScreenLeftRight * 25 + teldano_data.ScreenLeftRight2 * 5  > 250)
+        if (vse_data.ScreenLeftRight * 25 + vse_data.ScreenLeftRight2 * 5  > 250)
         {
-            teldano_data.ScreenLeftRight = 10;
-            teldano_data.ScreenLeftRight2 = 0;
+            vse_data.ScreenLeftRight = 10;
+            vse_data.ScreenLeftRight2 = 0;
         }
         SaveSettingData();
     }
     public void ScreenMoveRightSmall()
     {
-        if (null == teldano_data)
+        if (null == vse_data)
         {
             Debug.LogError("Error...  ScreenMoveRight()..  if(null == teldano_data)");
             return;
         }
-        teldano_data.ScreenLeftRight2++;
+        vse_data.ScreenLeftRight2++;
 
-        if (teldano_data.ScreenLeftRight * 25 + teldano_data.ScreenLeftRight2 * 5   > 250)
+        if (vse_data.ScreenLeftRight * 25 + vse_data.ScreenLeftRight2 * 5   > 250)
         {
-            teldano_data.ScreenLeftRight = 10;
-            teldano_data.ScreenLeftRight2 = 0;
+            vse_data.ScreenLeftRight = 10;
+            vse_data.ScreenLeftRight2 = 0;
         }
         SaveSettingData();
     }
@@ -357,12 +357,12 @@ public class TELDANO_Setting
 
     public int GetRealGame_18_Flag()
     {
-        if (null == teldano_data)
+        if (null == vse_data)
         {
             Debug.LogError("Error... GetRealGame_18_Flag()...  if(null == teldano_data)..");
             return 1;       // 평소에는 1   0이면 9홀
         }
-        return teldano_data.RealGame_18_Flag;
+        return vse_data.RealGame_18_Flag;
     }
 
     public bool GetAutoReplay()
@@ -377,28 +377,28 @@ public class TELDANO_Setting
 
     public void SetMeterYard(int idx)
     {
-        if (null == teldano_data)
+        if (null == vse_data)
         {
             Debug.LogError("Error...  SetMeterYard()..  if(null == teldano_data)");
             return;
         }
         else
         {
-            teldano_data.Meter_Yard = idx;
+            vse_data.Meter_Yard = idx;
         }
         SaveSettingData();
     }
 
     public void SetSpeed(int idx)
     {
-        if (null == teldano_data)
+        if (null == vse_data)
         {
             Debug.LogError("Error...  SetSpeed()..  if(null == teldano_data)");
             return;
         }
         else
         {
-            teldano_data.Speed = idx;
+            vse_data.Speed = idx;
         }
         SaveSettingData();
     }
@@ -408,13 +408,13 @@ public class TELDANO_Setting
     /// </summary>
     public Define.CAMERA_MODE GetCameraMode()
     {
-        return (Define.CAMERA_MODE)teldano_data.camera;
+        return (Define.CAMERA_MODE)vse_data.camera;
     }
 
 
     public void SetCameraMode(int nMode)
     {
-        teldano_data.camera = nMode;
+        vse_data.camera = nMode;
     }
 
     /// <summary>

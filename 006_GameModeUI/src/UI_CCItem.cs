@@ -2,8 +2,8 @@ using UnityEngine;
 
 public class UI_CCItem : MonoBehaviour
 {
-    static readonly Color onItemLabelColor = Util.GetColor(85, 215, 255);
-    static readonly Color offItemLabelColor = Util.GetColor(24, 178, 125);
+    static readonly Color onItemLabelColor = Define.GetColor(85, 215, 255);
+    static readonly Color offItemLabelColor = Define.GetColor(24, 178, 125);
 
     [SerializeField]
     UILabel ccNameLabel = null;

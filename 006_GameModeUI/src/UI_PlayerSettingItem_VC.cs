@@ -23,7 +23,7 @@ public class UI_PlayerSettingItem_VC : MonoBehaviour
     private Func<GameObject> getScrollItemCallback;
 
     // 이곳에 데이터가 저장된다, 데이터는 PlayerDataList 에 있는 리스트를 가리킨다.
-    public GameDataModel.PlayerData data;
+    public GameModeUI.PlayerData data;
 
 
     [SerializeField] private GameObject playerUIPanel;
@@ -61,7 +61,7 @@ public class UI_PlayerSettingItem_VC : MonoBehaviour
     /// <summary>
     /// Reduced variant: only the name, tee position and mulligan labels are drawn.
     /// </summary>
-    public void UpdateUI(GameDataModel.PlayerData data)
+    public void UpdateUI(GameModeUI.PlayerData data)
     {
         if (data == null)
         {
@@ -146,7 +146,7 @@ public class UI_PlayerSettingItem_VC : MonoBehaviour
         this.changeNameCallback = changeNameCallback;
     }
 
-    public void SetDataCallback(Action<GameDataModel.PlayerData> addUserDataCallback, Action addGuestDataCallback, Action<int> deletePlayerDataCallback)
+    public void SetDataCallback(Action<GameModeUI.PlayerData> addUserDataCallback, Action addGuestDataCallback, Action<int> deletePlayerDataCallback)
     {
         this.addGuestDataCallback = addGuestDataCallback;
         this.deletePlayerDataCallback = deletePlayerDataCallback;

@@ -26,7 +26,7 @@ public class UI_PlayerSetting_VC : MonoBehaviour {
     private readonly Vector3 rightPos = new Vector3(1920, 0, 0);
     private readonly Vector3 leftPos = new Vector3(-1920, 0, 0);
 
-    public List<GameDataModel.PlayerData> playerDataList;
+    public List<GameModeUI.PlayerData> playerDataList;
 
     private MiniPool<UI_CustomScrollItem_VC> scrollItemPool;
 
@@ -170,7 +170,7 @@ public class UI_PlayerSetting_VC : MonoBehaviour {
     private void AddGuestData() {
         // The guest index is taken from the current count, so it matches the slot the guest will
         // fill.
-        AddUserData(GameDataModel.PlayerData.BasicData(playerDataList.Count));
+        AddUserData(GameModeUI.PlayerData.BasicData(playerDataList.Count));
     }
 
     private void AddLoginUserData(JSONObject data) {
@@ -203,7 +203,7 @@ public class UI_PlayerSetting_VC : MonoBehaviour {
 
         int puttingLv = 1;
 
-        GameDataModel.PlayerData data2 = new GameDataModel.PlayerData(playerDataList.Count, userId, userName, "None", level,
+        GameModeUI.PlayerData data2 = new GameModeUI.PlayerData(playerDataList.Count, userId, userName, "None", level,
             teePos, teeHeight, 0, mulligan, concedeIdx, puttingLv, false);
         AddUserData(data2);
     }
@@ -217,7 +217,7 @@ public class UI_PlayerSetting_VC : MonoBehaviour {
             APIService.Instance.MinusPayment(playerDataList[idx].id, PAYMENT_TYPE.MULLIGAN, 1);
     }
 
-    private void AddUserData(GameDataModel.PlayerData data) {
+    private void AddUserData(GameModeUI.PlayerData data) {
         // Hard cap of six players; extra adds are logged and dropped without changing the list.
         if (playerDataList.Count >= playerMaxCount) {
             Debug.LogError("something is wrong");

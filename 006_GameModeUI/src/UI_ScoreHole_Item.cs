@@ -23,12 +23,12 @@ public class UI_ScoreHole_Item : MonoBehaviour
         if (score < -1)
         {
             scoreIcon.spriteName = "mark_eagle";
-            color = Util.GetColor(0xff, 0x92, 0x95, 0xcc);
+            color = Define.GetColor(0xff, 0x92, 0x95, 0xcc);
         }
         else if (score > 1)
         {
             scoreIcon.spriteName = "mark_d-bogey";
-            color = Util.GetColor(0x6a, 0xc6, 0xe4, 0xcc);
+            color = Define.GetColor(0x6a, 0xc6, 0xe4, 0xcc);
         }
         else
         {
@@ -36,7 +36,7 @@ public class UI_ScoreHole_Item : MonoBehaviour
             {
                 case -1:
                     scoreIcon.spriteName = "mark_buddy";
-                    color = Util.GetColor(0xfc, 0xaf, 0xb0, 0xcc);
+                    color = Define.GetColor(0xfc, 0xaf, 0xb0, 0xcc);
                     break;
                 case 0:
                     // At par the icon is hidden, whatever sprite and color it still holds.
@@ -44,7 +44,7 @@ public class UI_ScoreHole_Item : MonoBehaviour
                     break;
                 case 1:
                     scoreIcon.spriteName = "mark_bogey";
-                    color = Util.GetColor(0x9b, 0xdd, 0xf3, 0xcc);
+                    color = Define.GetColor(0x9b, 0xdd, 0xf3, 0xcc);
                     break;
             }
         }

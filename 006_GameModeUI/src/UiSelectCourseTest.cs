@@ -22,7 +22,7 @@ public class UiSelectCourseTest : MonoBehaviour {
 	}
 	
 	private void SetCCInfo() {
-		GameDataModel.CourseData cc = GameDataModel.i.GetCourseData( holeCount, ccIndex );
+		GameModeUI.CourseData cc = GameDataModel.i.GetCourseData( holeCount, ccIndex );
 
 		lblCCName.text = cc.text;
 		texCCImage.mainTexture = cc.ccTexture;

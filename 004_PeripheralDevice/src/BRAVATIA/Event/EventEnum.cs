@@ -36,6 +36,7 @@ namespace BRAVATIA.Event
         UpdateRemainTime = 27,
         ReLoadVCLiveCamera = 28,
         VSE_SettingDataChange = 29,
+        UI_OPTION_UPDATE_LOGO_ = VSE_SettingDataChange,
         ChangeSecretMode = 30,
         FileLogo = 31,
         FileLogoReo = 32,
