@@ -1,4 +1,3 @@
-using BestHTTP.WebSocket;
 using System.Collections.Generic;
 using UnityEngine;
 
