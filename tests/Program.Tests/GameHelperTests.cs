@@ -13,11 +13,10 @@ using Xunit;
 public class GameHelperTests
 {
     // For work that runs on a worker thread, outside the frames.
+    // The log's writer works on a worker thread between frames, so frames run until it is done.
     private static bool Eventually(Func<bool> condition)
     {
-        for (int i = 0; i < 100 && !condition(); i++)
-            Thread.Sleep(50);
-        return condition();
+        return StandIn.RunUntil(condition, 5);
     }
 
     [Fact]
