@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Runtime.InteropServices;
-using System.Threading;
 using BRAVATIA.Event;
 using UnityEngine;
 using Xunit;
