@@ -66,12 +66,12 @@ public class SettingInfo
         ProjectorWH = int.Parse(doc.SelectSingleNode("Setting/ProjectorWH").InnerText);
 
 		XmlNode pTeeUpNode = doc.SelectSingleNode("Setting/AutoTeeUp");
-		// An absent or empty AutoTeeUp node is replaced by AutoTeeUp = 1 and saved to the file,
-		// while the AutoTeeUp property itself stays 0 for this run.
+		// An absent or empty AutoTeeUp node is replaced by AutoTeeUp = 1 and saved to the file.
 		if (pTeeUpNode != null && pTeeUpNode.InnerText != null && string.Empty != pTeeUpNode.InnerText)
 			AutoTeeUp = int.Parse(pTeeUpNode.InnerText);
 		else
 		{
+			AutoTeeUp = 1;
 			XmlNode pParentNode = doc.SelectSingleNode("Setting");
 			if (pTeeUpNode != null)
 				pParentNode.RemoveChild(pTeeUpNode);
