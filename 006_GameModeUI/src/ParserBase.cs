@@ -87,7 +87,7 @@ public class ParserBase
             return false;
         }
 
-        int sizeOfElem = content.Length;
+        int sizeOfElem = content.Length - VCBLEUtil.MinMsgSize;
 
         result = new List<string>();
 
@@ -125,7 +125,7 @@ public class ParserBase
             }
 
             // Stops before reading into the END_BYTE and checksum bytes at the tail.
-            if (index >= content.Length - elem - 1) {
+            if (index >= content.Length - 2) {
                 break;
             }
         }
@@ -152,7 +152,7 @@ public class ParserBase
             var data = ConvertToByte(pair.Value.value, pair.Value.type);
 
             Debug.LogWarning("  | ComposeMessage size " + pair.Value.size + ", value "
-                + pair.Value.value + ", byte[0] "  + data[0] + ", byte length " + data.Length);
+                + pair.Value.value + ", byte[0] "  + data?[0] + ", byte length " + data?.Length);
 
             // Only int, uint, float and short convert; any other type aborts the message.
             if (data == null || data.Length == 0) {
@@ -299,7 +299,8 @@ public class ParserBase
 
         foreach (var pair in _dataType) {
             Debug.LogWarning("ParserBase::SetData() " + pair.Key + " | " + pair.Value.value);
-            this._data[pair.Key] = pair.Value.value;
+            // A 16-byte field is dashed text that no number field can take, so it keeps its default.
+            if (pair.Value.size < 16) this._data[pair.Key] = pair.Value.value;
         }
     }
 

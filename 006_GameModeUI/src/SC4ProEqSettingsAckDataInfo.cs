@@ -17,7 +17,7 @@ public class SC4ProEqSettingsAckDataInfo : DataInfo
     /// The default constructor fixes the message identifier; the overload below lets callers pick
     /// another.
     /// </summary>
-    public SC4ProEqSettingsAckDataInfo() : base(111)
+    public SC4ProEqSettingsAckDataInfo() : base(118)
     {
     }
 

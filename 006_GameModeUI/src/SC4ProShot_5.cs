@@ -40,9 +40,9 @@ public class SC4ProShot_5_DataInfo : DataInfo
             }
             else if (item.Key == "calAngle_C" || item.Key == "calAngle_D")
             {
-                // calAngle_C and calAngle_D are signed, so they keep the sign of the value
-                // returned by HexStringToInt32.
-                int d = (int)VCBLEUtil.HexStringToInt32(item.Value);
+                // calAngle_C and calAngle_D are signed two-byte values, read as Int16 so they keep
+                // their sign.
+                int d = VCBLEUtil.HexStringToInt16(item.Value);
                 typeof( SC4ProShot_5_DataInfo ).GetField(item.Key).SetValue(this, d);
             }
             else
@@ -106,8 +106,7 @@ public class SC4ProShot_5 : ParserBase
             }
             else if (item.Name == "calAngle_C" || item.Name == "calAngle_D")
             {
-                // Two-byte calibration fields; a value near 0xFFFF comes out as a positive int
-                // unless HexStringToInt32 sign-extends it.
+                // Two-byte signed calibration fields.
                 _dataType[item.Name] = new SizeAndValue(2, DEFAULT_VALUE, item.FieldType);
             }
             else 

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 /// <summary>
@@ -30,10 +31,10 @@ public class SC4ProTimeAckDataInfo : DataInfo
         foreach (var item in data)
         {
             // serialNo is the one text field; its hex bytes are turned into a string rather than a
-            // number.
+            // number, put back in wire order since the parser reverses fields as for numbers.
             if (item.Key == "serialNo")
             {
-                string d = VCBLEUtil.HexStringToString(item.Value);
+                string d = new string(VCBLEUtil.HexStringToString(item.Value).Reverse().ToArray());
                 
                 typeof( SC4ProTimeAckDataInfo ).GetField(item.Key).SetValue(this, d);
             }
