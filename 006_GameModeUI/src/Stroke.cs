@@ -3593,7 +3593,7 @@ public abstract class Stroke : IScene
     #endregion
 
     #region GreenAttack
-    public static NewShotDataManager.ResultShotData shotData = new NewShotDataManager.ResultShotData();
+    public static UiResult.ResultShotData shotData = new UiResult.ResultShotData();
     public static NewUIModeSelect.MODE shotMode = NewUIModeSelect.MODE.None;
     protected bool bSecretModeFromShotBeginTime = false;
     protected bool bSecretModeChangeFromShotMoveTime = false;
@@ -3714,7 +3714,7 @@ public abstract class Stroke : IScene
 
         shotData.groundAttribute = Ball.Instance.GroundAttributes;
 
-        NewShotDataManager.I.SetShotMoveEndInfo(shotUnixTime, shotData);
+        UiResult.i.SetShotMoveEndInfo(shotUnixTime, shotData);
     }
 
     public virtual void ShotBound(long shotUnixTime, Vector3 posBound)
