@@ -857,10 +857,14 @@ public class Define
     {
         green,
         Green = green,
+        GREEN = green,
+        GRN = green,
         teeground,
         Tee = teeground,
         fairway,
         FWay = fairway,
+        FAIRWAY = fairway,
+        Fairway = fairway,
         fairway_drivingrange,
         lightrough,
         LightRough = lightrough,
@@ -870,6 +874,7 @@ public class Define
         bunker,
         Sand = bunker,
         common,
+        ETC = common,
         waterhazard,
         Water = waterhazard,
         concrete,       //포장된 곳은 이쪽.
@@ -887,6 +892,7 @@ public class Define
         outofbound_safe,
         Hazard,
         Building,
+        NONE,
     }
 
 

@@ -1,7 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using EasyRoads3Dv3;
-using EasyRoads3D;
 
 public class BallSignScript : MonoBehaviour
 {

@@ -1,4 +1,3 @@
-using Common.Structs;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Cinemachine_DEPRECATED;
 using UnityEngine.Video;
 using static Define;
 using BRAVATIA.Event;

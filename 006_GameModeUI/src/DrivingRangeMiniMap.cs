@@ -1,5 +1,4 @@
 using DG.Tweening;
-using DG.Tweening.Plugins.Core.PathCore;
 using Newtonsoft.Json.Linq;
 using System;
 using System.Collections.Generic;
@@ -7,7 +6,6 @@ using TAssetBundle;
 using UnityEngine;
 using Vectrosity;
 using BRAVATIA.Event;
-using VSE.Loading;
 
 public class DrivingRangeMiniMap : MonoBehaviour
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Xml;
-using Notify;
 using Newtonsoft.Json;
 
 /// <summary>

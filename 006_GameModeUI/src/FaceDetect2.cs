@@ -1,5 +1,4 @@
 using BTM;
-using BTM.TF;
 using UnityEngine;
 using Debug = UnityEngine.Debug;
 using Rect = UnityEngine.Rect;

@@ -1,4 +1,3 @@
-using LogicMessage;
 using System.Security.Cryptography;
 using UnityEngine;
 using BRAVATIA.Event;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using VC.Defines;
 
 public class Item_ScoreCard_NearPin : ScoreCardItem
 {

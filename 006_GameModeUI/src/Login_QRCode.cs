@@ -1,17 +1,11 @@
 using System.Collections;
 using System.Collections.Generic;
 using QRCoder;
-using BestHTTP.SignalRCore;
-using HybridWebSocket;
 using Opencoding.Console;
-using Serilog;
-using Serilog.Core;
-using Serilog.Events;
 using TAssetBundle;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
-using LoggerCnofiguration = Serilog.LoggerConfiguration;
 
 public class Login_QRCode : MonoBehaviour
 {

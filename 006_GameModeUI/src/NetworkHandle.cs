@@ -1,5 +1,4 @@
 using UnityEngine;
-using BestHTTP.SocketIO;
 
 public class NetworkHandle : MonoBehaviour
 {

@@ -1,7 +1,4 @@
 using UnityEngine;
-using ZentetixAPI.Device;
-using ConnectionSteps;
-using Cysharp.Threading.Tasks;
 
 public class NewUIDeviceUpdate : MonoBehaviour
 {

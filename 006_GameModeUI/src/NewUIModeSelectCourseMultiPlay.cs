@@ -1,7 +1,5 @@
 using System;
-using Auto_vcBLE;
 using DG.Tweening;
-using GL_PLAY;
 using System.Linq;
 using System.Collections.Generic;
 using UnityEngine;

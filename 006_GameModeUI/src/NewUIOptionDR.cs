@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using BRAVATIA.Event;
-using BRAVATIA.Util;
 
 /// <summary>
 /// Driving range options for distance and speed units. They are stored in static fields, saved to

@@ -1,5 +1,4 @@
 using UnityEngine;
-using BestHTTP.SocketIO;
 
 [RequireComponent(typeof(PublicHandle))]
 public class PublicConnection : MonoBehaviour

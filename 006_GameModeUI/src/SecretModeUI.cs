@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using BRAVATIA;
-using VC.Defines;
 using BRAVATIA.Event;
 
 

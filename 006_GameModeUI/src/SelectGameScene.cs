@@ -4,9 +4,7 @@ using System.Xml;
 using UnityEngine;
 using static Define;
 using BRAVATIA.Event;
-using VC.Util;
 using GameModeUI;
-using VC.Extension;
 
 
 public class SelectGameScene : MonoBehaviour

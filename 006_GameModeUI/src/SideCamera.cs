@@ -1,4 +1,3 @@
-using Common.Structs;
 using UnityEngine;
 
 /// <summary>

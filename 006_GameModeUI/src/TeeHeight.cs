@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using BRAVATIA.Event;
-using VC.Defines;
 
 public class TeeHeight : MonoBehaviour
 {

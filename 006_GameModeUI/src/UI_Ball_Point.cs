@@ -1,5 +1,4 @@
 using UnityEngine;
-using LogicMessage;
 
 /// <summary>
 /// Ball marker that shows a ready or waiting icon, using a putting variant in putting mode.

@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using LogicMessage;
 
 /// <summary>
 /// Brief notice about a change of ball position; the wording depends on whether this is a tee shot.

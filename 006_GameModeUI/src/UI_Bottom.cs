@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using LogicMessage;
 
 /// <summary>
 /// Base for the bottom bar; subclasses redraw the club display after a club is picked.

@@ -1,4 +1,3 @@
-using LogicMessage;
 using System;
 using UnityEngine;
 using BRAVATIA.Event;

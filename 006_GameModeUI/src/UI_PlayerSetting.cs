@@ -1,8 +1,4 @@
-using BRIROTO;
 using Newtonsoft.Json;
-using Opencoding.CommandHandlerSystem;
-using Opencoding.Commands;
-using Opencoding.Console.Configuration;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using BRAVATIA;
-using VCFixed;
 
 /// <summary>
 /// Lobby panel holding up to six player slots; the fixed playerItemList and playerDataList are kept

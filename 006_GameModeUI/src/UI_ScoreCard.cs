@@ -1,11 +1,6 @@
 using UnityEngine;
 using System;
-using VC.Extension;
 using BRAVATIA.Event;
-using VC.UI;
-using VC.Network;
-using VC.Record;
-using VC.GoogleBrain;
 
 
 /// <summary>

@@ -1,10 +1,8 @@
-using BTM.Event;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
 using BRAVATIA;
 using BRAVATIA.Event;
-using VCFixed;
 
 /// <summary>
 /// First page of game selection, listing game modes keyed by index in modeDataDic.

@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using BRAVATIA;
-using VCFixed;
 
 /// <summary>
 /// Second page, showing the open games of the selected mode, five per page, with animated paging.

@@ -2,9 +2,6 @@
 
 using System.Collections.Generic;
 using BRAVATIA;
-using VC.Enum;
-using VC.Global;
-using VC.Model;
 using UnityEngine;
 
 #endregion

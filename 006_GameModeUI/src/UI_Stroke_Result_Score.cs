@@ -2,7 +2,6 @@
 
 using UnityEngine;
 using BRAVATIA;
-using VC.Enum;
 
 #endregion
 

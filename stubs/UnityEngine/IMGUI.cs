@@ -7,6 +7,11 @@ namespace UnityEngine
         public static Color color { get; set; } = Color.white;
 
         public static void DrawTexture(Rect position, Texture image) { }
+
+        // Nothing is drawn, so an immediate-mode button is never clicked.
+        public static bool Button(Rect position, Texture image) { return false; }
+
+        public static void Label(Rect position, string text, GUIStyle style) { }
     }
 
     public static class GUIUtility

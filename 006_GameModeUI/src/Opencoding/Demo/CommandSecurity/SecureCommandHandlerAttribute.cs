@@ -1,5 +1,4 @@
 using System;
-using Opencoding.CommandHandlers;
 
 namespace Opencoding.Demo.CommandSecurity
 {
