@@ -71,6 +71,7 @@ public class Define
         NiceOn,
         ON = NiceOn,
         NiceShot,
+        NICE_SHOT_YES = NiceShot,
         Nice = NiceShot,
         NicePutting,
         Putting = NicePutting,
@@ -89,26 +90,62 @@ public class Define
     {
         NONE = 0,
         ROUNDING = 1,       // 라운딩
+        ROUND = ROUNDING,
+        Course = ROUNDING,
+        REAL_GOLF = ROUNDING,
+        Game_Real = ROUNDING,
         StrokePlay = ROUNDING,
         DRIVINGRANGE = 2,   // 드라이빙 레인지
+        DrivingRange = DRIVINGRANGE,
+        DRIVING_RANGE = DRIVINGRANGE,
+        RANGE = DRIVINGRANGE,
         GreenAttackRange = 3,
+        GREEN_ATTACK = GreenAttackRange,
         CourseTeeShot = 4,
+        COURSE = CourseTeeShot,
+        TEE = CourseTeeShot,
         Putting = 5,
         Pro = 6,
 		FieldTraining = 7,  // 필드 훈련
+		FIELD_TRAINING = FieldTraining,
 
         Putting_Near = 500,	//방향성
+        PuttingNear = Putting_Near,
         Putting_Stroke = 501,
+        PuttingStroke = Putting_Stroke,
 
         Approach_Near = 510,
+        ApproachNear = Approach_Near,
         Approach_Stroke = 511,
+        ApproachStroke = Approach_Stroke,
 
         NearPin = 512,
         Game_NearPin = NearPin,
         LongDrive = 513,
         Game_LongDrive = LongDrive,
         PVG,
-
+        PRACTICE_A,
+        PRACTICE_B,
+        Common,
+        MODE2,
+        MODE3,
+        MODE4,
+        MODE6,
+        MODE8,
+        Training,
+        Discipline_Ranking,
+        BASIC,
+        Contest,
+        MULTI,
+        PRACTICE,
+        Accuracy,
+        VIRTUAL_GOLF,
+        Game_Practice,
+        Game_VR,
+        Replay,
+        RecordPlay,
+        SwingAnalyze,
+        MinigolfSubmode,
     }
     public enum MainSearchType
     {
@@ -264,15 +301,25 @@ public class Define
     public enum ScoreType // 스코어 타입
     {
         HoleInOne = 0,   // 홀인원
+        HOLEINONE = HoleInOne,
         Albatross,      // 알바트로스
+        ALBATROSS = Albatross,
         Eagle,          // 이글
+        EAGLE = Eagle,
         Birdie,         // 버디
+        BIRDIE = Birdie,
         Par,            // 파
+        PAR = Par,
         Bogey,          // 보기
+        BOGEY = Bogey,
         DoubleBogey,    // 더블보기
+        DOUBLEBOGEY = DoubleBogey,
         TrippleBogey,   // 트리플보기
+        TRIPLEBOGEY = TrippleBogey,
         Quadruple,		//쿼드러플
+        QUADRUPLEBOGEY = Quadruple,
         DoublePar,		//더블파
+        OOPS = DoublePar,
         Ace,
     }
 
@@ -300,9 +347,26 @@ public class Define
 		
     public enum PlayerState {
         TeeShot,
+        TEEOFF = TeeShot,
+        READY = TeeShot,
+        Ready = TeeShot,
+        READY_TO_SHOT = TeeShot,
+        ReadyToShot = TeeShot,
+        Shot = TeeShot,
+        SHOT = TeeShot,
         SecondShot,
+        PLAYING = SecondShot,
         HoleEnd,
         GOAL = HoleEnd,
+        HOLEEND = GOAL,
+        HOLE_OUT = GOAL,
+        INHOLE = GOAL,
+        End = GOAL,
+        Complete = GOAL,
+        ALLDONE = GOAL,
+        SCORE_MAIN = GOAL,
+        GameEndWait = GOAL,
+        Normal,
     }
 
     public enum SoundEffect
@@ -452,8 +516,14 @@ public class Define
     {
         Error = 0,
         Driver = 1,
+        DRIVER = Driver,
+        D_Driver = Driver,
+        W1 = Driver,
+        DR = Driver,
+        W1_pro = Driver,
         Wood2 = 2,
         Wood3 = 3,
+        WD3 = Wood3,
         Wood4 = 4,
         Wood5 = 5,
         Wood6 = 6,
@@ -462,21 +532,35 @@ public class Define
         Wood9 = 9,
         Iron3 = 13,
         Iron4 = 14,
+        IR4 = Iron4,
         Iron5 = 15,
+        IR5 = Iron5,
         Iron6 = 16,
+        IR6 = Iron6,
         Iron7 = 17,
+        IR7 = Iron7,
+        IRON7 = Iron7,
+        IRON_7 = Iron7,
+        I_7Iron = Iron7,
         Iron8 = 18,
+        IR8 = Iron8,
         Iron9 = 19,
+        IR9 = Iron9,
         PW = 20,
         GW = 21,
+        AW = GW,
         SW = 22,
         LW = 23,
         Util2 = 24,
         Util3 = 25,
+        UT3 = Util3,
         Util4 = 26,
+        UT4 = Util4,
         Util5 = 27,
         Util7 = 28,
-        Putter = 30
+        Putter = 30,
+        PUTTER = Putter,
+        X,
     }
 
     /// <summary>
@@ -821,11 +905,19 @@ public class Define
     public enum TeeType
     {
         WHITE=0,
+        White = WHITE,
         RED,
+        Red = RED,
         BLUE,
+        Blue = BLUE,
         BLACK,
+        Black = BLACK,
         GREEN,
         Iron,
+        Gold,
+        Champ,
+        BACK,
+        PEG,
     }
 
     public enum PlayStyle
@@ -845,9 +937,13 @@ public class Define
     public enum WindType
     {
         None,       //바람 없음
+        NONE = None,
         Weak,       //약
+        WEAK = Weak,
         Normal,     //보통
-        Strong      //강
+        NORMAL = Normal,
+        Strong,      //강
+        STRONG = Strong,
     }
 
 
@@ -861,38 +957,63 @@ public class Define
         GRN = green,
         teeground,
         Tee = teeground,
+        TEE_GROUND = Tee,
+        TeeGround = Tee,
         fairway,
         FWay = fairway,
         FAIRWAY = fairway,
         Fairway = fairway,
+        FAIR_WAY = Fairway,
+        FWY = Fairway,
         fairway_drivingrange,
         lightrough,
         LightRough = lightrough,
+        LIGHT_ROUGH = LightRough,
         heavyrough,
         Rough = heavyrough,
+        ROUGH = Rough,
+        HEAVY_ROUGH = Rough,
+        HeavyRough = Rough,
         apron,
+        CONNECTION = apron,
+        Apron = apron,
         bunker,
         Sand = bunker,
+        BUNKER = Sand,
+        Bunker = Sand,
         common,
         ETC = common,
         waterhazard,
         Water = waterhazard,
+        WATER = Water,
         concrete,       //포장된 곳은 이쪽.
         Rock = concrete,
+        STONEWALL = Rock,
+        CONCRETE = Rock,
         holecup,
         outofbound,
         OB = outofbound,
         treetrunk,
         Tree = treetrunk,
+        TREE = Tree,
         treebrush,
         perfect_elasticity,     //완전 반사 처리.
         inelastic,              //비탄성 충돌
         dirtroad,           //비포장
         road,               //포장된
+        CARTPATH = road,
         outofbound_safe,
         Hazard,
+        HAZARD = Hazard,
         Building,
         NONE,
+        PuttingGreen,
+        BRIDGE,
+        PENALTYAREA,
+        OUTLINE,
+        SCREENOUTLINE,
+        TeeHead,
+        BackGround,
     }
 
 

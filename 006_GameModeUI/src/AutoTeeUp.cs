@@ -3,7 +3,6 @@ using System.IO.Ports;
 using UnityEngine;
 using BRAVATIA.Event;
 
-public delegate void OnAutoTeeUpRecvCallback(byte[] buffer, int len);
 
 /// <summary>
 /// Serial driver for the tee-up unit. Frames are STX, command byte, optional ASCII digits, ETX. A

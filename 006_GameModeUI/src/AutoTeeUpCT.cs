@@ -3,7 +3,6 @@ using System.IO.Ports;
 using UnityEngine;
 using BRAVATIA.Event;
 
-public delegate void OnAutoTeeUpRecvCallback_CT(byte[] buffer, int len);
 
 /// <summary>
 /// Variant driver using 'z' start/stop frames and 'M' tee-height replies. Failures go to

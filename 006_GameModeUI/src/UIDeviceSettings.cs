@@ -161,7 +161,7 @@ public class UIDeviceSettings : MonoBehaviour
         objBTN.SetActive(false);
 
         // 업데이트 매니저 시작
-        TELDANOFirmwareManager.I.StartFullUpdateSequence();
+        VSEFirmwareManager.I.StartFullUpdateSequence();
     }
 
     public void UpdateProgressText(string msg)

@@ -42,6 +42,31 @@ namespace sc4_ble
             return "OK.Open: " + deviceName;
         }
 
+        public string SC4_Disconnect_Device()
+        {
+            connectedDevice = null;
+            subscribed = false;
+            return "OK.Close";
+        }
+
+        /// <summary>
+        /// Frames the device sends on a subscribed characteristic: (characteristic UUID, bytes).
+        /// </summary>
+        public event Action<string, byte[]> Notified;
+
+        /// <summary>
+        /// Input side of the simulation: the device sends this frame to the subscriber, as a shot
+        /// or an answer would arrive. False when nothing is subscribed.
+        /// </summary>
+        public bool SC4_Notify(string characteristic, byte[] frame)
+        {
+            var notified = Notified;
+            if (!subscribed || notified == null)
+                return false;
+            notified(characteristic, frame);
+            return true;
+        }
+
         public string SC4_GetServiceList()
         {
             if (connectedDevice == null)
