@@ -53,7 +53,7 @@ public class UIInput : MonoBehaviour
 
 public class UIProgressBar : MonoBehaviour
 {
-    private float valueAmount = 1f;
+    private float valueAmount;
 
     public Transform thumb;
     public UIWidget backgroundWidget;

@@ -42,13 +42,7 @@ public class UIWidget : UIRect
 
 public class UILabel : UIWidget
 {
-    private string textValue = string.Empty;
-
-    public string text
-    {
-        get { return textValue; }
-        set { textValue = value ?? string.Empty; }
-    }
+    public string text { get; set; } = string.Empty;
 
     public int fontSize { get; set; } = 16;
     public int spacingY { get; set; }
@@ -58,7 +52,8 @@ public class UILabel : UIWidget
     // The natural size of the text: fontSize per character and per line (no font metrics here).
     public void AssumeNaturalSize()
     {
-        string[] lines = (supportEncoding ? NGUIText.StripSymbols(textValue) : textValue).Split('\n');
+        string shown = text ?? string.Empty;
+        string[] lines = (supportEncoding ? NGUIText.StripSymbols(shown) : shown).Split('\n');
         int longest = 0;
         foreach (string line in lines)
         {
