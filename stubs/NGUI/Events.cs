@@ -11,6 +11,22 @@ public class EventDelegate
 
     public EventDelegate(Callback call) { callback = call; }
 
+    // The form a scene holds: a method of a script by name, with the arguments set in the scene
+    // (for example the button's object for a handler that takes a GameObject).
+    public EventDelegate(MonoBehaviour target, string methodName, params object[] arguments)
+    {
+        callback = () =>
+        {
+            System.Reflection.MethodInfo m = target == null ? null : Engine.Method(target.GetType(), methodName, arguments.Length);
+            if (m == null)
+            {
+                Debug.LogError("EventDelegate: " + methodName + " not found");
+                return;
+            }
+            Engine.Call(target, m, arguments);
+        };
+    }
+
     public bool oneShot { get; set; }
     public bool isValid => callback != null;
 
