@@ -244,6 +244,15 @@ public class UIWrapContent : MonoBehaviour
         }
     }
 
+    // While enabled, items wrap as the scroll view moves.
+    private void LateUpdate()
+    {
+        if (items.Count > 0)
+        {
+            WrapContent();
+        }
+    }
+
     private void Initialize(Transform t, int wrapIndex)
     {
         onInitializeItem?.Invoke(t.gameObject, wrapIndex, Mathf.RoundToInt(t.localPosition.y / itemSize));
