@@ -27,12 +27,9 @@ public class EventDelegate
         };
     }
 
-    public bool oneShot { get; set; }
-    public bool isValid => callback != null;
-
     public void Execute() { callback?.Invoke(); }
 
-    // Runs each delegate of the list in order; one-shot delegates are removed after their run.
+    // Runs each delegate of the list in order.
     public static void Execute(List<EventDelegate> list)
     {
         if (list == null)
@@ -41,15 +38,7 @@ public class EventDelegate
         }
         foreach (EventDelegate del in list.ToArray())
         {
-            if (del == null)
-            {
-                continue;
-            }
-            del.Execute();
-            if (del.oneShot)
-            {
-                list.Remove(del);
-            }
+            del?.Execute();
         }
     }
 
@@ -141,7 +130,6 @@ public class UIEventListener : MonoBehaviour
     public delegate void VoidDelegate(GameObject go);
     public delegate void BoolDelegate(GameObject go, bool state);
     public delegate void VectorDelegate(GameObject go, Vector2 delta);
-    public delegate void ObjectDelegate(GameObject go, GameObject obj);
 
     public VoidDelegate onClick;
     public BoolDelegate onPress;
