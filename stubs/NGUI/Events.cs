@@ -11,12 +11,25 @@ public class EventDelegate
 
     public EventDelegate(Callback call) { callback = call; }
 
-    public bool oneShot { get; set; }
-    public bool isValid => callback != null;
+    // The form a scene holds: a method of a script by name, with the arguments set in the scene
+    // (for example the button's object for a handler that takes a GameObject).
+    public EventDelegate(MonoBehaviour target, string methodName, params object[] arguments)
+    {
+        callback = () =>
+        {
+            System.Reflection.MethodInfo m = target == null ? null : Engine.Method(target.GetType(), methodName, arguments.Length);
+            if (m == null)
+            {
+                Debug.LogError("EventDelegate: " + methodName + " not found");
+                return;
+            }
+            Engine.Call(target, m, arguments);
+        };
+    }
 
     public void Execute() { callback?.Invoke(); }
 
-    // Runs each delegate of the list in order; one-shot delegates are removed after their run.
+    // Runs each delegate of the list in order.
     public static void Execute(List<EventDelegate> list)
     {
         if (list == null)
@@ -25,15 +38,7 @@ public class EventDelegate
         }
         foreach (EventDelegate del in list.ToArray())
         {
-            if (del == null)
-            {
-                continue;
-            }
-            del.Execute();
-            if (del.oneShot)
-            {
-                list.Remove(del);
-            }
+            del?.Execute();
         }
     }
 
@@ -125,7 +130,6 @@ public class UIEventListener : MonoBehaviour
     public delegate void VoidDelegate(GameObject go);
     public delegate void BoolDelegate(GameObject go, bool state);
     public delegate void VectorDelegate(GameObject go, Vector2 delta);
-    public delegate void ObjectDelegate(GameObject go, GameObject obj);
 
     public VoidDelegate onClick;
     public BoolDelegate onPress;
