@@ -1722,7 +1722,7 @@ public class Ball : MonoBehaviour
     /// </summary>
     /// <param name="_position">공을 배치할 위치</param>
     /// <param name="autoMoveToGround">true : 공중에 배치 후 수직으로 땅으로 내림. false : 공중에서 자유낙하(낙하 스피드는 0)</param>
-    public void DropTheBall(Vector3 _position, bool autoMoveToGround)
+    public void DropTheBall(Vector3 _position, bool autoMoveToGround = false)
     {
         if (autoMoveToGround)
         {

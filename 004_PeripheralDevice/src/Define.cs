@@ -22,6 +22,7 @@ public class Define
     /// </summary>
     static readonly float inv255 = 1.0f / 255.0f;
     public static readonly int maxPlayerCount = 6;
+    public static float nowSlopeOfIP; // loft angle of the current shot, set by Stroke
     public static int ScreenRenderTextureWidth = 1536;
 	public static int ScreenRenderTextureHeight = 768;
 	public static TextureFormat ScreenTextureFormat = TextureFormat.ARGB32;
@@ -146,6 +147,12 @@ public class Define
         RecordPlay,
         SwingAnalyze,
         MinigolfSubmode,
+        GameSpeedPutt,
+        GameSpeedPuttVs,
+    }
+    public enum GolfType
+    {
+        DailyPar3Golf,
     }
     public enum MainSearchType
     {

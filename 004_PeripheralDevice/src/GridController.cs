@@ -67,7 +67,7 @@ public class GridController : MonoBehaviour
         Show(vStartPos, vEndPos, vHolePos, bGreen);
     }
 
-    public void Show(Vector3 vStartPos, Vector3 vEndPos, Vector3 vHolePos, bool bGreen)
+    public void Show(Vector3 vStartPos, Vector3 vEndPos, Vector3 vHolePos, bool bGreen = false)
     {
         bIsShow = true;
         this.gameObject.SetActive(true);

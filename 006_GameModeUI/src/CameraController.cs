@@ -519,7 +519,7 @@ public class CameraController : MonoBehaviour
     Vector3 currentVel = Vector3.zero;
 
 
-    public void StartFollowBall(Vector3 holeTarget, bool bNiceShot)
+    public void StartFollowBall(Vector3 holeTarget, bool bNiceShot = false)
     {
         if (ball == null)
             ball = Ball.Instance;
@@ -1017,7 +1017,7 @@ public class CameraController : MonoBehaviour
         ScreenLog.i.Log2("L:" + CameraBallToCameraLengthEdit_Range.ToString() + "  H:" + CameraHeightEdit_Range.ToString() + "  B Up:" + CameraLookAtEdit_Range.ToString());
     }
 
-    public void StartFollowBallDrivingRange(Vector3 _holeTarget, bool _bNiceShot)
+    public void StartFollowBallDrivingRange(Vector3 _holeTarget, bool _bNiceShot = false)
     {
         if (ball == null)
             ball = Ball.Instance;

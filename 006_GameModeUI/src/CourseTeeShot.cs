@@ -441,7 +441,7 @@ public class CourseTeeShot : Stroke
         {
             Vector3 groundPos = ballPos;
             // 그라운드에 붙어있는 매시의 높이로 티 위치를 변경한다.
-            if (Ball.Instance.TryGetGroundPosition(ballPos, out groundPos))
+            if (Ball.Instance.TryGetGroundPosition(ballPos, ref groundPos))
             {
                 // The tee is set on the mesh surface when one is found under the position;
                 // otherwise it stays at the raw position.

@@ -440,7 +440,7 @@ public class DrivingRange : Stroke
 
             Vector3 groundPos = Vector3.zero;
             //ray orign Y늘림
-            if (Ball.Instance.TryGetGroundPosition(ballPos, out groundPos))
+            if (Ball.Instance.TryGetGroundPosition(ballPos, ref groundPos))
             {
                 // Only the height is taken from the ground hit; x and z keep the tee position.
                 // With no hit, the tee height is used.
@@ -501,7 +501,7 @@ public class DrivingRange : Stroke
         {
             Vector3 groundPos = ballPos;
             // 그라운드에 붙어있는 매시의 높이로 티 위치를 변경한다.
-            if (Ball.Instance.TryGetGroundPosition(ballPos, out groundPos))
+            if (Ball.Instance.TryGetGroundPosition(ballPos, ref groundPos))
             {
                 teeController.SetPosition(groundPos);
             }

@@ -453,7 +453,7 @@ public class DrivingRangeCourse : Stroke
 
         ballTailController.SetTrailRendererEnabled(false);
 
-        HWSensor.Instance.SetClubType(PlayerInfo.Instance.GetClubType());
+        HWSensor.Instance.SetClubType(PlayerInfo.Instance.GetClubType(RoundInfo.Instance.NowPlayer));
 
         Ball.Instance.ChangeMaterial(this.RoundInfo.NowPlayer);
 

@@ -147,7 +147,7 @@ public class FieldTrainingManager : MonoBehaviour
         
         Vector3 v;
 
-        if (NewUIOptionDR.Meter_Yard == NewUIOptionDR.E_distance_Meter_Yard.Meter)
+        if (NewUIOptionDR.Meter_Yard == NewUIOptionDR.MeterYard.Meter)
         {
             v = this.childMeter[(int)index].transform.position;
         }

@@ -522,7 +522,7 @@ public class FieldTrainingRange : Stroke
 
             Vector3 start = new Vector3(localPosition.x, localPosition.y + height, localPosition.z);
 
-            PlayerInfo.SetBallPosition(playerIdx, start, true);
+            PlayerInfo.SetBallPosition(playerIdx, start);
             PlayerInfo.SetRemainDistance(playerIdx, GetDistanceToNowHolecup(start));
 
             PlayerInfo.SetStartShotPosition(playerIdx, start);
@@ -643,7 +643,7 @@ public class FieldTrainingRange : Stroke
 
         if (fishManager != null)
         {
-            fishManager.ActiveFished(PlayerInfo.Instance.GetBallPosition(RoundInfo.Instance.NowPlayer));
+            fishManager.ActiveFished(PlayerInfo.Instance.GetBallPosition(RoundInfo.Instance.NowPlayer), 200f);
         }
 
         ReadyToShotCustom();

@@ -221,7 +221,7 @@ public class GameSystem : Singleton<GameSystem>
     {
         exitGameCallback = callback;
     }
-    public void ExitGame(bool bPlayAllRound)
+    public void ExitGame(bool bPlayAllRound = false)
     {
         // Logging happens before the exit callback so the exit is recorded even if the callback
         // tears the scene down.

@@ -133,7 +133,7 @@ public class GreenPuttingDummyRoot : MonoBehaviour {
         Vector3 ret;
         // The same index selects either the meter spot or the yard spot, depending on the unit
         // option. This throws if it is beyond the list.
-        if( UiOptionDR.Meter_Yard == Define.OptionMeterYard.Meter )
+        if( UiOptionDR.Meter_Yard == UiOptionDR.MeterYard.Meter )
         {
             ret = childMeter[index].transform.position;
         }

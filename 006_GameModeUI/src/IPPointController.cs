@@ -115,7 +115,7 @@ public class IPPointController : MonoBehaviour
         var pos = ipPos;
 
         // pos starts as ipPos, and the out parameter then overwrites it with the terrain position.
-        Ball.Instance.TryGetPositionOnTerrain(ipPos, out pos);
+        Ball.Instance.TryGetPositionOnTerrain(ipPos, ref pos);
 
         SetScale(scale);
         SetPosition(pos);

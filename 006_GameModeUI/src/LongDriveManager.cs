@@ -37,7 +37,7 @@ public class LongDriveManager : Stroke
 			TeeType teeType = PlayerInfo.Instance.GetTeeType(playerIdx);
             Vector3 teePos = GetNowTeePosition(teeType);
 			Vector3 gPos = Vector3.zero;
-			if (Ball.Instance.TryGetGroundPosition(teePos, out gPos, 10.0f))
+			if (Ball.Instance.TryGetGroundPosition(teePos, ref gPos, 10.0f))
 			{
 				teePos.y = gPos.y;
 			}

@@ -92,8 +92,8 @@ public class UI_Basic_Bottom : UI_Bottom
     /// </summary>
     private void Start()
     {
-        if (RoundInfo.Instance.GameMode == Define.Mode.GameSpeedPutt
-            || RoundInfo.Instance.GameMode == Define.Mode.GameSpeedPuttVs)
+        if (RoundInfo.Instance.GameMode == Define.GameMode.GameSpeedPutt
+            || RoundInfo.Instance.GameMode == Define.GameMode.GameSpeedPuttVs)
         {
             clubBtnCol.enabled = false;
         }

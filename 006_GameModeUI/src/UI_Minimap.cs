@@ -503,7 +503,7 @@ public class UI_Minimap : IGUI
 			Vector3 onTerrain = worldPos;
 			// If the map point does not resolve to terrain, the code falls through to the
 			// out-of-map branch.
-			if(Ball.Instance.TryGetPositionOnTerrain(worldPos, out onTerrain))
+			if(Ball.Instance.TryGetPositionOnTerrain(worldPos, ref onTerrain))
 			{
                 float _ipHeightUI = UtilUnit.GetRangeUI(ipHeight);
                 string _ipHeightText1 = string.Format("{0:+0.0;-0.0;0.0}", _ipHeightUI);

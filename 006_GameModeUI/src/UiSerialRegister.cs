@@ -2,6 +2,7 @@ using UnityEngine;
 using System;
 using System.Diagnostics;
 using System.Runtime.InteropServices;
+using Debug = UnityEngine.Debug;
 
 /// <summary>
 /// Serial and licence key entry. Four key columns are joined into one key, and only values the

@@ -6,6 +6,9 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public float fieldOfView { get; set; } = 60f;
+        public Matrix4x4 projectionMatrix { get; set; } = Matrix4x4.identity;
+        public DepthTextureMode depthTextureMode { get; set; }
+        public int targetDisplay { get; set; }
         public bool orthographic { get; set; }
         public float orthographicSize { get; set; } = 5f;
         public float nearClipPlane { get; set; } = 0.3f;

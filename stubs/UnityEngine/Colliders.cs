@@ -7,6 +7,7 @@ namespace UnityEngine
     {
         public bool enabled { get; set; } = true;
         public bool isTrigger { get; set; }
+        public PhysicMaterial material { get; set; } = new PhysicMaterial();
 
         internal Rigidbody AttachedRigidbody => GetComponentInParent<Rigidbody>();
 

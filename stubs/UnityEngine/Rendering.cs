@@ -45,6 +45,7 @@ namespace UnityEngine
         public Color GetColor(string name) { return values.TryGetValue(name, out object v) && v is Color c ? c : Color.white; }
         public Texture GetTexture(string name) { return values.TryGetValue(name, out object v) ? v as Texture : null; }
         public bool SetPass(int pass) { return true; }
+        public int renderQueue { get; set; } = 2000;
     }
 
     public class Texture : Object
@@ -68,6 +69,10 @@ namespace UnityEngine
         }
 
         public Color[] GetPixels() { return (Color[])pixels.Clone(); }
+        public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
+
+        // Image bytes are not decoded here: the texture keeps its size and pixels.
+        public bool LoadImage(byte[] data) { return data != null && data.Length > 0; }
         public void SetPixels(Color[] colors) { SetPixels(0, 0, width, height, colors); }
 
         public void SetPixels(int x, int y, int blockWidth, int blockHeight, Color[] colors)

@@ -10,6 +10,7 @@ namespace UnityEngine.UI
     public class RawImage : MonoBehaviour
     {
         public Texture texture { get; set; }
+        public Rect uvRect { get; set; } = new Rect(0f, 0f, 1f, 1f);
         public Color color { get; set; } = Color.white;
     }
 }
