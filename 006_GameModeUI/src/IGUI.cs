@@ -19,6 +19,9 @@ public abstract class IGUI : MonoBehaviour
     private Action closeStartCallback;
     private Action closeEndCallback;
 
+    // Keypad keys this screen answers while it is shown.
+    private readonly Dictionary<AutoTee.KeyType, Action> keypad = new Dictionary<AutoTee.KeyType, Action>();
+
     public GUIManager.UIType GetUIType()
     {
         return uiType;
@@ -30,6 +33,19 @@ public abstract class IGUI : MonoBehaviour
 
     public virtual void Init()
     {
+    }
+
+    // The key's callback is pushed on the keypad each time the screen shows; the screen removes it
+    // when it closes.
+    protected void SetKeypad(AutoTee.KeyType key, Action callback)
+    {
+        keypad[key] = callback;
+    }
+
+    private void PushKeypad()
+    {
+        foreach (var pair in keypad)
+            AutoTee.AddInputCallback(pair.Key, pair.Value);
     }
 
     // The first callback runs when the screen starts to open, the second when its animations end.
@@ -49,6 +65,7 @@ public abstract class IGUI : MonoBehaviour
     public void ShowGUI()
     {
         gameObject.SetActive(true);
+        PushKeypad();
         openStartCallback?.Invoke();
         PlayAnimations(showUIAnim, () => openEndCallback?.Invoke());
     }
@@ -56,6 +73,7 @@ public abstract class IGUI : MonoBehaviour
     public void ShowGUIImmediately()
     {
         gameObject.SetActive(true);
+        PushKeypad();
         openStartCallback?.Invoke();
         openEndCallback?.Invoke();
     }
