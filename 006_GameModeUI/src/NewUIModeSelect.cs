@@ -12,10 +12,12 @@ public class NewUIModeSelect : MonoBehaviour
 	{
 		None			= 0,
 		DravingRange	= 1,
+		DistanceRange	= DravingRange,
 		GreenAttack		= 2,
 		CoursTeeShot	= 3,
 		Course			= 4,
 		Putting			= 5,
+		PuttingRange	= Putting,
 		Pro				= 6,
 		FieldTraining	= 7,
 	}

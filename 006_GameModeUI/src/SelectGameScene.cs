@@ -152,7 +152,7 @@ public class SelectGameScene : MonoBehaviour
             XMLBase xmlBase = XMLBase.LoadFile(path);
 
             CCData ccData = new CCData();
-            ccData.countryCode = (CountryCode)xmlBase.GetInt("CCInfo/CountryCode", 0);
+            ccData.countryCode = (Define.CountryCode)xmlBase.GetInt("CCInfo/CountryCode", 0);
             ccData.ccNameKey = xmlBase.GetString("CCInfo/CCName", null);
             ccData.ccNameText = TextLoader.Get(xmlBase.GetInt("CCInfo/Text", 0));
             ccData.ccLevel = xmlBase.GetInt("CCInfo/Level", 0);

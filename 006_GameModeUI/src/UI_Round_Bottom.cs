@@ -67,7 +67,7 @@ public class UI_Round_Bottom : UI_Bottom
     private void Start()
     {
         // The club button is not clickable in these two modes.
-        if (RoundInfo.Instance.GameMode == GameMode.PlayGround || RoundInfo.Instance.GameMode == GameMode.Dolls)
+        if (RoundInfo.Instance.GameMode == Define.GameMode.PlayGround || RoundInfo.Instance.GameMode == Define.GameMode.Dolls)
         {
             clubBtnCol.enabled = false;
 
@@ -190,6 +190,6 @@ public class UI_Round_Bottom : UI_Bottom
     private void ActiveTeeIcon()
     {
         // The tee icon depends on the round's club, not the sensor club read above.
-        teeIcon.SetActive(RoundInfo.Instance.NowClubTypeZentetix == Define.ClubTypeZentetix.DRIVER);
+        teeIcon.SetActive(HWSensor.Instance.nowClubType == Define.ClubTypeZentetix.DRIVER);
     }
 }

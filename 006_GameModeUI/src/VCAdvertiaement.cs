@@ -108,7 +108,7 @@ public class VCAdvertiaement : MonoBehaviour
             Debug.Log("imageListData: " + textData);
 
             // Lines are split on '\n' only, so a "\r\n" index leaves a trailing '\r' on each name.
-            string[] splitByName = textData.Split('\n', System.StringSplitOptions.None);
+            string[] splitByName = textData.Split(new[] { '\n' }, System.StringSplitOptions.None);
 
             // 파일 개수만큼 리스트에 파일명 부터 저장하고 텍스처 다운로드(Coroutine) 로 전환, 텍스처 다운로드 완료 후 리스트에 저장 
             string strNameList = image_url;

@@ -189,7 +189,7 @@ public class VCHttp : MonoBehaviour
         // The log file is deleted with a delay of 2.
         LogText.i.DeleteLogFile(2f);
 
-        UiRoot.ShowUI(UiRoot.UI.Notice, show: true);
+        UiRoot.ShowUI(UiRoot.UI.Notice, hideAll: true);
         UiNotice.i.ShowMessageEndGame();
 
         UiCourseScoreCard.i.Hide();
@@ -461,7 +461,7 @@ public class VCHttp : MonoBehaviour
                     UserDataModel.userSpeed = res.speedUnit;
                     UiOptionDR.i.ChangeUnit(true);
 
-                    UiRoot.ShowUI( UiRoot.UI.Login, show: true );
+                    UiRoot.ShowUI( UiRoot.UI.Login, hideAll: true );
                     UiLogin.i.btnLogIn();
                 }
                 else

@@ -10,6 +10,7 @@ namespace UnityEngine
 
         // Nothing is drawn, so an immediate-mode button is never clicked.
         public static bool Button(Rect position, Texture image) { return false; }
+        public static bool Button(Rect position, string text) { return false; }
 
         public static void Label(Rect position, string text, GUIStyle style) { }
     }

@@ -101,6 +101,7 @@ namespace UnityEngine
 
     public class Renderer : Component
     {
+        public int GetEntityId() { return GetInstanceID(); }
         private Material shared;
         private bool sharedSet, instanced;
 

@@ -72,6 +72,9 @@ namespace UnityEngine
         public string playingState { get; private set; }
 
         public void Play(string stateName) { playingState = stateName; }
+        public void Play(int stateNameHash) { playingState = stateNameHash.ToString(); }
+
+        public static int StringToHash(string name) { return name == null ? 0 : name.GetHashCode(); }
     }
 
     // Clips are not played here: Play marks the animation as playing until Stop.
@@ -115,8 +118,16 @@ namespace UnityEngine
         public bool SimpleMove(Vector3 speed) { transform.position += new Vector3(speed.x, 0f, speed.z) * Time.deltaTime; return true; }
     }
 
+    public struct WebCamDevice
+    {
+        public string name { get; set; }
+    }
+
     public class WebCamTexture : Texture
     {
+        // The stand-in has no cameras.
+        public static WebCamDevice[] devices { get; } = new WebCamDevice[0];
+
         public bool isPlaying { get; private set; }
 
         public void Play() { isPlaying = true; }

@@ -496,6 +496,7 @@ namespace UnityEngine
 
         public void AddField(string fieldName, string value) { fields.Add(new KeyValuePair<string, string>(fieldName, value ?? string.Empty)); }
         public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString()); }
+        public void AddField(string fieldName, string value, System.Text.Encoding e) { AddField(fieldName, value); }
 
         public void AddBinaryData(string fieldName, byte[] contents, string fileName = null, string mimeType = null)
         {
