@@ -73,8 +73,8 @@ public class BallLineManager : MonoBehaviour
         {
             for (int j = 0; j < drLineV3[i].Count; j++)
             {
-                drLineV3[j].Clear();
-                drLineRadius[j].Clear();
+                drLineV3[i].Clear();
+                drLineRadius[i].Clear();
             }
         }
         drLineV3.Clear();
@@ -92,8 +92,8 @@ public class BallLineManager : MonoBehaviour
         {
             for (int j = 0; j < drLineV3[i].Count; j++)
             {
-                drLineV3[j].Clear();
-                drLineRadius[j].Clear();
+                drLineV3[i].Clear();
+                drLineRadius[i].Clear();
             }
         }
         drLineV3.Clear();

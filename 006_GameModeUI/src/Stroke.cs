@@ -223,7 +223,7 @@ public abstract class Stroke : IScene
 
         Invoke("InvokeUIShow", 0.5f);
 		
-		Time.timeScale = (float)VSE_Setting.i.vse_data.playSpeed;
+		Time.timeScale = new float[] { 1.5f, 2f, 3f }[VSE_Setting.i.vse_data.playSpeed]; // 0:1.5배, 1:2배, 2:3배
     }
 
     void InvokeUIShow()
