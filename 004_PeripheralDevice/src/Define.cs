@@ -22,6 +22,7 @@ public class Define
     /// </summary>
     static readonly float inv255 = 1.0f / 255.0f;
     public static readonly int maxPlayerCount = 6;
+    public static float nowSlopeOfIP; // loft angle of the current shot, set by Stroke
     public static int ScreenRenderTextureWidth = 1536;
 	public static int ScreenRenderTextureHeight = 768;
 	public static TextureFormat ScreenTextureFormat = TextureFormat.ARGB32;
@@ -71,6 +72,7 @@ public class Define
         NiceOn,
         ON = NiceOn,
         NiceShot,
+        NICE_SHOT_YES = NiceShot,
         Nice = NiceShot,
         NicePutting,
         Putting = NicePutting,
@@ -89,26 +91,70 @@ public class Define
     {
         NONE = 0,
         ROUNDING = 1,       // 라운딩
+        ROUND = ROUNDING,
+        Course = ROUNDING,
+        REAL_GOLF = ROUNDING,
+        Game_Real = ROUNDING,
         StrokePlay = ROUNDING,
         DRIVINGRANGE = 2,   // 드라이빙 레인지
+        DrivingRange = DRIVINGRANGE,
+        DRIVING_RANGE = DRIVINGRANGE,
+        RANGE = DRIVINGRANGE,
         GreenAttackRange = 3,
+        GREEN_ATTACK = GreenAttackRange,
         CourseTeeShot = 4,
+        COURSE = CourseTeeShot,
+        TEE = CourseTeeShot,
         Putting = 5,
         Pro = 6,
 		FieldTraining = 7,  // 필드 훈련
+		FIELD_TRAINING = FieldTraining,
 
         Putting_Near = 500,	//방향성
+        PuttingNear = Putting_Near,
         Putting_Stroke = 501,
+        PuttingStroke = Putting_Stroke,
 
         Approach_Near = 510,
+        ApproachNear = Approach_Near,
         Approach_Stroke = 511,
+        ApproachStroke = Approach_Stroke,
 
         NearPin = 512,
         Game_NearPin = NearPin,
         LongDrive = 513,
         Game_LongDrive = LongDrive,
         PVG,
-
+        PRACTICE_A,
+        PRACTICE_B,
+        Common,
+        MODE2,
+        MODE3,
+        MODE4,
+        MODE6,
+        MODE8,
+        Training,
+        Discipline_Ranking,
+        BASIC,
+        Contest,
+        MULTI,
+        PRACTICE,
+        Accuracy,
+        VIRTUAL_GOLF,
+        Game_Practice,
+        Game_VR,
+        Replay,
+        RecordPlay,
+        SwingAnalyze,
+        MinigolfSubmode,
+        GameSpeedPutt,
+        GameSpeedPuttVs,
+        PlayGround,
+        Dolls,
+    }
+    public enum GolfType
+    {
+        DailyPar3Golf,
     }
     public enum MainSearchType
     {
@@ -264,15 +310,25 @@ public class Define
     public enum ScoreType // 스코어 타입
     {
         HoleInOne = 0,   // 홀인원
+        HOLEINONE = HoleInOne,
         Albatross,      // 알바트로스
+        ALBATROSS = Albatross,
         Eagle,          // 이글
+        EAGLE = Eagle,
         Birdie,         // 버디
+        BIRDIE = Birdie,
         Par,            // 파
+        PAR = Par,
         Bogey,          // 보기
+        BOGEY = Bogey,
         DoubleBogey,    // 더블보기
+        DOUBLEBOGEY = DoubleBogey,
         TrippleBogey,   // 트리플보기
+        TRIPLEBOGEY = TrippleBogey,
         Quadruple,		//쿼드러플
+        QUADRUPLEBOGEY = Quadruple,
         DoublePar,		//더블파
+        OOPS = DoublePar,
         Ace,
     }
 
@@ -300,9 +356,26 @@ public class Define
 		
     public enum PlayerState {
         TeeShot,
+        TEEOFF = TeeShot,
+        READY = TeeShot,
+        Ready = TeeShot,
+        READY_TO_SHOT = TeeShot,
+        ReadyToShot = TeeShot,
+        Shot = TeeShot,
+        SHOT = TeeShot,
         SecondShot,
+        PLAYING = SecondShot,
         HoleEnd,
         GOAL = HoleEnd,
+        HOLEEND = GOAL,
+        HOLE_OUT = GOAL,
+        INHOLE = GOAL,
+        End = GOAL,
+        Complete = GOAL,
+        ALLDONE = GOAL,
+        SCORE_MAIN = GOAL,
+        GameEndWait = GOAL,
+        Normal,
     }
 
     public enum SoundEffect
@@ -314,6 +387,7 @@ public class Define
         IRON,
         Shot_Iron = IRON,
         PUTTING,
+        SWING_PUTTER = PUTTING,
         Shot_Putting = PUTTING,
         SAND,
         Shot_Sand = SAND,
@@ -342,8 +416,10 @@ public class Define
         BALLSAND3,
         Ground_Sand3 = BALLSAND3,
         HOLECUP,
+        HOLEIN = HOLECUP,
         Ground_Flag = HOLECUP,
         WATER,
+        BOUND_WATER = WATER,
         Ground_Water = WATER,
         BALLBRUSH,
         Ground_Light_Rough = BALLBRUSH,
@@ -355,6 +431,24 @@ public class Define
         Etc_Miss2 = MISS2,
         Click,
         Ui_Click = Click,
+        SWING_FULL,
+        SWING_LONG,
+        SWING_SHORT,
+        BOUND_GRASS_HARD,
+        BOUND_GRASS_MID,
+        BOUND_GRASS_SOFT,
+        BOUND_PUTTER_HARD,
+        BOUND_PUTTER_SOFT,
+        BOUND_SOIL_HARD,
+        BOUND_SOIL_MID,
+        BOUND_SOIL_SOFT,
+        BOUND_TREE,
+        BOUND_WALL_HARD,
+        BOUND_WALL_MID,
+        BOUND_WALL_SOFT,
+        BOUND_WOOD,
+        Cheer,
+        Cheer_Byebye,
     }
 
     public enum CCType
@@ -379,7 +473,9 @@ public class Define
     {
         CAMERA_MODE_ERROR,
         CAMERA_MODE_FRONT,
-        CAMERA_MODE_NORMAL
+        CAMERA_MODE_NORMAL,
+        None,
+        NoDelay,
     }
 
    
@@ -452,31 +548,150 @@ public class Define
     {
         Error = 0,
         Driver = 1,
+        LD = Driver,
+        CLUB_WOOD_1 = Driver,
+        DRIVER = Driver,
+        D_Driver = Driver,
+        W1 = Driver,
+        DR = Driver,
+        W1_pro = Driver,
         Wood2 = 2,
+        CLUB_WOOD_2 = Wood2,
+        _2W = Wood2,
         Wood3 = 3,
+        CLUB_WOOD_3 = Wood3,
+        _3W = Wood3,
+        W_3 = Wood3,
+        W3 = Wood3,
+        WD3 = Wood3,
         Wood4 = 4,
+        CLUB_WOOD_4 = Wood4,
+        _4W = Wood4,
+        W_4 = Wood4,
+        W4 = Wood4,
         Wood5 = 5,
+        CLUB_WOOD_5 = Wood5,
+        _5W = Wood5,
+        W_5 = Wood5,
+        W5 = Wood5,
         Wood6 = 6,
+        _6W = Wood6,
+        W6 = Wood6,
         Wood7 = 7,
+        CLUB_WOOD_7 = Wood7,
+        _7W = Wood7,
+        W_7 = Wood7,
+        W7 = Wood7,
         Wood8 = 8,
         Wood9 = 9,
+        CLUB_WOOD_9 = Wood9,
+        W_9 = Wood9,
         Iron3 = 13,
+        CLUB_IRON_3 = Iron3,
+        _3I = Iron3,
+        I_3 = Iron3,
+        I3 = Iron3,
         Iron4 = 14,
+        CLUB_IRON_4 = Iron4,
+        _4I = Iron4,
+        I_4 = Iron4,
+        I4 = Iron4,
+        IR4 = Iron4,
         Iron5 = 15,
+        CLUB_IRON_5 = Iron5,
+        _5I = Iron5,
+        I_5 = Iron5,
+        I5 = Iron5,
+        IR5 = Iron5,
         Iron6 = 16,
+        CLUB_IRON_6 = Iron6,
+        _6I = Iron6,
+        I_6 = Iron6,
+        I6 = Iron6,
+        IR6 = Iron6,
         Iron7 = 17,
+        CLUB_IRON_7 = Iron7,
+        _7I = Iron7,
+        I_7 = Iron7,
+        I7 = Iron7,
+        IR7 = Iron7,
+        IRON7 = Iron7,
+        IRON_7 = Iron7,
+        I_7Iron = Iron7,
         Iron8 = 18,
+        _8I = Iron8,
+        I_8 = Iron8,
+        I8 = Iron8,
+        IR8 = Iron8,
         Iron9 = 19,
+        CLUB_IRON_9 = Iron9,
+        _9I = Iron9,
+        I9 = Iron9,
+        IR9 = Iron9,
         PW = 20,
         GW = 21,
+        CLUB_WEDGE_52 = GW,
+        AW = GW,
         SW = 22,
+        CLUB_WEDGE_56 = SW,
+        WEDGE = SW,
         LW = 23,
+        CLUB_WEDGE_LOB = LW,
         Util2 = 24,
+        _2U = Util2,
+        U2 = Util2,
         Util3 = 25,
+        _3U = Util3,
+        U3 = Util3,
+        UT3 = Util3,
         Util4 = 26,
+        _4U = Util4,
+        U4 = Util4,
+        UT4 = Util4,
         Util5 = 27,
+        _5U = Util5,
+        U5 = Util5,
         Util7 = 28,
-        Putter = 30
+        U7 = Util7,
+        Putter = 30,
+        CLUB_PUTTER = Putter,
+        PAT = Putter,
+        PUTTER = Putter,
+        X,
+        CLUB_IRON_2,
+        I_2,
+        CLUB_UT_L,
+        CLUB_UT_L2,
+        CLUB_WEDGE_56b,
+        W_15,
+        W_17,
+        W_19,
+        _1U,
+        CW,
+        DW,
+        EW,
+        FW,
+        DOVER,
+        GREENDRIVER,
+        Iron,
+        D,
+        D3,
+        D4,
+        D5,
+        D7,
+        D9,
+        D11,
+        D13,
+        D15,
+        Fe1,
+        Fe2,
+        Fe3,
+        Fe4,
+        Fe5,
+        Fe6,
+        Fe7,
+        W2,
+        P,
     }
 
     /// <summary>
@@ -808,7 +1023,12 @@ public class Define
         SENSOR_GOLPARK,
         SENSOR_SELLAFEN,
         SENSOR_PIO,
-        SENSOR_REO
+        SENSOR_REO,
+        HIKVISION,
+        HMD,
+        HWKIOSK,
+        HWKIOSK_EST,
+        SELLAFEN_SIDE,
     }
 
     public enum RuleType
@@ -821,17 +1041,26 @@ public class Define
     public enum TeeType
     {
         WHITE=0,
+        White = WHITE,
         RED,
+        Red = RED,
         BLUE,
+        Blue = BLUE,
         BLACK,
+        Black = BLACK,
         GREEN,
         Iron,
+        Gold,
+        Champ,
+        BACK,
+        PEG,
     }
 
     public enum PlayStyle
     {
         Individual,
-        TeamMatch
+        TeamMatch,
+        SingleGameNoSubMoney,
     }
 
     public enum PlayerLevel
@@ -845,9 +1074,13 @@ public class Define
     public enum WindType
     {
         None,       //바람 없음
+        NONE = None,
         Weak,       //약
+        WEAK = Weak,
         Normal,     //보통
-        Strong      //강
+        NORMAL = Normal,
+        Strong,      //강
+        STRONG = Strong,
     }
 
 
@@ -857,36 +1090,101 @@ public class Define
     {
         green,
         Green = green,
+        GREEN = green,
+        GRN = green,
+        Grass = GRN,
         teeground,
         Tee = teeground,
+        TBA = Tee,
+        TEE_GROUND = Tee,
+        TeeGround = Tee,
         fairway,
         FWay = fairway,
+        FAIRWAY = fairway,
+        Fairway = fairway,
+        FAIR_WAY = Fairway,
+        FWY = Fairway,
         fairway_drivingrange,
         lightrough,
         LightRough = lightrough,
+        LowRough = LightRough,
+        LIGHT_ROUGH = LightRough,
         heavyrough,
         Rough = heavyrough,
+        RGH = Rough,
+        ROUGH = Rough,
+        HEAVY_ROUGH = Rough,
+        HeavyRough = Rough,
         apron,
+        FRG = apron,
+        DeepByRough = apron,
+        CONNECTION = apron,
+        Apron = apron,
         bunker,
         Sand = bunker,
+        BNK = Sand,
+        SAND = Sand,
+        SandBunker = Sand,
+        BUNKER = Sand,
+        Bunker = Sand,
         common,
+        Elsewhere = common,
+        ETC = common,
         waterhazard,
         Water = waterhazard,
+        RIVER = Water,
+        WaterHazard = Water,
+        WATER = Water,
         concrete,       //포장된 곳은 이쪽.
         Rock = concrete,
+        Flatby = Rock,
+        STONEWALL = Rock,
+        CONCRETE = Rock,
         holecup,
+        Hole = holecup,
         outofbound,
         OB = outofbound,
         treetrunk,
         Tree = treetrunk,
+        TRAPPED_TREE = Tree,
+        TREE = Tree,
         treebrush,
         perfect_elasticity,     //완전 반사 처리.
         inelastic,              //비탄성 충돌
         dirtroad,           //비포장
         road,               //포장된
+        CARTPATH = road,
         outofbound_safe,
+        BOUNDARY = outofbound_safe,
         Hazard,
+        HAZARD = Hazard,
         Building,
+        NONE,
+        DEFAULT = NONE,
+        HighByRough = NONE,
+        PuttingGreen,
+        BRIDGE,
+        PENALTYAREA,
+        OUTLINE,
+        SCREENOUTLINE,
+        TeeHead,
+        BackGround,
+        DIRECT,
+        ROUGH_A,
+        ROUGH_B,
+        ROUGH_C,
+        ROUGH_D,
+        OBSTACLE,
+        LAKE,
+        SAND_POT,
+        BUNKER_TEE,
+        Grass1,
+        Grass2,
+        Grass3,
+        WaterHazard_Front,
+        WaterHazard_Side,
+        NoMove,
+        Multi,
     }
 
 
@@ -909,6 +1207,14 @@ public class Define
         Shot_RoughShallow = ShotRough,
         ShotTee,
         Bounding_Tee = ShotTee,
+        Fx_Bunker,
+        Fx_Drive_Grass,
+        Fx_Grass,
+        Fx_Soil,
+        Fx_Soil_Hit,
+        Fx_Stonewall,
+        Fx_Water,
+        Fx_Wire_Hit,
     }
 
 
