@@ -76,7 +76,7 @@ public class NearPinScore : ScoreData
 
         for (int i = 1; i <= RoundInfo.Instance.TheNumberOfPlayer; ++i)
         {
-            if (PlayerInfo.Instance.IsPlayingPlayer(i))
+            if (PlayerInfo.Instance.IsPlayingPlayer(i) && distanceDic.ContainsKey(i) && distanceDic[i].ContainsKey(holeIdx))
             {
                 float distance = GetDistance(i, holeIdx);
 
