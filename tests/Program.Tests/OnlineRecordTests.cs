@@ -9,7 +9,7 @@ using Xunit;
 public class OnlineRecordTests
 {
     // The test's own registration of a user on the stand-in shot service.
-    private static void RegisterUser(GameHost game, string id, string password)
+    internal static void RegisterUser(GameHost game, string id, string password)
     {
         var request = (HttpWebRequest)WebRequest.Create("http://127.0.0.1:" + game.Server.Port + "/__test/user");
         request.Method = "POST";
