@@ -473,7 +473,7 @@ public class SoundManager : Singleton<SoundManager>
 
     private AudioClip GetShotAttributeAudio(GroundAttributes attribute)
     {
-        return GetAudioClip(attribute.ToString());
+        return GetAudioClip("GroundAttributes." + attribute);
     }
 
     private AudioClip GetGalleryAudio(Define.Gallery shot)
@@ -593,10 +593,11 @@ public class SoundManager : Singleton<SoundManager>
 
         var attributePath = String.Format("Sound/Narration/Attribute/{0}/{1}/", language, sex);
 
-        AddAudioClipHandle(GroundAttributes.Sand.ToString(), attributePath + "BunkerShot.mp3");
-        AddAudioClipHandle(GroundAttributes.LightRough.ToString(), attributePath + "LightroughShot.mp3");
-        AddAudioClipHandle(GroundAttributes.OB.ToString(), attributePath + "OB.mp3");
-        AddAudioClipHandle(GroundAttributes.Water.ToString(), attributePath + "WaterHazard.mp3");
+        // Keyed apart from SoundEffect: with Define's aliases GroundAttributes.Sand and SoundEffect.Shot_Sand both print "SAND".
+        AddAudioClipHandle("GroundAttributes." + GroundAttributes.Sand, attributePath + "BunkerShot.mp3");
+        AddAudioClipHandle("GroundAttributes." + GroundAttributes.LightRough, attributePath + "LightroughShot.mp3");
+        AddAudioClipHandle("GroundAttributes." + GroundAttributes.OB, attributePath + "OB.mp3");
+        AddAudioClipHandle("GroundAttributes." + GroundAttributes.Water, attributePath + "WaterHazard.mp3");
 
         var niceshotPath = String.Format("Sound/Narration/Niceshot/{0}/{1}/", language, sex);
 
