@@ -16,10 +16,11 @@ public class ScreenRegistryTests
         return go.AddComponent<T>();
     }
 
-    private static GameObject Button(GameObject parent, string name, MonoBehaviour target, string method, params object[] args)
+    // A button whose click calls the method, given the button's object when the handler takes one.
+    private static GameObject Button(GameObject parent, string name, MonoBehaviour target, string method, bool passButton = false)
     {
         var button = Child<UIButton>(parent, name);
-        button.onClick.Add(new EventDelegate(target, method, args));
+        button.onClick.Add(passButton ? new EventDelegate(target, method, button.gameObject) : new EventDelegate(target, method));
         return button.gameObject;
     }
 
@@ -60,6 +61,50 @@ public class ScreenRegistryTests
             manager.ShowUI(NewUIManager.eUI.PowerOffPopup);
             Assert.False(ui[NewUIManager.eUI.PowerOffPopup].activeSelf);
             Assert.True(host.Logged("Error...  ShowUI() : PowerOffPopup"));
+        }
+    }
+
+    [Fact]
+    public void UiRootIntroResetsEveryScreenAndShowsTheIntro()
+    {
+        using (new GameHost(withServer: false))
+        {
+            UiIntro intro = null;
+            UiLoding loading = null;
+            UiModeSelectCourse course = null;
+            ProjectUI project = null;
+            GameObject tee2 = null;
+            LoadScene("Ui", () =>
+            {
+                // The project screen (which loads the settings) is up before the screens wake.
+                project = new GameObject("ProjectUI").AddComponent<ProjectUI>();
+                var root = new GameObject("UI Root");
+                Child<UiRemainTimeAndShotCount>(root, "RemainTimeAndShotCount");
+                intro = Child<UiIntro>(root, "Intro");
+                loading = Child<UiLoding>(root, "Loading");
+                course = Child<UiModeSelectCourse>(root, "ModeSelectCourse");
+                course.listBtnHoleCount.Add(Child<UIButton>(course.gameObject, "1Hole"));
+                course.listBtnTeePos.Add(Child<UIButton>(course.gameObject, "1Tee"));
+                tee2 = Button(course.gameObject, "2Tee", course, "btnTeePos", passButton: true);
+                course.listBtnTeePos.Add(tee2.GetComponent<UIButton>());
+            });
+            Assert.Equal(new UiRoot[] { intro, loading, course }, UiRoot.listUi.Where(ui => ui != null));
+            Assert.False(loading.gameObject.activeSelf || course.gameObject.activeSelf);
+
+            UiRoot.ShowUI(UiRoot.UI.ModeSelectCourse, hideAll: true);
+            Assert.False(intro.gameObject.activeSelf);
+            Assert.True(course.gameObject.activeSelf && UiRemainTimeAndShotCount.i.gameObject.activeSelf == false);
+            UICamera.Click(tee2);
+            Assert.Equal(1, UiModeSelectCourse.SelectTeePosIndex);
+            UiRoot.ShowUI(UiRoot.UI.Loading);
+            Assert.True(loading.gameObject.activeSelf && course.gameObject.activeSelf);
+
+            UiRoot.ShowUI(UiRoot.UI.Intro, hideAll: true);
+            Assert.Equal(-999, UiModeSelectCourse.SelectTeePosIndex);
+            Assert.Equal("btnHoleUnSelect", tee2.GetComponent<UIButton>().normalSprite);
+            Assert.False(loading.gameObject.activeSelf || course.gameObject.activeSelf || UiRemainTimeAndShotCount.i.gameObject.activeSelf);
+            Assert.True(intro.gameObject.activeSelf && project.goIntro.activeSelf);
+            Assert.False(project.goInGame.activeSelf);
         }
     }
 }
