@@ -107,4 +107,60 @@ public class ScreenRegistryTests
             Assert.False(project.goInGame.activeSelf);
         }
     }
+
+    [Fact]
+    public void GUIManagerShowsItsScreensAndBlocksShotsWhileAPopupIsOpen()
+    {
+        using (var host = new GameHost(withServer: false))
+        {
+            GUIManager gui = null;
+            UI_Shot_Score score = null;
+            GameObject ok = null;
+            LoadScene("GUI", () =>
+            {
+                new GameObject("AssetBundleInfo").AddComponent<AssetBundleInfo>();
+                var ball = new GameObject("Ball");
+                ball.AddComponent<Rigidbody>();
+                ball.AddComponent<SphereCollider>();
+                ball.AddComponent<Ball>().ballShadowPrefabName = "BallShadow";
+
+                new GameObject("ProjectUI").AddComponent<ProjectUI>();
+                gui = new GameObject("GUIManager").AddComponent<GUIManager>();
+                score = Child<UI_Shot_Score>(gui.gameObject, "ShotScore", active: false);
+                var popup = Child<UI_Common_Popup>(gui.gameObject, "CommonPopup", active: false);
+                var oneBtn = Child<UI_Common_OneBtnPopup>(gui.gameObject, "OneBtnPopup", active: false);
+                FieldInfo uiType = typeof(IGUI).GetField("uiType", BindingFlags.Instance | BindingFlags.NonPublic);
+                uiType.SetValue(popup, GUIManager.UIType.Popup);
+                uiType.SetValue(oneBtn, GUIManager.UIType.Popup);
+                ok = Button(popup.gameObject, "OK", popup, "OnClickOKBtn");
+            });
+            GameObject blocker = gui.transform.Find("popupBlocker").gameObject;
+            Assert.Same(score, gui.GetUI<UI_Shot_Score>());
+            Assert.Null(gui.GetUI<UI_Skip_Guide>());
+
+            gui.ShowUI<UI_Shot_Score>();
+            Assert.True(gui.IsShow<UI_Shot_Score>() && score.gameObject.activeSelf);
+            gui.HideUI<UI_Shot_Score>();
+            Assert.False(gui.IsShow<UI_Shot_Score>());
+            Assert.True(Ball.IsEnableShot());
+
+            int answered = 0;
+            gui.GetUI<UI_Common_Popup>().SetUI("Quit?", () => answered++);
+            gui.ShowUI<UI_Common_Popup>();
+            Assert.True(gui.IsShow<UI_Common_Popup>() && blocker.activeSelf);
+            Assert.False(Ball.IsEnableShot());
+
+            // One popup at a time: a second is refused, and only the open one can be hidden.
+            gui.ShowUI<UI_Common_OneBtnPopup>();
+            gui.HideUI<UI_Common_OneBtnPopup>();
+            Assert.False(gui.IsShow<UI_Common_OneBtnPopup>());
+            Assert.True(host.Logged("There is a popup what already opened!!"));
+            Assert.False(Ball.IsEnableShot());
+
+            UICamera.Click(ok);
+            Assert.Equal(1, answered);
+            Assert.False(gui.IsShow<UI_Common_Popup>() || blocker.activeSelf);
+            Assert.True(Ball.IsEnableShot());
+        }
+    }
 }
