@@ -19,8 +19,15 @@ namespace Player
             StandIn.RegisterPrefab(Bundled + "Prefabs/Ball.prefab", BallPrefab);
             StandIn.RegisterPrefab(Bundled + "Prefabs/BallShadow.prefab", () => new GameObject("BallShadow"));
             StandIn.RegisterPrefab(Bundled + "Prefabs/GreenGrid.prefab", GreenGridPrefab);
+            StandIn.RegisterPrefab(Bundled + "Prefabs/Tee.prefab", () => new GameObject("Tee").AddComponent<TeeController>().gameObject);
+            StandIn.RegisterPrefab(Bundled + "Prefabs/NewFlag.prefab", () => new GameObject("NewFlag").AddComponent<FlagController>().gameObject);
+            StandIn.RegisterPrefab(Bundled + "Prefabs/GimmeCircle.prefab", () => new GameObject("GimmeCircle").AddComponent<ConcedeLineController>().gameObject);
+            StandIn.RegisterPrefab(Bundled + "Prefabs/ChangeScreen.prefab", ChangeScreenPrefab);
             StandIn.RegisterPrefab("Assets/Prefabs/AssetBundleInfo.prefab", AssetBundleInfoPrefab);
+            StandIn.RegisterPrefab("Assets/Prefabs/ProjectUI.prefab", ProjectUIPrefab);
             StandIn.RegisterScene(FirstScene, AssetLoaderScene);
+            StandIn.RegisterScene("2.Strokes", StrokesScene);
+            StandIn.RegisterScene("DrivingrangeNew", DrivingRangeScene);
         }
 
         private static SceneAssetRef SceneRef(string name)
@@ -37,10 +44,14 @@ namespace Player
                 new AssetRef(Bundled + "Prefabs/Ball.prefab"),
                 new AssetRef(Bundled + "Prefabs/BallShadow.prefab"),
                 new AssetRef(Bundled + "Prefabs/GreenGrid.prefab"),
+                new AssetRef(Bundled + "Prefabs/Tee.prefab"),
+                new AssetRef(Bundled + "Prefabs/NewFlag.prefab"),
+                new AssetRef(Bundled + "Prefabs/GimmeCircle.prefab"),
+                new AssetRef(Bundled + "Prefabs/ChangeScreen.prefab"),
             };
             info.listMatRef = new List<AssetRef>();
             info.pfFastLineRenderer = new AssetRef(Bundled + "Prefabs/FastLineRenderer.prefab");
-            info.listScene = new List<SceneAssetRef> { SceneRef("1.ChooseMode"), SceneRef("3.GUI") };
+            info.listScene = new List<SceneAssetRef> { SceneRef("1.ChooseMode"), SceneRef("3.GUI"), SceneRef("DrivingrangeNew") };
             return go;
         }
 
@@ -69,6 +80,94 @@ namespace Player
             var loader = new GameObject("AssetLoader").AddComponent<UIFirstSceneAssetLoader>();
             loader.sceneChooseMode = SceneRef("1.ChooseMode");
             StandIn.TryGetPrefab("Assets/Prefabs/AssetBundleInfo.prefab", out loader.assetBundleInfo);
+        }
+
+        // The fade between views: a raw image over the screen.
+        private static GameObject ChangeScreenPrefab()
+        {
+            var go = new GameObject("ChangeScreen");
+            go.AddComponent<UnityEngine.UI.RawImage>();
+            go.AddComponent<ChangeScreenController>();
+            return go;
+        }
+
+        // The projector screen: its in-game part holds the shot HUD and the driving range minimap.
+        private static GameObject ProjectUIPrefab()
+        {
+            var go = new GameObject("ProjectUI");
+            var ui = go.AddComponent<ProjectUI>();
+            ui.goInGame = new GameObject("InGame");
+            ui.goInGame.transform.SetParent(go.transform);
+            var hud = ui.goInGame.transform;
+            var shotInfo = new GameObject("ShotInfo");
+            shotInfo.SetActive(false);
+            shotInfo.transform.SetParent(hud);
+            var info = shotInfo.AddComponent<UiShotInfo>();
+            // The target-length labels sit in boxes of their own, which the code shows and hides.
+            info.lblGreenAttackTargetLangeth = LabelInBox(shotInfo.transform, "TargetLength");
+            info.lblGreenAttackTargetLangeth2 = LabelInBox(shotInfo.transform, "TargetLength2");
+            shotInfo.SetActive(true);
+            new GameObject("ShotRange").AddComponent<UiShotRange>().transform.SetParent(hud);
+            new GameObject("ShotCarryRange").AddComponent<UiShotCarryRange>().transform.SetParent(hud);
+            new GameObject("ShotRemainRange").AddComponent<UiShotRemainRange>().transform.SetParent(hud);
+            var miniMap = new GameObject("MiniMap");
+            miniMap.AddComponent<Canvas>();
+            miniMap.AddComponent<DrivingRangeMiniMap>().transform.SetParent(hud);
+            new GameObject("StrokeUiObject").AddComponent<StrokeUiObject>().transform.SetParent(hud);
+            return go;
+        }
+
+        private static UILabel LabelInBox(Transform parent, string name)
+        {
+            var box = new GameObject(name);
+            box.transform.SetParent(parent);
+            var label = new GameObject("Label").AddComponent<UILabel>();
+            label.transform.SetParent(box.transform);
+            return label;
+        }
+
+        // The game scene: the scene loader, the game camera and the in-game HUD.
+        private static void StrokesScene()
+        {
+            new GameObject("SceneLoader").AddComponent<SceneLoader>();
+            new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>().gameObject.AddComponent<CameraController>();
+            var gui = new GameObject("GUIManager");
+            gui.SetActive(false);
+            foreach (var ui in new[] { typeof(UI_Ball_Point), typeof(UI_DrivingRange_Time), typeof(UI_Common_OneBtnPopup) })
+            {
+                var screen = new GameObject(ui.Name);
+                screen.SetActive(false);
+                screen.transform.SetParent(gui.transform);
+                screen.AddComponent(ui);
+            }
+            gui.AddComponent<GUIManager>();
+            StandIn.TryGetPrefab("Assets/Prefabs/ProjectUI.prefab", out gui.GetComponent<GUIManager>()._ProjectUI);
+            gui.SetActive(true);
+            new GameObject("UiResult").AddComponent<UiResult>();
+        }
+
+        // The driving range map: a flat fairway 320 m long from behind the tee, the tees and the cup of
+        // its one hole, the sun, and the range's scene settings.
+        private static void DrivingRangeScene()
+        {
+            var data = new TerrainData { heightmapResolution = 33, size = new Vector3(320f, 10f, 320f) };
+            data.SetHeights(0, 0, new float[33, 33]);
+            data.terrainLayers = new[] { new TerrainLayer { diffuseTexture = new Texture2D(1, 1) { name = "FWY_grass" } } };
+            var terrain = new GameObject("Terrain");
+            terrain.transform.position = new Vector3(-160f, 0f, -20f);
+            terrain.AddComponent<Terrain>().terrainData = data;
+            terrain.AddComponent<TerrainCollider>();
+
+            var hole = new GameObject("hole_1").transform;
+            hole.SetParent(new GameObject("marks").transform);
+            foreach (string tee in new[] { "white", "red", "blue", "black", "green" })
+                new GameObject(tee).transform.SetParent(hole);
+            var cup = new GameObject("hole_cup").transform;
+            cup.SetParent(hole);
+            cup.position = new Vector3(0f, 0f, 250f);
+
+            new GameObject("Directional Light").AddComponent<Light>();
+            new GameObject("DrivingRangeController").AddComponent<DrivingRangeController>();
         }
     }
 }

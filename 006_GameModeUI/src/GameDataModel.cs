@@ -128,9 +128,15 @@ public class GameDataModel : MonoBehaviour
 
     void AfterLoadedScene(Scene scene, LoadSceneMode mode)
     {
+        // With the course in, the loading ends: the projector screen, shot HUD and minimap turn to the game.
+        if (scene.name == nowCCName)
+        {
+            SceneManager.sceneLoaded -= AfterLoadedScene;
+            BRAVATIA.Event.EventManager.Notify(BRAVATIA.Event.EventEnum.EndLoadingSceneStroke);
+            return;
+        }
         if (scene.name != STROKE_SCENE)
             return;
-        SceneManager.sceneLoaded -= AfterLoadedScene;
 
         SceneLoader sceneLoader = FindObjectOfType<SceneLoader>();
         if (sceneLoader != null)

@@ -239,7 +239,8 @@ public abstract class Stroke : IScene
         List<Define.TeeType> teeTypeList = new List<Define.TeeType>();
         foreach (Define.TeeType value in System.Enum.GetValues(typeof(Define.TeeType)))
         {
-            teeTypeList.Add(value);
+            if (!teeTypeList.Contains(value))
+                teeTypeList.Add(value);
         }
 
         for (int i = 0, count = RoundInfo.HoleInfo.Count; i < count; i++)

@@ -1,0 +1,83 @@
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+// Game modes (006): started as the mode menu starts them, played with shots handed on as the device manager does.
+[Collection("Engine")]
+public class GameModeTests
+{
+    // The program at its mode menu, which holds the game's data models (that scene's builder is not this job's), and the
+    // driving range started as the menu's button does, up to the first tee-up.
+    private static void StartDrivingRange(GameHost game)
+    {
+        game.Start();
+        Assert.True(StandIn.RunUntil(() => SceneManager.GetActiveScene().name == "1.ChooseMode", 900));
+        new GameObject("GameDataModel").AddComponent<GameDataModel>();
+        new GameObject("UserDataModel").AddComponent<UserDataModel>();
+        new GameObject("LocalShotDataManager").AddComponent<LocalShotDataManager>();
+        StandIn.Frame();
+        GameDataModel.i.SelectModeDrivingRange();
+        GameDataModel.i.OnClickNextButton();
+        Assert.True(StandIn.RunUntil(() => DrivingRange.i != null && DrivingRange.i._CurrentState == "READYTOSHOT", 600));
+    }
+
+    // A driver shot as VSEBLEManager keeps its values and hands it to the sensor.
+    private static void DeviceShot()
+    {
+        var device = VSEBLEManager.I;
+        device.strShotIndex = "20260101120000_1";
+        device.nDeiveClub = 1;
+        device.fSpeed = 70; device.fClubSpeed = 47; device.fShotAngle = 12; device.fSideAngle = 0;
+        device.fSpinRate = device.fBackSpin = 2700;
+        Assert.True(HWSensor.Instance.OnShotDataAvailable(1, 70, 12, 0, 2700, 0, 25, 1013.25, 0, 0, 1, false, 2700));
+    }
+
+    // A game writes its round and players to the XML folder: it plays in a data folder of its own, with the shipped data.
+    private static void InGameFolder(System.Action<GameHost> test)
+    {
+        GameFiles.Use(root =>
+        {
+            string shipped = Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "Program_Data");
+            Process.Start("cp", "-r \"" + shipped + "\" \"" + root + "/\"").WaitForExit();
+            // As in a fresh program: the round and player files read where this run keeps them, secret mode off.
+            RoundInfo.Instance = null;
+            PlayerInfo.Instance = null;
+            VSE_Setting.i.bSecretMode = false;
+            using (var game = new GameHost())
+                test(game);
+        });
+    }
+
+    [Fact]
+    public void DrivingRangeFliesTheShotShowsItsDistancesAndSavesItToTheHistory()
+    {
+        InGameFolder(game =>
+        {
+            StartDrivingRange(game);
+            Vector3 tee = GameObject.Find("marks/hole_1/red").transform.position;
+            Assert.Equal(tee.z, Ball.Instance.Position.z, 3);
+            DeviceShot();
+            Assert.True(StandIn.RunUntil(() => DrivingRange.i._CurrentState == "MOVEBALL", 100));
+            Assert.True(StandIn.RunUntil(() => DrivingRange.i._CurrentState != "MOVEBALL", 1500));
+
+            // The ball flew and rolled on down the range; the HUD shows its distances (in yards, the default unit).
+            float total = Ball.Instance.TotalDistance, carry = Ball.Instance.carryDistance;
+            Assert.InRange(carry, 200f, total);
+            Assert.Equal(total, UiShotInfo.i.total, 1);
+            Assert.Equal((total * 1.09361f).ToString("0.0"), UiShotRange.i.lblText.text);
+
+            // At the next tee-up the shot goes to the local history, with the device's values and the flight's.
+            Assert.True(StandIn.RunUntil(() => DrivingRange.i._CurrentState == "READYTOSHOT", 1500));
+            StandIn.Frame();
+            Assert.Equal(tee.z, Ball.Instance.Position.z, 3);
+            SC4ProShotData saved = LocalShotDataManager.I.lSaveShotData.Single();
+            Assert.Equal(70f, saved.fBallSpeed);
+            Assert.Equal(47f, saved.fClubSpeed);
+            Assert.Equal(total, saved.fTotalDistance, 1);
+            Assert.Equal(carry, saved.fDeviceCarry, 1);
+        });
+    }
+}
