@@ -144,6 +144,7 @@ namespace Player
             StandIn.TryGetPrefab("Assets/Prefabs/ProjectUI.prefab", out gui.GetComponent<GUIManager>()._ProjectUI);
             gui.SetActive(true);
             new GameObject("UiResult").AddComponent<UiResult>();
+            new GameObject("UiSensorSleep").AddComponent<UiSensorSleep>();
         }
 
         // The driving range map: a flat fairway 320 m long from behind the tee, the tees and the cup of

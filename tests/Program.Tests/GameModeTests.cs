@@ -42,9 +42,10 @@ public class GameModeTests
         {
             string shipped = Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "Program_Data");
             Process.Start("cp", "-r \"" + shipped + "\" \"" + root + "/\"").WaitForExit();
-            // As in a fresh program: the round and player files read where this run keeps them, secret mode off.
+            // As in a fresh program: the round, player and environment files read where this run keeps them, secret mode off.
             RoundInfo.Instance = null;
             PlayerInfo.Instance = null;
+            EnvironInfo.Instance = null;
             VSE_Setting.i.bSecretMode = false;
             using (var game = new GameHost())
                 test(game);
@@ -78,6 +79,26 @@ public class GameModeTests
             Assert.Equal(47f, saved.fClubSpeed);
             Assert.Equal(total, saved.fTotalDistance, 1);
             Assert.Equal(carry, saved.fDeviceCarry, 1);
+        });
+    }
+
+    [Fact]
+    public void TimeOverEndsTheRangeAndLeavingLoadsTheGuiAndStopsTheSensor()
+    {
+        InGameFolder(game =>
+        {
+            StartDrivingRange(game);
+            // The range's practice time runs out (nothing in the code sends this; the range's timer would).
+            DrivingRange.i.SendMessage("PracticeTimeEnd");
+            var popup = GUIManager.Instance.GetUI<UI_Common_OneBtnPopup>();
+            Assert.True(StandIn.RunUntil(() => popup.IsShow(), 10));
+            Assert.Equal(Define.PlayerState.ALLDONE, PlayerInfo.Instance.GetState(1));
+
+            // Its OK leaves the game (GameSystem.ExitGame): the GUI scene comes alone and the sensor stops.
+            popup.OnClickOKBtn();
+            Assert.True(StandIn.RunUntil(() => SceneManager.GetActiveScene().name == "3.GUI", 300));
+            Assert.Equal(1, SceneManager.sceneCount);
+            Assert.True(game.Logged("HWDefault::Quit()"));
         });
     }
 }
