@@ -126,10 +126,11 @@ namespace Player
             return label;
         }
 
-        // The game scene: the scene loader, the game camera and the in-game HUD.
+        // The game scene: the scene loader, the fade screen, the game camera and the in-game HUD.
         private static void StrokesScene()
         {
             new GameObject("SceneLoader").AddComponent<SceneLoader>();
+            new GameObject("SceneBlinder").AddComponent<SceneBlinder>();
             new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>().gameObject.AddComponent<CameraController>();
             var gui = new GameObject("GUIManager");
             gui.SetActive(false);

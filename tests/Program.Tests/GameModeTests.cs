@@ -101,4 +101,19 @@ public class GameModeTests
             Assert.True(game.Logged("HWDefault::Quit()"));
         });
     }
+
+    [Fact]
+    public void QuitGameLoadsTheGuiAndStopsTheSensor()
+    {
+        InGameFolder(game =>
+        {
+            StartDrivingRange(game);
+            bool called = false;
+            SceneLoader.QuitGame(() => called = true);
+            Assert.True(StandIn.RunUntil(() => SceneManager.GetActiveScene().name == "3.GUI", 300));
+            Assert.Equal(1, SceneManager.sceneCount);
+            Assert.True(called);
+            Assert.True(game.Logged("HWDefault::Quit()"));
+        });
+    }
 }
