@@ -113,7 +113,15 @@ namespace Player
             var miniMap = new GameObject("MiniMap");
             miniMap.AddComponent<Canvas>();
             miniMap.AddComponent<DrivingRangeMiniMap>().transform.SetParent(hud);
-            new GameObject("StrokeUiObject").AddComponent<StrokeUiObject>().transform.SetParent(hud);
+            // The minimap's tee marker, 140 px from the left and 60 px up on the 1920 x 1080 screen, as the UI camera sees it.
+            var strokeUi = new GameObject("StrokeUiObject");
+            strokeUi.SetActive(false);
+            strokeUi.transform.SetParent(hud);
+            var teeMark = new GameObject("MiniMapTeePosition").transform;
+            teeMark.SetParent(strokeUi.transform);
+            teeMark.position = new Vector3((140f / 1920f * 2f - 1f) * 16f / 9f, 60f / 1080f * 2f - 1f, 1f);
+            strokeUi.AddComponent<StrokeUiObject>().TeePositionNGUI = teeMark;
+            strokeUi.SetActive(true);
             return go;
         }
 
@@ -142,6 +150,12 @@ namespace Player
                 screen.AddComponent(ui);
             }
             gui.AddComponent<GUIManager>();
+            // NGUI's camera: orthographic, the screen's height two units.
+            var uiCamera = new GameObject("UICamera").AddComponent<Camera>();
+            uiCamera.orthographic = true;
+            uiCamera.orthographicSize = 1f;
+            uiCamera.transform.SetParent(gui.transform);
+            gui.GetComponent<GUIManager>()._uiCamera = uiCamera;
             StandIn.TryGetPrefab("Assets/Prefabs/ProjectUI.prefab", out gui.GetComponent<GUIManager>()._ProjectUI);
             gui.SetActive(true);
             new GameObject("UiResult").AddComponent<UiResult>();

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -53,7 +54,7 @@ public class GameModeTests
     }
 
     [Fact]
-    public void DrivingRangeFliesTheShotShowsItsDistancesAndSavesItToTheHistory()
+    public void DrivingRangeFliesTheShotShowsItsDistancesKeepsItsPathAndSavesItToTheHistory()
     {
         InGameFolder(game =>
         {
@@ -69,6 +70,13 @@ public class GameModeTests
             Assert.InRange(carry, 200f, total);
             Assert.Equal(total, UiShotInfo.i.total, 1);
             Assert.Equal((total * 1.09361f).ToString("0.0"), UiShotRange.i.lblText.text);
+
+            // The minimap keeps the flight's path and where it ended.
+            List<Vector3> path = null, ends = null;
+            DrivingRangeMiniMap.i.SetListVector(ref path, ref ends);
+            Assert.NotEmpty(path);
+            Assert.All(path, p => Assert.InRange(p.z, tee.z, Ball.Instance.Position.z + 0.5f));
+            Assert.Equal(Ball.Instance.Position, ends.Single());
 
             // At the next tee-up the shot goes to the local history, with the device's values and the flight's.
             Assert.True(StandIn.RunUntil(() => DrivingRange.i._CurrentState == "READYTOSHOT", 1500));
