@@ -12,7 +12,7 @@ public class GameModeTests
 {
     // The program at its mode menu, which holds the game's data models (that scene's builder is not this job's), and the
     // driving range started as the menu's button does, up to the first tee-up.
-    private static void StartDrivingRange(GameHost game)
+    internal static void StartDrivingRange(GameHost game)
     {
         game.Start();
         Assert.True(StandIn.RunUntil(() => SceneManager.GetActiveScene().name == "1.ChooseMode", 900));
@@ -37,7 +37,7 @@ public class GameModeTests
     }
 
     // A game writes its round and players to the XML folder: it plays in a data folder of its own, with the shipped data.
-    private static void InGameFolder(System.Action<GameHost> test)
+    internal static void InGameFolder(System.Action<GameHost> test)
     {
         GameFiles.Use(root =>
         {

@@ -12,6 +12,57 @@ public class RoundRulesTests
     {
         public S ScoreTerm(int shots, int par) { return GetScoreTerm(shots, par); }
         public int Overshot(G ground, int shots) { CheckOvershot(ground, ref shots); return shots; }
+        public int HoleEnd(G ground, int shots) { CheckHoleEnd(ref shots, ground); return shots; }
+        public int Decide() { return DecidePlayer(RoundInfo.CurrentHole); }
+    }
+
+    // A round manager in a started game (the driving range's map: fairway all over, hole 1's cup at z 250, par 4),
+    // loaded as the scene loader loads it.
+    private static void InRound(System.Action<Rules, PlayerInfo> test)
+    {
+        GameModeTests.InGameFolder(game =>
+        {
+            GameModeTests.StartDrivingRange(game);
+            var rules = new GameObject("Round").AddComponent<Rules>();
+            rules.LoadedAllScenes();
+            test(rules, PlayerInfo.Instance);
+        });
+    }
+
+    // CheckHoleEnd, par 4 (double par 8): ground, the ball's distance to the cup (the remaining distance, in metres; shown and judged in yards),
+    // the shots with this one and the concede -> the shots recorded and whether the hole ends.
+    // From PLAYING (OB: from TEEOFF, which an unfinished OB hole keeps).
+    [Fact]
+    public void TheHoleEndsOnTheGreenNearTheCupAtDoubleParOrInsideTheConcede()
+    {
+        var table = new (G ground, float dist, int shots, float concede, int recorded, bool ends)[]
+        {
+            (G.GREEN, 3f, 3, 1.5f, 4, true),     // on the green within 5: one more stroke
+            (G.GREEN, 4f, 7, 1.5f, 8, true),
+            (G.FAIRWAY, 4f, 3, 1.5f, 4, true),   // off the green within 5: one more
+            (G.FAIRWAY, 15f, 3, 1.5f, 5, true),  // within 20: two more
+            (G.FAIRWAY, 15f, 7, 1.5f, 9, true),  //   (not capped off the green)
+            (G.FAIRWAY, 30f, 3, 1.5f, 3, false), // farther: play on
+            (G.GREEN, 30f, 3, 1.5f, 3, false),   //   on the green with fairway between it and the cup too
+            (G.FAIRWAY, 30f, 6, 1.5f, 6, false),
+            (G.FAIRWAY, 30f, 7, 1.5f, 8, true),  // one short of double par: double par
+            (G.FAIRWAY, 30f, 3, 40f, 4, true),   // inside the concede: one more
+            (G.OB, 30f, 4, 1.5f, 4, false),
+        };
+        InRound((rules, players) =>
+        {
+            foreach (var row in table)
+            {
+                var start = row.ground == G.OB ? Define.PlayerState.TEEOFF : Define.PlayerState.PLAYING;
+                players.SetState(1, start);
+                players.SetConcede(1, row.concede);
+                players.SetRemainDistance(1, row.dist);
+                Ball.Instance.Position = new Vector3(0f, 0f, 250f - row.dist);
+                Assert.Equal((row.ground, row.dist, row.shots, row.recorded), (row.ground, row.dist, row.shots, rules.HoleEnd(row.ground, row.shots)));
+                Assert.Equal((row.ground, row.dist, row.shots, row.ends ? Define.PlayerState.HOLEEND : start == Define.PlayerState.TEEOFF ? start : Define.PlayerState.PLAYING),
+                    (row.ground, row.dist, row.shots, players.GetState(1)));
+            }
+        });
     }
 
     [Theory]
