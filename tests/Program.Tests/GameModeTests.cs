@@ -12,7 +12,7 @@ public class GameModeTests
 {
     // The program at its mode menu, which holds the game's data models (that scene's builder is not this job's), and the
     // driving range started as the menu's button does, up to the first tee-up.
-    internal static void StartDrivingRange(GameHost game)
+    internal static void StartDrivingRange(GameHost game, int players = 1)
     {
         game.Start();
         Assert.True(StandIn.RunUntil(() => SceneManager.GetActiveScene().name == "1.ChooseMode", 900));
@@ -21,7 +21,13 @@ public class GameModeTests
         new GameObject("LocalShotDataManager").AddComponent<LocalShotDataManager>();
         StandIn.Frame();
         GameDataModel.i.SelectModeDrivingRange();
-        GameDataModel.i.OnClickNextButton();
+        if (players == 1)
+            GameDataModel.i.OnClickNextButton();
+        else
+        {
+            GameDataModel.i.SetPlayerData(Enumerable.Range(0, players).Select(GameModeUI.PlayerData.BasicData).ToList());
+            GameDataModel.i.OnClickNextButtonMultiPlay();
+        }
         Assert.True(StandIn.RunUntil(() => DrivingRange.i != null && DrivingRange.i._CurrentState == "READYTOSHOT", 600));
     }
 

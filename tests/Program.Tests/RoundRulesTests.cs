@@ -13,16 +13,16 @@ public class RoundRulesTests
         public S ScoreTerm(int shots, int par) { return GetScoreTerm(shots, par); }
         public int Overshot(G ground, int shots) { CheckOvershot(ground, ref shots); return shots; }
         public int HoleEnd(G ground, int shots) { CheckHoleEnd(ref shots, ground); return shots; }
-        public int Decide() { return DecidePlayer(RoundInfo.CurrentHole); }
+        public int Decide(int hole) { return DecidePlayer(hole); }
     }
 
     // A round manager in a started game (the driving range's map: fairway all over, hole 1's cup at z 250, par 4),
     // loaded as the scene loader loads it.
-    private static void InRound(System.Action<Rules, PlayerInfo> test)
+    private static void InRound(System.Action<Rules, PlayerInfo> test, int players = 1)
     {
         GameModeTests.InGameFolder(game =>
         {
-            GameModeTests.StartDrivingRange(game);
+            GameModeTests.StartDrivingRange(game, players);
             var rules = new GameObject("Round").AddComponent<Rules>();
             rules.LoadedAllScenes();
             test(rules, PlayerInfo.Instance);
@@ -94,5 +94,43 @@ public class RoundRulesTests
     {
         using (new GameHost(withServer: false))
             Assert.Equal(expected, new GameObject("Round").AddComponent<Rules>().Overshot(ground, 3));
+    }
+
+    // DecidePlayer, three players on the fairway: their distances to the cup, who has finished the hole (E) or is
+    // paused (P), their shots, the hole -> who plays next (-1: all finished, the hole changes).
+    // Scores: hole 1 3/4/4, hole 2 5/4/4; a tie goes to the better score on the holes before, then the lower number.
+    [Fact]
+    public void TheFarthestPlayerStillPlayingGoesNext()
+    {
+        var table = new (int[] dist, string state, int[] shots, int hole, int next)[]
+        {
+            (new[] { 100, 150, 50 }, "---", new[] { 2, 2, 2 }, 1, 2),
+            (new[] { 100, 150, 50 }, "-E-", new[] { 2, 2, 2 }, 1, 1),
+            (new[] { 100, 150, 10 }, "EP-", new[] { 2, 2, 2 }, 1, 3),
+            (new[] { 100, 150, 10 }, "-P-", new[] { 2, 2, 2 }, 1, 1),
+            (new[] { 100, 150, 10 }, "EEE", new[] { 2, 2, 2 }, 1, -1),
+            (new[] { 150, 150, 50 }, "---", new[] { 3, 2, 2 }, 1, 2),  // same distance: fewer shots
+            (new[] { 150, 150, 50 }, "---", new[] { 2, 3, 2 }, 1, 1),
+            (new[] { 150, 150, 50 }, "---", new[] { 2, 2, 2 }, 3, 2),  // same shots: hole 2's better score
+            (new[] { 150, 150, 50 }, "---", new[] { 2, 2, 2 }, 2, 1),  //   hole 1's
+            (new[] { 50, 150, 150 }, "---", new[] { 2, 2, 2 }, 3, 2),  //   all equal: the lower number
+        };
+        InRound((rules, players) =>
+        {
+            int[][] scores = { new[] { 3, 5 }, new[] { 4, 4 }, new[] { 4, 4 } };
+            foreach (var row in table)
+            {
+                for (int p = 1; p <= 3; p++)
+                {
+                    players.SetScore(p, 1, scores[p - 1][0]);
+                    players.SetScore(p, 2, scores[p - 1][1]);
+                    players.SetBallPosition(p, new Vector3(0f, 0f, 250f - row.dist[p - 1]));
+                    players.SetState(p, row.state[p - 1] == 'E' ? Define.PlayerState.HOLEEND : Define.PlayerState.PLAYING);
+                    players.SetPause(p, row.state[p - 1] == 'P');
+                    players.SetTheNumberOfShot(p, row.shots[p - 1]);
+                }
+                Assert.Equal((row.dist[0], row.state, row.hole, row.next), (row.dist[0], row.state, row.hole, rules.Decide(row.hole)));
+            }
+        }, players: 3);
     }
 }
