@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 using G = Define.GroundAttributes;
@@ -14,6 +16,7 @@ public class RoundRulesTests
         public int Overshot(G ground, int shots) { CheckOvershot(ground, ref shots); return shots; }
         public int HoleEnd(G ground, int shots) { CheckHoleEnd(ref shots, ground); return shots; }
         public int Decide(int hole) { return DecidePlayer(hole); }
+        public void Drop(Vector3 ball, List<Vector3> path) { lastShotTraj = path; SetLastBallPosition(ball); }
     }
 
     // A round manager in a started game (the driving range's map: fairway all over, hole 1's cup at z 250, par 4),
@@ -132,5 +135,47 @@ public class RoundRulesTests
                 Assert.Equal((row.dist[0], row.state, row.hole, row.next), (row.dist[0], row.state, row.hole, rules.Decide(row.hole)));
             }
         }, players: 3);
+    }
+
+    // SetLastBallPosition: the shot flew straight from the tee (z 0) to z 200, 50 short of the cup, and stopped in a
+    // patch (z 189.5 to 210.5) of this ground -> where the next shot is played from. Water, bunker and a green cut
+    // off from the cup by other ground are dropped back along the path, farther from the cup, 4 from the water's
+    // edge or the ball; fairway and cart path are played as they lie; OB, and a path with no spot on it (from z 195),
+    // go back to the shot's start (z 5).
+    [Fact]
+    public void TheBallIsDroppedBackAlongItsPathOrPlayedAsItLies()
+    {
+        var table = new (string patch, int pathFrom, float expectedZ)[]
+        {
+            (null, 0, 200f),
+            ("OB", 0, 5f),  // at x 80, outside the hole's area
+            ("ROD_path", 0, 200f),
+            ("HZD_pond", 0, 186f),
+            ("BNK_sand", 0, 189f),
+            ("GRN_green", 0, 189f),
+            ("BNK_sand", 195, 5f),
+        };
+        InRound((rules, players) =>
+        {
+            players.SetStartShotPosition(1, new Vector3(0f, 0f, 5f));
+            // The hole's area (as a course map has it: an "Inbound" layer object named for the hole, under the ground).
+            var area = new GameObject("Inbound_1") { layer = LayerMask.NameToLayer("Inbound") };
+            area.transform.position = new Vector3(0f, -1f, 125f);
+            area.AddComponent<BoxCollider>().size = new Vector3(100f, 0.2f, 300f);
+            foreach (var row in table)
+            {
+                GameObject patch = null;
+                if (row.patch != null && row.patch != "OB")
+                {
+                    patch = new GameObject(row.patch);
+                    patch.transform.position = new Vector3(0f, 0f, 200f);
+                    patch.AddComponent<BoxCollider>().size = new Vector3(20f, 0.2f, 21f);
+                }
+                rules.Drop(new Vector3(row.patch == "OB" ? 80f : 0f, 0f, 200f), Enumerable.Range(row.pathFrom, 201 - row.pathFrom).Select(z => new Vector3(0f, 0f, z)).ToList());
+                Assert.Equal((row.patch, row.pathFrom, row.expectedZ), (row.patch, row.pathFrom, players.GetBallPosition(1).z));
+                Assert.Equal(250f - row.expectedZ, players.GetRemainDistance(1), 3);
+                if (patch != null) Object.DestroyImmediate(patch);
+            }
+        });
     }
 }
