@@ -25,6 +25,7 @@ public class RoundingManager : Stroke
     {
         base.OnDestroy();
 
+        EventManager.Remove(EventEnum.Event_CreateBall, Event_CreateBall);
         RemoveCallback();
     }
 
