@@ -1,0 +1,181 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+using G = Define.GroundAttributes;
+using S = Define.ScoreType;
+
+// Issue 6, job 9: the course round's rules (RoundingManager and the Stroke rules it plays by).
+[Collection("Engine")]
+public class RoundRulesTests
+{
+    // The round manager with its protected rules reachable.
+    private class Rules : RoundingManager
+    {
+        public S ScoreTerm(int shots, int par) { return GetScoreTerm(shots, par); }
+        public int Overshot(G ground, int shots) { CheckOvershot(ground, ref shots); return shots; }
+        public int HoleEnd(G ground, int shots) { CheckHoleEnd(ref shots, ground); return shots; }
+        public int Decide(int hole) { return DecidePlayer(hole); }
+        public void Drop(Vector3 ball, List<Vector3> path) { lastShotTraj = path; SetLastBallPosition(ball); }
+    }
+
+    // A round manager in a started game (the driving range's map: fairway all over, hole 1's cup at z 250, par 4),
+    // loaded as the scene loader loads it.
+    private static void InRound(System.Action<Rules, PlayerInfo> test, int players = 1)
+    {
+        GameModeTests.InGameFolder(game =>
+        {
+            GameModeTests.StartDrivingRange(game, players);
+            var rules = new GameObject("Round").AddComponent<Rules>();
+            rules.LoadedAllScenes();
+            test(rules, PlayerInfo.Instance);
+        });
+    }
+
+    // CheckHoleEnd, par 4 (double par 8): ground, the ball's distance to the cup (the remaining distance, in metres; shown and judged in yards),
+    // the shots with this one and the concede -> the shots recorded and whether the hole ends.
+    // From PLAYING (OB: from TEEOFF, which an unfinished OB hole keeps).
+    [Fact]
+    public void TheHoleEndsOnTheGreenNearTheCupAtDoubleParOrInsideTheConcede()
+    {
+        var table = new (G ground, float dist, int shots, float concede, int recorded, bool ends)[]
+        {
+            (G.GREEN, 3f, 3, 1.5f, 4, true),     // on the green within 5: one more stroke
+            (G.GREEN, 4f, 7, 1.5f, 8, true),
+            (G.FAIRWAY, 4f, 3, 1.5f, 4, true),   // off the green within 5: one more
+            (G.FAIRWAY, 15f, 3, 1.5f, 5, true),  // within 20: two more
+            (G.FAIRWAY, 15f, 7, 1.5f, 9, true),  //   (not capped off the green)
+            (G.FAIRWAY, 30f, 3, 1.5f, 3, false), // farther: play on
+            (G.GREEN, 30f, 3, 1.5f, 3, false),   //   on the green with fairway between it and the cup too
+            (G.FAIRWAY, 30f, 6, 1.5f, 6, false),
+            (G.FAIRWAY, 30f, 7, 1.5f, 8, true),  // one short of double par: double par
+            (G.FAIRWAY, 30f, 3, 40f, 4, true),   // inside the concede: one more
+            (G.OB, 30f, 4, 1.5f, 4, false),
+        };
+        InRound((rules, players) =>
+        {
+            foreach (var row in table)
+            {
+                var start = row.ground == G.OB ? Define.PlayerState.TEEOFF : Define.PlayerState.PLAYING;
+                players.SetState(1, start);
+                players.SetConcede(1, row.concede);
+                players.SetRemainDistance(1, row.dist);
+                Ball.Instance.Position = new Vector3(0f, 0f, 250f - row.dist);
+                Assert.Equal((row.ground, row.dist, row.shots, row.recorded), (row.ground, row.dist, row.shots, rules.HoleEnd(row.ground, row.shots)));
+                Assert.Equal((row.ground, row.dist, row.shots, row.ends ? Define.PlayerState.HOLEEND : start == Define.PlayerState.TEEOFF ? start : Define.PlayerState.PLAYING),
+                    (row.ground, row.dist, row.shots, players.GetState(1)));
+            }
+        });
+    }
+
+    [Theory]
+    [InlineData(1, 5, S.HOLEINONE)]
+    [InlineData(1, 3, S.HOLEINONE)]
+    [InlineData(2, 5, S.ALBATROSS)]
+    [InlineData(3, 5, S.EAGLE)]
+    [InlineData(2, 3, S.BIRDIE)]
+    [InlineData(4, 4, S.PAR)]
+    [InlineData(5, 4, S.BOGEY)]
+    [InlineData(6, 4, S.DOUBLEBOGEY)]
+    [InlineData(7, 4, S.TRIPLEBOGEY)]
+    [InlineData(9, 5, S.QUADRUPLEBOGEY)]
+    [InlineData(8, 4, S.OOPS)]
+    [InlineData(6, 3, S.OOPS)]
+    public void TheScoreIsNamedAgainstPar(int shots, int par, S expected)
+    {
+        using (new GameHost(withServer: false))
+            Assert.Equal(expected, new GameObject("Round").AddComponent<Rules>().ScoreTerm(shots, par));
+    }
+
+    [Theory]
+    [InlineData(G.WATER, 4)]
+    [InlineData(G.OB, 4)]
+    [InlineData(G.BUNKER, 3)]
+    [InlineData(G.FAIRWAY, 3)]
+    [InlineData(G.GREEN, 3)]
+    public void WaterAndObCostAPenaltyStroke(G ground, int expected)
+    {
+        using (new GameHost(withServer: false))
+            Assert.Equal(expected, new GameObject("Round").AddComponent<Rules>().Overshot(ground, 3));
+    }
+
+    // DecidePlayer, three players on the fairway: their distances to the cup, who has finished the hole (E) or is
+    // paused (P), their shots, the hole -> who plays next (-1: all finished, the hole changes).
+    // Scores: hole 1 3/4/4, hole 2 5/4/4; a tie goes to the better score on the holes before, then the lower number.
+    [Fact]
+    public void TheFarthestPlayerStillPlayingGoesNext()
+    {
+        var table = new (int[] dist, string state, int[] shots, int hole, int next)[]
+        {
+            (new[] { 100, 150, 50 }, "---", new[] { 2, 2, 2 }, 1, 2),
+            (new[] { 100, 150, 50 }, "-E-", new[] { 2, 2, 2 }, 1, 1),
+            (new[] { 100, 150, 10 }, "EP-", new[] { 2, 2, 2 }, 1, 3),
+            (new[] { 100, 150, 10 }, "-P-", new[] { 2, 2, 2 }, 1, 1),
+            (new[] { 100, 150, 10 }, "EEE", new[] { 2, 2, 2 }, 1, -1),
+            (new[] { 150, 150, 50 }, "---", new[] { 3, 2, 2 }, 1, 2),  // same distance: fewer shots
+            (new[] { 150, 150, 50 }, "---", new[] { 2, 3, 2 }, 1, 1),
+            (new[] { 150, 150, 50 }, "---", new[] { 2, 2, 2 }, 3, 2),  // same shots: hole 2's better score
+            (new[] { 150, 150, 50 }, "---", new[] { 2, 2, 2 }, 2, 1),  //   hole 1's
+            (new[] { 50, 150, 150 }, "---", new[] { 2, 2, 2 }, 3, 2),  //   all equal: the lower number
+        };
+        InRound((rules, players) =>
+        {
+            int[][] scores = { new[] { 3, 5 }, new[] { 4, 4 }, new[] { 4, 4 } };
+            foreach (var row in table)
+            {
+                for (int p = 1; p <= 3; p++)
+                {
+                    players.SetScore(p, 1, scores[p - 1][0]);
+                    players.SetScore(p, 2, scores[p - 1][1]);
+                    players.SetBallPosition(p, new Vector3(0f, 0f, 250f - row.dist[p - 1]));
+                    players.SetState(p, row.state[p - 1] == 'E' ? Define.PlayerState.HOLEEND : Define.PlayerState.PLAYING);
+                    players.SetPause(p, row.state[p - 1] == 'P');
+                    players.SetTheNumberOfShot(p, row.shots[p - 1]);
+                }
+                Assert.Equal((row.dist[0], row.state, row.hole, row.next), (row.dist[0], row.state, row.hole, rules.Decide(row.hole)));
+            }
+        }, players: 3);
+    }
+
+    // SetLastBallPosition: the shot flew straight from the tee (z 0) to z 200, 50 short of the cup, and stopped in a
+    // patch (z 189.5 to 210.5) of this ground -> where the next shot is played from. Water, bunker and a green cut
+    // off from the cup by other ground are dropped back along the path, farther from the cup, 4 from the water's
+    // edge or the ball; fairway and cart path are played as they lie; OB, and a path with no spot on it (from z 195),
+    // go back to the shot's start (z 5).
+    [Fact]
+    public void TheBallIsDroppedBackAlongItsPathOrPlayedAsItLies()
+    {
+        var table = new (string patch, int pathFrom, float expectedZ)[]
+        {
+            (null, 0, 200f),
+            ("OB", 0, 5f),  // at x 80, outside the hole's area
+            ("ROD_path", 0, 200f),
+            ("HZD_pond", 0, 186f),
+            ("BNK_sand", 0, 189f),
+            ("GRN_green", 0, 189f),
+            ("BNK_sand", 195, 5f),
+        };
+        InRound((rules, players) =>
+        {
+            players.SetStartShotPosition(1, new Vector3(0f, 0f, 5f));
+            // The hole's area (as a course map has it: an "Inbound" layer object named for the hole, under the ground).
+            var area = new GameObject("Inbound_1") { layer = LayerMask.NameToLayer("Inbound") };
+            area.transform.position = new Vector3(0f, -1f, 125f);
+            area.AddComponent<BoxCollider>().size = new Vector3(100f, 0.2f, 300f);
+            foreach (var row in table)
+            {
+                GameObject patch = null;
+                if (row.patch != null && row.patch != "OB")
+                {
+                    patch = new GameObject(row.patch);
+                    patch.transform.position = new Vector3(0f, 0f, 200f);
+                    patch.AddComponent<BoxCollider>().size = new Vector3(20f, 0.2f, 21f);
+                }
+                rules.Drop(new Vector3(row.patch == "OB" ? 80f : 0f, 0f, 200f), Enumerable.Range(row.pathFrom, 201 - row.pathFrom).Select(z => new Vector3(0f, 0f, z)).ToList());
+                Assert.Equal((row.patch, row.pathFrom, row.expectedZ), (row.patch, row.pathFrom, players.GetBallPosition(1).z));
+                Assert.Equal(250f - row.expectedZ, players.GetRemainDistance(1), 3);
+                if (patch != null) Object.DestroyImmediate(patch);
+            }
+        });
+    }
+}
