@@ -1,0 +1,123 @@
+using System;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+// Part 006's short games and contests: each manager scores a stopped ball as Stroke does after it
+// stops (shot counted, lie stored, hole-end rule, then the manager's stop step), and ranks the
+// players into points from Define's score tables when the hole ends.
+[Collection("Engine")]
+public class ShortGameTests
+{
+    // The steps of Stroke's after-stop scoring the managers write, for a ball stopped remain metres
+    // from the cup (holed or not).
+    private static void Stop(Stroke manager, Ball ball, int player, float remain, bool holed = false)
+    {
+        Type stroke = typeof(Stroke);
+        BindingFlags flags = BindingFlags.Instance | BindingFlags.NonPublic;
+        typeof(Ball).GetField("bHoleIn", flags).SetValue(ball, holed);
+        RoundInfo.Instance.NowPlayer = player;
+        PlayerInfo.Instance.SetRemainDistance(player, remain);
+        var args = new object[] { PlayerInfo.Instance.GetTheNumberOfShot(player) + 1, Define.GroundAttributes.GREEN };
+        stroke.GetMethod("CheckHoleEnd", flags).Invoke(manager, args);
+        PlayerInfo.Instance.SetTheNumberOfShot(player, (int)args[0]);
+        stroke.GetMethod("StopTheBall", flags).Invoke(manager, null);
+    }
+
+    private static void SetScores(Stroke manager)
+    {
+        typeof(Stroke).GetMethod("SetScores", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(manager, null);
+    }
+
+    private static int[] Scores(int players)
+    {
+        var scores = new int[players];
+        for (int i = 0; i < players; i++)
+            scores[i] = PlayerInfo.Instance.GetScore(i + 1, RoundInfo.Instance.CurrentHole);
+        return scores;
+    }
+
+    private static void Play(Action<Ball> test)
+    {
+        GameFiles.Use(root =>
+        {
+            using (new GameHost(withServer: false))
+            {
+                VSE_Setting.i.vse_data.concede = 1f;
+                // The ball the managers ask whether it was holed (no scene is played, so it is not woken).
+                Ball ball = new GameObject("Ball").AddComponent<Ball>();
+                typeof(Ball).GetProperty("Instance").SetValue(null, ball);
+                try { test(ball); }
+                finally { typeof(Ball).GetProperty("Instance").SetValue(null, null); }
+            }
+        });
+    }
+
+    [Theory]
+    [InlineData(typeof(ApproachStrokeManager))]
+    [InlineData(typeof(PuttingStrokeManager))]
+    public void TheStrokeGamesEndAtTheCupTheConcedeOrFiveShotsAndPayTheFewestShots(Type type)
+    {
+        Play(ball =>
+        {
+            GameFiles.LoadRound(4);
+            var manager = (Stroke)new GameObject("Manager").AddComponent(type);
+
+            Stop(manager, ball, 1, 5f);
+            Assert.Equal(Define.PlayerState.Shot, PlayerInfo.Instance.GetState(1));
+            // Inside the concede the putt not taken is counted.
+            Stop(manager, ball, 1, 0.8f);
+            Assert.Equal(Define.PlayerState.End, PlayerInfo.Instance.GetState(1));
+            Assert.Equal(3, PlayerInfo.Instance.GetTheNumberOfShot(1));
+            // Holed: no putt is added.
+            Stop(manager, ball, 2, 0f, holed: true);
+            Assert.Equal(1, PlayerInfo.Instance.GetTheNumberOfShot(2));
+            // Right at the concede is conceded.
+            Stop(manager, ball, 3, 4f);
+            Stop(manager, ball, 3, 1f);
+            Assert.Equal(3, PlayerInfo.Instance.GetTheNumberOfShot(3));
+            for (int shot = 1; shot <= 5; shot++)
+                Stop(manager, ball, 4, 4f);
+            Assert.Equal(Define.PlayerState.End, PlayerInfo.Instance.GetState(4));
+            Assert.Equal(5, PlayerInfo.Instance.GetTheNumberOfShot(4));
+
+            // Shots 3, 1, 3, 5: first 5 points, the tied second 3 each, and fourth (one behind three) 0.
+            SetScores(manager);
+            Assert.Equal(new[] { 3, 5, 3, 0 }, Scores(4));
+        });
+    }
+
+    [Theory]
+    [InlineData(typeof(ApproachNearManager))]
+    [InlineData(typeof(PuttingNearManager))]
+    public void TheNearGamesKeepEachPlayersNearestOfTwoShotsAndPayTheNearest(Type type)
+    {
+        Play(ball =>
+        {
+            GameFiles.LoadRound(3);
+            var manager = (Stroke)new GameObject("Manager").AddComponent(type);
+            // Left from the hole before: the first shot records its distance whatever it is.
+            PlayerInfo.Instance.SetNearestDistance(1, 0.5f);
+
+            Stop(manager, ball, 1, 3f);
+            Assert.Equal(Define.PlayerState.Shot, PlayerInfo.Instance.GetState(1));
+            Assert.Equal(3f, PlayerInfo.Instance.GetNearestDistance(1));
+            Stop(manager, ball, 1, 5f);
+            Assert.Equal(Define.PlayerState.End, PlayerInfo.Instance.GetState(1));
+            Assert.Equal(3f, PlayerInfo.Instance.GetNearestDistance(1));
+            Stop(manager, ball, 2, 4f);
+            Stop(manager, ball, 2, 2f);
+            Assert.Equal(2f, PlayerInfo.Instance.GetNearestDistance(2));
+            Stop(manager, ball, 3, 2f);
+            Stop(manager, ball, 3, 0f, holed: true);
+            Assert.Equal(0f, PlayerInfo.Instance.GetNearestDistance(3));
+
+            SetScores(manager);
+            Assert.Equal(new[] { 1, 3, 5 }, Scores(3));
+            // Ties share the better points.
+            PlayerInfo.Instance.SetNearestDistance(2, 0f);
+            SetScores(manager);
+            Assert.Equal(new[] { 1, 5, 5 }, Scores(3));
+        });
+    }
+}
