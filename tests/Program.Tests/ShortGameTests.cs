@@ -120,4 +120,33 @@ public class ShortGameTests
             Assert.Equal(new[] { 1, 5, 5 }, Scores(3));
         });
     }
+
+    [Fact]
+    public void TheNearestPinContestKeepsEachPlayersNearestInItsScorerAndPaysTheNearest()
+    {
+        Play(ball =>
+        {
+            GameFiles.LoadRound(3);
+            ScoreData.Init(Define.GameMode.NearPin);
+            var score = (NearPinScore)ScoreData.Instance;
+            int hole = RoundInfo.Instance.GetCurrentHoleIdx();
+            var manager = new GameObject("Manager").AddComponent<NearPinManager>();
+
+            Stop(manager, ball, 1, 3f);
+            Assert.Equal(Define.PlayerState.Shot, PlayerInfo.Instance.GetState(1));
+            Stop(manager, ball, 1, 5f);
+            Assert.Equal(Define.PlayerState.End, PlayerInfo.Instance.GetState(1));
+            Assert.Equal(3f, score.GetDistance(1, hole));
+            Stop(manager, ball, 2, 4f);
+            Stop(manager, ball, 2, 2f);
+            Assert.Equal(2f, score.GetDistance(2, hole));
+            Stop(manager, ball, 3, 2.5f);
+            Stop(manager, ball, 3, 0f, holed: true);
+            Assert.Equal(0f, score.GetDistance(3, hole));
+
+            SetScores(manager);
+            Assert.Equal(new[] { 1, 3, 5 }, Scores(3));
+            Assert.Equal(3, score.GetBestPlayer(hole));
+        });
+    }
 }
