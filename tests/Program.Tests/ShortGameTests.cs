@@ -149,4 +149,36 @@ public class ShortGameTests
             Assert.Equal(3, score.GetBestPlayer(hole));
         });
     }
+
+    [Fact]
+    public void TheLongDriveContestKeepsEachDrivesDistanceAndEndsAPlayerAfterFiveDrives()
+    {
+        Play(ball =>
+        {
+            GameFiles.LoadRound(2);
+            ScoreData.Init(Define.GameMode.LongDrive);
+            var score = (LongDriveScore)ScoreData.Instance;
+            var manager = new GameObject("Manager").AddComponent<LongDriveManager>();
+            // The drive stops on the fairway, inside the hole's bounds.
+            var fairway = new GameObject("FWY_1");
+            fairway.AddComponent<BoxCollider>().size = new Vector3(100f, 1f, 400f);
+            fairway.transform.position = new Vector3(0f, -0.5f, 200f);
+            var inbound = new GameObject("Inbound_1") { layer = LayerMask.NameToLayer("Inbound") };
+            inbound.AddComponent<BoxCollider>().size = new Vector3(100f, 1f, 400f);
+            inbound.transform.position = new Vector3(0f, -5f, 200f);
+            typeof(Ball).GetField("layerMask", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(ball, (LayerMask)~0);
+            ball.transform.position = new Vector3(0f, 0f, 250f);
+
+            ball.TotalDistance = 250f;
+            Stop(manager, ball, 1, 0f);
+            ball.TotalDistance = 270f;
+            Stop(manager, ball, 1, 0f);
+            Assert.Equal(250f, score.GetDistance(1, 1));
+            Assert.Equal(270f, score.GetDistance(1, 2));
+            Assert.Equal(Define.PlayerState.Shot, PlayerInfo.Instance.GetState(1));
+            for (int drive = 3; drive <= 5; drive++)
+                Stop(manager, ball, 1, 0f);
+            Assert.Equal(Define.PlayerState.End, PlayerInfo.Instance.GetState(1));
+        });
+    }
 }
