@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 // Part 006's short games and contests: each manager scores a stopped ball as Stroke does after it
-// stops (shot counted, lie stored, hole-end rule, then the manager's stop step), and ranks the
+// stops (shot counted, remaining distance set, hole-end rule, then the manager's stop step), and ranks the
 // players into points from Define's score tables when the hole ends.
 [Collection("Engine")]
 public class ShortGameTests
@@ -44,7 +44,7 @@ public class ShortGameTests
             using (new GameHost(withServer: false))
             {
                 VSE_Setting.i.vse_data.concede = 1f;
-                // The ball the managers ask whether it was holed (no scene is played, so it is not woken).
+                // The ball the managers ask whether it was holed and where it lies (its Awake needs the shipped data, not copied here).
                 Ball ball = new GameObject("Ball").AddComponent<Ball>();
                 typeof(Ball).GetProperty("Instance").SetValue(null, ball);
                 try { test(ball); }
