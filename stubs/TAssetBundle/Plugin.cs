@@ -24,11 +24,9 @@ namespace TAssetBundle
 
     public abstract class PluginBase : ScriptableObject
     {
-        public bool IsDirty { get; private set; }
-
+        // In the editor this marks the asset for saving; at run time there is nothing to save.
         public void MarkAsDirty()
         {
-            IsDirty = true;
         }
     }
 

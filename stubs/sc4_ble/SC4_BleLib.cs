@@ -10,7 +10,7 @@ namespace sc4_ble
 {
     public class SC4_BleLib
     {
-        public const string ServiceUuid = "50340001-2065-6964-6461-63676E697773";
+        private const string ServiceUuid = "50340001-2065-6964-6461-63676E697773";
         private const byte CmdDfu = 0x75;
 
         public static string gSvcName;
@@ -21,7 +21,7 @@ namespace sc4_ble
         private bool subscribed;
         private bool dfuReady;
 
-        public static IEnumerable<string> SimulatedDevices()
+        private static IEnumerable<string> SimulatedDevices()
         {
             string setting = Environment.GetEnvironmentVariable("SC4_BLE_DEVICES") ?? string.Empty;
             return setting.Split(',').Select(s => s.Trim()).Where(s => s.Length > 0);
