@@ -34,6 +34,8 @@ public class AutoTeeUpWrapper : MonoBehaviour
     void Awake()
     {
         i = this;
+        // No driver until Init has read the setting.
+        typeAutoTeeUp = AutoTeeUpType.None;
     }
 
     void Start()
