@@ -15,12 +15,12 @@ public class AutoTeeUpTests
     public sealed class ListedDevice : IDisposable
     {
         public readonly SerialPair Pair;
-        private readonly string node = "/dev/ttyUSB" + Process.GetCurrentProcess().Id;
+        public readonly string Node = "/dev/ttyUSB" + Process.GetCurrentProcess().Id;
 
         public ListedDevice(string name)
         {
             Pair = new SerialPair(name);
-            Process.Start("ln", $"-sf {Path.GetFullPath(Pair.ProgramPort)} {node}").WaitForExit();
+            Process.Start("ln", $"-sf {Path.GetFullPath(Pair.ProgramPort)} {Node}").WaitForExit();
         }
 
         // Runs frames (a few ms apart, so the serial line keeps up) until the program sent count bytes; those bytes.
@@ -38,7 +38,7 @@ public class AutoTeeUpTests
 
         public void Dispose()
         {
-            File.Delete(node);
+            File.Delete(Node);
             Pair.Dispose();
         }
     }
@@ -99,6 +99,51 @@ public class AutoTeeUpTests
                 Assert.True(host.Logged("SetRunEndLog() : ### OnCommandRun RUN"));
                 Assert.True(host.Logged("SetRunEndLog() : ### OnCommandEnd END"));
                 EventManager.Remove(EventEnum.AutoTeeUp_TeeHeight, onHeight);
+            }
+        });
+    }
+
+    [Fact]
+    public void TypeTwoStartsAndStopsTheDeviceAndIgnoresHeightsForSixSecondsAfterAGoodShot()
+    {
+        WithSetting(2, root =>
+        {
+            using (var host = new GameHost(withServer: false))
+            using (var device = new ListedDevice("teeup_type2"))
+            {
+                int height = -1;
+                ObjectCallback onHeight = args => height = (int)args[0];
+                EventManager.Register(EventEnum.Event_TeeHeightInit, onHeight);
+                var wrapper = new GameObject("AutoTeeUpWrapper").AddComponent<AutoTeeUpWrapper>();
+                // The driver opens the first listed port at once; a start that no device answers
+                // closes it and the next port is tried.
+                Assert.True(StandIn.RunUntil(() =>
+                {
+                    if (Time.frameCount % 120 == 119 && AutoTeeUpCT.i != null) wrapper.SetTime(1);
+                    return host.Logged("AutoTeeUpCT SerialPort Connect : " + device.Node);
+                }, 3000));
+                Assert.Equal(AutoTeeUpWrapper.AutoTeeUpType.Type2, AutoTeeUpWrapper.typeAutoTeeUp);
+                device.Pair.Device.DiscardInBuffer();
+
+                wrapper.SetTime(5);
+                Assert.Equal("\u0002zn\u0003", device.Sent(4));
+                device.Reply("\u0002M035\u0003");
+                Assert.True(StandIn.RunUntil(() => height == 35, 120));
+
+                EventManager.Notify(EventEnum.GoodShot);
+                device.Reply("\u0002M020\u0003");
+                StandIn.RunFrames(120);
+                Assert.Equal(35, height);
+                StandIn.RunFrames(240);
+                device.Reply("\u0002M025\u0003");
+                Assert.True(StandIn.RunUntil(() => height == 25, 120));
+
+                // Time up: the stop goes 5 s later.
+                wrapper.SetTime(0);
+                StandIn.RunFrames(290);
+                Assert.Equal(0, device.Pair.Device.BytesToRead);
+                Assert.Equal("\u0002zf\u0003", device.Sent(4, 30));
+                EventManager.Remove(EventEnum.Event_TeeHeightInit, onHeight);
             }
         });
     }
