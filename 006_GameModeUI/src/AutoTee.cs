@@ -34,6 +34,17 @@ public abstract class AutoTee : MonoBehaviour
     # region Connect     
     public static void ActiveAutoTee()
     {
+        // The keypad's object in the scene becomes the instance, connected with the settings file's port.
+        Instance = FindObjectOfType<AutoTee>();
+        if (Instance != null && TryGetAutoTeeData() && Application.isEditor == false)
+        {
+            Instance.Connect();
+        }
+    }
+
+    private void Start()
+    {
+        ActiveAutoTee();
     }
 
     protected abstract void Connect();
