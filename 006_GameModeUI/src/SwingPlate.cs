@@ -53,6 +53,16 @@ public abstract class SwingPlate : MonoBehaviour
             node = n;
             break;
         }
+
+        // The plate's object in the scene becomes the instance, connected with its item's port.
+        if (!TryGetPlateData(node)) return;
+        Instance = FindObjectOfType<SwingPlate>();
+        if (Instance != null) Instance.Connect();
+    }
+
+    void Start()
+    {
+        ActivePlate();
     }
 
     /// <summary>

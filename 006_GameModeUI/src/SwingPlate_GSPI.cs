@@ -3,8 +3,28 @@ using UnityEngine;
 
 public class SwingPlate_GSPI : SwingPlate
 {
-    protected override void Connect() { }
-    protected override void Disconnect() { }
+    // The plate driver of part 004 that the tilts go to, opened with this plate's settings.
+    private PeripheralDevice.HWSwingPlate plate;
+
+    protected override void Connect()
+    {
+        plate = new PeripheralDevice.SwingPlateJungwon();
+        string settings = string.Format("<plate>\n<company>GSPI</company>\n<port>{0}</port>\n<bps>{1}</bps>\n<databits>{2}</databits>\n<parity>{3}</parity>\n" +
+            "<stopbits>{4}</stopbits>\n<handshake>{5}</handshake>\n<update>{6:s}</update>\n<rate>{7}</rate>\n</plate>",
+            port, baudRate, dataBits, (int)parity, (int)stopBits, (int)handShake, System.DateTime.Now, rate);
+        System.Xml.XmlReader reader = System.Xml.XmlReader.Create(new System.IO.StringReader(settings));
+        plate.Open(ref reader);
+    }
+
+    protected override void Disconnect()
+    {
+        plate?.Close();
+    }
+
+    void OnDestroy()
+    {
+        Disconnect();
+    }
 
     private SerialPort comm;
     /// <summary>
@@ -22,9 +42,16 @@ public class SwingPlate_GSPI : SwingPlate
         NW = 7
     };
 
-    protected override void Flat() { }
+    protected override void Flat()
+    {
+        plate?.Flat();
+    }
 
-    protected override void Move(float x, float y) { }
+    // x is the pitch and y the roll, in degrees; no club or tee shot is known here.
+    protected override void Move(float x, float y)
+    {
+        plate.Move(0, false, x, y);
+    }
 
     string ConvertSlope(float Z1, float Z2) { return ""; }
 

@@ -1,0 +1,50 @@
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+// Part 006's swing plate: the plate's object as a scene holds it, its port from XML/SwingPlate.xml,
+// its tilts sent through part 004's plate driver to the device played on a pty pair.
+[Collection("Engine")]
+public class SwingPlateTests
+{
+    [Fact]
+    public void TheLieOnTheTerrainTiltsThePlateAndAResetLevelsIt()
+    {
+        GameFiles.Use(root =>
+        {
+            using (new GameHost(withServer: false))
+            using (var pair = new SerialPair("swing_plate"))
+            {
+                string xml = root + "/XML/SwingPlate.xml";
+                File.WriteAllText(xml, File.ReadAllText(xml).Replace("false", "true").Replace("COM4", pair.ProgramPort));
+                // Ground rising 1 in 8 ahead (+z) and 1 in 16 to the left (+x).
+                var data = new TerrainData { heightmapResolution = 33, size = new Vector3(32f, 8f, 32f) };
+                var heights = new float[33, 33];
+                for (int z = 0; z < 33; z++)
+                    for (int x = 0; x < 33; x++)
+                        heights[z, x] = z / 32f * 0.5f + x / 32f * 0.25f;
+                data.SetHeights(0, 0, heights);
+                var terrain = new GameObject("Terrain");
+                terrain.transform.position = new Vector3(-16f, 0f, -16f);
+                terrain.AddComponent<Terrain>().terrainData = data;
+                terrain.AddComponent<TerrainCollider>();
+                var plate = new GameObject("SwingPlate").AddComponent<SwingPlate_GSPI>();
+                StandIn.Frame();
+
+                // Pitch atan(0.25 / 2) = 7.1 and roll atan(0.125 / 2) = 3.6 degrees: both outside the
+                // dead band, so front-left by (7 + 3) × rate 5.
+                SwingPlate.SetPlate(new Vector3(0f, 3f, 0f), Vector3.forward);
+                Assert.Equal("\u0002NE050\u0003", pair.Read(7));
+                // Aimed the other way, down the slope and to the right.
+                SwingPlate.SetPlate(new Vector3(0f, 3f, 0f), Vector3.back);
+                Assert.Equal("\u0002SW050\u0003", pair.Read(7));
+                SwingPlate.SetPlateToFlat();
+                Assert.Equal("\u0002INIT\u0003", pair.Read(6));
+                // Leaving, the plate is levelled.
+                Object.Destroy(plate.gameObject);
+                StandIn.Frame();
+                Assert.Equal("\u0002INIT\u0003", pair.Read(6));
+            }
+        });
+    }
+}
