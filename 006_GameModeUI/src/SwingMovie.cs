@@ -88,7 +88,7 @@ public class SwingMovie : MonoBehaviour
     }
 
     /// <summary>
-    /// Only stores the callback and builds a packet object; no receive is started from here.
+    /// Begins one receive; OnDataReceived begins the next.
     /// </summary>
     public void WaitForData()
     {
@@ -98,7 +98,9 @@ public class SwingMovie : MonoBehaviour
             {
                 this.m_pfnCallBack = new AsyncCallback(this.OnDataReceived);
             }
-            new SocketPacket().thisSocket = this.m_clientSocket;
+            SocketPacket packet = new SocketPacket();
+            packet.thisSocket = this.m_clientSocket;
+            this.m_clientSocket.BeginReceive(packet.dataBuffer, 0, packet.dataBuffer.Length, SocketFlags.None, this.m_pfnCallBack, packet);
         }
         catch (SocketException exception)
         {
@@ -112,9 +114,8 @@ public class SwingMovie : MonoBehaviour
         {
             string[] strArray;
             string[] strArray2;
-            // The string is built from the received byte count plus one, so its length follows the
-            // count, not the bytes in dataBuffer.
-            string str = new string(new char[((SocketPacket) asyn.AsyncState).thisSocket.EndReceive(asyn) + 0x1]);
+            SocketPacket packet = (SocketPacket) asyn.AsyncState;
+            string str = Encoding.UTF8.GetString(packet.dataBuffer, 0, packet.thisSocket.EndReceive(asyn));
             this.Server_Msg = str;
             if (this.Server_Msg.Contains("Server_Connect_Ok"))
             {
