@@ -1,0 +1,85 @@
+using System.Collections.Generic;
+using System.Reflection;
+using GestureRecognizer;
+using UnityEngine;
+using Vectrosity;
+using Xunit;
+
+// Part 006's replay-screen pen (DrawingTouch): lines drawn with the mouse, the drawing menu's
+// buttons, and shapes matched by the gesture recognizer and redrawn.
+[Collection("Engine")]
+public class DrawingTests
+{
+    private static List<Vector2> Triangle()
+    {
+        var points = new List<Vector2>();
+        Vector2[] corners = { new Vector2(400, 200), new Vector2(600, 200), new Vector2(500, 400), new Vector2(400, 200) };
+        for (int c = 0; c < 3; c++)
+            for (int s = 0; s < 10; s++)
+                points.Add(Vector2.Lerp(corners[c], corners[c + 1], s / 10f));
+        points.Add(corners[3]);
+        return points;
+    }
+
+    private static void Drag(List<Vector2> points)
+    {
+        StandIn.MoveMouse(points[0]);
+        StandIn.PressKey(KeyCode.Mouse0);
+        StandIn.Frame();
+        foreach (Vector2 p in points)
+        {
+            StandIn.MoveMouse(p);
+            StandIn.Frame();
+        }
+        StandIn.ReleaseKey(KeyCode.Mouse0);
+        StandIn.Frame();
+    }
+
+    [Fact]
+    public void DrawnLinesUndoRedoAndClearAndATriangleIsRecognisedAndRedrawn()
+    {
+        using (var host = new GameHost(withServer: false))
+        {
+            var go = new GameObject("Drawing");
+            var recognizer = go.AddComponent<Recognizer>();
+            var triangle = new GesturePattern { id = "Triangle" };
+            triangle.gesture.lines.Add(new GestureLine { points = Triangle() });
+            recognizer.patterns.Add(triangle);
+            var drawing = go.AddComponent<DrawingTouch>();
+            drawing.recognizer = recognizer;
+            var buttons = new Dictionary<string, GameObject>();
+            foreach (string name in new[] { "2_btnClear", "3_btnUndo", "4_btnRedo" })
+            {
+                var button = new GameObject(name).AddComponent<UIButton>();
+                button.onClick.Add(new EventDelegate(drawing, "btnDrawingMenu_FromReplayUi", button.gameObject));
+                buttons[name] = button.gameObject;
+            }
+            StandIn.Frame();
+            var lines = (List<VectorLine>)typeof(DrawingTouch).GetField("listVecLine", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(drawing);
+
+            // A stroke with one bend keeps its ends and the point where the sharpest turn's segment starts.
+            var stroke = new List<Vector2>();
+            for (int s = 0; s <= 10; s++) stroke.Add(new Vector2(100 + 20 * s, 100));
+            for (int s = 1; s <= 10; s++) stroke.Add(new Vector2(300, 100 + 20 * s));
+            Drag(stroke);
+            Assert.Single(lines);
+            Assert.Equal(new[] { new Vector2(100, 100), new Vector2(280, 100), new Vector2(300, 300) }, lines[0].points2);
+
+            // A closed stroke with corners is matched (on a worker thread) and redrawn as a triangle.
+            Drag(Triangle());
+            Assert.True(StandIn.RunUntil(() => { System.Threading.Thread.Sleep(10); return host.Logged("] Triangle"); }, 100));
+            Assert.Equal(2, lines.Count);
+            Assert.Equal(new[] { new Vector2(500, 400), new Vector2(400, 200), new Vector2(600, 200), new Vector2(500, 400) }, lines[1].points2);
+
+            // Undo hides the last line and redo shows it again; clear removes all.
+            UICamera.Click(buttons["3_btnUndo"]);
+            Assert.Equal(0, lines[1].color.a);
+            UICamera.Click(buttons["4_btnRedo"]);
+            Assert.Equal(255, lines[1].color.a);
+            var first = lines[0];
+            UICamera.Click(buttons["2_btnClear"]);
+            Assert.Empty(lines);
+            Assert.True(first.isDestroyed);
+        }
+    }
+}
