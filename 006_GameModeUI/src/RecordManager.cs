@@ -70,6 +70,15 @@ public class RecordManager : Singleton<RecordManager>
 
     protected override void Init()
     {
+        // The settings, then with a camera the webcam and its frame ring, shown while it lasts.
+        this.LoadDataFromXML();
+        this.CheckIsActive();
+        if (this.IsActive())
+        {
+            this.webCamTex = new WebCamTexture(this.width, this.height, this.fps);
+            this.InitRecordQueue();
+            StartCoroutine(this.WebcamPlay());
+        }
     }
 
     /// <summary>
@@ -175,6 +184,12 @@ public class RecordManager : Singleton<RecordManager>
 
     public void StartToRecord()
     {
+        if (!this.IsActive())
+        {
+            return;
+        }
+        this.bRecord = true;
+        StartCoroutine(this.Record());
     }
 
     public void StopRecording()

@@ -125,14 +125,17 @@ namespace UnityEngine
 
     public class WebCamTexture : Texture
     {
-        // The stand-in has no cameras.
-        public static WebCamDevice[] devices { get; } = new WebCamDevice[0];
+        // The stand-in has no cameras; a host may plug one in (StandIn.WebCamFrame), whose frames it supplies.
+        public static WebCamDevice[] devices => StandIn.WebCamFrame == null ? new WebCamDevice[0] : new[] { new WebCamDevice { name = "StandIn" } };
+
+        public WebCamTexture() { }
+        public WebCamTexture(int requestedWidth, int requestedHeight, int requestedFPS) { width = requestedWidth; height = requestedHeight; }
 
         public bool isPlaying { get; private set; }
 
         public void Play() { isPlaying = true; }
         public void Stop() { isPlaying = false; }
-        public Color[] GetPixels() { return new Color[width * height]; }
+        public Color[] GetPixels() { return StandIn.WebCamFrame?.Invoke(width, height) ?? new Color[width * height]; }
     }
 
     public enum DepthTextureMode

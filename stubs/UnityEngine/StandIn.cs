@@ -41,6 +41,9 @@ namespace UnityEngine
         public static List<string> OpenedUrls { get; } = new List<string>();
         public static List<KeyValuePair<string, IDictionary<string, object>>> AnalyticsEvents { get; } = new List<KeyValuePair<string, IDictionary<string, object>>>();
 
+        // The plugged-in webcam: the next frame's pixels for a width and height (null: no camera).
+        public static Func<int, int, Color[]> WebCamFrame { get; set; }
+
         // The vertices that GL drew in the last frame's rendering (a copy).
         public static Vector3[] GLVertices => GL.Drawn.ToArray();
 
@@ -285,6 +288,7 @@ namespace UnityEngine
             }
             Time.Reset();
             Input.Reset();
+            WebCamFrame = null;
             GL.Drawn.Clear();
             Screen.Reset();
             Random.InitState(0);
