@@ -40,6 +40,11 @@ public class LogUI : MonoBehaviour
 
 	}	
 
+	private void OnEnable()
+	{
+		Application.logMessageReceived += HandleLog;
+	}
+
 	/// <summary>
 	/// Unsubscribing on disable keeps a disabled viewer from receiving log messages.
 	/// </summary>
