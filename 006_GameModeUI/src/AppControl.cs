@@ -130,7 +130,7 @@ public class AppControl : MonoBehaviour
 
 	public void NewGame()
 	{
-		StartGameClient();
+		StartCoroutine(StartGameClient());
 		SceneManager.LoadScene("1.Loading");
 	}
 
