@@ -98,6 +98,13 @@ public class AutoTeeUpTests
                 Assert.True(host.Logged("Log() : ### OnCommandB ball state 1"));
                 Assert.True(host.Logged("SetRunEndLog() : ### OnCommandRun RUN"));
                 Assert.True(host.Logged("SetRunEndLog() : ### OnCommandEnd END"));
+
+                // A command left unanswered closes the port; recovery tries the next listed port
+                // and comes round to the device again.
+                AutoTeeUp.i.SendTeeOnTheBall();
+                Assert.Equal("\u0002B\u0003", device.Sent(3));
+                Assert.Equal("\u0002M000\u0003", device.Sent(6));
+                Assert.True(AutoTeeUp.i.RecoveryCount >= 1);
                 EventManager.Remove(EventEnum.AutoTeeUp_TeeHeight, onHeight);
             }
         });
