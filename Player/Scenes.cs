@@ -26,6 +26,7 @@ namespace Player
             StandIn.RegisterPrefab("Assets/Prefabs/AssetBundleInfo.prefab", AssetBundleInfoPrefab);
             StandIn.RegisterPrefab("Assets/Prefabs/ProjectUI.prefab", ProjectUIPrefab);
             StandIn.RegisterScene(FirstScene, AssetLoaderScene);
+            ChooseModeScene.Register();
             StandIn.RegisterScene("2.Strokes", StrokesScene);
             StandIn.RegisterScene("DrivingrangeNew", DrivingRangeScene);
         }

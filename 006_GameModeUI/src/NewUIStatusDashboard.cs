@@ -22,7 +22,6 @@ public class NewUIStatusDashboard : MonoBehaviour
     }
     void Start()
     {
-        NewUIManager.I.UISetActive(NewUIManager.eUI.StatusDR, false);
     }
     void OnEnable()
     {

@@ -1,11 +1,14 @@
 using System.Collections;
+using Newtonsoft.Json.Linq;
 using UnityEngine;
+using UnityEngine.Networking;
 
 /// <summary>
-/// Sign-in through the shop: opens the shop's login page in the browser and then reports the
-/// result of the subscription check to the login screen (NewUILogin.eloginState). A subscription
-/// is a purchase: only a confirmed active subscription may pass, and none is confirmed here, so
-/// the result is Fail and the login screen sends the user to the shop.
+/// Sign-in through the shop: opens the shop's login page in the browser for a new sign-in, then asks
+/// the shop whether that sign-in's customer holds an active subscription and reports the result to
+/// the login screen (NewUILogin.eloginState): Success with an active subscription, Fail without one
+/// (the login screen sends the user to the shop), Error when the shop does not answer. A
+/// subscription is a purchase: nothing else passes this check.
 /// </summary>
 public class SubscriptionManager : MonoBehaviour
 {
@@ -29,17 +32,28 @@ public class SubscriptionManager : MonoBehaviour
 
     public void OpenShopifyLoginBrowser()
     {
-        Application.OpenURL(NewUILogin.I.strShopURL + "account/login");
-        StopCoroutine("WaitLoginResult");
-        StartCoroutine("WaitLoginResult");
+        string login = System.Guid.NewGuid().ToString("N");
+        Application.OpenURL(NewUILogin.I.strShopURL + "account/login?login=" + login);
+        StopAllCoroutines();
+        StartCoroutine(WaitLoginResult(login));
     }
 
     // The result comes after the login screen has set its Wait state.
-    IEnumerator WaitLoginResult()
+    IEnumerator WaitLoginResult(string login)
     {
-        yield return null;
         bHasActiveSubscription = false;
-        Debug.LogWarning("SubscriptionManager : no active subscription confirmed");
+        using (var request = UnityWebRequest.Get(NewUILogin.I.strShopURL + "apps/subscription/status?login=" + login))
+        {
+            yield return request.SendWebRequest();
+            if (request.result != UnityWebRequest.Result.Success)
+            {
+                Debug.LogWarning("SubscriptionManager : the shop did not answer : " + request.error);
+                NewUILogin.I.eloginState = NewUILogin.eLoginState.eLoginState_Error;
+                yield break;
+            }
+            bHasActiveSubscription = (string)JObject.Parse(request.downloadHandler.text)["subscription"] == "active";
+        }
+        Debug.Log("SubscriptionManager : active subscription " + bHasActiveSubscription);
         NewUILogin.I.eloginState = bHasActiveSubscription ? NewUILogin.eLoginState.eLoginState_Success : NewUILogin.eLoginState.eLoginState_Fail;
     }
 }

@@ -119,6 +119,7 @@ public class VSEBLEManager : MonoBehaviour
         {
             ble.SC4_GetServiceList();
             result = ble.SC4_Subscribe_Characteristics(deviceName, SC4PROConstant.UUID_RX_FULL);
+            ble.SC4_Subscribe_Characteristics(deviceName, SC4PROConstant.BATTERY_LEVEL_CHARACTERISTIC_UUID);
         }
         bIsConnecting = false;
         if (!result.StartsWith("OK"))
@@ -128,6 +129,8 @@ public class VSEBLEManager : MonoBehaviour
         }
         strConnectedDeviceName = deviceName;
         PlayerPrefs.SetString(LAST_DEVICE_KEY, deviceName);
+        // Connected: the connect popup has done its part.
+        NewUIManager.I.UISetActive(NewUIManager.eUI.DeviceConnect, false);
         var settings = FindObjectOfType<UIDeviceSettings>(true);
         if (settings != null)
             settings.OnConnectionSuccess(deviceName);
@@ -192,6 +195,13 @@ public class VSEBLEManager : MonoBehaviour
 
     void HandleFrame(string characteristic, byte[] payload)
     {
+        // The battery service reports the level in percent, one byte.
+        if (string.Equals(characteristic, SC4PROConstant.BATTERY_LEVEL_CHARACTERISTIC_UUID, System.StringComparison.OrdinalIgnoreCase))
+        {
+            NewUIManager.I.ShowUI(NewUIManager.eUI.DeviceBattery);
+            NewUIBattery.I.ShowBatter(payload.Length > 0 ? payload[0] : 0);
+            return;
+        }
         ParserBase parser = VSEBLEParser.Create(characteristic, payload);
         if (parser == null || !parser.Parse(payload))
             return;

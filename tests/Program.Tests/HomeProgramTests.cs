@@ -1,0 +1,164 @@
+using System;
+using System.Linq;
+using System.Text;
+using StandInServers;
+using UnityEngine;
+using UnityEngine.Networking;
+using UnityEngine.SceneManagement;
+using Xunit;
+using eUI = NewUIManager.eUI;
+
+// The home program (006 NewUI screens) from the Player's start: its mode-select scene, clicked as a user would, with the
+// simulated launch monitor.
+[Collection("Engine")]
+public class HomeProgramTests
+{
+    // The Player's start up to the mode-select scene, with the launch monitors named (none when empty) in range.
+    internal static void StartHome(GameHost game, string devices)
+    {
+        Environment.SetEnvironmentVariable("SC4_BLE_DEVICES", devices);
+        StandInHosts.Set("evsato.com", "http://127.0.0.1:" + game.Server.Port);
+        game.Start();
+        Assert.True(StandIn.RunUntil(() => SceneManager.GetActiveScene().name == "1.ChooseMode", 900));
+        StandIn.RunFrames(2);
+    }
+
+    internal static GameObject Ui(eUI ui) { return NewUIManager.I.dicUi[ui]; }
+
+    internal static void Click(eUI ui, string button)
+    {
+        UICamera.Click(Ui(ui).transform.Find(button).gameObject);
+        StandIn.Frame();
+    }
+
+    static void Home(string devices, Action<GameHost> test)
+    {
+        GameModeTests.InGameFolder(game =>
+        {
+            try
+            {
+                StartHome(game, devices);
+                test(game);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("SC4_BLE_DEVICES", null);
+            }
+        });
+    }
+
+    [Fact]
+    public void IntroWithoutADeviceShowsTheConnectPopupAndATapDoesNotGoOn()
+    {
+        Home("", game =>
+        {
+            Assert.False(VSEBLEManager.I.IsConnected);
+            Assert.True(Ui(eUI.DeviceConnect).activeSelf);
+            Click(eUI.Intro, "Screen");
+            StandIn.RunFrames(30);
+            Assert.False(Ui(eUI.Login).activeSelf);
+            Assert.True(Ui(eUI.Intro).activeSelf);
+        });
+    }
+
+    [Fact]
+    public void ScanListsTheDeviceAClickConnectsTheStatusFollowsDisconnectAndRescanWorkAndTheBatteryShows()
+    {
+        Home("", game =>
+        {
+            Environment.SetEnvironmentVariable("SC4_BLE_DEVICES", "SC4PRO_7");
+            Click(eUI.DeviceConnect, "ReScan");
+            var row = Ui(eUI.DeviceConnect).transform.Find("Device0");
+            Assert.True(row.gameObject.activeSelf);
+            Assert.Equal("SC4PRO_7", row.GetComponent<UIScanDeviceItem>().lbDeviceName.text);
+            Assert.False(Ui(eUI.DeviceConnect).transform.Find("Device1").gameObject.activeSelf);
+
+            NewUIManager.I.UISetActive(eUI.StatusDR, true);
+            var icon = Ui(eUI.StatusDR).GetComponent<NewUIStatusDashboard>().sprSensorNetwork;
+            StandIn.Frame();
+            Assert.Equal("icoProblem", icon.spriteName);
+            Click(eUI.DeviceConnect, "Device0");
+            Assert.Equal("SC4PRO_7", VSEBLEManager.I.strConnectedDeviceName);
+            Assert.False(Ui(eUI.DeviceConnect).activeSelf);
+            StandIn.RunFrames(40);
+            Assert.Equal("icoAvailable", icon.spriteName);
+
+            // The device reports its battery level: the popup shows it, and closes itself after five seconds.
+            Assert.True(VSEBLEManager.I.Device.SC4_Notify(SC4PROConstant.BATTERY_LEVEL_CHARACTERISTIC_UUID, new byte[] { 57 }));
+            StandIn.Frame();
+            Assert.True(Ui(eUI.DeviceBattery).activeSelf);
+            Assert.Equal("Battery Level 57%", Ui(eUI.DeviceBattery).GetComponent<NewUIBattery>().lbMSG.text);
+            StandIn.RunFrames(320);
+            Assert.False(Ui(eUI.DeviceBattery).activeSelf);
+
+            // The settings screen shows the connection; disconnect lists the device again and its row connects it.
+            NewUIManager.I.ShowUI(eUI.DeviceSettings);
+            var settings = Ui(eUI.DeviceSettings).GetComponent<UIDeviceSettings>();
+            Assert.Equal("SC4PRO_7", settings.lbConDeviceName.text);
+            Click(eUI.DeviceSettings, "Disconnect");
+            Assert.False(VSEBLEManager.I.IsConnected);
+            StandIn.RunFrames(40);
+            Assert.Equal("icoProblem", icon.spriteName);
+            Assert.True(settings.deviceItem[0].gameObject.activeSelf);
+            Click(eUI.DeviceSettings, "Device0");
+            Assert.True(VSEBLEManager.I.IsConnected);
+            Assert.Equal("SC4PRO_7", settings.lbConDeviceName.text);
+        });
+    }
+
+    [Fact]
+    public void SignInWithoutASubscriptionOpensTheShopAndWithOneOpensTheModeMenu()
+    {
+        Home("SC4PRO_1", game =>
+        {
+            // The intro connected the device in range, so a tap goes on to sign-in.
+            Assert.True(VSEBLEManager.I.IsConnected);
+            Assert.False(Ui(eUI.DeviceConnect).activeSelf);
+            Click(eUI.Intro, "Screen");
+            Assert.True(Ui(eUI.Login).activeSelf);
+
+            var login = Ui(eUI.Login).GetComponent<NewUILogin>();
+            Click(eUI.Login, "LogIn");
+            Assert.StartsWith(login.strShopURL + "account/login?login=", StandIn.OpenedUrls.Last());
+            Assert.True(StandIn.RunUntil(() => StandIn.OpenedUrls.Last() == login.strShopURL, 300));
+            Assert.True(login.objLoginBtn.activeSelf);
+            StandIn.RunFrames(60);
+            Assert.False(Ui(eUI.ModeSelect).activeSelf);
+
+            // The test's own call gives the customer a subscription.
+            game.Server.Dispatch(new Request { Method = "POST", Host = "evsato.com", Path = "/__test/subscription", Body = Encoding.UTF8.GetBytes("{\"active\":true}") });
+            UserDataModel.SDI = new UserDataModel.KioskShotDataInfo();
+            Click(eUI.Login, "LogIn");
+            Assert.True(StandIn.RunUntil(() => Ui(eUI.ModeSelect).activeSelf, 300));
+            Assert.Null(UserDataModel.SDI);
+            Assert.False(Ui(eUI.Login).activeSelf);
+            Assert.Equal(2, game.Server.Service<ShopService>().Logins.Distinct().Count());
+        });
+    }
+
+    // The mode menu after sign-in, with the connected device's name.
+    internal static void OpenModeMenu()
+    {
+        NewUIManager.I.ShowUI(eUI.ModeSelect, true);
+        Ui(eUI.ModeSelect).GetComponent<NewUIModeSelect>().SetActive(true);
+        StandIn.Frame();
+    }
+
+    [Fact]
+    public void ModeButtonsStartTheirModesWithProModeAndTheLocaleUnits()
+    {
+        Home("SC4PRO_1", game =>
+        {
+            OpenModeMenu();
+            var menu = Ui(eUI.ModeSelect).GetComponent<NewUIModeSelect>();
+            Assert.Equal("SC4PRO_1", menu.ConDevice.text);
+
+            Click(eUI.ModeSelect, "6.Pro");
+            Assert.True(StandIn.RunUntil(() => SceneManager.GetSceneByName("DrivingrangeNew").isLoaded, 600));
+            Assert.True(SceneManager.GetSceneByName("2.Strokes").isLoaded);
+            Assert.True(VSE_Setting.i.GetProModeOn());
+            Assert.Equal(NewUIModeSelect.MODE.Pro, menu.mode);
+            Assert.Equal(Define.GameMode.DrivingRange, RoundInfo.Load().GameMode);
+        });
+    }
+}
