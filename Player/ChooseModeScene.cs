@@ -1,5 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.SceneManagement;
 
 namespace Player
 {
@@ -26,18 +28,10 @@ namespace Player
             new GameObject("GameDataModel").AddComponent<GameDataModel>();
             new GameObject("UserDataModel").AddComponent<UserDataModel>();
             new GameObject("LocalShotDataManager").AddComponent<LocalShotDataManager>();
-            // The projector screen, its in-game part off until a game has loaded (that part wants the game's GUI manager).
-            GameObject prefab;
-            if (StandIn.TryGetPrefab("Assets/Prefabs/ProjectUI.prefab", out prefab))
-            {
-                var holder = new GameObject("ProjectUIHolder");
-                holder.SetActive(false);
-                GameObject projectUI = Object.Instantiate(prefab, holder.transform);
-                projectUI.name = "ProjectUI";
-                projectUI.GetComponent<ProjectUI>().goInGame.SetActive(false);
-                projectUI.transform.SetParent(null);
-                Object.Destroy(holder);
-            }
+            // The projector screen with its in-game HUD (the HUD's parts find the in-game bar as they wake).
+            GameObject projectUI;
+            if (StandIn.TryGetPrefab("Assets/Prefabs/ProjectUI.prefab", out projectUI))
+                Object.Instantiate(projectUI).name = "ProjectUI";
             var root = new GameObject("UI Root").transform;
             Screen<UiTooltipCloseBtn>(root, "TooltipCloseBtn");
 
@@ -47,6 +41,12 @@ namespace Player
             Button(powerOff, "ExitVSA", "btnExitVSA");
             Button(powerOff, "Update", "btnUpdate");
             Button(powerOff, "Cancel", "btnCancel");
+            var confirm = Screen<UiPopupOkCancel>(root, "PopupOkCancel", s =>
+            {
+                s._2OkButton = Button(s, "Ok", "btnOk").GetComponent<UIButton>();
+                s._2CancelButton = Button(s, "Cancel", "btnCancel").GetComponent<UIButton>();
+            });
+            Screen<UiNoticePowerOff>(root, "NoticePowerOff");
             Screen<NewUIKioskInputBlock>(root, "InputBlock");
             Screen<NewUILoading>(root, "Loading");
             var connect = Screen<UIDeviceConnect>(root, "DeviceConnect", s => s.deviceItem = DeviceRows(s.transform));
@@ -71,20 +71,108 @@ namespace Player
             Button(modes, "Setting", "btnSetting");
             Button(modes, "DeviceSettings", "btnDeviceSettings");
 
+            InGameScreens(root);
+
             var intro = Screen<NewUIIntro>(root, "Intro");
             Button(intro, "Screen", "btnScreen");
             Button(intro, "ShutDown", "btnShotDown");
+
+        }
+
+        // The in-game bar and the screens it opens.
+        private static void InGameScreens(Transform root)
+        {
+            var bar = Screen<NewUIInGame>(root, "InGame", s =>
+            {
+                s.listRoot.Add(Child(s.transform, "RootDR"));
+                s.listRoot.Add(Child(s.transform, "RootRange"));
+                s.rootArrowKeys = Child(s.transform, "ArrowKeys");
+                for (int i = 1; i <= 3; i++)
+                    Child(s.rootArrowKeys.transform, i.ToString()).AddComponent<UIButton>();
+            });
+            foreach (string handler in new[] { "btnMode", "btnAttackRange", "btnAiming", "btnMulligan", "btnClub", "btnOption", "btnResult", "btnScore" })
+                Button(bar, handler.Substring(3), handler);
+
+            var clubs = Screen<NewUIClubSelectDR>(root, "ClubSetting", s => s.tfRootButton = Child(s.transform, "Clubs").transform);
+            foreach (string club in new[] { "Driver", "W3", "W4", "W5", "W6", "W7", "U2", "U3", "U4", "U5", "U7", "I3", "I4", "I5", "I6", "I7", "I8", "I9", "PW", "GW", "SW", "LW", "PUTTER" })
+                Button(clubs, clubs.tfRootButton, club, "onClickClub", true);
+            Button(clubs, "OK", "btnOK");
+            Hidden(clubs);
+
+            var options = Screen<NewUIOptionDR>(root, "OptionSetting", s =>
+            {
+                Transform length = Child(s.transform, "Length").transform, speed = Child(s.transform, "Speed").transform;
+                for (int i = 0; i < 2; i++)
+                    s.listBtnLenght.Add(Button(s, length, i.ToString(), "onClickLength", true).GetComponent<UIButton>());
+                for (int i = 0; i < 3; i++)
+                    s.listBtnSpeed.Add(Button(s, speed, i.ToString(), "onClickSpeed", true).GetComponent<UIButton>());
+            });
+            Button(options, "OK", "btnOK");
+            Button(options, "Back", "btnBack");
+            Button(options, "StatusDashboard", "onClickStatusDashboard");
+            Button(options, "DeviceSettings", "btnDeviceSettings");
+            Hidden(options);
+
+            // The distance pickers: one button per distance, named by it.
+            var greenAttack = Screen<NewUIGreenAttackRangeSelect>(root, "GA_RangeSelect", s =>
+            {
+                s.rootButton = Child(s.transform, "Ranges");
+                for (int d = 40; d <= 200; d += 10)
+                    Child(Button(s, s.rootButton.transform, d.ToString(), "btnSelectRange", true).transform, "Label").AddComponent<UILabel>();
+            });
+            Button(greenAttack, "OK", "btnOK");
+            var fieldTraining = Screen<NewUIFieldTrainingRangeSelect>(root, "FT_RangeSelect", s =>
+            {
+                s.rootButton = Child(s.transform, "Ranges");
+                for (int d = 30; d <= 220; d += 10)
+                {
+                    var group = Child(Button(s, s.rootButton.transform, d.ToString(), "btnSelectRange", true).transform, "TextGroup");
+                    group.AddComponent<UITable>();
+                    Child(group.transform, "Label").AddComponent<UILabel>();
+                    Child(group.transform, "Unit").AddComponent<UILabel>();
+                }
+            });
+            Button(fieldTraining, "OK", "btnOK");
+
+            var goHome = Screen<NewUIGoHomePopup>(root, "GoHomePopup");
+            Button(goHome, "OK", "btnOk");
+            Button(goHome, "Cancel", "btnCancel");
+            var exit = Screen<NewUIExitPopup>(root, "ExitPopup");
+            Button(exit, "OK", "btnOk");
+            Button(exit, "Cancel", "btnCancel");
+            Button(exit, "Result", "btnResult");
+
+            // The shot history: a row of twelve labels, copied into the list as it fills.
+            var result = Screen<NewUIResult>(root, "Result", s =>
+            {
+                s.objItemPrefab = Child(s.transform, "ResultItem");
+                s.objItemPrefab.SetActive(false);
+                s.objItemPrefab.AddComponent<ResultItem>();
+            });
+            Button(result, "Home", "btnHome", true);
+            Hidden(result);
+        }
+
+        // A screen that does not hide itself is off once the scene has woken (and it has registered).
+        private static void Hidden(MonoBehaviour screen)
+        {
+            UnityAction<Scene, LoadSceneMode> hide = null;
+            hide = (scene, mode) =>
+            {
+                SceneManager.sceneLoaded -= hide;
+                if (screen != null)
+                    screen.gameObject.SetActive(false);
+            };
+            SceneManager.sceneLoaded += hide;
         }
 
         // A screen's root under the UI root: its fields set before it wakes, as the scene holds them.
         private static T Screen<T>(Transform root, string name, System.Action<T> wire = null) where T : MonoBehaviour
         {
             var go = new GameObject(name);
-            go.SetActive(false);
             go.transform.SetParent(root);
             T screen = go.AddComponent<T>();
             wire?.Invoke(screen);
-            go.SetActive(true);
             return screen;
         }
 
@@ -92,8 +180,13 @@ namespace Player
         // for a handler that takes the pressed object).
         private static GameObject Button(MonoBehaviour screen, string name, string method, bool passSelf = false)
         {
+            return Button(screen, screen.transform, name, method, passSelf);
+        }
+
+        private static GameObject Button(MonoBehaviour screen, Transform parent, string name, string method, bool passSelf = false)
+        {
             var go = new GameObject(name);
-            go.transform.SetParent(screen.transform);
+            go.transform.SetParent(parent);
             go.AddComponent<UISprite>();
             var button = go.AddComponent<UIButton>();
             button.onClick.Add(passSelf ? new EventDelegate(screen, method, go) : new EventDelegate(screen, method));
