@@ -87,7 +87,7 @@ namespace Player
                 s.listRoot.Add(Child(s.transform, "RootDR"));
                 s.listRoot.Add(Child(s.transform, "RootRange"));
                 s.rootArrowKeys = Child(s.transform, "ArrowKeys");
-                for (int i = 1; i <= 3; i++)
+                for (int i = 1; i <= 4; i++)
                     Child(s.rootArrowKeys.transform, i.ToString()).AddComponent<UIButton>();
             });
             foreach (string handler in new[] { "btnMode", "btnAttackRange", "btnAiming", "btnMulligan", "btnClub", "btnOption", "btnResult", "btnScore" })

@@ -133,6 +133,8 @@ public class GameDataModel : MonoBehaviour
         {
             SceneManager.sceneLoaded -= AfterLoadedScene;
             BRAVATIA.Event.EventManager.Notify(BRAVATIA.Event.EventEnum.EndLoadingSceneStroke);
+            // The mode menu has done its part: it closes, and its loading screen soon after.
+            NewUIModeSelect.I.Hide();
             return;
         }
         if (scene.name != STROKE_SCENE)

@@ -24,7 +24,8 @@ public class NewUIModeSelect : MonoBehaviour
 
 	private MODE _mode;
 	private int _mode_sub;
-    public MODE mode { get { return _mode; } set { _mode = value; } }
+    // The old menu's screens read the mode there (UiModeSelect.i.mode), where that menu is in the scene.
+    public MODE mode { get { return _mode; } set { _mode = value; if (UiModeSelect.i != null) UiModeSelect.i.mode = (UiModeSelect.MODE)value; } }
     public int mode_sub { get { return _mode_sub; } set { _mode_sub = value; } }
 	
 	/// <summary>

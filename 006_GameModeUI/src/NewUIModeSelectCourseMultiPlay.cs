@@ -22,11 +22,11 @@ public class NewUIModeSelectCourseMultiPlay : MonoBehaviour
         {
             if ( bSelect )
             {
-                uiButtonSprite.mainTexture = UiModeSelectCourseMultiPlay.i.imgCourseSelectBG;
+                uiButtonSprite.mainTexture = NewUIModeSelectCourseMultiPlay.I.imgCourseSelectBG;
             }
             else
             {
-                uiButtonSprite.mainTexture = UiModeSelectCourseMultiPlay.i.imgCourseUnSelectBG;
+                uiButtonSprite.mainTexture = NewUIModeSelectCourseMultiPlay.I.imgCourseUnSelectBG;
             }
         }
     }

@@ -29,7 +29,8 @@ public class NewUIOptionDR : MonoBehaviour
 
 
     //단위 .. 야드..킬로..
-    private static MeterYard sMeterYard = MeterYard.Yard;
+    // One unit for both option screens: the game reads the old screen's (UiOptionDR.Meter_Yard).
+    private static MeterYard sMeterYard { get { return (MeterYard)UiOptionDR.Meter_Yard; } set { UiOptionDR.Meter_Yard = (UiOptionDR.MeterYard)value; } }
     /// <summary>
     /// The setter pushes the value to UtilUnit and EnvironInfo. It neither saves it nor redraws the
     /// buttons; SetMeterYard does both.
@@ -61,7 +62,7 @@ public class NewUIOptionDR : MonoBehaviour
     }
 
     //바람.. mile..(킬달 옵션엔 빠짐...)
-    private static SpeedUnit sSpeedUnit = SpeedUnit.Mile_H;
+    private static SpeedUnit sSpeedUnit { get { return (SpeedUnit)UiOptionDR.Speed_Unit; } set { UiOptionDR.Speed_Unit = (UiOptionDR.SpeedUnit)value; } }
     public static SpeedUnit Speed_Unit
     {
         get { return sSpeedUnit; }

@@ -163,6 +163,7 @@ public class VSEBLEManager : MonoBehaviour
         if (!IsConnected)
             return;
         var info = new SC4ProDeviceSettingDataInfo();
+        info.setFlag = SC4PROConstant.Setting_1_Flag_Unit | SC4PROConstant.Setting_1_Flag_Club;
         info.club = (uint)nDeiveClub;
         info.unit = (uint)nUnitSetting;
         var setting = new SC4ProDeviceSetting(SC4PROConstant.BLECMD_DeviceSetting);

@@ -55,6 +55,11 @@ namespace sc4_ble
         public event Action<string, byte[]> Notified;
 
         /// <summary>
+        /// The command frames the device took, in order.
+        /// </summary>
+        public List<byte[]> Written { get; } = new List<byte[]>();
+
+        /// <summary>
         /// Input side of the simulation: the device sends this frame to the subscriber, as a shot
         /// or an answer would arrive. False when nothing is subscribed.
         /// </summary>
@@ -98,6 +103,8 @@ namespace sc4_ble
                 return "ERROR.Write: bad frame";
             if (frame[1] == CmdDfu)
                 dfuReady = true;
+            lock (Written)
+                Written.Add(frame);
             return "OK.Write";
         }
 

@@ -161,4 +161,64 @@ public class HomeProgramTests
             Assert.Equal(Define.GameMode.DrivingRange, RoundInfo.Load().GameMode);
         });
     }
+
+    // The driving range started from the mode menu, up to its first tee-up.
+    internal static void StartRangeFromMenu()
+    {
+        OpenModeMenu();
+        Click(eUI.ModeSelect, "1.DrivingRange");
+        Assert.True(StandIn.RunUntil(() => DrivingRange.i != null && DrivingRange.i._CurrentState == "READYTOSHOT", 900));
+        StandIn.RunFrames(60);
+    }
+
+    [Fact]
+    public void InGameBarPicksTheClubSavesAndSendsTheUnitsAimsGoesHomeAndExits()
+    {
+        Home("SC4PRO_1", game =>
+        {
+            StartRangeFromMenu();
+            Assert.True(Ui(eUI.InGame).activeSelf, "ingame");
+            Assert.False(Ui(eUI.ModeSelect).activeSelf);
+            Assert.False(NewUIManager.I.bIsLoading);
+
+            // The bar's club and option buttons open these screens once the game's GUI manager has hidden its score card
+            // (the GUI manager's HUD is not this scene's); they are opened as those buttons do.
+            NewUIManager.I.ShowUI(eUI.DR_ClubSetting);
+            Click(eUI.DR_ClubSetting, "Clubs/I7");
+            Assert.Equal(Define.ClubTypeZentetix.Iron7, HWSensor.Instance.nowClubType);
+            StandIn.RunFrames(40);
+            Assert.False(Ui(eUI.DR_ClubSetting).activeSelf);
+
+            // Metres and m/s: saved, read under the old option screen's name too, and sent to the device as code 2.
+            NewUIManager.I.ShowUI(eUI.DR_OptionSetting);
+            Click(eUI.DR_OptionSetting, "Length/0");
+            Click(eUI.DR_OptionSetting, "Speed/0");
+            Assert.Equal(0, VSE_Setting.i.vse_data.Meter_Yard);
+            Assert.Equal(0, VSE_Setting.i.vse_data.Speed);
+            Assert.Equal(UiOptionDR.MeterYard.Meter, UiOptionDR.Meter_Yard);
+            Assert.Equal("m", UtilUnit.GetRangeUnit());
+            byte[] setting = VSEBLEManager.I.Device.Written.Last();
+            Assert.Equal(new byte[] { (byte)'S', SC4PROConstant.BLECMD_DeviceSetting }, setting.Take(2));
+            Assert.Equal(2, setting[5]);
+            Click(eUI.DR_OptionSetting, "OK");
+            Assert.False(Ui(eUI.DR_OptionSetting).activeSelf);
+
+            // The aim arrows move the aim point.
+            var arrows = Ui(eUI.InGame).GetComponent<NewUIInGame>().rootArrowKeys;
+            arrows.SetActive(true);
+            Vector3 aim = PlayerInfo.Instance.GetIPPosition(RoundInfo.Instance.NowPlayer);
+            UICamera.Click(arrows.transform.Find("3").gameObject);
+            StandIn.Frame();
+            Assert.NotEqual(aim, PlayerInfo.Instance.GetIPPosition(RoundInfo.Instance.NowPlayer));
+
+            // Exit goes back to the intro; go home unloads the game and opens the mode menu.
+            NewUIManager.I.ShowUI(eUI.ExitPopup);
+            Click(eUI.ExitPopup, "OK");
+            Assert.True(Ui(eUI.Intro).activeSelf);
+            NewUIManager.I.ShowUI(eUI.GoHomePopup);
+            Click(eUI.GoHomePopup, "OK");
+            Assert.True(StandIn.RunUntil(() => !SceneManager.GetSceneByName("2.Strokes").isLoaded, 120));
+            Assert.True(Ui(eUI.ModeSelect).activeSelf);
+        });
+    }
 }
