@@ -244,8 +244,9 @@ public class VSEBLEManager : MonoBehaviour
         var p5 = Part<SC4ProShot_5_DataInfo>();
         shotParts.Clear();
 
-        strShotIndex = string.Format("{0:D4}{1:D2}{2:D2}{3:D2}{4:D2}{5:D2}_{6}", p1.shotTime_year, p1.shotTime_month,
-            p1.shotTime_day, p1.shotTime_hour, p1.shotTime_min, p1.shotTime_sec, p1.index);
+        // The device's shot time (its year in two digits), which the saved shot keeps as its date and key.
+        strShotIndex = string.Format("{1:D2}/{2:D2}/{0:D4} {3:D2}:{4:D2}:{5:D2}", p1.shotTime_year < 100 ? 2000 + p1.shotTime_year : p1.shotTime_year,
+            p1.shotTime_month, p1.shotTime_day, p1.shotTime_hour, p1.shotTime_min, p1.shotTime_sec);
         nDeiveClub = (int)p1.club;
         fSpeed = p2.ballSpeed;
         fClubSpeed = p3.clubSpeed;

@@ -10,7 +10,7 @@ using static SC4ProDeviceStatusAckDataInfo;
 public class DeviceMessageTests
 {
     // The payload is given in hex (spaces ignored) and padded with zeros to size bytes.
-    private static byte[] Frame(int cmd, string payload, int size = 16)
+    internal static byte[] Frame(int cmd, string payload, int size = 16)
     {
         string hex = payload.Replace(" ", "");
         var bytes = new byte[size + 4];

@@ -221,4 +221,45 @@ public class HomeProgramTests
             Assert.True(Ui(eUI.ModeSelect).activeSelf);
         });
     }
+
+    // A shot as the launch monitor sends it, in its six parts: at 10:mm on 12 March 2026 with the given club code,
+    // 60.25 m/s ball speed, 40.5 m/s club speed, 12.25 degrees up.
+    internal static void DeviceShot(int minute, int club)
+    {
+        foreach (string part in new[] { string.Format("0A00 01 1A 03 0C 0A {0:X2} 00 01 {1:X2} 00002841 02", minute, club),
+            "0A00 02 0000803F 0000CC41 00007142", "0A00 03 00002242 00004441 00803443", "0A00 04 00804843 0000F441 00803B45",
+            "0A00 05 000020C0 0000C03F FDFF 0400 01", "0A00 06 F00A A2FE F9FF 0300 FEFF" })
+            Assert.True(VSEBLEManager.I.Device.SC4_Notify(SC4PROConstant.UUID_RX_FULL, DeviceMessageTests.Frame(115, part)));
+        Assert.True(StandIn.RunUntil(() => DrivingRange.i._CurrentState == "MOVEBALL", 100));
+        Assert.True(StandIn.RunUntil(() => DrivingRange.i._CurrentState == "READYTOSHOT", 3000));
+        StandIn.RunFrames(30);
+    }
+
+    [Fact]
+    public void ShotHistoryListsTheSavedShotsNewestFirstInTheChosenUnits()
+    {
+        Home("SC4PRO_1", game =>
+        {
+            StartRangeFromMenu();
+            NewUIManager.I.ShowUI(eUI.DR_OptionSetting);
+            Click(eUI.DR_OptionSetting, "Length/0");
+            Click(eUI.DR_OptionSetting, "Speed/0");
+            Click(eUI.DR_OptionSetting, "OK");
+            DeviceShot(5, 3);
+            DeviceShot(7, 11);
+
+            Click(eUI.InGame, "Result");
+            Assert.True(Ui(eUI.Result).activeSelf);
+            StandIn.RunFrames(2);
+            var result = Ui(eUI.Result).GetComponent<NewUIResult>();
+            Assert.Equal("(m)", result.textTotalDist.text);
+            var rows = result.wrapContent.GetComponentsInChildren<ResultItem>().OrderBy(r => r.name).ToList();
+            Assert.Equal(2, rows.Count);
+            Assert.Equal(new[] { "03/12/2026 10:07:00", "03/12/2026 10:05:00" }, rows.Select(r => r.textShotDate.text));
+            Assert.Equal(new[] { "Iron3", "Wood5" }, rows.Select(r => r.textClubType.text));
+            Assert.Equal(rows[0].data.fTotalDistance.ToString("0"), rows[0].textTotalDistance.text);
+            Assert.Equal("60.3", rows[0].textBallSpeed.text);
+            Assert.Equal("Driving Range", rows[0].textShotType.text);
+        });
+    }
 }
