@@ -36,10 +36,12 @@ namespace Player
             Screen<UiTooltipCloseBtn>(root, "TooltipCloseBtn");
 
             // The popups first: the intro opens the device-connect popup as it comes up.
-            var powerOff = Screen<NewUIPowerOffPopup>(root, "PowerOffPopup");
+            var powerOff = Screen<NewUIPowerOffPopup>(root, "PowerOffPopup", s =>
+            {
+                s.bExitVSE = Button(s, "ExitVSA", "btnExitVSA").GetComponent<UIButton>();
+                s.bUpdate = Button(s, "Update", "btnUpdate").GetComponent<UIButton>();
+            });
             Button(powerOff, "PowerOff", "btnPowerOff");
-            Button(powerOff, "ExitVSA", "btnExitVSA");
-            Button(powerOff, "Update", "btnUpdate");
             Button(powerOff, "Cancel", "btnCancel");
             var confirm = Screen<UiPopupOkCancel>(root, "PopupOkCancel", s =>
             {
@@ -70,6 +72,7 @@ namespace Player
             Button(modes, "Stats", "btnStats");
             Button(modes, "Setting", "btnSetting");
             Button(modes, "DeviceSettings", "btnDeviceSettings");
+            Button(modes, "LogOut", "btnLogOut", true);
 
             InGameScreens(root);
 

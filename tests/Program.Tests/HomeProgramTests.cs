@@ -58,6 +58,12 @@ public class HomeProgramTests
             StandIn.RunFrames(30);
             Assert.False(Ui(eUI.Login).activeSelf);
             Assert.True(Ui(eUI.Intro).activeSelf);
+
+            // Shutting down from the intro: the power-off popup's exit quits the program.
+            Click(eUI.Intro, "ShutDown");
+            Assert.True(Ui(eUI.PowerOffPopup).activeSelf);
+            Click(eUI.PowerOffPopup, "ExitVSA");
+            Assert.True(StandIn.QuitRequested);
         });
     }
 
@@ -260,6 +266,34 @@ public class HomeProgramTests
             Assert.Equal(rows[0].data.fTotalDistance.ToString("0"), rows[0].textTotalDistance.text);
             Assert.Equal("60.3", rows[0].textBallSpeed.text);
             Assert.Equal("Driving Range", rows[0].textShotType.text);
+        });
+    }
+
+    [Fact]
+    public void PowerOffUpdateRemovesTheUpdateFolderMarksTheCacheAndQuits()
+    {
+        Home("SC4PRO_1", game =>
+        {
+            string updateFolder = Application.dataPath + "/../VseSPA/";
+            System.IO.Directory.CreateDirectory(updateFolder + "bin");
+            System.IO.File.WriteAllText(updateFolder + "bin/setup.txt", "old");
+            NewUIManager.I.ShowUI(eUI.ModeSelect, true);
+            Click(eUI.ModeSelect, "LogOut");
+            Assert.True(Ui(eUI.PowerOffPopup).activeSelf);
+
+            // "Update" asks first: cancel leaves everything as it was.
+            Click(eUI.PowerOffPopup, "Update");
+            var confirm = UiPopupOkCancel.i;
+            Assert.True(confirm.gameObject.activeSelf);
+            UICamera.Click(confirm._2CancelButton.gameObject);
+            Assert.True(System.IO.Directory.Exists(updateFolder));
+            Assert.False(StandIn.QuitRequested);
+
+            Click(eUI.PowerOffPopup, "Update");
+            UICamera.Click(confirm._2OkButton.gameObject);
+            Assert.False(System.IO.Directory.Exists(updateFolder));
+            Assert.Equal("reset", System.IO.File.ReadAllText(System.IO.Path.Combine(game.CachePath, "reset.txt")));
+            Assert.True(StandIn.QuitRequested);
         });
     }
 }
