@@ -76,10 +76,79 @@ namespace Player
 
             InGameScreens(root);
 
+            CourseScreens(root);
+
             var intro = Screen<NewUIIntro>(root, "Intro");
             Button(intro, "Screen", "btnScreen");
             Button(intro, "ShutDown", "btnShotDown");
 
+        }
+
+        // The course pickers (one course, or a round for several players) and the players' slots.
+        private static void CourseScreens(Transform root)
+        {
+            new GameObject("ScreenLog").AddComponent<ScreenLog>();
+            var course = Screen<NewUIModeSelectCourse>(root, "ModeSelectCourse", s =>
+            {
+                var info = new NewUIModeSelectCourse.btnCCInfo { uiButton = Button(s, "1.Wingedfoot", "btnCC", true).GetComponent<UIButton>() };
+                info.uiButton.gameObject.AddComponent<UITexture>();
+                s.listBtnCCInfo.Add(info);
+                for (int i = 1; i <= 2; i++)
+                    s.listBtnHoleCount.Add(Button(s, s.transform, i + "Holes", "btnHoleCount", true).GetComponent<UIButton>());
+                for (int i = 1; i <= 4; i++)
+                    s.listBtnTeePos.Add(Button(s, s.transform, i + "Tee", "btnTeePos", true).GetComponent<UIButton>());
+            });
+            Button(course, "OK", "btnOK");
+            Button(course, "Return", "btnReturn");
+
+            // Three pages of course buttons, each named by its course's scene.
+            var round = Screen<NewUIModeSelectCourseMultiPlay>(root, "ModeSelectCourseMultiPlay", s =>
+            {
+                string[][] pages = { new[] { "Wingedfoot", "DrivingrangeNew" }, new[] { "Course3" }, new[] { "Course4" } };
+                foreach (string[] names in pages)
+                {
+                    var page = Child(s.transform, "Page" + s.listCourseList.Count).AddComponent<UiModeSelectCourseList>();
+                    s.listCourseList.Add(page);
+                    foreach (string name in names)
+                    {
+                        var button = Button(s, page.transform, name, "btnCC", true);
+                        Child(button.transform, "textCC").AddComponent<UILabel>().text = name;
+                        page.listBtnCCInfo.Add(new UiModeSelectCourseList.btnCCInfo { uiButtonSprite = button.AddComponent<UITexture>() });
+                    }
+                }
+                for (int i = 1; i <= 4; i++)
+                {
+                    var hole = Button(s, s.transform, i + "Holes", "btnHoleCount", true);
+                    hole.AddComponent<UITexture>();
+                    s.listBtnHoleCount.Add(hole.GetComponent<UIButton>());
+                    s.listBtnTeePos.Add(Button(s, s.transform, i + "Tee", "btnTeePos", true).GetComponent<UIButton>());
+                }
+            });
+            foreach (string handler in new[] { "btnOK", "btnReturn", "btnCCLeft", "btnCCRight", "btnPopupOK" })
+                Button(round, handler.Substring(3), handler);
+
+            // The six player slots: a name input, a tee and a mulligan list, add and delete.
+            Screen<NewUIPlayerSettingVC>(round.transform, "PlayerSetting", s =>
+            {
+                var slots = new List<NewUIPlayerSettingItemVC>();
+                for (int i = 0; i < 6; i++)
+                {
+                    var slot = Child(s.transform, "Player" + (i + 1)).AddComponent<NewUIPlayerSettingItemVC>();
+                    Set(slot, "guestNameInput", Child(slot.transform, "NameInput").AddComponent<UIInput>());
+                    Set(slot, "teePosScr", Child(slot.transform, "TeePos").AddComponent<UI_CustomScroll_VC>());
+                    Set(slot, "mulliganScr", Child(slot.transform, "Mulligan").AddComponent<UI_CustomScroll_VC>());
+                    Button(slot, "AddGuest", "OnClickAddGuestBtn");
+                    Button(slot, "Delete", "OnClickDeleteBtn");
+                    slots.Add(slot);
+                }
+                Set(s, "playerItemList", slots);
+            });
+        }
+
+        // A field the scene sets that the script keeps private ([SerializeField]).
+        private static void Set(object target, string field, object value)
+        {
+            target.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(target, value);
         }
 
         // The in-game bar and the screens it opens.

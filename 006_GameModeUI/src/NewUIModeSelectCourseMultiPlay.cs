@@ -459,8 +459,6 @@ public class NewUIModeSelectCourseMultiPlay : MonoBehaviour
             return;
         }
 
-        NewUIManager.I.UISetActive(NewUIManager.eUI.Loading, true);
-
         bIsClick = true;
 
         // A course name of one character or fewer counts as no course picked, and bIsClick is
@@ -470,6 +468,8 @@ public class NewUIModeSelectCourseMultiPlay : MonoBehaviour
             bIsClick = false;
             return;
         }
+
+        NewUIManager.I.UISetActive(NewUIManager.eUI.Loading, true);
 
         // Secret mode is turned off whenever more than one player is set.
         if (NewUIPlayerSettingVC.I.GetPlayerCount() > 1)

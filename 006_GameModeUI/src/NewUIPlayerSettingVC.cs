@@ -308,7 +308,7 @@ public class NewUIPlayerSettingVC : MonoBehaviour
             return;
         }
 
-        if (playerDataList.Count > 1 && IsNameDuplicated(data.userName))
+        if (playerDataList.Count > 0 && IsNameDuplicated(data.userName))
         {
             var t = GetUniquePlayerName();
             data.userName = t;

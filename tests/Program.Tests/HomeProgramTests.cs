@@ -296,4 +296,58 @@ public class HomeProgramTests
             Assert.True(StandIn.QuitRequested);
         });
     }
+
+    // A player slot's name typed in and left, as the name input takes it.
+    static void TypeName(int slot, string name)
+    {
+        var input = Ui(eUI.ModeSelectCourseMultiPlay).transform.Find("PlayerSetting/Player" + slot + "/NameInput").GetComponent<UIInput>();
+        input.isSelected = true;
+        input.value = name;
+        input.isSelected = false;
+    }
+
+    [Fact]
+    public void CourseRoundTakesItsCourseHolesAndPlayersWithUniqueNamesAndStarts()
+    {
+        Home("SC4PRO_1", game =>
+        {
+            OpenModeMenu();
+            Click(eUI.ModeSelect, "4.Course");
+            Assert.True(StandIn.RunUntil(() => Ui(eUI.ModeSelectCourseMultiPlay).activeSelf, 60));
+            StandIn.Frame();
+            var players = NewUIPlayerSettingVC.I.playerDataList;
+            Assert.Equal(new[] { "Player 1" }, players.Select(p => p.userName));
+
+            // The first player takes the name the next guest would get: the guest gets another.
+            TypeName(1, "Player 2");
+            Click(eUI.ModeSelectCourseMultiPlay, "PlayerSetting/Player2/AddGuest");
+            Assert.Equal(new[] { "Player 2", "Player 1" }, players.Select(p => p.userName));
+
+            // No course on the page shown: OK waits for one, and leaves no loading screen up.
+            Click(eUI.ModeSelectCourseMultiPlay, "CCRight");
+            Click(eUI.ModeSelectCourseMultiPlay, "OK");
+            StandIn.RunFrames(60);
+            Assert.False(NewUIManager.I.bIsLoading);
+            Click(eUI.ModeSelectCourseMultiPlay, "CCLeft");
+            Click(eUI.ModeSelectCourseMultiPlay, "Page0/Wingedfoot");
+            Click(eUI.ModeSelectCourseMultiPlay, "2Holes");
+
+            // A name typed twice is refused.
+            TypeName(2, "Player 2");
+            Click(eUI.ModeSelectCourseMultiPlay, "OK");
+            var round = Ui(eUI.ModeSelectCourseMultiPlay).GetComponent<NewUIModeSelectCourseMultiPlay>();
+            Assert.True(round.goPopupError.activeSelf);
+            Assert.Equal("Please ensure player names are unique.", round.textError.text);
+            Click(eUI.ModeSelectCourseMultiPlay, "PopupOK");
+            TypeName(2, "Tom");
+            Click(eUI.ModeSelectCourseMultiPlay, "OK");
+            Assert.True(StandIn.RunUntil(() => SceneManager.GetSceneByName("2.Strokes").isLoaded, 300));
+            RoundInfo round1 = RoundInfo.Load();
+            Assert.Equal("Wingedfoot", round1.CCName);
+            Assert.Equal(Define.GameMode.StrokePlay, round1.GameMode);
+            Assert.Equal(2, round1.TheNumberOfPlayer);
+            Assert.Equal(2, GameDataModel.i.nowHoleList.Single());
+            Assert.Equal(new[] { "Player 2", "Tom" }, GameDataModel.i.nowPlayerDataList.Select(p => p.userName));
+        });
+    }
 }
