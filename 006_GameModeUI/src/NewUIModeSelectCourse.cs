@@ -58,6 +58,8 @@ public class NewUIModeSelectCourse : MonoBehaviour {
     /// </summary>
     void Awake()
 	{
+        // The screen hides itself below, where I (FindObjectOfType) no longer finds it.
+        instance = this;
         NewUIManager.I.ui = NewUIManager.eUI.ModeSelectCourse;
         NewUIManager.I.AddUIDic(NewUIManager.eUI.ModeSelectCourse, this.gameObject);
 		
@@ -112,15 +114,26 @@ public class NewUIModeSelectCourse : MonoBehaviour {
 	public void btnReturn() {
         Singleton<SoundManager>.Instance.PlayClickUI();
         SetActive(false);
-        UiModeSelect.i.SetActive(true);
+        NewUIModeSelect.I.SetActive(true);
 	}
 
     private void InvokeChangeScene()
     {
         GameDataModel.i.OnClickNextButton();
     }
+    // Starts the round once a course, its hole count and a tee are chosen; the picks stay locked
+    // for 5 seconds meanwhile, as on the multiplayer screen.
     private void CheckInput()
     {
+        if(selectCCIndex < 0 || selectHoleIndex < 0 || selectTeePos < 0) {
+            return;
+        }
+        checkSuccessTime = Time.realtimeSinceStartup + 5f;
+        ProjectUI.i.SetActive(ProjectUI.UI.Intro);
+
+        GameDataModel.i.SelectModeCourseAll(selectCCIndex, selectHoleIndex == 0 ? 9 : 18);
+        GameDataModel.i.SetPlayerData(new List<GameModeUI.PlayerData> { GameModeUI.PlayerData.BasicData(0) });
+        InvokeChangeScene();
     }
     public void InvokeCancel()
     {
@@ -180,8 +193,7 @@ public class NewUIModeSelectCourse : MonoBehaviour {
 		char c = go.name[0];
 		int index = int.Parse(c.ToString()) - 1;
 
-		// The range check uses the course button count, not the hole-count list length.
-		if(index < 0 || index >= dicBtnCCInfo.Count) {
+		if(index < 0 || index >= listBtnHoleCount.Count) {
 			Debug.LogError("Error.. btnHoleCount().... if(i_num < 0 || i_num >= dicBtnCCInfo.Count) : " + index);
 			return;
 		}

@@ -350,4 +350,20 @@ public class HomeProgramTests
             Assert.Equal(new[] { "Player 2", "Tom" }, GameDataModel.i.nowPlayerDataList.Select(p => p.userName));
         });
     }
+
+    [Fact]
+    public void OneCourseScreenTakesEighteenHolesAndItsOkStartsTheRound()
+    {
+        Home("SC4PRO_1", game =>
+        {
+            NewUIManager.I.ShowUI(eUI.ModeSelectCourse, true);
+            Click(eUI.ModeSelectCourse, "1.Wingedfoot");
+            Click(eUI.ModeSelectCourse, "2Holes");
+            Click(eUI.ModeSelectCourse, "3Tee");
+            Click(eUI.ModeSelectCourse, "OK");
+            Assert.True(StandIn.RunUntil(() => SceneManager.GetSceneByName("2.Strokes").isLoaded, 300));
+            Assert.Equal("Wingedfoot", RoundInfo.Load().CCName);
+            Assert.Equal(Enumerable.Range(1, 18), GameDataModel.i.nowHoleList);
+        });
+    }
 }
