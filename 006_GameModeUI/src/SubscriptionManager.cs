@@ -51,7 +51,11 @@ public class SubscriptionManager : MonoBehaviour
                 NewUILogin.I.eloginState = NewUILogin.eLoginState.eLoginState_Error;
                 yield break;
             }
-            bHasActiveSubscription = (string)JObject.Parse(request.downloadHandler.text)["subscription"] == "active";
+            JObject answer = JObject.Parse(request.downloadHandler.text);
+            bHasActiveSubscription = (string)answer["subscription"] == "active";
+            // The signed-in customer's token goes with the program's later server calls.
+            if (bHasActiveSubscription)
+                GameInfo.UserToken = (string)answer["token"];
         }
         Debug.Log("SubscriptionManager : active subscription " + bHasActiveSubscription);
         NewUILogin.I.eloginState = bHasActiveSubscription ? NewUILogin.eLoginState.eLoginState_Success : NewUILogin.eLoginState.eLoginState_Fail;

@@ -1,16 +1,20 @@
 using System.Collections;
+using System.Diagnostics;
 using System.IO;
 using UnityEngine;
+using UnityEngine.Networking;
+using Debug = UnityEngine.Debug;
 
 /// <summary>
-/// Updates the connected launch monitor's firmware over BLE: puts the device in DFU mode, sends
-/// the init packet (.dat) and image (.bin) found in StreamingAssets/Firmware, waits until the
-/// device is done and reports progress to the device screens. Also called TELDANOFirmwareManager.
+/// Updates the connected launch monitor's firmware: asks the server for the model's firmware record
+/// (DeviceFirmware), downloads its image (.bin) and init packet (.dat, beside the image), hands the
+/// device over to the background updater program (BLEBackgroundUpdater.exe beside the game, started
+/// with the device name and the two files), and reports how it ended on the device screens from its
+/// exit code, then connects the device again. Also called TELDANOFirmwareManager.
 /// </summary>
 public class VSEFirmwareManager : MonoBehaviour
 {
-    // The DFU command frame, as the background updater sends it.
-    const string DFU_CMD = "53 75 00 00 00 00 00 00 00 00 00 00 00 00 00 00 00 00 45 F3";
+    const string UPDATER = "BLEBackgroundUpdater.exe";
 
     public bool bIsUpdating { get; private set; }
 
@@ -40,43 +44,92 @@ public class VSEFirmwareManager : MonoBehaviour
     IEnumerator UpdateSequence()
     {
         bIsUpdating = true;
-        string result = Run();
+        string device = VSEBLEManager.I.strConnectedDeviceName;
+        DeviceFirmware.Data record = null;
+        string result = null;
+        if (!VSEBLEManager.I.IsConnected)
+            result = "No device connected.";
+        else
+        {
+            Report("Checking firmware...");
+            bool answered = false;
+            var request = new DeviceFirmware(GameInfo.UserToken, SC4PROConstant.NAME);
+            if (!request.Request(resp => { record = ((MSCBaseResponseData)resp).data as DeviceFirmware.Data; answered = true; },
+                err => { result = "Firmware check failed : " + err.statusCode; answered = true; }))
+                result = "Firmware check failed : not signed in";
+            else
+                yield return new WaitUntil(() => answered);
+            if (result == null && (record == null || string.IsNullOrEmpty(record.firmwareUrl)))
+                result = "No firmware for " + SC4PROConstant.NAME;
+        }
+
+        string dir = Application.temporaryCachePath + "/Firmware";
+        string bin = dir + "/app.bin", dat = dir + "/app.dat";
         if (result == null)
         {
-            Report("Updating firmware...");
-            while (VSEBLEManager.I.Device.gDFUMode == 1)
-                yield return new WaitForSecondsRealtime(0.5f);
-            result = "Firmware update completed.";
+            Report("Downloading firmware " + record.firmwareVersion + "...");
+            Directory.CreateDirectory(dir);
+            foreach (var file in new[] { new[] { record.firmwareUrl, bin }, new[] { Path.ChangeExtension(record.firmwareUrl, ".dat"), dat } })
+            {
+                using (var download = UnityWebRequest.Get(file[0]))
+                {
+                    download.downloadHandler = new DownloadHandlerFile(file[1]);
+                    yield return download.SendWebRequest();
+                    if (download.result != UnityWebRequest.Result.Success)
+                    {
+                        result = "Firmware download failed : " + download.error;
+                        break;
+                    }
+                }
+            }
         }
+
+        if (result == null)
+        {
+            // The updater takes the device over: the game lets it go until the update has ended.
+            Report("Updating firmware...");
+            VSEBLEManager.I.DisconnectFromSettings();
+            string updater = Path.Combine(Path.GetDirectoryName(Application.dataPath), UPDATER);
+            Process process = null;
+            try
+            {
+                process = Process.Start(new ProcessStartInfo(updater, "\"" + device + "\" \"" + dat + "\" \"" + bin + "\"") { UseShellExecute = false });
+            }
+            catch (System.Exception e)
+            {
+                result = "Firmware update failed : " + e.Message;
+            }
+            if (process != null)
+            {
+                while (!process.HasExited)
+                    yield return new WaitForSecondsRealtime(0.5f);
+                result = ExitMessage(process.ExitCode);
+                process.Dispose();
+            }
+            VSEBLEManager.I.ForceReScan();
+            VSEBLEManager.I.ConnectDevice(device);
+        }
+
         Report(result);
         bIsUpdating = false;
         var settings = FindObjectOfType<UIDeviceSettings>(true);
         if (settings != null)
             settings.OnUpdateFinished();
+        var screen = FindObjectOfType<NewUIDeviceUpdate>(true);
+        if (screen != null)
+            screen.objBTN.SetActive(true);
     }
 
-    // Starts the upload; returns null when it runs, else the reason it did not start.
-    string Run()
+    // The updater's exit codes.
+    static string ExitMessage(int code)
     {
-        if (!VSEBLEManager.I.IsConnected)
-            return "No device connected.";
-        string dir = Application.streamingAssetsPath + "/Firmware";
-        string[] dats = Directory.Exists(dir) ? Directory.GetFiles(dir, "*.dat") : new string[0];
-        string[] bins = Directory.Exists(dir) ? Directory.GetFiles(dir, "*.bin") : new string[0];
-        if (dats.Length == 0 || bins.Length == 0)
-            return "No firmware files.";
-        var ble = VSEBLEManager.I.Device;
-        string write = ble.SC4_WriteCommand(DFU_CMD);
-        if (!write.StartsWith("OK"))
-            return "Firmware update failed : " + write;
-        try
+        switch (code)
         {
-            string dfu = ble.SC4_DFU1(dats[0], bins[0], DFU_CMD);
-            return dfu.StartsWith("OK") ? null : "Firmware update failed : " + dfu;
-        }
-        catch (System.Exception e)
-        {
-            return "Firmware update failed : " + e.Message;
+            case 0: return "Firmware update completed.";
+            case 2: return "Firmware update failed : device not found";
+            case 3: return "Firmware update failed : no service found";
+            case 4: return "Firmware update failed : the device did not take the firmware";
+            default: return "Firmware update failed : updater exit code " + code;
         }
     }
 
@@ -86,5 +139,8 @@ public class VSEFirmwareManager : MonoBehaviour
         var settings = FindObjectOfType<UIDeviceSettings>(true);
         if (settings != null)
             settings.UpdateProgressText(msg);
+        var screen = FindObjectOfType<NewUIDeviceUpdate>(true);
+        if (screen != null)
+            screen.lbMSG.text = msg;
     }
 }

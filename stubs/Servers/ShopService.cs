@@ -28,7 +28,10 @@ namespace StandInServers
                     if (!r.Query.TryGetValue("login", out login) || login.Length == 0)
                         return Response.Json(new JObject { ["message"] = "no login" }.ToString(), 400);
                     lock (Logins) Logins.Add(login);
-                    return Response.Json(new JObject { ["login"] = login, ["subscription"] = subscribed ? "active" : "none" }.ToString());
+                    var answer = new JObject { ["login"] = login, ["subscription"] = subscribed ? "active" : "none" };
+                    // A subscriber's sign-in gives the app the customer's access token.
+                    if (subscribed) answer["token"] = "T" + login;
+                    return Response.Json(answer.ToString());
             }
             return null;
         }

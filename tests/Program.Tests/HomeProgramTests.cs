@@ -1,4 +1,6 @@
 using System;
+using System.Diagnostics;
+using System.IO;
 using System.Linq;
 using System.Text;
 using StandInServers;
@@ -364,6 +366,63 @@ public class HomeProgramTests
             Assert.True(StandIn.RunUntil(() => SceneManager.GetSceneByName("2.Strokes").isLoaded, 300));
             Assert.Equal("Wingedfoot", RoundInfo.Load().CCName);
             Assert.Equal(Enumerable.Range(1, 18), GameDataModel.i.nowHoleList);
+        });
+    }
+
+    // Sign-in with a subscription that the test's own call set, up to the mode menu.
+    static void SignInWithSubscription(GameHost game)
+    {
+        game.Server.Dispatch(new Request { Method = "POST", Host = "evsato.com", Path = "/__test/subscription", Body = Encoding.UTF8.GetBytes("{\"active\":true}") });
+        Click(eUI.Intro, "Screen");
+        Click(eUI.Login, "LogIn");
+        Assert.True(StandIn.RunUntil(() => Ui(eUI.ModeSelect).activeSelf, 300));
+    }
+
+    [Fact]
+    public void FirmwareUpdateRunsTheUpdaterOnTheDeviceAndReportsItsEnd()
+    {
+        Home("SC4PRO_9", game =>
+        {
+            var settings = Ui(eUI.DeviceSettings).GetComponent<UIDeviceSettings>();
+            // Not signed in: the firmware record is not asked for.
+            NewUIManager.I.ShowUI(eUI.DeviceSettings);
+            Click(eUI.DeviceSettings, "Update");
+            Assert.True(StandIn.RunUntil(() => !VSEFirmwareManager.I.bIsUpdating, 60));
+            Assert.Equal("Firmware check failed : not signed in", settings.lbMSG.text);
+            Click(eUI.DeviceSettings, "OK");
+
+            // The updater program (part 003) runs beside the game, on a display of its own.
+            string bin = Path.GetDirectoryName(Application.dataPath);
+            foreach (string file in Directory.GetFiles(Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory,
+                "../../../../../003_BLEBackgroundUpdater/bin", new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory).Parent.Name, "net48"))))
+                File.Copy(file, Path.Combine(bin, Path.GetFileName(file)), true);
+            int display = new System.Random().Next(200, 900);
+            using (var xvfb = Process.Start(new ProcessStartInfo("Xvfb", ":" + display + " -nolisten tcp") { UseShellExecute = false, RedirectStandardError = true }))
+            {
+                Environment.SetEnvironmentVariable("DISPLAY", ":" + display);
+                try
+                {
+                    SignInWithSubscription(game);
+                    Click(eUI.ModeSelect, "DeviceSettings");
+                    Assert.True(settings.gameObject.activeSelf);
+                    Click(eUI.DeviceSettings, "Update");
+                    var clock = Stopwatch.StartNew();
+                    while (VSEFirmwareManager.I.bIsUpdating && clock.Elapsed.TotalSeconds < 90)
+                    {
+                        StandIn.Frame();
+                        System.Threading.Thread.Sleep(20);
+                    }
+                }
+                finally
+                {
+                    Environment.SetEnvironmentVariable("DISPLAY", null);
+                    xvfb.Kill();
+                }
+            }
+            Assert.Equal("Firmware update completed.", settings.lbMSG.text);
+            Assert.Equal(8192, new FileInfo(Application.temporaryCachePath + "/Firmware/app.bin").Length);
+            Assert.Equal("SC4PRO_9", VSEBLEManager.I.strConnectedDeviceName);
+            Assert.Equal("SC4PRO_9", settings.lbConDeviceName.text);
         });
     }
 }
