@@ -69,7 +69,10 @@ public class NewUIManager : MonoBehaviour
 	}
 
 	void Start() {
-	
+		// The updater type that the screens ask for (vse_updater_type), from VSE_Type.json.
+		bool bUnderGameDir = false;
+		string vseType = "";
+		VSE_TypeJson.GetVseTypeFromJson(ref bUnderGameDir, ref vseType);
 	}
 	
 	void Update() {

@@ -425,4 +425,24 @@ public class HomeProgramTests
             Assert.Equal("SC4PRO_9", settings.lbConDeviceName.text);
         });
     }
+
+    [Fact]
+    public void TheUpdaterTypeIsReadAtStartFromTheFileAboveTheGameFolder()
+    {
+        // Installed by the updater: its folder holds VSE_Type.json and the game's folder, "Game".
+        string updater = Path.Combine(Path.GetTempPath(), "updater_" + Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(updater + "/Game");
+        Process.Start("cp", "-r \"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Program_Data") + "\" \"" + updater + "/Game/\"").WaitForExit();
+        File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "VSE_Type.json"), Path.Combine(updater, "VSE_Type.json"));
+        GameFiles.Use(root =>
+        {
+            StandIn.DataPath = updater + "/Game/Program_Data";
+            using (var game = new GameHost())
+            {
+                StartHome(game, "");
+                Assert.Equal("release", NewUIManager.I.vse_updater_type.type);
+            }
+        });
+        Directory.Delete(updater, true);
+    }
 }
