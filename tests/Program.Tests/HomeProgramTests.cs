@@ -384,7 +384,8 @@ public class HomeProgramTests
         Home("SC4PRO_9", game =>
         {
             var settings = Ui(eUI.DeviceSettings).GetComponent<UIDeviceSettings>();
-            // Not signed in: the firmware record is not asked for.
+            // Not signed in (as a new program): the firmware record is not asked for.
+            GameInfo.UserToken = null;
             NewUIManager.I.ShowUI(eUI.DeviceSettings);
             Click(eUI.DeviceSettings, "Update");
             Assert.True(StandIn.RunUntil(() => !VSEFirmwareManager.I.bIsUpdating, 60));
