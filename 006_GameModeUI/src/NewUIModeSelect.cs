@@ -355,7 +355,7 @@ public class NewUIModeSelect : MonoBehaviour
 				UiOptionDR.Speed_Unit = (UiOptionDR.SpeedUnit)VSE_Setting.i.vse_data.Speed;				
 			}
 			
-			UiOptionDR.i.ChangeUnit(false);
+			NewUIOptionDR.I.ChangeUnit(false);
 		}
     }
 

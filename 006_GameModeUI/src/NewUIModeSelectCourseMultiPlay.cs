@@ -251,7 +251,7 @@ public class NewUIModeSelectCourseMultiPlay : MonoBehaviour
         {
             UiOptionDR.Meter_Yard = (UiOptionDR.MeterYard)VSE_Setting.i.vse_data.Meter_Yard;
             UiOptionDR.Speed_Unit = (UiOptionDR.SpeedUnit)VSE_Setting.i.vse_data.Speed;
-            UiOptionDR.i.ChangeUnit(false);
+            NewUIOptionDR.I.ChangeUnit(false);
         }
     }
 

@@ -93,6 +93,8 @@ public class NewUIOptionDR : MonoBehaviour
 
     private void Awake()
     {
+        // Found as I also while hidden (FindObjectOfType finds active screens only).
+        instance = this;
         NewUIManager.I.ui = NewUIManager.eUI.DR_OptionSetting;
         NewUIManager.I.AddUIDic(NewUIManager.eUI.DR_OptionSetting, gameObject);
     }

@@ -180,6 +180,32 @@ public class HomeProgramTests
     }
 
     [Fact]
+    public void InKoreanTheRangeStartsInTheSavedUnits()
+    {
+        Home("SC4PRO_1", game =>
+        {
+            StandIn.SystemLanguage = SystemLanguage.Korean;
+            try
+            {
+                VSE_Setting.i.SetMeterYard(0);
+                VSE_Setting.i.SetSpeed(1);
+                UiOptionDR.Meter_Yard = UiOptionDR.MeterYard.Yard;
+                OpenModeMenu();
+                Click(eUI.ModeSelect, "1.DrivingRange");
+                Assert.True(StandIn.RunUntil(() => SceneManager.GetSceneByName("2.Strokes").isLoaded, 300));
+                Assert.Equal(UiOptionDR.MeterYard.Meter, UiOptionDR.Meter_Yard);
+                Assert.Equal("km/h", UtilUnit.GetSpeedUnit());
+                Assert.Equal("btnLengthSelectL", Ui(eUI.DR_OptionSetting).transform.Find("Length/0").GetComponent<UIButton>().normalSprite);
+                Assert.DoesNotContain(StandIn.LogLines, l => l.Contains("InvokeChangeMode"));
+            }
+            finally
+            {
+                StandIn.SystemLanguage = SystemLanguage.English;
+            }
+        });
+    }
+
+    [Fact]
     public void InGameBarPicksTheClubSavesAndSendsTheUnitsAimsGoesHomeAndExits()
     {
         Home("SC4PRO_1", game =>
