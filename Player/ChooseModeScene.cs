@@ -9,7 +9,7 @@ namespace Player
     /// The mode-select scene that the first scene loads ("1.ChooseMode"): the projector screen, the
     /// screen registry and the home program's screens (intro, device connection and settings, sign-in,
     /// mode menu, course and players, the in-game bar and its popups), the device link and the game's
-    /// data models. Each screen is a root under "UI Root" named as its NewUIManager.eUI key; its
+    /// data models. Each screen is a root under "UI Root" named after its NewUIManager.eUI key; its
     /// buttons are children named as the code reads them, with the handler the scene binds.
     /// </summary>
     public static class ChooseModeScene
@@ -43,7 +43,7 @@ namespace Player
             });
             Button(powerOff, "PowerOff", "btnPowerOff");
             Button(powerOff, "Cancel", "btnCancel");
-            var confirm = Screen<UiPopupOkCancel>(root, "PopupOkCancel", s =>
+            Screen<UiPopupOkCancel>(root, "PopupOkCancel", s =>
             {
                 s._2OkButton = Button(s, "Ok", "btnOk").GetComponent<UIButton>();
                 s._2CancelButton = Button(s, "Cancel", "btnCancel").GetComponent<UIButton>();
