@@ -22,11 +22,11 @@ public class NewUIModeSelectCourseMultiPlay : MonoBehaviour
         {
             if ( bSelect )
             {
-                uiButtonSprite.mainTexture = UiModeSelectCourseMultiPlay.i.imgCourseSelectBG;
+                uiButtonSprite.mainTexture = NewUIModeSelectCourseMultiPlay.I.imgCourseSelectBG;
             }
             else
             {
-                uiButtonSprite.mainTexture = UiModeSelectCourseMultiPlay.i.imgCourseUnSelectBG;
+                uiButtonSprite.mainTexture = NewUIModeSelectCourseMultiPlay.I.imgCourseUnSelectBG;
             }
         }
     }
@@ -251,7 +251,7 @@ public class NewUIModeSelectCourseMultiPlay : MonoBehaviour
         {
             UiOptionDR.Meter_Yard = (UiOptionDR.MeterYard)VSE_Setting.i.vse_data.Meter_Yard;
             UiOptionDR.Speed_Unit = (UiOptionDR.SpeedUnit)VSE_Setting.i.vse_data.Speed;
-            UiOptionDR.i.ChangeUnit(false);
+            NewUIOptionDR.I.ChangeUnit(false);
         }
     }
 
@@ -459,8 +459,6 @@ public class NewUIModeSelectCourseMultiPlay : MonoBehaviour
             return;
         }
 
-        NewUIManager.I.UISetActive(NewUIManager.eUI.Loading, true);
-
         bIsClick = true;
 
         // A course name of one character or fewer counts as no course picked, and bIsClick is
@@ -470,6 +468,8 @@ public class NewUIModeSelectCourseMultiPlay : MonoBehaviour
             bIsClick = false;
             return;
         }
+
+        NewUIManager.I.UISetActive(NewUIManager.eUI.Loading, true);
 
         // Secret mode is turned off whenever more than one player is set.
         if (NewUIPlayerSettingVC.I.GetPlayerCount() > 1)

@@ -119,6 +119,7 @@ public class VSEBLEManager : MonoBehaviour
         {
             ble.SC4_GetServiceList();
             result = ble.SC4_Subscribe_Characteristics(deviceName, SC4PROConstant.UUID_RX_FULL);
+            ble.SC4_Subscribe_Characteristics(deviceName, SC4PROConstant.BATTERY_LEVEL_CHARACTERISTIC_UUID);
         }
         bIsConnecting = false;
         if (!result.StartsWith("OK"))
@@ -128,6 +129,8 @@ public class VSEBLEManager : MonoBehaviour
         }
         strConnectedDeviceName = deviceName;
         PlayerPrefs.SetString(LAST_DEVICE_KEY, deviceName);
+        // Connected: the connect popup has done its part.
+        NewUIManager.I.UISetActive(NewUIManager.eUI.DeviceConnect, false);
         var settings = FindObjectOfType<UIDeviceSettings>(true);
         if (settings != null)
             settings.OnConnectionSuccess(deviceName);
@@ -160,6 +163,7 @@ public class VSEBLEManager : MonoBehaviour
         if (!IsConnected)
             return;
         var info = new SC4ProDeviceSettingDataInfo();
+        info.setFlag = SC4PROConstant.Setting_1_Flag_Unit | SC4PROConstant.Setting_1_Flag_Club;
         info.club = (uint)nDeiveClub;
         info.unit = (uint)nUnitSetting;
         var setting = new SC4ProDeviceSetting(SC4PROConstant.BLECMD_DeviceSetting);
@@ -192,6 +196,13 @@ public class VSEBLEManager : MonoBehaviour
 
     void HandleFrame(string characteristic, byte[] payload)
     {
+        // The battery service reports the level in percent, one byte.
+        if (string.Equals(characteristic, SC4PROConstant.BATTERY_LEVEL_CHARACTERISTIC_UUID, System.StringComparison.OrdinalIgnoreCase))
+        {
+            NewUIManager.I.ShowUI(NewUIManager.eUI.DeviceBattery);
+            NewUIBattery.I.ShowBatter(payload.Length > 0 ? payload[0] : 0);
+            return;
+        }
         ParserBase parser = VSEBLEParser.Create(characteristic, payload);
         if (parser == null || !parser.Parse(payload))
             return;
@@ -233,8 +244,9 @@ public class VSEBLEManager : MonoBehaviour
         var p5 = Part<SC4ProShot_5_DataInfo>();
         shotParts.Clear();
 
-        strShotIndex = string.Format("{0:D4}{1:D2}{2:D2}{3:D2}{4:D2}{5:D2}_{6}", p1.shotTime_year, p1.shotTime_month,
-            p1.shotTime_day, p1.shotTime_hour, p1.shotTime_min, p1.shotTime_sec, p1.index);
+        // The device's shot time (its year in two digits), which the saved shot keeps as its date and key.
+        strShotIndex = string.Format("{1:D2}/{2:D2}/{0:D4} {3:D2}:{4:D2}:{5:D2}", p1.shotTime_year < 100 ? 2000 + p1.shotTime_year : p1.shotTime_year,
+            p1.shotTime_month, p1.shotTime_day, p1.shotTime_hour, p1.shotTime_min, p1.shotTime_sec);
         nDeiveClub = (int)p1.club;
         fSpeed = p2.ballSpeed;
         fClubSpeed = p3.clubSpeed;
