@@ -28,6 +28,7 @@ namespace Player
             StandIn.RegisterScene(FirstScene, AssetLoaderScene);
             StandIn.RegisterScene("2.Strokes", StrokesScene);
             StandIn.RegisterScene("DrivingrangeNew", DrivingRangeScene);
+            CourseScenes.Register();
         }
 
         private static SceneAssetRef SceneRef(string name)
@@ -48,15 +49,16 @@ namespace Player
                 new AssetRef(Bundled + "Prefabs/NewFlag.prefab"),
                 new AssetRef(Bundled + "Prefabs/GimmeCircle.prefab"),
                 new AssetRef(Bundled + "Prefabs/ChangeScreen.prefab"),
+                new AssetRef(Bundled + "Prefabs/Ball_TeeShot.prefab"),
             };
             info.listMatRef = new List<AssetRef>();
             info.pfFastLineRenderer = new AssetRef(Bundled + "Prefabs/FastLineRenderer.prefab");
-            info.listScene = new List<SceneAssetRef> { SceneRef("1.ChooseMode"), SceneRef("3.GUI"), SceneRef("DrivingrangeNew") };
+            info.listScene = new List<SceneAssetRef> { SceneRef("1.ChooseMode"), SceneRef("3.GUI"), SceneRef("DrivingrangeNew"), SceneRef("Wingedfoot") };
             return go;
         }
 
         // A golf ball (radius 21.35 mm: the engine's unit sphere scaled) on the Ball layer.
-        private static GameObject BallPrefab()
+        internal static GameObject BallPrefab()
         {
             var go = new GameObject("Ball") { layer = LayerMask.NameToLayer("Ball") };
             go.transform.localScale = Vector3.one * 0.0427f;

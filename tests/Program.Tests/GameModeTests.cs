@@ -10,9 +10,10 @@ using Xunit;
 [Collection("Engine")]
 public class GameModeTests
 {
-    // The program at its mode menu, which holds the game's data models (that scene's builder is not this job's), and the
-    // driving range started as the menu's button does, up to the first tee-up.
-    internal static void StartDrivingRange(GameHost game, int players = 1)
+    // The program at its mode menu, which holds the game's data models (that scene's builder is not this job's), and a
+    // mode started as the menu's button does (its mode kept by the menu, then the game data model's choice and next), up
+    // to the first tee-up.
+    internal static Stroke StartMode(GameHost game, NewUIModeSelect.MODE menu, System.Action<GameDataModel> select, string ready, int players = 1)
     {
         game.Start();
         Assert.True(StandIn.RunUntil(() => SceneManager.GetActiveScene().name == "1.ChooseMode", 900));
@@ -20,7 +21,8 @@ public class GameModeTests
         new GameObject("UserDataModel").AddComponent<UserDataModel>();
         new GameObject("LocalShotDataManager").AddComponent<LocalShotDataManager>();
         StandIn.Frame();
-        GameDataModel.i.SelectModeDrivingRange();
+        NewUIModeSelect.I.mode = menu;
+        select(GameDataModel.i);
         if (players == 1)
             GameDataModel.i.OnClickNextButton();
         else
@@ -28,18 +30,32 @@ public class GameModeTests
             GameDataModel.i.SetPlayerData(Enumerable.Range(0, players).Select(GameModeUI.PlayerData.BasicData).ToList());
             GameDataModel.i.OnClickNextButtonMultiPlay();
         }
-        Assert.True(StandIn.RunUntil(() => DrivingRange.i != null && DrivingRange.i._CurrentState == "READYTOSHOT", 600));
+        Assert.True(StandIn.RunUntil(() => Stroke.instance != null && Stroke.instance._CurrentState == ready, 600));
+        return Stroke.instance;
+    }
+
+    internal static void StartDrivingRange(GameHost game, int players = 1)
+    {
+        StartMode(game, NewUIModeSelect.MODE.DravingRange, data => data.SelectModeDrivingRange(), "READYTOSHOT", players);
+    }
+
+    // A shot from the device; the frames run until the ball has stopped and the mode is ready for the next shot.
+    internal static void PlayShot(Stroke mode, float speed = 70, float angle = 12, int club = 1)
+    {
+        DeviceShot(speed, angle, club);
+        Assert.True(StandIn.RunUntil(() => mode._CurrentState == "MOVEBALL", 100));
+        Assert.True(StandIn.RunUntil(() => mode._CurrentState == "READYTOSHOT", 3000), mode._CurrentState);
     }
 
     // A driver shot as VSEBLEManager keeps its values and hands it to the sensor.
-    private static void DeviceShot()
+    private static void DeviceShot(float speed = 70, float angle = 12, int club = 1)
     {
         var device = VSEBLEManager.I;
         device.strShotIndex = "20260101120000_1";
-        device.nDeiveClub = 1;
-        device.fSpeed = 70; device.fClubSpeed = 47; device.fShotAngle = 12; device.fSideAngle = 0;
+        device.nDeiveClub = club;
+        device.fSpeed = speed; device.fClubSpeed = 47; device.fShotAngle = angle; device.fSideAngle = 0;
         device.fSpinRate = device.fBackSpin = 2700;
-        Assert.True(HWSensor.Instance.OnShotDataAvailable(1, 70, 12, 0, 2700, 0, 25, 1013.25, 0, 0, 1, false, 2700));
+        Assert.True(HWSensor.Instance.OnShotDataAvailable(club, speed, angle, 0, 2700, 0, 25, 1013.25, 0, 0, 1, false, 2700));
     }
 
     // A game writes its round and players to the XML folder: it plays in a data folder of its own, with the shipped data.
@@ -113,6 +129,23 @@ public class GameModeTests
             Assert.True(StandIn.RunUntil(() => SceneManager.GetActiveScene().name == "3.GUI", 300));
             Assert.Equal(1, SceneManager.sceneCount);
             Assert.True(game.Logged("HWDefault::Quit()"));
+        });
+    }
+
+    [Fact]
+    public void CourseTeeShotPracticeFliesTheDriveAndTeesUpAgain()
+    {
+        InGameFolder(game =>
+        {
+            Stroke mode = StartMode(game, NewUIModeSelect.MODE.CoursTeeShot, data => data.SelectModeCourseTeeShot(0), "READYTOSHOT");
+            Assert.IsType<CourseTeeShot>(mode);
+            Assert.Equal("Ball_TeeShot", Ball.Instance.name.Replace("(Clone)", ""));
+            PlayShot(mode);
+            // The drive flew and is shown; the next ball is teed up where the practice started.
+            Assert.InRange(UiShotInfo.i.total, 200f, 300f);
+            StandIn.Frame();
+            Assert.Equal(PlayerInfo.Instance.GetStartShotPosition(1).z, Ball.Instance.Position.z, 2);
+            Assert.Equal(Define.PlayerState.READY, PlayerInfo.Instance.GetState(1));
         });
     }
 
