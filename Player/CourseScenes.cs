@@ -84,6 +84,48 @@ namespace Player
             new GameObject("Directional Light").AddComponent<Light>();
         }
 
+        // What the practice modes look up on the range map (each switches itself off in the other modes): the green
+        // attack's tee markers every 10 m / 10 yd toward its cups 220 m (the 10 m target: 30 m) up the range, and the
+        // field training's nine target cups 250 m out with its markers toward them, both made as the editor made them.
+        internal static void PracticeTargets()
+        {
+            GameObject cup = GameObject.Find("marks/hole_1/hole_cup");
+            var greenAttack = Inactive("RangeShotTeeManager").AddComponent<RangeShotTeeManager>();
+            greenAttack.org_hole_cup = cup;
+            greenAttack.rangeshot_hole_cup = Child(greenAttack, "rangeshot_hole_cup", new Vector3(0f, 0f, 220f)).gameObject;
+            greenAttack.rangeshot_hole_cup_0 = Child(greenAttack, "rangeshot_hole_cup_0", new Vector3(0f, 0f, 30f)).gameObject;
+            greenAttack.rootMeter = Child(greenAttack, "meter", Vector3.zero);
+            greenAttack.rootYard = Child(greenAttack, "yard", Vector3.zero);
+            greenAttack.CreateChildDummy();
+            greenAttack.gameObject.SetActive(true);
+
+            var field = Inactive("FieldTrainingManager").AddComponent<FieldTrainingManager>();
+            field.org_hole_cup = cup;
+            field.teeShotDummy = GameObject.Find("marks/hole_1/white");
+            field.rootMeter = Child(field, "meter", Vector3.zero);
+            field.rootYard = Child(field, "yard", Vector3.zero);
+            field.hole_list = new System.Collections.Generic.List<GameObject>();
+            for (int n = 0; n < 9; n++)
+                field.hole_list.Add(Child(field, "hole_cup_" + n, new Vector3((n - 4) * 15f, 0f, 250f)).gameObject);
+            field.CreateChildDummy();
+            field.gameObject.SetActive(true);
+        }
+
+        private static GameObject Inactive(string name)
+        {
+            var go = new GameObject(name);
+            go.SetActive(false);
+            return go;
+        }
+
+        private static Transform Child(Component parent, string name, Vector3 position)
+        {
+            var child = new GameObject(name).transform;
+            child.SetParent(parent.transform);
+            child.position = position;
+            return child;
+        }
+
         private static TerrainLayer Layer(string texture)
         {
             return new TerrainLayer { diffuseTexture = new Texture2D(1, 1) { name = texture } };

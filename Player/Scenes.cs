@@ -162,6 +162,7 @@ namespace Player
             gui.SetActive(true);
             new GameObject("UiResult").AddComponent<UiResult>();
             new GameObject("UiSensorSleep").AddComponent<UiSensorSleep>();
+            new GameObject("ScreenLog").AddComponent<ScreenLog>();
         }
 
         // The driving range map: a flat fairway 320 m long from behind the tee, the tees and the cup of
@@ -186,6 +187,7 @@ namespace Player
 
             new GameObject("Directional Light").AddComponent<Light>();
             new GameObject("DrivingRangeController").AddComponent<DrivingRangeController>();
+            CourseScenes.PracticeTargets();
         }
     }
 }

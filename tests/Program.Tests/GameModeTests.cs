@@ -150,6 +150,25 @@ public class GameModeTests
     }
 
     [Fact]
+    public void GreenAttackPlaysFromTheChosenDistanceToTheCup()
+    {
+        InGameFolder(game =>
+        {
+            Stroke mode = StartMode(game, NewUIModeSelect.MODE.GreenAttack, data => data.SelectModeGreenAttack(0), "READYTOSHOT");
+            // The distance picker's 50 m.
+            // (the mode looks for the range's tee markers every 0.1 s after it starts)
+            StandIn.RunFrames(10);
+            GreenAttackRange.i.IndexRange = 4;
+            StandIn.Frame();
+            Vector3 cup = RangeShotTeeManager.i.rangeshot_hole_cup.transform.position;
+            // (in yards, the default unit)
+            Assert.Equal(50f * 0.9144f, Vector3.Distance(Ball.Instance.Position, cup), 1);
+            PlayShot(mode, 25, 30, 12);
+            Assert.InRange(UiShotInfo.i.total, 30f, 70f);
+        });
+    }
+
+    [Fact]
     public void QuitGameLoadsTheGuiAndStopsTheSensor()
     {
         InGameFolder(game =>
