@@ -1,3 +1,4 @@
+using System.Reflection;
 using UnityEngine;
 
 namespace Player
@@ -24,6 +25,25 @@ namespace Player
                 return go;
             });
             StandIn.RegisterScene("Wingedfoot", WingedfootScene);
+            StandIn.RegisterPrefab(Bundled + "Prefabs/TopViewCamera.prefab", () =>
+            {
+                var camera = new GameObject("TopViewCamera").AddComponent<Camera>();
+                camera.orthographic = true;
+                return camera.gameObject;
+            });
+        }
+
+        // The course minimap screen of the GUI manager (closed), with a marker for each of the six players.
+        internal static void Minimap(Transform gui)
+        {
+            var screen = new GameObject("UI_Minimap");
+            screen.SetActive(false);
+            screen.transform.SetParent(gui);
+            var minimap = screen.AddComponent<UI_Minimap>();
+            var markers = new System.Collections.Generic.List<UISprite>();
+            for (int n = 1; n <= 6; n++)
+                markers.Add(Child(minimap, "Player" + n, Vector3.zero).gameObject.AddComponent<UISprite>());
+            typeof(UI_Minimap).GetField("playerPointList", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(minimap, markers);
         }
 
         // A course of 18 holes side by side, each played up the z axis from its tees (x = (n - 1) * 120) to its cup:

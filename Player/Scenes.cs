@@ -50,6 +50,7 @@ namespace Player
                 new AssetRef(Bundled + "Prefabs/GimmeCircle.prefab"),
                 new AssetRef(Bundled + "Prefabs/ChangeScreen.prefab"),
                 new AssetRef(Bundled + "Prefabs/Ball_TeeShot.prefab"),
+                new AssetRef(Bundled + "Prefabs/TopViewCamera.prefab"),
             };
             info.listMatRef = new List<AssetRef>();
             info.pfFastLineRenderer = new AssetRef(Bundled + "Prefabs/FastLineRenderer.prefab");
@@ -151,6 +152,7 @@ namespace Player
                 screen.transform.SetParent(gui.transform);
                 screen.AddComponent(ui);
             }
+            CourseScenes.Minimap(gui.transform);
             gui.AddComponent<GUIManager>();
             // NGUI's camera: orthographic, the screen's height two units.
             var uiCamera = new GameObject("UICamera").AddComponent<Camera>();

@@ -169,6 +169,31 @@ public class GameModeTests
     }
 
     [Fact]
+    public void FieldTrainingPlaysFromTheChosenDistanceWithItsClub()
+    {
+        InGameFolder(game =>
+        {
+            Stroke mode = StartMode(game, NewUIModeSelect.MODE.FieldTraining, data => data.SelectModeFieldTraining(0), "READYTOSHOT");
+            // The menu's distance picker (its screen registered closed, as its Awake does) picks 50.
+            var picker = new GameObject("FT_RangeSelect");
+            NewUIManager.I.AddUIDic(NewUIManager.eUI.FT_RangeSelect, picker);
+            picker.SetActive(false);
+            StandIn.RunFrames(10);
+            FieldTrainingRange.i.IndexRange = 4;
+            StandIn.Frame();
+            // 50 yd (the default unit) from its target cup, with the distance's club on the sensor.
+            Assert.Equal(50f * 0.9144f, Vector3.Distance(Ball.Instance.Position, FieldTrainingManager.i.GetHoleCupPosition(4)), 1);
+            Assert.Equal(Define.ClubTypeZentetix.SW, HWSensor.Instance.nowClubType);
+            PlayShot(mode, 25, 30, 12);
+            // The shot is shown and, at the next tee-up, saved to the local history as the field training's.
+            Assert.InRange(UiShotInfo.i.total, 30f, 70f);
+            StandIn.Frame();
+            SC4ProShotData saved = LocalShotDataManager.I.lSaveShotData.Single();
+            Assert.Equal(UiShotInfo.i.total, saved.fTotalDistance, 1);
+        });
+    }
+
+    [Fact]
     public void QuitGameLoadsTheGuiAndStopsTheSensor()
     {
         InGameFolder(game =>
