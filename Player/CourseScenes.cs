@@ -49,7 +49,8 @@ namespace Player
         // A course of 18 holes side by side, each played up the z axis from its tees (x = (n - 1) * 120) to its cup:
         // rough all over, a 40 m fairway, a green of radius 15 m round the cup and the tee ground, on ground rising
         // gently toward the greens; each hole's tees, landing point (ip_0) and cup under marks/hole_n, and its area
-        // (an Inbound object named for it). Holes/Hole and StartPosition mark hole 1's cup and tee for the contests.
+        // (an Inbound object named for it). Holes/Hole and StartPosition mark hole 1's cup and tee for the contests; the
+        // range's settings for the range played on the course.
         private static void WingedfootScene()
         {
             int holes = WingedfootPars.Length;
@@ -102,6 +103,7 @@ namespace Player
             Mark(new GameObject("Holes").transform, "Hole", GameObject.Find("marks/hole_1/hole_cup").transform.position);
             Mark(null, "StartPosition", GameObject.Find("marks/hole_1/white").transform.position);
             new GameObject("Directional Light").AddComponent<Light>();
+            new GameObject("DrivingRangeController").AddComponent<DrivingRangeController>();
         }
 
         // What the practice modes look up on the range map (each switches itself off in the other modes): the green
