@@ -178,4 +178,31 @@ public class RoundRulesTests
             }
         });
     }
+
+    // The round as the course screen starts it: two holes of Wingedfoot for two players. The players tee off on hole 1
+    // from their tees, the first player first, and the minimap shows the hole. (The tee-up then calls the players by
+    // speech through powershell, an outside program that is not on this machine, so the first shot is not played here.)
+    [Fact]
+    public void TheRoundStartsOnItsFirstHoleWithEachPlayerOnTheTee()
+    {
+        GameModeTests.InGameFolder(game =>
+        {
+            Stroke round = GameModeTests.StartMode(game, NewUIModeSelect.MODE.Course, data => data.SelectModeCourseAll(0, 2), "READYTOSHOT", 2);
+            Assert.IsType<RoundingManager>(round);
+            Assert.Equal("Wingedfoot", RoundInfo.Instance.CCName);
+            Assert.Equal(new[] { 1, 2 }, RoundInfo.Instance.HoleInfo);
+            Assert.Equal(1, RoundInfo.Instance.CurrentHole);
+            Assert.Equal(1, RoundInfo.Instance.NowPlayer);
+            StandIn.Frame();
+            Vector3 cup = GameObject.Find("marks/hole_1/hole_cup").transform.position;
+            for (int p = 1; p <= 2; p++)
+            {
+                Vector3 tee = GameObject.Find("marks/hole_1/" + PlayerInfo.Instance.GetTeeType(p).ToString().ToLower()).transform.position;
+                Assert.Equal(tee.z, PlayerInfo.Instance.GetBallPosition(p).z, 2);
+                Assert.Equal(Vector3.Distance(tee, cup), PlayerInfo.Instance.GetRemainDistance(p), 0);
+            }
+            Assert.Equal(PlayerInfo.Instance.GetBallPosition(1).z, Ball.Instance.Position.z, 2);
+            Assert.True(GUIManager.Instance.IsShow<UI_Minimap>());
+        });
+    }
 }
