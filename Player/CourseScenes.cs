@@ -25,6 +25,12 @@ namespace Player
                 return go;
             });
             StandIn.RegisterScene("Wingedfoot", WingedfootScene);
+            // The players' pins that the short games' close-up of the cup shows (art: blank).
+            for (int n = 1; n <= 6; n++)
+            {
+                string pin = n + "P_Pin";
+                StandIn.RegisterResource("Games/Rounding/Prefabs/" + pin, () => new GameObject(pin));
+            }
             StandIn.RegisterPrefab(Bundled + "Prefabs/TopViewCamera.prefab", () =>
             {
                 var camera = new GameObject("TopViewCamera").AddComponent<Camera>();
@@ -33,17 +39,48 @@ namespace Player
             });
         }
 
-        // The course minimap screen of the GUI manager (closed), with a marker for each of the six players.
-        internal static void Minimap(Transform gui)
+        // The course minimaps, the short games' screens and the hole-end scorecard of the GUI manager (closed), with the
+        // markers and rows for each of the six players and the scorecard's 18 holes.
+        internal static void Screens(Transform gui)
         {
-            var screen = new GameObject("UI_Minimap");
+            foreach (var type in new[] { typeof(UI_Minimap), typeof(UI_Minimap_ShortGame) })
+                Rows<UISprite>(Screen(gui, type), typeof(UI_Minimap), "playerPointList");
+            Rows<UI_ShortGame_PlayerInfo_Item>(Screen(gui, typeof(UI_ShortGame_PlayerInfo)), typeof(UI_ShortGame_PlayerInfo), "playerUI");
+            Rows<UIWidget>(Screen(gui, typeof(UI_ShortGame_Start)), typeof(UI_ShortGame_Start), "playerColorWidget");
+            // The remaining distance grows as the ball nears the cup along a straight curve.
+            Set(Screen(gui, typeof(UI_ShortGame_Remain_Distance)), typeof(UI_ShortGame_Remain_Distance), "rateCurve",
+                new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 1f)));
+            foreach (var type in new[] { typeof(UI_HoleDistanceHeight), typeof(UI_ShortGame_Fly_Distance),
+                typeof(UI_Stroke_Result_Score), typeof(UI_Shot_Result), typeof(UI_ShortGame_Menu) })
+                Screen(gui, type);
+            Component card = Screen(gui, typeof(UI_Game_ScoreCard18_View_VC));
+            Rows<UILabel>(card, typeof(UI_Game_ScoreCard), "holeCountLabel", 18);
+            Rows<UILabel>(card, typeof(UI_Game_ScoreCard), "parCountLabel", 18);
+            foreach (var player in Rows<UI_ScorePlayer_Item>(card, typeof(UI_Game_ScoreCard), "playerList"))
+                Rows<UI_ScoreHole_Item>(player, typeof(UI_ScorePlayer_Item), "holeList", 18);
+        }
+
+        private static Component Screen(Transform gui, System.Type type)
+        {
+            var screen = new GameObject(type.Name);
             screen.SetActive(false);
             screen.transform.SetParent(gui);
-            var minimap = screen.AddComponent<UI_Minimap>();
-            var markers = new System.Collections.Generic.List<UISprite>();
-            for (int n = 1; n <= 6; n++)
-                markers.Add(Child(minimap, "Player" + n, Vector3.zero).gameObject.AddComponent<UISprite>());
-            typeof(UI_Minimap).GetField("playerPointList", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(minimap, markers);
+            return screen.AddComponent(type);
+        }
+
+        private static System.Collections.Generic.List<T> Rows<T>(Component screen, System.Type declaring, string field, int count = 6) where T : Component
+        {
+            var rows = new System.Collections.Generic.List<T>();
+            for (int n = 1; n <= count; n++)
+                rows.Add(Child(screen, field + n, Vector3.zero).gameObject.AddComponent<T>());
+            Set(screen, declaring, field, rows);
+            return rows;
+        }
+
+        // A serialized field the scene gives its value.
+        private static void Set(Component screen, System.Type declaring, string field, object value)
+        {
+            declaring.GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(screen, value);
         }
 
         // A course of 18 holes side by side, each played up the z axis from its tees (x = (n - 1) * 120) to its cup:

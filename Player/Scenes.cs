@@ -152,7 +152,7 @@ namespace Player
                 screen.transform.SetParent(gui.transform);
                 screen.AddComponent(ui);
             }
-            CourseScenes.Minimap(gui.transform);
+            CourseScenes.Screens(gui.transform);
             gui.AddComponent<GUIManager>();
             // NGUI's camera: orthographic, the screen's height two units.
             var uiCamera = new GameObject("UICamera").AddComponent<Camera>();

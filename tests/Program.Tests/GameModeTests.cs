@@ -17,6 +17,8 @@ public class GameModeTests
     {
         game.Start();
         Assert.True(StandIn.RunUntil(() => SceneManager.GetActiveScene().name == "1.ChooseMode", 900));
+        // (and the in-game menu, with the parts its scene gives it)
+        StandIn.Wire(NewUIInGame.I);
         new GameObject("GameDataModel").AddComponent<GameDataModel>();
         new GameObject("UserDataModel").AddComponent<UserDataModel>();
         new GameObject("LocalShotDataManager").AddComponent<LocalShotDataManager>();
@@ -39,12 +41,13 @@ public class GameModeTests
         StartMode(game, NewUIModeSelect.MODE.DravingRange, data => data.SelectModeDrivingRange(), "READYTOSHOT", players);
     }
 
-    // A shot from the device; the frames run until the ball has stopped and the mode is ready for the next shot.
+    // A shot from the device; the frames run until the ball has stopped and the mode is ready for the next shot (or the
+    // game has ended).
     internal static void PlayShot(Stroke mode, float speed = 70, float angle = 12, int club = 1)
     {
         DeviceShot(speed, angle, club);
         Assert.True(StandIn.RunUntil(() => mode._CurrentState == "MOVEBALL", 100));
-        Assert.True(StandIn.RunUntil(() => mode._CurrentState == "READYTOSHOT", 3000), mode._CurrentState);
+        Assert.True(StandIn.RunUntil(() => mode._CurrentState == "READYTOSHOT" || mode._CurrentState == "ENDING", 3000), mode._CurrentState);
     }
 
     // A driver shot as VSEBLEManager keeps its values and hands it to the sensor.
@@ -55,7 +58,7 @@ public class GameModeTests
         device.nDeiveClub = club;
         device.fSpeed = speed; device.fClubSpeed = 47; device.fShotAngle = angle; device.fSideAngle = 0;
         device.fSpinRate = device.fBackSpin = 2700;
-        Assert.True(HWSensor.Instance.OnShotDataAvailable(club, speed, angle, 0, 2700, 0, 25, 1013.25, 0, 0, 1, false, 2700));
+        Assert.True(StandIn.RunUntil(() => HWSensor.Instance.OnShotDataAvailable(club, speed, angle, 0, 2700, 0, 25, 1013.25, 0, 0, 1, false, 2700), 600));
     }
 
     // A game writes its round and players to the XML folder: it plays in a data folder of its own, with the shipped data.
@@ -212,6 +215,40 @@ public class GameModeTests
             Assert.InRange(UiShotInfo.i.total, 200f, 300f);
             Assert.Equal(Define.GroundAttributes.fairway, Ball.Instance.GetGroundAttribute(Ball.Instance.Position));
             Assert.Equal(Define.PlayerState.ReadyToShot, PlayerInfo.Instance.GetState(1));
+        });
+    }
+
+    // The approach near game for two players on Wingedfoot's hole 1 (no menu in the code picks the short games: it is
+    // the course screen's start with the game's mode), two shots each from one start near the cup.
+    [Fact]
+    public void ApproachNearGameKeepsEachPlayersNearestAndPaysTheNearerWhenTheHoleEnds()
+    {
+        InGameFolder(game =>
+        {
+            Stroke mode = StartMode(game, NewUIModeSelect.MODE.Course, data =>
+            {
+                NewUIModeSelectCourseMultiPlay.ccName = "Wingedfoot";
+                data.SelectModeCourse("Wingedfoot", 0);
+                typeof(GameDataModel).GetProperty("nowGameMode").SetValue(data, Define.GameMode.ApproachNear);
+            }, "READYTOSHOT", 2);
+            Assert.IsType<ApproachNearManager>(mode);
+            StandIn.Frame();
+            Vector3 cup = GameObject.Find("marks/hole_1/hole_cup").transform.position;
+            Assert.InRange(Vector3.Distance(Ball.Instance.Position, cup), 5f, 60f);
+            var nearest = new float[3];
+            foreach (float speed in new[] { 20f, 17f, 20f, 17f })
+            {
+                int player = RoundInfo.Instance.NowPlayer;
+                PlayShot(mode, speed, 35, 12);
+                float remain = PlayerInfo.Instance.GetRemainDistance(player);
+                nearest[player] = nearest[player] == 0 ? remain : Mathf.Min(nearest[player], remain);
+                Assert.Equal(nearest[player], PlayerInfo.Instance.GetNearestDistance(player), 2);
+            }
+            // Both have played their two shots: the hole (the game's only one) ends, the nearer is paid first place.
+            Assert.Equal("ENDING", mode._CurrentState);
+            int first = nearest[1] < nearest[2] ? 1 : 2;
+            Assert.Equal(Define.PuttingNearScore[0], PlayerInfo.Instance.GetScore(first, 1));
+            Assert.Equal(Define.PuttingNearScore[1], PlayerInfo.Instance.GetScore(3 - first, 1));
         });
     }
 
