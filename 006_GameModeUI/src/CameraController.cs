@@ -209,6 +209,7 @@ public class CameraController : MonoBehaviour
 
     void SetCameraMode(Define.GameMode gameMode)
     {
+        SetCameraDataFromGameMode(gameMode);
         SetCameraDataFromAttribute(Ball.Instance.GetFieldType(Ball.Instance.transform.position));
     }
 

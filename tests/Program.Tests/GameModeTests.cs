@@ -234,13 +234,16 @@ public class GameModeTests
             Assert.IsType<ApproachNearManager>(mode);
             StandIn.Frame();
             Vector3 cup = GameObject.Find("marks/hole_1/hole_cup").transform.position;
-            Assert.InRange(Vector3.Distance(Ball.Instance.Position, cup), 5f, 60f);
+            float start = Vector3.Distance(Ball.Instance.Position, cup);
+            Assert.InRange(start, 5f, 60f);
             var nearest = new float[3];
             foreach (float speed in new[] { 20f, 17f, 20f, 17f })
             {
                 int player = RoundInfo.Instance.NowPlayer;
                 PlayShot(mode, speed, 35, 12);
+                // Every shot is played toward the cup (as the camera behind the ball aims it).
                 float remain = PlayerInfo.Instance.GetRemainDistance(player);
+                Assert.InRange(remain, 0f, start / 2f);
                 nearest[player] = nearest[player] == 0 ? remain : Mathf.Min(nearest[player], remain);
                 Assert.Equal(nearest[player], PlayerInfo.Instance.GetNearestDistance(player), 2);
             }
