@@ -53,6 +53,26 @@ namespace Player
             foreach (var type in new[] { typeof(UI_HoleDistanceHeight), typeof(UI_ShortGame_Fly_Distance),
                 typeof(UI_Stroke_Result_Score), typeof(UI_Shot_Result), typeof(UI_ShortGame_Menu) })
                 Screen(gui, type);
+            Rows<Item_PlayerInfo>(Screen(gui, typeof(UI_NearPin_PlayerInfo)), typeof(PlayerInfoUI), "playerUI", 6, typeof(Item_PlayerInfo_NearPin));
+            Rows<UIWidget>(Screen(gui, typeof(UI_NearPin_Start)), typeof(UI_NearPin_Start), "playerColorWidget");
+            Component nearPinCard = Screen(gui, typeof(UI_ScoreCard_NearPin));
+            Rows<UILabel>(nearPinCard, typeof(UI_ScoreCard_NearPin), "holeList", 18);
+            var cards = Rows<ScoreCardItem>(nearPinCard, typeof(UI_ScoreCard_NearPin), "itemList", 6, typeof(Item_ScoreCard_NearPin));
+            for (int n = 0; n < cards.Count; n++)
+            {
+                Set(cards[n], typeof(Item_ScoreCard_NearPin), "playerIdx", n + 1);
+                // Each hole's distance and best mark.
+                System.Type hole = typeof(Item_ScoreCard_NearPin).GetNestedType("Hole", BindingFlags.NonPublic);
+                var holes = (System.Collections.IList)System.Activator.CreateInstance(typeof(System.Collections.Generic.List<>).MakeGenericType(hole));
+                for (int h = 1; h <= 18; h++)
+                {
+                    object entry = System.Activator.CreateInstance(hole, true);
+                    hole.GetField("distance").SetValue(entry, Child(cards[n], "distance" + h, Vector3.zero).gameObject.AddComponent<UILabel>());
+                    hole.GetField("bestIcon").SetValue(entry, Child(cards[n], "best" + h, Vector3.zero).gameObject);
+                    holes.Add(entry);
+                }
+                Set(cards[n], typeof(Item_ScoreCard_NearPin), "holeList", holes);
+            }
             Component card = Screen(gui, typeof(UI_Game_ScoreCard18_View_VC));
             Rows<UILabel>(card, typeof(UI_Game_ScoreCard), "holeCountLabel", 18);
             Rows<UILabel>(card, typeof(UI_Game_ScoreCard), "parCountLabel", 18);
@@ -68,11 +88,11 @@ namespace Player
             return screen.AddComponent(type);
         }
 
-        private static System.Collections.Generic.List<T> Rows<T>(Component screen, System.Type declaring, string field, int count = 6) where T : Component
+        private static System.Collections.Generic.List<T> Rows<T>(Component screen, System.Type declaring, string field, int count = 6, System.Type row = null) where T : Component
         {
             var rows = new System.Collections.Generic.List<T>();
             for (int n = 1; n <= count; n++)
-                rows.Add(Child(screen, field + n, Vector3.zero).gameObject.AddComponent<T>());
+                rows.Add((T)Child(screen, field + n, Vector3.zero).gameObject.AddComponent(row ?? typeof(T)));
             Set(screen, declaring, field, rows);
             return rows;
         }

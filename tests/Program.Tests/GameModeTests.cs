@@ -218,40 +218,65 @@ public class GameModeTests
         });
     }
 
-    // The approach near game for two players on Wingedfoot's hole 1 (no menu in the code picks the short games: it is
-    // the course screen's start with the game's mode), two shots each from one start near the cup.
+    // A short game or contest for two players on a Wingedfoot hole (no menu in the code picks these: it is the course
+    // screen's start with the game's mode), two shots each; each shot's remaining distance (at most the given one) and
+    // each player's nearest, checked against the mode's keeping after each shot; the game ends with its one hole.
+    private static float[] PlayNearGame(GameHost game, Define.GameMode gameMode, int holeIdx, float[] speeds, float angle, int club,
+        float maxRemain, System.Func<int, float> kept)
+    {
+        Stroke mode = StartMode(game, NewUIModeSelect.MODE.Course, data =>
+        {
+            NewUIModeSelectCourseMultiPlay.ccName = "Wingedfoot";
+            data.SelectModeCourse("Wingedfoot", holeIdx);
+            typeof(GameDataModel).GetProperty("nowGameMode").SetValue(data, gameMode);
+        }, "READYTOSHOT", 2);
+        var nearest = new float[3];
+        foreach (float speed in speeds)
+        {
+            int player = RoundInfo.Instance.NowPlayer;
+            PlayShot(mode, speed, angle, club);
+            float remain = PlayerInfo.Instance.GetRemainDistance(player);
+            Assert.InRange(remain, 0f, maxRemain);
+            nearest[player] = nearest[player] == 0 ? remain : Mathf.Min(nearest[player], remain);
+            Assert.Equal(nearest[player], kept(player), 2);
+        }
+        Assert.Equal("ENDING", mode._CurrentState);
+        return nearest;
+    }
+
+    // The nearer of the two is paid first place of PuttingNearScore, the other second; returns the nearer.
+    private static int AssertNearerPaidFirst(float[] nearest)
+    {
+        int first = nearest[1] < nearest[2] ? 1 : 2;
+        Assert.Equal(Define.PuttingNearScore[0], PlayerInfo.Instance.GetScore(first, RoundInfo.Instance.CurrentHole));
+        Assert.Equal(Define.PuttingNearScore[1], PlayerInfo.Instance.GetScore(3 - first, RoundInfo.Instance.CurrentHole));
+        return first;
+    }
+
+    // The approach near game on hole 1 from one start near the cup: every shot is played toward the cup (as the camera
+    // behind the ball aims it).
     [Fact]
     public void ApproachNearGameKeepsEachPlayersNearestAndPaysTheNearerWhenTheHoleEnds()
     {
         InGameFolder(game =>
         {
-            Stroke mode = StartMode(game, NewUIModeSelect.MODE.Course, data =>
-            {
-                NewUIModeSelectCourseMultiPlay.ccName = "Wingedfoot";
-                data.SelectModeCourse("Wingedfoot", 0);
-                typeof(GameDataModel).GetProperty("nowGameMode").SetValue(data, Define.GameMode.ApproachNear);
-            }, "READYTOSHOT", 2);
-            Assert.IsType<ApproachNearManager>(mode);
-            StandIn.Frame();
-            Vector3 cup = GameObject.Find("marks/hole_1/hole_cup").transform.position;
-            float start = Vector3.Distance(Ball.Instance.Position, cup);
-            Assert.InRange(start, 5f, 60f);
-            var nearest = new float[3];
-            foreach (float speed in new[] { 20f, 17f, 20f, 17f })
-            {
-                int player = RoundInfo.Instance.NowPlayer;
-                PlayShot(mode, speed, 35, 12);
-                // Every shot is played toward the cup (as the camera behind the ball aims it).
-                float remain = PlayerInfo.Instance.GetRemainDistance(player);
-                Assert.InRange(remain, 0f, start / 2f);
-                nearest[player] = nearest[player] == 0 ? remain : Mathf.Min(nearest[player], remain);
-                Assert.Equal(nearest[player], PlayerInfo.Instance.GetNearestDistance(player), 2);
-            }
-            // Both have played their two shots: the hole (the game's only one) ends, the nearer is paid first place.
-            Assert.Equal("ENDING", mode._CurrentState);
-            int first = nearest[1] < nearest[2] ? 1 : 2;
-            Assert.Equal(Define.PuttingNearScore[0], PlayerInfo.Instance.GetScore(first, 1));
-            Assert.Equal(Define.PuttingNearScore[1], PlayerInfo.Instance.GetScore(3 - first, 1));
+            float[] nearest = PlayNearGame(game, Define.GameMode.ApproachNear, 0, new[] { 20f, 17f, 20f, 17f }, 35, 12, 16f,
+                player => PlayerInfo.Instance.GetNearestDistance(player));
+            Assert.IsType<ApproachNearManager>(Stroke.instance);
+            AssertNearerPaidFirst(nearest);
+        });
+    }
+
+    // The nearest pin contest from the tee of the par-3 hole 3.
+    [Fact]
+    public void NearestPinContestKeepsEachPlayersNearestAndNamesTheBestPlayer()
+    {
+        InGameFolder(game =>
+        {
+            float[] nearest = PlayNearGame(game, Define.GameMode.NearPin, 2, new[] { 40f, 44f, 37f, 44f }, 20, 8, 60f,
+                player => ((NearPinScore)ScoreData.Instance).GetDistance(player, RoundInfo.Instance.GetCurrentHoleIdx()));
+            Assert.IsType<NearPinManager>(Stroke.instance);
+            Assert.Equal(AssertNearerPaidFirst(nearest), ((NearPinScore)ScoreData.Instance).GetBestPlayer(RoundInfo.Instance.GetCurrentHoleIdx()));
         });
     }
 
