@@ -5,7 +5,8 @@ namespace Player
 {
     /// <summary>
     /// The course scenes the modes load besides the driving range, the practice targets the practice
-    /// modes look up on the range map, and the prefabs only those modes ask for.
+    /// modes look up on the range map, the GUI's course, short-game and contest screens, and the
+    /// prefabs and resources only those modes ask for.
     /// </summary>
     public static class CourseScenes
     {
