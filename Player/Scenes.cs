@@ -29,6 +29,7 @@ namespace Player
             ChooseModeScene.Register();
             StandIn.RegisterScene("2.Strokes", StrokesScene);
             StandIn.RegisterScene("DrivingrangeNew", DrivingRangeScene);
+            CourseScenes.Register();
         }
 
         private static SceneAssetRef SceneRef(string name)
@@ -49,15 +50,17 @@ namespace Player
                 new AssetRef(Bundled + "Prefabs/NewFlag.prefab"),
                 new AssetRef(Bundled + "Prefabs/GimmeCircle.prefab"),
                 new AssetRef(Bundled + "Prefabs/ChangeScreen.prefab"),
+                new AssetRef(Bundled + "Prefabs/Ball_TeeShot.prefab"),
+                new AssetRef(Bundled + "Prefabs/TopViewCamera.prefab"),
             };
             info.listMatRef = new List<AssetRef>();
             info.pfFastLineRenderer = new AssetRef(Bundled + "Prefabs/FastLineRenderer.prefab");
-            info.listScene = new List<SceneAssetRef> { SceneRef("1.ChooseMode"), SceneRef("3.GUI"), SceneRef("DrivingrangeNew") };
+            info.listScene = new List<SceneAssetRef> { SceneRef("1.ChooseMode"), SceneRef("3.GUI"), SceneRef("DrivingrangeNew"), SceneRef("Wingedfoot") };
             return go;
         }
 
         // A golf ball (radius 21.35 mm: the engine's unit sphere scaled) on the Ball layer.
-        private static GameObject BallPrefab()
+        internal static GameObject BallPrefab()
         {
             var go = new GameObject("Ball") { layer = LayerMask.NameToLayer("Ball") };
             go.transform.localScale = Vector3.one * 0.0427f;
@@ -150,6 +153,7 @@ namespace Player
                 screen.transform.SetParent(gui.transform);
                 screen.AddComponent(ui);
             }
+            CourseScenes.Screens(gui.transform);
             gui.AddComponent<GUIManager>();
             // NGUI's camera: orthographic, the screen's height two units.
             var uiCamera = new GameObject("UICamera").AddComponent<Camera>();
@@ -161,6 +165,7 @@ namespace Player
             gui.SetActive(true);
             new GameObject("UiResult").AddComponent<UiResult>();
             new GameObject("UiSensorSleep").AddComponent<UiSensorSleep>();
+            new GameObject("ScreenLog").AddComponent<ScreenLog>();
         }
 
         // The driving range map: a flat fairway 320 m long from behind the tee, the tees and the cup of
@@ -185,6 +190,7 @@ namespace Player
 
             new GameObject("Directional Light").AddComponent<Light>();
             new GameObject("DrivingRangeController").AddComponent<DrivingRangeController>();
+            CourseScenes.PracticeTargets();
         }
     }
 }

@@ -10,17 +10,21 @@ using Xunit;
 [Collection("Engine")]
 public class GameModeTests
 {
-    // The program at its mode menu, which holds the game's data models (that scene's builder is not this job's), and the
-    // driving range started as the menu's button does, up to the first tee-up.
-    internal static void StartDrivingRange(GameHost game, int players = 1)
+    // The program at its mode menu, which holds the game's data models (that scene's builder is not this job's), and a
+    // mode started as the menu's button does (its mode kept by the menu, then the game data model's choice and next), up
+    // to the first tee-up.
+    internal static Stroke StartMode(GameHost game, NewUIModeSelect.MODE menu, System.Action<GameDataModel> select, string ready, int players = 1)
     {
         game.Start();
         Assert.True(StandIn.RunUntil(() => SceneManager.GetActiveScene().name == "1.ChooseMode", 900));
+        // (and the in-game menu, with the parts its scene gives it)
+        StandIn.Wire(NewUIInGame.I);
         new GameObject("GameDataModel").AddComponent<GameDataModel>();
         new GameObject("UserDataModel").AddComponent<UserDataModel>();
         new GameObject("LocalShotDataManager").AddComponent<LocalShotDataManager>();
         StandIn.Frame();
-        GameDataModel.i.SelectModeDrivingRange();
+        NewUIModeSelect.I.mode = menu;
+        select(GameDataModel.i);
         if (players == 1)
             GameDataModel.i.OnClickNextButton();
         else
@@ -28,18 +32,33 @@ public class GameModeTests
             GameDataModel.i.SetPlayerData(Enumerable.Range(0, players).Select(GameModeUI.PlayerData.BasicData).ToList());
             GameDataModel.i.OnClickNextButtonMultiPlay();
         }
-        Assert.True(StandIn.RunUntil(() => DrivingRange.i != null && DrivingRange.i._CurrentState == "READYTOSHOT", 600));
+        Assert.True(StandIn.RunUntil(() => Stroke.instance != null && Stroke.instance._CurrentState == ready, 600));
+        return Stroke.instance;
+    }
+
+    internal static void StartDrivingRange(GameHost game, int players = 1)
+    {
+        StartMode(game, NewUIModeSelect.MODE.DravingRange, data => data.SelectModeDrivingRange(), "READYTOSHOT", players);
+    }
+
+    // A shot from the device; the frames run until the ball has stopped and the mode is ready for the next shot (or the
+    // game has ended).
+    internal static void PlayShot(Stroke mode, float speed = 70, float angle = 12, int club = 1)
+    {
+        DeviceShot(speed, angle, club);
+        Assert.True(StandIn.RunUntil(() => mode._CurrentState == "MOVEBALL", 100));
+        Assert.True(StandIn.RunUntil(() => mode._CurrentState == "READYTOSHOT" || mode._CurrentState == "ENDING", 3000), mode._CurrentState);
     }
 
     // A driver shot as VSEBLEManager keeps its values and hands it to the sensor.
-    private static void DeviceShot()
+    private static void DeviceShot(float speed = 70, float angle = 12, int club = 1)
     {
         var device = VSEBLEManager.I;
         device.strShotIndex = "20260101120000_1";
-        device.nDeiveClub = 1;
-        device.fSpeed = 70; device.fClubSpeed = 47; device.fShotAngle = 12; device.fSideAngle = 0;
+        device.nDeiveClub = club;
+        device.fSpeed = speed; device.fClubSpeed = 47; device.fShotAngle = angle; device.fSideAngle = 0;
         device.fSpinRate = device.fBackSpin = 2700;
-        Assert.True(HWSensor.Instance.OnShotDataAvailable(1, 70, 12, 0, 2700, 0, 25, 1013.25, 0, 0, 1, false, 2700));
+        Assert.True(StandIn.RunUntil(() => HWSensor.Instance.OnShotDataAvailable(club, speed, angle, 0, 2700, 0, 25, 1013.25, 0, 0, 1, false, 2700), 600));
     }
 
     // A game writes its round and players to the XML folder: it plays in a data folder of its own, with the shipped data.
@@ -113,6 +132,151 @@ public class GameModeTests
             Assert.True(StandIn.RunUntil(() => SceneManager.GetActiveScene().name == "3.GUI", 300));
             Assert.Equal(1, SceneManager.sceneCount);
             Assert.True(game.Logged("HWDefault::Quit()"));
+        });
+    }
+
+    [Fact]
+    public void CourseTeeShotPracticeFliesTheDriveAndTeesUpAgain()
+    {
+        InGameFolder(game =>
+        {
+            Stroke mode = StartMode(game, NewUIModeSelect.MODE.CoursTeeShot, data => data.SelectModeCourseTeeShot(0), "READYTOSHOT");
+            Assert.IsType<CourseTeeShot>(mode);
+            Assert.Equal("Ball_TeeShot", Ball.Instance.name.Replace("(Clone)", ""));
+            PlayShot(mode);
+            // The drive flew and is shown; the next ball is teed up where the practice started.
+            Assert.InRange(UiShotInfo.i.total, 200f, 300f);
+            StandIn.Frame();
+            Assert.Equal(PlayerInfo.Instance.GetStartShotPosition(1).z, Ball.Instance.Position.z, 2);
+            Assert.Equal(Define.PlayerState.READY, PlayerInfo.Instance.GetState(1));
+        });
+    }
+
+    [Fact]
+    public void GreenAttackPlaysFromTheChosenDistanceToTheCup()
+    {
+        InGameFolder(game =>
+        {
+            Stroke mode = StartMode(game, NewUIModeSelect.MODE.GreenAttack, data => data.SelectModeGreenAttack(0), "READYTOSHOT");
+            // The distance picker's 50 m.
+            // (the mode looks for the range's tee markers every 0.1 s after it starts)
+            StandIn.RunFrames(10);
+            GreenAttackRange.i.IndexRange = 4;
+            StandIn.Frame();
+            Vector3 cup = RangeShotTeeManager.i.rangeshot_hole_cup.transform.position;
+            // (in yards, the default unit)
+            Assert.Equal(50f * 0.9144f, Vector3.Distance(Ball.Instance.Position, cup), 1);
+            PlayShot(mode, 25, 30, 12);
+            Assert.InRange(UiShotInfo.i.total, 30f, 70f);
+        });
+    }
+
+    [Fact]
+    public void FieldTrainingPlaysFromTheChosenDistanceWithItsClub()
+    {
+        InGameFolder(game =>
+        {
+            Stroke mode = StartMode(game, NewUIModeSelect.MODE.FieldTraining, data => data.SelectModeFieldTraining(0), "READYTOSHOT");
+            // The menu's distance picker (its screen registered closed, as its Awake does) picks 50.
+            var picker = new GameObject("FT_RangeSelect");
+            NewUIManager.I.AddUIDic(NewUIManager.eUI.FT_RangeSelect, picker);
+            picker.SetActive(false);
+            StandIn.RunFrames(10);
+            FieldTrainingRange.i.IndexRange = 4;
+            StandIn.Frame();
+            // 50 yd (the default unit) from its target cup, with the distance's club on the sensor.
+            Assert.Equal(50f * 0.9144f, Vector3.Distance(Ball.Instance.Position, FieldTrainingManager.i.GetHoleCupPosition(4)), 1);
+            Assert.Equal(Define.ClubTypeZentetix.SW, HWSensor.Instance.nowClubType);
+            PlayShot(mode, 25, 30, 12);
+            // The shot is shown and, at the next tee-up, saved to the local history as the field training's.
+            Assert.InRange(UiShotInfo.i.total, 30f, 70f);
+            StandIn.Frame();
+            SC4ProShotData saved = LocalShotDataManager.I.lSaveShotData.Single();
+            Assert.Equal(UiShotInfo.i.total, saved.fTotalDistance, 1);
+        });
+    }
+
+    [Fact]
+    public void DrivingRangeOnACourseMapFliesTheDriveDownTheHole()
+    {
+        InGameFolder(game =>
+        {
+            // No menu in the code names a course for the range: it is the range's choice on the course the course list picked.
+            // The menu's club picker, which the range sets to the driver, is up.
+            new GameObject("UiClubSelectDR").AddComponent<UiClubSelectDR>();
+            Stroke mode = StartMode(game, NewUIModeSelect.MODE.DravingRange, data =>
+            {
+                data.SelectModeDrivingRange();
+                typeof(GameDataModel).GetProperty("nowCCName").SetValue(data, "Wingedfoot");
+            }, "READYTOSHOT");
+            Assert.IsType<DrivingRangeCourse>(mode);
+            PlayShot(mode);
+            // The drive is shown and lies on hole 1's fairway; the player is ready for the next.
+            Assert.InRange(UiShotInfo.i.total, 200f, 300f);
+            Assert.Equal(Define.GroundAttributes.fairway, Ball.Instance.GetGroundAttribute(Ball.Instance.Position));
+            Assert.Equal(Define.PlayerState.ReadyToShot, PlayerInfo.Instance.GetState(1));
+        });
+    }
+
+    // A short game or contest for two players on a Wingedfoot hole (no menu in the code picks these: it is the course
+    // screen's start with the game's mode), two shots each; each shot's remaining distance (at most the given one) and
+    // each player's nearest, checked against the mode's keeping after each shot; the game ends with its one hole.
+    private static float[] PlayNearGame(GameHost game, Define.GameMode gameMode, int holeIdx, float[] speeds, float angle, int club,
+        float maxRemain, System.Func<int, float> kept)
+    {
+        Stroke mode = StartMode(game, NewUIModeSelect.MODE.Course, data =>
+        {
+            NewUIModeSelectCourseMultiPlay.ccName = "Wingedfoot";
+            data.SelectModeCourse("Wingedfoot", holeIdx);
+            typeof(GameDataModel).GetProperty("nowGameMode").SetValue(data, gameMode);
+        }, "READYTOSHOT", 2);
+        var nearest = new float[3];
+        foreach (float speed in speeds)
+        {
+            int player = RoundInfo.Instance.NowPlayer;
+            PlayShot(mode, speed, angle, club);
+            float remain = PlayerInfo.Instance.GetRemainDistance(player);
+            Assert.InRange(remain, 0f, maxRemain);
+            nearest[player] = nearest[player] == 0 ? remain : Mathf.Min(nearest[player], remain);
+            Assert.Equal(nearest[player], kept(player), 2);
+        }
+        Assert.Equal("ENDING", mode._CurrentState);
+        return nearest;
+    }
+
+    // The nearer of the two is paid first place of PuttingNearScore, the other second; returns the nearer.
+    private static int AssertNearerPaidFirst(float[] nearest)
+    {
+        int first = nearest[1] < nearest[2] ? 1 : 2;
+        Assert.Equal(Define.PuttingNearScore[0], PlayerInfo.Instance.GetScore(first, RoundInfo.Instance.CurrentHole));
+        Assert.Equal(Define.PuttingNearScore[1], PlayerInfo.Instance.GetScore(3 - first, RoundInfo.Instance.CurrentHole));
+        return first;
+    }
+
+    // The approach near game on hole 1 from one start near the cup: every shot is played toward the cup (as the camera
+    // behind the ball aims it).
+    [Fact]
+    public void ApproachNearGameKeepsEachPlayersNearestAndPaysTheNearerWhenTheHoleEnds()
+    {
+        InGameFolder(game =>
+        {
+            float[] nearest = PlayNearGame(game, Define.GameMode.ApproachNear, 0, new[] { 20f, 17f, 20f, 17f }, 35, 12, 16f,
+                player => PlayerInfo.Instance.GetNearestDistance(player));
+            Assert.IsType<ApproachNearManager>(Stroke.instance);
+            AssertNearerPaidFirst(nearest);
+        });
+    }
+
+    // The nearest pin contest from the tee of the par-3 hole 3.
+    [Fact]
+    public void NearestPinContestKeepsEachPlayersNearestAndNamesTheBestPlayer()
+    {
+        InGameFolder(game =>
+        {
+            float[] nearest = PlayNearGame(game, Define.GameMode.NearPin, 2, new[] { 40f, 44f, 37f, 44f }, 20, 8, 60f,
+                player => ((NearPinScore)ScoreData.Instance).GetDistance(player, RoundInfo.Instance.GetCurrentHoleIdx()));
+            Assert.IsType<NearPinManager>(Stroke.instance);
+            Assert.Equal(AssertNearerPaidFirst(nearest), ((NearPinScore)ScoreData.Instance).GetBestPlayer(RoundInfo.Instance.GetCurrentHoleIdx()));
         });
     }
 
