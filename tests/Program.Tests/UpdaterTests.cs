@@ -8,12 +8,13 @@ using Xunit;
 // Part 003, the BLE firmware updater program, started as the README says, with the simulated device.
 public class UpdaterTests
 {
+    // Each run starts its display at a number of its own, so runs started together don't take the same one.
     private static int RunUpdater(params string[] args)
     {
         string testBin = AppDomain.CurrentDomain.BaseDirectory;
         string config = new DirectoryInfo(testBin).Parent.Name;
         string exe = Path.GetFullPath(Path.Combine(testBin, "../../../../../003_BLEBackgroundUpdater/bin", config, "net48/BLEBackgroundUpdater.exe"));
-        var start = new ProcessStartInfo("xvfb-run", "-a mono \"" + exe + "\" " + string.Join(" ", args.Select(a => "\"" + a + "\"")))
+        var start = new ProcessStartInfo("xvfb-run", "-a -n " + new Random(Guid.NewGuid().GetHashCode()).Next(1000, 30000) + " mono \"" + exe + "\" " + string.Join(" ", args.Select(a => "\"" + a + "\"")))
         {
             UseShellExecute = false
         };
