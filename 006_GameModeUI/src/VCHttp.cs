@@ -285,6 +285,8 @@ public class VCHttp : MonoBehaviour
                 vse_model = "v1";
                 break;
         }
+
+        FindAndCheckEthernetMac();
     }
 
     private void OnDestroy()

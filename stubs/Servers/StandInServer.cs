@@ -50,7 +50,7 @@ namespace StandInServers
         public Action<string> Log = Console.WriteLine;
         TcpListener listener;
 
-        public StandInServer() { AssetCdn = new AssetCdn(this); Services.Add(AssetCdn); Services.Add(ShotService); }
+        public StandInServer() { AssetCdn = new AssetCdn(this); Services.Add(AssetCdn); Services.Add(ShotService); Services.Add(new KioskApi()); }
 
         public T Service<T>() where T : IStandInService => Services.OfType<T>().FirstOrDefault();
 

@@ -1,0 +1,171 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace Player
+{
+    /// <summary>
+    /// The kiosk build's first scene, "Intro" (the scene the code loads after starting the camera program,
+    /// ExcuteCam): the kiosk's managers (network, user data, game data, tee device), the projector screen and
+    /// the touch screen's Ui* screens under one UI root, with the buttons the screens read and click.
+    /// </summary>
+    public static class KioskScenes
+    {
+        public const string Scene = "Intro";
+
+        public static void Register()
+        {
+            StandIn.RegisterPrefab("Assets/Prefabs/QRCode.prefab", () => new GameObject("QRCode").AddComponent<QRCodeEncodeController>().gameObject);
+            StandIn.RegisterScene(Scene, IntroScene);
+        }
+
+        private static GameObject Part(GameObject parent, string name)
+        {
+            var go = new GameObject(name);
+            go.transform.SetParent(parent.transform);
+            return go;
+        }
+
+        private static T Part<T>(GameObject parent, string name) where T : Component
+        {
+            return Part(parent, name).AddComponent<T>();
+        }
+
+        // A button with its label child; a click calls target's method, with the button when passButton.
+        private static UIButton Button(GameObject parent, string name, MonoBehaviour target = null, string method = null, bool passButton = true, string label = "Label")
+        {
+            var button = Part<UIButton>(parent, name);
+            Part<UILabel>(button.gameObject, label);
+            if (target != null)
+                button.onClick.Add(passButton ? new EventDelegate(target, method, button.gameObject) : new EventDelegate(target, method));
+            return button;
+        }
+
+        private static List<UIButton> Buttons(GameObject parent, MonoBehaviour target, string method, string label, params string[] names)
+        {
+            var list = new List<UIButton>();
+            foreach (string name in names)
+                list.Add(Button(parent, name, target, method, true, label));
+            return list;
+        }
+
+        private static string[] Names(int from, int to, int step)
+        {
+            var names = new List<string>();
+            for (int n = from; n <= to; n += step)
+                names.Add(n.ToString());
+            return names.ToArray();
+        }
+
+        private static void IntroScene()
+        {
+            StandIn.TryGetPrefab("Assets/Prefabs/ProjectUI.prefab", out GameObject projectUi);
+            UnityEngine.Object.Instantiate(projectUi);
+
+            var managers = new GameObject("Managers");
+            managers.AddComponent<VCHttp>();
+            managers.AddComponent<UserDataModel>();
+            managers.AddComponent<GameDataModel>();
+            managers.AddComponent<AutoTeeUpWrapper>();
+            managers.AddComponent<VCAdvertiaement>();
+            new GameObject("LogText").AddComponent<LogText>();
+            new GameObject("ScreenLog").AddComponent<ScreenLog>();
+
+            var root = new GameObject("UI Root");
+            Part<UiTooltipCloseBtn>(root, "TooltipCloseBtn");
+            Part<UiStatusDashboard>(root, "StatusDashboard");
+            Part<UiPopupOkCancel>(root, "PopupOkCancel");
+            Part<UiProjectIntro>(root, "ProjectIntro");
+            Part<UiRemainTimeAndShotCount>(root, "RemainTimeAndShotCount");
+            Part<UiSerialRegister>(root, "SerialRegister");
+            Part<UiCourseScoreCard>(root, "CourseScoreCard");
+            Part<UiSensorSleep>(root, "SensorSleep");
+
+            var intro = Part<UiIntro>(root, "Intro");
+            Button(intro.gameObject, "btnScreen", intro, "btnScreen", false);
+            Button(intro.gameObject, "btnShotDown", intro, "btnShotDown", false);
+
+            var loginGo = Part(root, "Login");
+            var login = loginGo.AddComponent<UiLogin>();
+            login.btnGuestLogin = Button(loginGo, "btnGuestLogin", login, "btnLoginNotMember", false, "label");
+            StandIn.TryGetPrefab("Assets/Prefabs/QRCode.prefab", out login.pfQRCode);
+
+            var modeSelect = Part<UiModeSelect>(root, "ModeSelect");
+            foreach (string mode in new[] { "1_btnDrivingRange", "2_btnGreenAttack", "3_btnCourseTeeShot", "4_btnCourse", "5_btnPutting", "6_btnPro", "7_btnFieldTraining" })
+                Button(modeSelect.gameObject, mode, modeSelect, "btnMode", true, "Text");
+            Button(modeSelect.gameObject, "btnLogOut", modeSelect, "btnLogOut");
+
+            var course = Part<UiModeSelectCourse>(root, "ModeSelectCourse");
+            course.listBtnHoleCount = Buttons(course.gameObject, course, "btnHoleCount", "Label", "1_9Hole", "2_18Hole");
+            course.listBtnTeePos = Buttons(course.gameObject, course, "btnTeePos", "Label", "1_Tee", "2_Tee", "3_Tee");
+
+            var multi = Part<UiModeSelectCourseMultiPlay>(root, "ModeSelectCourseMultiPlay");
+            multi.listBtnHoleCount = Buttons(multi.gameObject, multi, "btnHoleCount", "Label", "1Hole", "2Hole", "3Hole", "4Hole");
+            multi.listBtnTeePos = Buttons(multi.gameObject, multi, "btnTeePos", "Label", "1_Tee", "2_Tee", "3_Tee");
+            foreach (UIButton b in multi.listBtnHoleCount)
+                b.gameObject.AddComponent<UITexture>();
+            for (int page = 0; page < 3; page++)
+                multi.listCourseList.Add(Part<UiModeSelectCourseList>(multi.gameObject, "CourseList" + page));
+            // The first page holds the course the game ships (CCInfo/Wingedfoot); a button is named after its course.
+            var wingedfoot = Button(multi.listCourseList[0].gameObject, "Wingedfoot", multi, "btnCC", true, "textCC");
+            multi.listCourseList[0].listBtnCCInfo.Add(new UiModeSelectCourseList.btnCCInfo { uiButtonSprite = wingedfoot.gameObject.AddComponent<UITexture>() });
+
+            InGame(Part(root, "InGame"));
+            Part<UiClubSelectDR>(root, "ClubSelectDR");
+
+            var option = Part<UiOptionDR>(root, "OptionDR");
+            option.listBtnLenght = Buttons(option.gameObject, option, "onClickLength", "Label", "0", "1");
+            option.listBtnSpeed = Buttons(option.gameObject, option, "onClickSpeed", "Label", "0", "1", "2");
+            option.listBtnSecretMode = Buttons(option.gameObject, option, "onClickSecretMode", "Label", "0", "1");
+            option.listBtnAutoReplay = Buttons(option.gameObject, option, "onClickAutoReplay", "Label", "0", "1");
+            option.listBtnBallType = new List<UIButton> { Button(option.gameObject, "2pc", option, "onClickBallType_2pc", false), Button(option.gameObject, "3pc", option, "onClickBallType_3pc", false) };
+
+            var greenAttack = Part(root, "GreenAttackRangeSelect");
+            var greenButtons = Part(greenAttack, "rootButton");
+            greenAttack.AddComponent<UiGreenAttackRangeSelect>().rootButton = greenButtons;
+            Buttons(greenButtons, greenAttack.GetComponent<UiGreenAttackRangeSelect>(), "btnSelectRange", "Label", Names(10, 200, 10));
+
+            var fieldTraining = Part(root, "FieldTrainingRangeSelect");
+            var fieldButtons = Part(fieldTraining, "rootButton");
+            fieldTraining.AddComponent<UiFieldTrainingRangeSelect>().rootButton = fieldButtons;
+            Buttons(fieldButtons, fieldTraining.GetComponent<UiFieldTrainingRangeSelect>(), "btnSelectRange", "Label", Names(10, 230, 10));
+
+            var putting = Part<UiPuttingSetting>(root, "PuttingSetting");
+            putting.listBtnLenght = Buttons(putting.gameObject, putting, "btnRange", "label", Names(1, 10, 1));
+            putting.listBtnSpeed = Buttons(putting.gameObject, putting, "btnSpeedLevel", "label", Names(0, 4, 1));
+
+            var exit = Part<UiExitPopup>(root, "ExitPopup");
+            Button(exit.gameObject, "btnOk", exit, "btnOk", false);
+            Button(exit.gameObject, "btnCancel", exit, "btnCancel", false);
+
+            foreach (Type screen in new[]
+            {
+                typeof(UiPowerOffPopup), typeof(UiResult), typeof(UiLoding), typeof(UiNotice), typeof(UiNoticePowerOff), typeof(UiGoHomePopup),
+            })
+                Part(root, screen.Name.Substring(2)).AddComponent(screen);
+        }
+
+        // The in-game overlay: the replay slider (its background and thumb), the cursors, the drawing and coach sub-menus.
+        private static void InGame(GameObject go)
+        {
+            var inGame = go.AddComponent<UiInGame>();
+            var slider = Part<UISlider>(go, "sldReplay");
+            Part(slider.gameObject, "sprite_bg");
+            slider.thumb = Part<UISprite>(slider.gameObject, "thumb").transform;
+            Part(slider.thumb.gameObject, "draging");
+            inGame.uiSldReplay = slider;
+            inGame.rootDrawingSubMenu = Part(go, "rootDrawingSubMenu");
+            Part<UIButton>(inGame.rootDrawingSubMenu, "0_btnPen");
+            Part<UIButton>(inGame.rootDrawingSubMenu, "1_btnPen");
+            var ai = Part(go, "rootSubMenuAi");
+            inGame.listRectSubMenuAi = new List<RectTransform>();
+            for (int n = 0; n < 5; n++)
+            {
+                var item = Part(ai, n + "_btnAi");
+                inGame.listRectSubMenuAi.Add(item.AddComponent<RectTransform>());
+                item.AddComponent<UIButton>();
+            }
+            inGame.rectTooltip = Part(go, "tooltip").AddComponent<RectTransform>();
+        }
+    }
+}
