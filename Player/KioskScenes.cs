@@ -49,6 +49,12 @@ namespace Player
             return list;
         }
 
+        // A private serialized field, set as the scene file sets it.
+        private static void Serialized(Type type, object target, string field, object value)
+        {
+            type.GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(target, value);
+        }
+
         private static string[] Names(int from, int to, int step)
         {
             var names = new List<string>();
@@ -70,6 +76,19 @@ namespace Player
             managers.AddComponent<VCAdvertiaement>();
             new GameObject("LogText").AddComponent<LogText>();
             new GameObject("ScreenLog").AddComponent<ScreenLog>();
+
+            // The kiosk's GUI manager with the kiosk score board.
+            var gui = new GameObject("GUIManager");
+            gui.SetActive(false);
+            var scoreCard = Part<UI_Game_ScoreCard18_View_VC>(gui, "ScoreCard18");
+            scoreCard.kiosk_ui = true;
+            var holes = new List<UILabel>();
+            for (int hole = 1; hole <= 18; hole++)
+                holes.Add(Part<UILabel>(scoreCard.gameObject, "Hole" + hole));
+            Serialized(typeof(UI_Game_ScoreCard), scoreCard, "holeCountLabel", holes);
+            gui.AddComponent<GUIManager>();
+            gui.AddComponent<GUIManagerKiosk>();
+            gui.SetActive(true);
 
             var root = new GameObject("UI Root");
             Part<UiTooltipCloseBtn>(root, "TooltipCloseBtn");

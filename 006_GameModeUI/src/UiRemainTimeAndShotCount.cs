@@ -159,6 +159,7 @@ public class UiRemainTimeAndShotCount : MonoBehaviour
 
         if (System.DateTime.UtcNow.Ticks < tVSE.dtEndTime.Ticks)
         {
+            icoMinute.SetActive(true);
             var leftTime = tVSE.dtEndTime.Subtract(System.DateTime.UtcNow);
             // Partial minutes round up, so 4 min 10 s shows 5 min; under 2 minutes it switches to
             // seconds.
