@@ -96,7 +96,7 @@ namespace Player
             Part<UiPopupOkCancel>(root, "PopupOkCancel");
             Part<UiProjectIntro>(root, "ProjectIntro");
             Part<UiRemainTimeAndShotCount>(root, "RemainTimeAndShotCount");
-            Part<UiSerialRegister>(root, "SerialRegister");
+            SerialRegister(Part<UiSerialRegister>(root, "SerialRegister"));
             Part<UiCourseScoreCard>(root, "CourseScoreCard");
             Part<UiSensorSleep>(root, "SensorSleep");
 
@@ -162,6 +162,24 @@ namespace Player
                 typeof(UiPowerOffPopup), typeof(UiResult), typeof(UiLoding), typeof(UiNotice), typeof(UiNoticePowerOff), typeof(UiGoHomePopup),
             })
                 Part(root, screen.Name.Substring(2)).AddComponent(screen);
+        }
+
+        // The serial and licence key form: each input copies its text to its label, the confirm button sends them.
+        private static void SerialRegister(UiSerialRegister form)
+        {
+            UIInput Input(string name, string onChange)
+            {
+                var input = Part<UIInput>(form.gameObject, name);
+                input.onChange.Add(new EventDelegate(form, onChange));
+                return input;
+            }
+            form.inputSerialNumber = Input("inputSerialNumber", "OnInputChange_Serial");
+            form.inputLicenseKey1 = Input("inputLicenseKey1", "OnInputChange_LicenseKey1");
+            form.inputLicenseKey2 = Input("inputLicenseKey2", "OnInputChange_LicenseKey2");
+            form.inputLicenseKey3 = Input("inputLicenseKey3", "OnInputChange_LicenseKey3");
+            form.inputLicenseKey4 = Input("inputLicenseKey4", "OnInputChange_LicenseKey4");
+            form.btnConfirm = Button(form.gameObject, "btnConfirm", form, "OnBtnConfirm", false);
+            form.btnBack = Button(form.gameObject, "btnBack", form, "OnBtnBack", false);
         }
 
         // The in-game overlay: the replay slider (its background and thumb), the cursors, the drawing and coach sub-menus.

@@ -1,7 +1,9 @@
 using System;
 using System.Linq;
 using System.Text;
+using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
+using QRCoder;
 using StandInServers;
 using UnityEngine;
 using UnityEngine.Networking;
@@ -14,12 +16,22 @@ public class KioskTests
 {
     private static KioskApi Api(GameHost game) => game.Server.Service<KioskApi>();
 
-    private static GameHost StartKiosk()
+    private static void Kiosk(Action<GameHost> test)
     {
-        var game = new GameHost();
-        foreach (string host in new[] { "vse-staging.kiosk.example", "203.0.113.10", "image.example" })
-            StandInHosts.Set(host, "http://127.0.0.1:" + game.Server.Port);
-        return game;
+        GameModeTests.InGameFolder(game =>
+        {
+            foreach (string host in new[] { "vse-staging.kiosk.example", "203.0.113.10", "image.example" })
+                StandInHosts.Set(host, "http://127.0.0.1:" + game.Server.Port);
+            test(game);
+        });
+    }
+
+    // A registered terminal, started.
+    private static void StartRegistered(GameHost game)
+    {
+        TestCall(game, "/__test/kiosk/terminal", new JObject { ["deviceId"] = AdapterId() });
+        game.Start(Player.KioskScenes.Scene);
+        UntilPolled(game, 1);
     }
 
     // A test's own call to the kiosk API stand-in (registering a terminal, booking time, a phone reading a QR code).
@@ -55,15 +67,15 @@ public class KioskTests
     [Fact]
     public void TerminalRegistrationVerifiesARegisteredAdapterAndStartsBookingPolling()
     {
-        using (var game = StartKiosk())
+        Kiosk(game =>
         {
             game.Start(Player.KioskScenes.Scene);
             Assert.True(StandIn.RunUntil(() => game.Logged("Error ReqSendEthernetMac Over Check Index"), 300));
             StandIn.RunFrames(120);
             Assert.Equal("", VCHttp.successFindMac);
             Assert.Empty(Api(game).Polled);
-        }
-        using (var game = StartKiosk())
+        });
+        Kiosk(game =>
         {
             TestCall(game, "/__test/kiosk/terminal", new JObject { ["deviceId"] = AdapterId() });
             Booking(game, 600);
@@ -74,17 +86,15 @@ public class KioskTests
             Assert.Equal(AdapterId(), UserDataModel.deviceID);
             Assert.Equal(AdapterId(), Api(game).Polled.Single());
             Assert.True(UserDataModel.isVerified);
-        }
+        });
     }
 
     [Fact]
     public void BookingTimeCountsDownAndItsEndReturnsToTheIntro()
     {
-        using (var game = StartKiosk())
+        Kiosk(game =>
         {
-            TestCall(game, "/__test/kiosk/terminal", new JObject { ["deviceId"] = AdapterId() });
-            game.Start(Player.KioskScenes.Scene);
-            UntilPolled(game, 1);
+            StartRegistered(game);
             // No booking: nothing starts.
             Assert.Equal(0, VCHttp.tVSE.scheduleNo);
             Assert.True(UiIntro.i.gameObject.activeSelf);
@@ -116,6 +126,81 @@ public class KioskTests
             Assert.True(UiNotice.i.gameObject.activeSelf);
             Assert.Equal("", UserDataModel.userID);
             Assert.True(StandIn.RunUntil(() => ProjectUI.i.goIntro.activeSelf && !UiModeSelect.i.gameObject.activeSelf, 400));
-        }
+        });
+    }
+
+    [Fact]
+    public void QrLoginShowsTheCodeOfTheDeviceAndTimeLogsTheMemberInAndGuestLoginOpensTheMenu()
+    {
+        Kiosk(game =>
+        {
+            StartRegistered(game);
+            UICamera.Click(UiIntro.i.transform.Find("btnScreen").gameObject);
+            StandIn.RunFrames(2);
+
+            // The code on screen: the JSON of the device id and the time, module for module as QRCoder makes it.
+            string json = JsonConvert.SerializeObject(UiLogin.sQRCode);
+            var code = JObject.Parse(json);
+            string[] idAndTime = ((string)code["qrCode"]).Split('_');
+            Assert.Equal(AdapterId(), idAndTime[0]);
+            Assert.InRange(long.Parse(idAndTime[1]), DateTimeOffset.UtcNow.ToUnixTimeSeconds() - 5, DateTimeOffset.UtcNow.ToUnixTimeSeconds());
+            var tex = (Texture2D)UiLogin.i.qrTexture.mainTexture;
+            var matrix = new QRCodeGenerator().CreateQrCode(json, QRCodeGenerator.ECCLevel.M).ModuleMatrix;
+            int n = matrix.Count, scale = tex.width / n;
+            Color[] pixels = tex.GetPixels();
+            for (int row = 0; row < n; row++)
+                for (int col = 0; col < n; col++)
+                    Assert.Equal(matrix[row][col] ? Color.black : Color.white, pixels[((n - 1 - row) * scale + scale / 2) * tex.width + col * scale + scale / 2]);
+
+            // Polling finds nobody until the member's phone reads the code; then the member is in, with the member's units.
+            StandIn.RunFrames(200);
+            Assert.False(UiModeSelect.i.gameObject.activeSelf);
+            TestCall(game, "/__test/kiosk/scan", new JObject { ["qrCode"] = code["qrCode"], ["uid"] = "member7", ["distance"] = "yard", ["speed"] = "mile/h" });
+            Assert.True(StandIn.RunUntil(() => UiModeSelect.i.gameObject.activeSelf, 400));
+            Assert.Equal("member7", UserDataModel.userID);
+            Assert.False(UserDataModel.isGuestLogin);
+            Assert.Equal(UiOptionDR.SpeedUnit.Mile_H, UiOptionDR.Speed_Unit);
+
+            // A guest goes in without the code.
+            UiRoot.ShowUI(UiRoot.UI.Login, true);
+            UICamera.Click(UiLogin.i.btnGuestLogin.gameObject);
+            Assert.True(StandIn.RunUntil(() => UiModeSelect.i.gameObject.activeSelf, 60));
+            Assert.True(UserDataModel.isGuestLogin);
+        });
+    }
+
+    [Fact]
+    public void LicenceKeyIsSentAndItsRefusalShownAndNothingPassesIt()
+    {
+        Kiosk(game =>
+        {
+            // A stored serial and key are sent at start; the refusal keeps no token.
+            PlayerPrefs.SetString("SerialNumber", "SN12345");
+            for (int k = 0; k < 4; k++)
+                PlayerPrefs.SetString("LicenseKey" + k, "K" + k + "X");
+            StartRegistered(game);
+            Assert.True(StandIn.RunUntil(() => Api(game).TokenRequests.Count == 1, 60));
+            Assert.Equal("SN12345", (string)Api(game).TokenRequests[0]["deviceSerial"]);
+            Assert.Equal("K0XK1XK2XK3X", (string)Api(game).TokenRequests[0]["licenseKey"]);
+
+            // Typed into the form: the serial and the four parts go out, the refusal is shown and nothing is saved.
+            var form = UiSerialRegister.i;
+            form.Show(true);
+            form.inputSerialNumber.value = "[b]SN999[/b]";
+            form.inputLicenseKey1.value = "AAA1";
+            form.inputLicenseKey2.value = "BBB2";
+            form.inputLicenseKey3.value = "CCC3";
+            form.inputLicenseKey4.value = "DDD4";
+            StandIn.RunFrames(200);
+            UICamera.Click(form.btnConfirm.gameObject);
+            Assert.True(StandIn.RunUntil(() => Api(game).TokenRequests.Count == 2, 60));
+            StandIn.RunFrames(2);
+            Assert.Equal("SN999", (string)Api(game).TokenRequests[1]["deviceSerial"]);
+            Assert.Equal("AAA1BBB2CCC3DDD4", (string)Api(game).TokenRequests[1]["licenseKey"]);
+            Assert.True(form.goCheckSerial.activeSelf);
+            Assert.True(form.gameObject.activeSelf);
+            Assert.Equal("", VCHttp.accessToken);
+            Assert.Equal("SN12345", PlayerPrefs.GetString("SerialNumber"));
+        });
     }
 }
