@@ -65,6 +65,9 @@ namespace Player
 
         private static void IntroScene()
         {
+            // The game's assets, from the cache the asset loader (0.AssetLoader) filled on an earlier start.
+            StandIn.TryGetPrefab("Assets/Prefabs/AssetBundleInfo.prefab", out GameObject assets);
+            UnityEngine.Object.Instantiate(assets);
             StandIn.TryGetPrefab("Assets/Prefabs/ProjectUI.prefab", out GameObject projectUi);
             UnityEngine.Object.Instantiate(projectUi);
 

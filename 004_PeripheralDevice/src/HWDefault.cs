@@ -214,6 +214,8 @@ public class HWDefault : HWSensor
                 // convention.
                 Vector3 ballAngluarVel = new Vector3(-(float)backSpin, (float)sideSpin, 0.0f);
 
+                shotUnixTime = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
+                BRAVATIA.Event.EventManager.Notify(BRAVATIA.Event.EventEnum.ShotData, shotUnixTime, (float)dballSpeed, (float)dlaunchAngle, (float)launchDirection, (int)backSpin, (int)sideSpin);
                 Ball.Instance.Shot(shotUnixTime, initialDir, ballAngluarVel
                     , (float)dballSpeed, (float)dlaunchAngle, (float)launchDirection, (float)backSpin, (float)sideSpin, 0);
 

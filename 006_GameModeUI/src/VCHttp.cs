@@ -1358,7 +1358,7 @@ public class VCHttp : MonoBehaviour
             Debug.LogError("### ReqShotDataReportRequest() if (UserDataModel.SDI.totalDistance > 600.0f)  : " + sdi.totalDistance);
             EventManager.Notify(EventEnum.OnNotifyGUI
                 , "VSE_Log"
-                , UserDataModel.SDI.shotId + " ReqShotDataReportRequest() if (UserDataModel.SDI.totalDistance > 600.0f)  : " + sdi.totalDistance);
+                , sdi.shotId + " ReqShotDataReportRequest() if (UserDataModel.SDI.totalDistance > 600.0f)  : " + sdi.totalDistance);
         }
 
 

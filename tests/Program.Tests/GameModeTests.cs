@@ -32,7 +32,7 @@ public class GameModeTests
     }
 
     // A driver shot as VSEBLEManager keeps its values and hands it to the sensor.
-    private static void DeviceShot()
+    internal static void DeviceShot()
     {
         var device = VSEBLEManager.I;
         device.strShotIndex = "20260101120000_1";
@@ -43,7 +43,7 @@ public class GameModeTests
     }
 
     // A game writes its round and players to the XML folder: it plays in a data folder of its own, with the shipped data.
-    internal static void InGameFolder(System.Action<GameHost> test)
+    internal static void InGameFolder(System.Action<GameHost> test, string cachePath = null)
     {
         GameFiles.Use(root =>
         {
@@ -54,7 +54,7 @@ public class GameModeTests
             PlayerInfo.Instance = null;
             EnvironInfo.Instance = null;
             VSE_Setting.i.bSecretMode = false;
-            using (var game = new GameHost())
+            using (var game = new GameHost(cachePath: cachePath))
                 test(game);
         });
     }

@@ -7,6 +7,7 @@ using QRCoder;
 using StandInServers;
 using UnityEngine;
 using UnityEngine.Networking;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 // The kiosk program (006 Ui* screens, VCHttp, UserDataModel), started as "Player.exe Intro" starts it, with the kiosk
@@ -16,14 +17,31 @@ public class KioskTests
 {
     private static KioskApi Api(GameHost game) => game.Server.Service<KioskApi>();
 
-    private static void Kiosk(Action<GameHost> test)
+    // withAssets: the asset bundles in the cache, as an earlier start of the asset loader left them.
+    private static void Kiosk(Action<GameHost> test, bool withAssets = false)
     {
-        GameModeTests.InGameFolder(game =>
+        string cache = GameHost.NewCachePath();
+        if (withAssets)
+            using (var loader = new GameHost(cachePath: cache))
+            {
+                loader.Start();
+                Assert.True(StandIn.RunUntil(() => SceneManager.GetActiveScene().name == "1.ChooseMode", 900));
+            }
+        try
         {
-            foreach (string host in new[] { "vse-staging.kiosk.example", "203.0.113.10", "image.example" })
-                StandInHosts.Set(host, "http://127.0.0.1:" + game.Server.Port);
-            test(game);
-        });
+            GameModeTests.InGameFolder(game =>
+            {
+                foreach (string host in new[] { "vse-staging.kiosk.example", "203.0.113.10", "image.example" })
+                    StandInHosts.Set(host, "http://127.0.0.1:" + game.Server.Port);
+                test(game);
+            }, cache);
+        }
+        finally
+        {
+            StandIn.SystemLanguage = SystemLanguage.English;
+            if (System.IO.Directory.Exists(cache))
+                System.IO.Directory.Delete(cache, true);
+        }
     }
 
     // A registered terminal, started.
@@ -202,5 +220,42 @@ public class KioskTests
             Assert.Equal("", VCHttp.accessToken);
             Assert.Equal("SN12345", PlayerPrefs.GetString("SerialNumber"));
         });
+    }
+
+    [Fact]
+    public void AVerifiedTerminalReportsAShotAndTheErrorReportCarriesItsCode()
+    {
+        Kiosk(game =>
+        {
+            // A kiosk without cameras (the settings' camera mode NoDelay); a member logged in at the counter.
+            TestCall(game, "/__test/kiosk/terminal", new JObject { ["deviceId"] = AdapterId() });
+            Booking(game, 600, "member7");
+            game.Start(Player.KioskScenes.Scene);
+            VSE_Setting.i.SetCameraMode((int)Define.CAMERA_MODE.NoDelay);
+            UntilPolled(game, 1);
+            Assert.True(StandIn.RunUntil(() => UiModeSelect.i.gameObject.activeSelf, 60));
+            Assert.Equal("member7", UserDataModel.userID);
+
+            UICamera.Click(UiModeSelect.i.transform.Find("1_btnDrivingRange").gameObject);
+            StandIn.RunUntil(() => DrivingRange.i != null && DrivingRange.i._CurrentState == "READYTOSHOT", 900);
+            Assert.True(StandIn.RunUntil(() => DrivingRange.i != null && DrivingRange.i._CurrentState == "READYTOSHOT", 900));
+            GameModeTests.DeviceShot();
+            Assert.True(StandIn.RunUntil(() => Api(game).ShotReports.Count == 1, 1500));
+            var shot = (JObject)Api(game).ShotReports[0]["shotDataRequest"];
+            Assert.Equal("member7", (string)shot["userId"]);
+            Assert.Equal(AdapterId(), (string)shot["deviceId"]);
+            Assert.StartsWith(AdapterId() + "_", (string)shot["shotId"]);
+            Assert.Equal(70f, (float)shot["ballSpeed_X10"]);
+            Assert.Equal(Ball.Instance.TotalDistance, (float)shot["totalDistance"], 1);
+            Assert.Equal(AdapterId(), (string)Api(game).ShotReports[0]["shotReportRequest"]["deviceId"]);
+
+            // A sensor error on a Korean system: the network error report (N001) with its message.
+            StandIn.SystemLanguage = SystemLanguage.Korean;
+            BRAVATIA.Event.EventManager.Notify(BRAVATIA.Event.EventEnum.Error_SensorApi, "sensor socket closed");
+            Assert.True(StandIn.RunUntil(() => Api(game).ErrorReports.Count == 1, 120));
+            Assert.Equal("N001", (string)Api(game).ErrorReports[0]["errorCode"]);
+            Assert.Equal("sensor socket closed", (string)Api(game).ErrorReports[0]["errorMessage"]);
+            Assert.Equal(AdapterId(), (string)Api(game).ErrorReports[0]["deviceId"]);
+        }, withAssets: true);
     }
 }
