@@ -14,7 +14,7 @@ public class CourseScoreTests : IDisposable
 {
     private const string KioskHost = "vse-staging.kiosk.example";
 
-    // Takes what reaches the kiosk API's host; no kiosk API stand-in answers yet (404).
+    // Takes the course data that reaches the kiosk API's host, ahead of the kiosk API stand-in that answers it.
     private sealed class KioskCapture : IStandInService
     {
         public readonly ConcurrentQueue<Request> Received = new ConcurrentQueue<Request>();
@@ -22,7 +22,8 @@ public class CourseScoreTests : IDisposable
 
         public Response Serve(StandInServer server, Request request)
         {
-            Received.Enqueue(request);
+            if (request.Path == "/shot/course/data")
+                Received.Enqueue(request);
             return null;
         }
     }
@@ -32,7 +33,7 @@ public class CourseScoreTests : IDisposable
 
     public CourseScoreTests()
     {
-        game.Server.Services.Add(kiosk);
+        game.Server.Services.Insert(0, kiosk);
         StandInHosts.Set(KioskHost, "http://127.0.0.1:" + game.Server.Port);
         new GameObject("VCHttp").AddComponent<VCHttp>();
         StandIn.Frame();

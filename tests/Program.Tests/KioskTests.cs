@@ -39,6 +39,8 @@ public class KioskTests
         finally
         {
             StandIn.SystemLanguage = SystemLanguage.English;
+            // The kiosk's log writer stopped the log writing for good when it was destroyed, as at the program's end.
+            LogText.bRunning = true;
             if (System.IO.Directory.Exists(cache))
                 System.IO.Directory.Delete(cache, true);
         }
