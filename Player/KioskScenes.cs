@@ -94,7 +94,11 @@ namespace Player
             gui.SetActive(true);
 
             var root = new GameObject("UI Root");
-            Part<UiTooltipCloseBtn>(root, "TooltipCloseBtn");
+            // The sensor network warning: one text per problem (socket, sensor IP, speed, socket while filming).
+            var tooltip = Part<UiTooltipCloseBtn>(root, "TooltipCloseBtn");
+            tooltip.listText = new List<GameObject>();
+            for (int text = 0; text < 4; text++)
+                tooltip.listText.Add(Part(tooltip.gameObject, "text" + text));
             Part<UiStatusDashboard>(root, "StatusDashboard");
             Part<UiPopupOkCancel>(root, "PopupOkCancel");
             Part<UiProjectIntro>(root, "ProjectIntro");
@@ -160,9 +164,14 @@ namespace Player
             Button(exit.gameObject, "btnOk", exit, "btnOk", false);
             Button(exit.gameObject, "btnCancel", exit, "btnCancel", false);
 
+            var power = Part<UiPowerOffPopup>(root, "PowerOffPopup");
+            power.bPowerOff = Button(power.gameObject, "btnPowerOff", power, "btnPowerOff", false);
+            power.bUpdate = Button(power.gameObject, "btnUpdate", power, "btnUpdate", false);
+            Button(option.gameObject, "btnStatusDashboard", option, "onClickStatusDashboard", false);
+
             foreach (Type screen in new[]
             {
-                typeof(UiPowerOffPopup), typeof(UiResult), typeof(UiLoding), typeof(UiNotice), typeof(UiNoticePowerOff), typeof(UiGoHomePopup),
+                typeof(UiResult), typeof(UiLoding), typeof(UiNotice), typeof(UiNoticePowerOff), typeof(UiGoHomePopup),
             })
                 Part(root, screen.Name.Substring(2)).AddComponent(screen);
         }

@@ -26,7 +26,7 @@ public class AutoTeeUpWrapper : MonoBehaviour
 
     bool bSuccessConnected = false;
 
-    public static AutoTeeUpType typeAutoTeeUp = AutoTeeUpType.Type1;
+    public static AutoTeeUpType typeAutoTeeUp = AutoTeeUpType.None;
 
     int recoveryCount;
     float prevRecoveryTime = -999;

@@ -31,6 +31,10 @@ public class KioskTests
         {
             GameModeTests.InGameFolder(game =>
             {
+                // As in a new program: no tee device chosen until the wrapper's Init.
+                AutoTeeUpWrapper.typeAutoTeeUp = AutoTeeUpWrapper.AutoTeeUpType.None;
+                UserDataModel.userID = string.Empty;
+                UserDataModel.isGuestLogin = true;
                 foreach (string host in new[] { "vse-staging.kiosk.example", "203.0.113.10", "image.example" })
                     StandInHosts.Set(host, "http://127.0.0.1:" + game.Server.Port);
                 test(game);
@@ -259,5 +263,43 @@ public class KioskTests
             Assert.Equal("sensor socket closed", (string)Api(game).ErrorReports[0]["errorMessage"]);
             Assert.Equal(AdapterId(), (string)Api(game).ErrorReports[0]["deviceId"]);
         }, withAssets: true);
+    }
+
+    [Fact]
+    public void LogoutEndsTheSessionWithTheNoticeAndTheKioskShowsItsSensorWarningAndDashboard()
+    {
+        Kiosk(game =>
+        {
+            TestCall(game, "/__test/kiosk/terminal", new JObject { ["deviceId"] = AdapterId() });
+            Booking(game, 600, "member7");
+            game.Start(Player.KioskScenes.Scene);
+            UntilPolled(game, 1);
+            // This machine has no sensor card: the sensor network warning shows its IP-setting text.
+            Assert.True(UiTooltipCloseBtn.i.gameObject.activeSelf && UiTooltipCloseBtn.i.listText[0].activeSelf);
+            Assert.False(UiTooltipCloseBtn.i.listText[1].activeSelf);
+
+            // The member logged in at the counter opens the dashboard from the options: no sensor, the stored serial.
+            Assert.True(StandIn.RunUntil(() => UiModeSelect.i.gameObject.activeSelf, 60));
+            UiRoot.ShowUI(UiRoot.UI.DR_OptionSetting);
+            UICamera.Click(UiOptionDR.i.transform.Find("btnStatusDashboard").gameObject);
+            StandIn.RunFrames(2);
+            Assert.Equal("icoProblem", UiStatusDashboard.i.sprSensorNetwork.spriteName);
+            Assert.Equal("Serial Number : ", UiStatusDashboard.i.lblSerialNumber.text);
+
+            // Logout: the server is told the booking's schedule, the notice ends the session and the intro follows.
+            long schedule = VCHttp.tVSE.scheduleNo;
+            UICamera.Click(UiModeSelect.i.transform.Find("btnLogOut").gameObject);
+            Assert.True(UiExitPopup.i.gameObject.activeSelf);
+            UICamera.Click(UiExitPopup.i.transform.Find("btnOk").gameObject);
+            Assert.True(StandIn.RunUntil(() => Api(game).Logouts.Count == 1, 60));
+            Assert.Equal(schedule, (long)Api(game).Logouts[0]["scheduleNo"]);
+            Assert.True(UiNotice.i.gameObject.activeSelf);
+            Assert.Equal("", UserDataModel.userID);
+            Assert.True(StandIn.RunUntil(() => ProjectUI.i.goIntro.activeSelf, 400));
+            // The next poll finds the booking without its member: nobody is logged in again.
+            UntilPolled(game, Api(game).Polled.Count + 1);
+            Assert.Equal("", UserDataModel.userID);
+
+        });
     }
 }
