@@ -50,10 +50,12 @@ public class KioskTests
         }
     }
 
-    // A registered terminal, started.
-    private static void StartRegistered(GameHost game)
+    // A registered terminal, started; with a member, booked for that member (who logs in at the counter).
+    private static void StartRegistered(GameHost game, string member = null)
     {
         TestCall(game, "/__test/kiosk/terminal", new JObject { ["deviceId"] = AdapterId() });
+        if (member != null)
+            Booking(game, 600, member);
         game.Start(Player.KioskScenes.Scene);
         UntilPolled(game, 1);
     }
@@ -234,11 +236,8 @@ public class KioskTests
         Kiosk(game =>
         {
             // A kiosk without cameras (the settings' camera mode NoDelay); a member logged in at the counter.
-            TestCall(game, "/__test/kiosk/terminal", new JObject { ["deviceId"] = AdapterId() });
-            Booking(game, 600, "member7");
-            game.Start(Player.KioskScenes.Scene);
+            StartRegistered(game, "member7");
             VSE_Setting.i.SetCameraMode((int)Define.CAMERA_MODE.NoDelay);
-            UntilPolled(game, 1);
             Assert.True(StandIn.RunUntil(() => UiModeSelect.i.gameObject.activeSelf, 60));
             Assert.Equal("member7", UserDataModel.userID);
 
@@ -270,10 +269,7 @@ public class KioskTests
     {
         Kiosk(game =>
         {
-            TestCall(game, "/__test/kiosk/terminal", new JObject { ["deviceId"] = AdapterId() });
-            Booking(game, 600, "member7");
-            game.Start(Player.KioskScenes.Scene);
-            UntilPolled(game, 1);
+            StartRegistered(game, "member7");
             // This machine has no sensor card: the sensor network warning shows its IP-setting text.
             Assert.True(UiTooltipCloseBtn.i.gameObject.activeSelf && UiTooltipCloseBtn.i.listText[0].activeSelf);
             Assert.False(UiTooltipCloseBtn.i.listText[1].activeSelf);
