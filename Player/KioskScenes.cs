@@ -157,8 +157,8 @@ namespace Player
             Buttons(fieldButtons, fieldTraining.GetComponent<UiFieldTrainingRangeSelect>(), "btnSelectRange", "Label", Names(10, 230, 10));
 
             var putting = Part<UiPuttingSetting>(root, "PuttingSetting");
-            putting.listBtnLenght = Buttons(putting.gameObject, putting, "btnRange", "label", Names(1, 10, 1));
-            putting.listBtnSpeed = Buttons(putting.gameObject, putting, "btnSpeedLevel", "label", Names(0, 4, 1));
+            putting.listBtnLenght = Buttons(putting.gameObject, putting, "btnRange", "label", Names(5, 30, 5));
+            putting.listBtnSpeed = Buttons(putting.gameObject, putting, "btnSpeedLevel", "label", Names(1, 5, 1));
 
             var exit = Part<UiExitPopup>(root, "ExitPopup");
             Button(exit.gameObject, "btnOk", exit, "btnOk", false);

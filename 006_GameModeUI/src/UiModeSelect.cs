@@ -440,6 +440,10 @@ public class UiModeSelect : UiRoot
                     Invoke("Hide", 0.3f);
                 }
                 break;
+            case MODE.Putting:
+                CancelInvoke("InvokeChangeMode");
+                Invoke("InvokeChangeMode", 0.3f);
+                break;
             case MODE.FieldTraining:
                 // FieldTraining shares counter slot 2 with GreenAttack, and Putting gets no slot,
                 // so it is logged as an error.

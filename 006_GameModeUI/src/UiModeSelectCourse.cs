@@ -189,8 +189,7 @@ public class UiModeSelectCourse : UiRoot
         int i_num = int.Parse(go.name[0].ToString());
         i_num -= 1;
 
-        // This range test uses the course button count, not the hole button count.
-        if (i_num < 0 || i_num >= dicBtnCCInfo.Count)
+        if (i_num < 0 || i_num >= listBtnHoleCount.Count)
         {
             Debug.LogError("Error.. btnHoleCount().... if(i_num < 0 || i_num >= dicBtnCCInfo.Count) : " + i_num);
             return;

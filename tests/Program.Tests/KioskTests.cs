@@ -298,4 +298,46 @@ public class KioskTests
 
         });
     }
+
+    [Fact]
+    public void ModeMenuStartsPuttingAndTheOptionsPickersAndCoursePickerKeepTheChoices()
+    {
+        Kiosk(game =>
+        {
+            StartRegistered(game);
+            UICamera.Click(UiIntro.i.transform.Find("btnScreen").gameObject);
+            UICamera.Click(UiLogin.i.btnGuestLogin.gameObject);
+            Assert.True(StandIn.RunUntil(() => UiModeSelect.i.gameObject.activeSelf, 60));
+
+            // Options: yards, saved with the settings; the putting lengths then show in feet.
+            UiRoot.ShowUI(UiRoot.UI.DR_OptionSetting);
+            UICamera.Click(UiOptionDR.i.listBtnLenght[1].gameObject);
+            Assert.Equal(UiOptionDR.MeterYard.Yard, UiOptionDR.Meter_Yard);
+            Assert.Equal(1, VSE_Setting.i.vse_data.Meter_Yard);
+            UiRoot.ShowUI(UiRoot.UI.PuttingSetting);
+            UICamera.Click(UiPuttingSetting.i.listBtnLenght[1].gameObject);
+            Assert.Equal(10, UiPuttingSetting.puttingRange);
+            Assert.Equal(UtilUnit.GetFeet(10).ToString(), UiPuttingSetting.i.lblPuttingLength.text);
+            Assert.Equal("btnRed1", UiPuttingSetting.i.listBtnLenght[1].normalSprite);
+
+            // The target pickers keep the distance picked.
+            UiRoot.ShowUI(UiRoot.UI.GA_RangeSelect);
+            UICamera.Click(UiGreenAttackRangeSelect.i.rootButton.transform.Find("150").gameObject);
+            Assert.Equal(150, UiGreenAttackRangeSelect.selectRange);
+            UiRoot.ShowUI(UiRoot.UI.FT_RangeSelect);
+            UICamera.Click(UiFieldTrainingRangeSelect.i.rootButton.transform.Find("220").gameObject);
+            Assert.Equal(220, UiFieldTrainingRangeSelect.selectRange);
+
+            // The course picker's hole count: the second of its two hole buttons.
+            UiRoot.ShowUI(UiRoot.UI.ModeSelectCourse, true);
+            UICamera.Click(UiModeSelectCourse.i.listBtnHoleCount[1].gameObject);
+            Assert.Equal("btnHoleSelect", UiModeSelectCourse.i.listBtnHoleCount[1].normalSprite);
+
+            // The putting button starts the putting game: its round and the game scene.
+            UiRoot.ShowUI(UiRoot.UI.ModeSelect, true);
+            UICamera.Click(UiModeSelect.i.transform.Find("5_btnPutting").gameObject);
+            Assert.True(StandIn.RunUntil(() => SceneManager.GetSceneByName("2.Strokes").isLoaded, 120));
+            Assert.Equal(Define.GameMode.Putting, RoundInfo.Instance.GameMode);
+        });
+    }
 }
