@@ -104,7 +104,7 @@ namespace Player
             Part<UiProjectIntro>(root, "ProjectIntro");
             Part<UiRemainTimeAndShotCount>(root, "RemainTimeAndShotCount");
             SerialRegister(Part<UiSerialRegister>(root, "SerialRegister"));
-            Part<UiCourseScoreCard>(root, "CourseScoreCard");
+            ScoreCard(Part<UiCourseScoreCard>(root, "CourseScoreCard"));
             Part<UiSensorSleep>(root, "SensorSleep");
 
             var intro = Part<UiIntro>(root, "Intro");
@@ -169,11 +169,35 @@ namespace Player
             power.bUpdate = Button(power.gameObject, "btnUpdate", power, "btnUpdate", false);
             Button(option.gameObject, "btnStatusDashboard", option, "onClickStatusDashboard", false);
 
-            foreach (Type screen in new[]
+            var result = Part<UiResult>(root, "Result");
+            for (int tab = 0; tab < 3; tab++)
             {
-                typeof(UiResult), typeof(UiLoding), typeof(UiNotice), typeof(UiNoticePowerOff), typeof(UiGoHomePopup),
+                result.listResultRoot.Add(Part(result.gameObject, "root" + tab));
+                result.listResultRootSelect.Add(Part(result.gameObject, "rootSelect" + tab));
+            }
+
+            foreach (Type screen in new[]
+            { typeof(UiLoding), typeof(UiNotice), typeof(UiNoticePowerOff), typeof(UiGoHomePopup),
             })
                 Part(root, screen.Name.Substring(2)).AddComponent(screen);
+        }
+
+        // The course score card: par, score and putts, and the O and X marks of each of the 18 holes.
+        private static void ScoreCard(UiCourseScoreCard card)
+        {
+            card.listPar = new List<UILabel>();
+            card.listScore = new List<UILabel>();
+            card.listPutting = new List<UILabel>();
+            card.listO = new List<GameObject>();
+            card.listX = new List<GameObject>();
+            for (int hole = 1; hole <= 18; hole++)
+            {
+                card.listPar.Add(Part<UILabel>(card.gameObject, "par" + hole));
+                card.listScore.Add(Part<UILabel>(card.gameObject, "score" + hole));
+                card.listPutting.Add(Part<UILabel>(card.gameObject, "putting" + hole));
+                card.listO.Add(Part(card.gameObject, "O" + hole));
+                card.listX.Add(Part(card.gameObject, "X" + hole));
+            }
         }
 
         // The serial and licence key form: each input copies its text to its label, the confirm button sends them.

@@ -193,9 +193,6 @@ public class UiResult : UiRoot
         {
             case NewUIModeSelect.MODE.DravingRange :
             case NewUIModeSelect.MODE.Pro :                
-                // finalShotMode is a static that keeps its value. The Course case never assigns
-                // it, so a Course shot is stored under whatever mode the previous shot left
-                // behind.
                 finalShotMode = 0;
                 if (Define.ClubTypeZentetix.Putter == shot.clubType)
                 {
@@ -299,6 +296,7 @@ public class UiResult : UiRoot
                 {
                     shot.missionSuccess = true;
                 }
+                finalShotMode = -1;
                 break;
 
             default:
@@ -823,6 +821,10 @@ public class UiResult : UiRoot
         ResultShotData.dicTotalCountPutting.Clear ();
 		ResultShotData.dicSuccessCountPutting.Clear ();
 		ResultShotData.dicSuccessRatePutting.Clear ();
+
+        ResultShotData.totalCountCourseTeeShot = 0;
+        ResultShotData.successCountCourseTeeShot = 0;
+        ResultShotData.successRateCourseTeeShot = 0f;
     }
 
     public override void btnHome (GameObject go) 

@@ -340,4 +340,65 @@ public class KioskTests
             Assert.Equal(Define.GameMode.Putting, RoundInfo.Instance.GameMode);
         });
     }
+
+    private static UiResult.ResultShotData Shot(NewUIModeSelect.MODE mode, int target, Define.GroundAttributes ground, Define.ClubTypeZentetix club = Define.ClubTypeZentetix.Iron7)
+    {
+        return new UiResult.ResultShotData { mode = mode, targetLenght = target, groundAttribute = ground, clubType = club, totalLength = target };
+    }
+
+    [Fact]
+    public void StatisticsFileShotsByModeAndTargetCountSuccessRatesAndTheScoreCardShowsTheCourse()
+    {
+        Kiosk(game =>
+        {
+            StartRegistered(game);
+            UiResult.i.ClearLogOutData();
+            var result = UiResult.i;
+            // Green attack at 100 m: holed, then on the fairway: 50 %; both filed under green attack.
+            result.SetShotMoveEndInfo(1, Shot(NewUIModeSelect.MODE.GreenAttack, 100, Define.GroundAttributes.Hole));
+            result.SetShotMoveEndInfo(2, Shot(NewUIModeSelect.MODE.GreenAttack, 100, Define.GroundAttributes.fairway));
+            Assert.Equal(50f, UiResult.ResultShotData.dicSuccessRateGreenAttack[100]);
+            Assert.Equal(2, UiResult.listShotData[1].Count);
+            // A course shot (a driver landing on the grass) succeeds, and is not filed under the previous shot's mode.
+            var course = Shot(NewUIModeSelect.MODE.Course, 0, Define.GroundAttributes.Grass, Define.ClubTypeZentetix.Driver);
+            result.SetShotMoveEndInfo(3, course);
+            Assert.True(course.missionSuccess);
+            Assert.Equal(2, UiResult.listShotData[1].Count);
+            // Course tee shots: the fairway rate over every tee shot; a driver in field training counts as one.
+            result.SetShotMoveEndInfo(4, Shot(NewUIModeSelect.MODE.CoursTeeShot, 0, Define.GroundAttributes.Grass));
+            result.SetShotMoveEndInfo(5, Shot(NewUIModeSelect.MODE.FieldTraining, 150, Define.GroundAttributes.lightrough, Define.ClubTypeZentetix.Driver));
+            Assert.Equal(50f, UiResult.ResultShotData.successRateCourseTeeShot);
+            // Driving range shots by club.
+            result.SetShotMoveEndInfo(6, Shot(NewUIModeSelect.MODE.DravingRange, 180, Define.GroundAttributes.fairway));
+            Assert.Single(UiResult.listShotData[0]);
+
+            // The next user starts with nothing of this one's.
+            UiResult.i.ClearLogOutData();
+            Assert.Empty(UiResult.listShotData[1]);
+            Assert.Empty(UiResult.ResultShotData.dicSuccessRateGreenAttack);
+            Assert.Equal(0, UiResult.ResultShotData.totalCountCourseTeeShot);
+            Assert.Equal(0f, UiResult.ResultShotData.successRateCourseTeeShot);
+
+            // The score card of a three-hole round: an eagle, a birdie and a double bogey (two OB penalties) on the par 3.
+            CCInfo cc = CCInfo.Load("Wingedfoot");
+            UserDataModel.userID = "kim";
+            UserDataModel.CourseEndData data = UserDataModel.courseData;
+            data.SetHoleInfo(cc.CCName, 3, new System.Collections.Generic.List<int> { 1, 2, 3 }, cc.holeData);
+            data.AddShotDriver(0, false, false, 230f, true);
+            data.AddShotPutting(0, false, false, true);
+            data.AddShotDriver(1, false, false, 250f, true);
+            data.AddShotOther(1, false, false, true);
+            data.AddShotPutting(1, false, false, true);
+            data.AddShotDriver(2, true, true, 180f, false);
+            data.AddShotOther(2, true, true, false);
+            data.AddShotPutting(2, false, false, true);
+            UiCourseScoreCard.i.SetActive(true, true);
+            var card = UiCourseScoreCard.i;
+            Assert.Equal(new[] { "4", "4", "3" }, card.listPar.Take(3).Select(l => l.text));
+            Assert.Equal(new[] { "-2", "-1", "2" }, card.listScore.Take(3).Select(l => l.text));
+            Assert.True(card.listO[0].activeSelf && card.listO[1].activeSelf && card.listX[2].activeSelf && !card.listX[0].activeSelf && !card.listO[2].activeSelf);
+            Assert.Equal("11", card.lblParTotal.text);
+            data.Clear();
+        });
+    }
 }
