@@ -239,6 +239,16 @@ namespace Player
                 item.AddComponent<UIButton>();
             }
             inGame.rectTooltip = Part(go, "tooltip").AddComponent<RectTransform>();
+            // The menus of the practice and game modes, the replay and the swing analysis, and the aim arrows (1 to 4: up, down, left, right).
+            for (int root = 0; root < 3; root++)
+                inGame.listRoot.Add(Part(go, "root" + root));
+            foreach (string menu in new[] { "btnMode", "btnClub", "btnOption", "btnResult", "btnAiming", "btnMulligan", "btnPuttingSetting" })
+                Button(inGame.listRoot[0], menu, inGame, menu, false);
+            inGame.rootArrowKeys = Part(go, "rootArrowKeys");
+            foreach (string arrow in Names(1, 4, 1))
+                Part<UIButton>(inGame.rootArrowKeys, arrow);
+            inGame.uiBtnUpload = Part<UIButton>(go, "btnUpload");
+            Part<UISprite>(inGame.uiBtnUpload.gameObject, "icon");
         }
     }
 }

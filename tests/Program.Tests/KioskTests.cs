@@ -401,4 +401,39 @@ public class KioskTests
             data.Clear();
         });
     }
+
+    [Fact]
+    public void InGameOverlayOpensItsMenusAndTheHudShowsAShotInTheChosenUnits()
+    {
+        Kiosk(game =>
+        {
+            StartRegistered(game);
+            UICamera.Click(UiIntro.i.transform.Find("btnScreen").gameObject);
+            UICamera.Click(UiLogin.i.btnGuestLogin.gameObject);
+            Assert.True(StandIn.RunUntil(() => UiModeSelect.i.gameObject.activeSelf, 60));
+            UICamera.Click(UiModeSelect.i.transform.Find("1_btnDrivingRange").gameObject);
+            Assert.True(StandIn.RunUntil(() => DrivingRange.i != null && DrivingRange.i._CurrentState == "READYTOSHOT", 900));
+
+            // The overlay's menus open the club picker and the options; metres chosen there.
+            UiRoot.ShowUI(UiRoot.UI.InGame, true);
+            GameObject menu = UiInGame.i.listRoot[0];
+            Assert.True(menu.activeSelf);
+            UICamera.Click(menu.transform.Find("btnClub").gameObject);
+            Assert.True(UiClubSelectDR.i.gameObject.activeSelf);
+            UICamera.Click(menu.transform.Find("btnOption").gameObject);
+            Assert.True(UiOptionDR.i.gameObject.activeSelf);
+            UICamera.Click(UiOptionDR.i.listBtnLenght[0].gameObject);
+            Assert.Equal(0, UtilUnit.Meter_Yard);
+
+            // The aim button shows the aim arrows.
+            UICamera.Click(menu.transform.Find("btnAiming").gameObject);
+            Assert.True(UiInGame.i.rootArrowKeys.activeSelf);
+
+            // A device shot: the HUD's distance in metres.
+            GameModeTests.DeviceShot();
+            Assert.True(StandIn.RunUntil(() => DrivingRange.i._CurrentState == "MOVEBALL", 100));
+            Assert.True(StandIn.RunUntil(() => DrivingRange.i._CurrentState != "MOVEBALL", 1500));
+            Assert.Equal(Ball.Instance.TotalDistance.ToString("0.0"), UiShotRange.i.lblText.text);
+        }, withAssets: true);
+    }
 }
