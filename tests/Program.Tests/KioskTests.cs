@@ -83,6 +83,14 @@ public class KioskTests
         });
     }
 
+    // A guest touches the intro and logs in without the code: the mode menu opens.
+    private static void GuestAtTheMenu()
+    {
+        UICamera.Click(UiIntro.i.transform.Find("btnScreen").gameObject);
+        UICamera.Click(UiLogin.i.btnGuestLogin.gameObject);
+        Assert.True(StandIn.RunUntil(() => UiModeSelect.i.gameObject.activeSelf, 60));
+    }
+
     // The kiosk registered and polling its booking time: runs until it has polled count times.
     private static void UntilPolled(GameHost game, int count)
     {
@@ -132,9 +140,7 @@ public class KioskTests
             Booking(game, 50);
             UntilPolled(game, 2);
             Assert.NotEqual(0, VCHttp.tVSE.scheduleNo);
-            UICamera.Click(UiIntro.i.transform.Find("btnScreen").gameObject);
-            UICamera.Click(UiLogin.i.btnGuestLogin.gameObject);
-            Assert.True(StandIn.RunUntil(() => UiModeSelect.i.gameObject.activeSelf, 60));
+            GuestAtTheMenu();
             UiRoot.ShowUI(UiRoot.UI.DR_ClubSetting);
             StandIn.RunFrames(2);
             UILabel time = UiRemainTimeAndShotCount.i.lblTime;
@@ -305,9 +311,7 @@ public class KioskTests
         Kiosk(game =>
         {
             StartRegistered(game);
-            UICamera.Click(UiIntro.i.transform.Find("btnScreen").gameObject);
-            UICamera.Click(UiLogin.i.btnGuestLogin.gameObject);
-            Assert.True(StandIn.RunUntil(() => UiModeSelect.i.gameObject.activeSelf, 60));
+            GuestAtTheMenu();
 
             // Options: yards, saved with the settings; the putting lengths then show in feet.
             UiRoot.ShowUI(UiRoot.UI.DR_OptionSetting);
@@ -408,9 +412,7 @@ public class KioskTests
         Kiosk(game =>
         {
             StartRegistered(game);
-            UICamera.Click(UiIntro.i.transform.Find("btnScreen").gameObject);
-            UICamera.Click(UiLogin.i.btnGuestLogin.gameObject);
-            Assert.True(StandIn.RunUntil(() => UiModeSelect.i.gameObject.activeSelf, 60));
+            GuestAtTheMenu();
             UICamera.Click(UiModeSelect.i.transform.Find("1_btnDrivingRange").gameObject);
             Assert.True(StandIn.RunUntil(() => DrivingRange.i != null && DrivingRange.i._CurrentState == "READYTOSHOT", 900));
 
