@@ -69,13 +69,17 @@ namespace Player
             StandIn.TryGetPrefab("Assets/Prefabs/AssetBundleInfo.prefab", out GameObject assets);
             UnityEngine.Object.Instantiate(assets);
             StandIn.TryGetPrefab("Assets/Prefabs/ProjectUI.prefab", out GameObject projectUi);
-            UnityEngine.Object.Instantiate(projectUi);
+            // The projector's intro: the logo and the touch-screen text, which the adverts move up.
+            GameObject projectIntro = ((GameObject)UnityEngine.Object.Instantiate(projectUi)).GetComponent<ProjectUI>().goIntro;
+            Part<UISprite>(projectIntro, "VSE_logo");
+            Part(Part(projectIntro, "UIIntro"), "textTouchScreen");
 
             var managers = new GameObject("Managers");
             managers.AddComponent<VCHttp>();
             managers.AddComponent<UserDataModel>();
             managers.AddComponent<GameDataModel>();
             managers.AddComponent<AutoTeeUpWrapper>();
+            managers.AddComponent<VSE_TypeJson>();
             managers.AddComponent<VCAdvertiaement>();
             new GameObject("LogText").AddComponent<LogText>();
             new GameObject("ScreenLog").AddComponent<ScreenLog>();

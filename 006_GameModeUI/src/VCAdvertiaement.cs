@@ -66,6 +66,7 @@ public class VCAdvertiaement : MonoBehaviour
 
     public void Start()
     {
+        CountryCode.GetCountryCode();
         // The updater type may not be loaded yet, so it is polled every 0.1 seconds until it
         // appears.
         if (NewUIManager.I.vse_updater_type == null)

@@ -6,6 +6,13 @@ using UnityEngine;
 
 public class VSE_TypeJson : MonoBehaviour
 {
+    void Start()
+    {
+        bool bUnderGameDir = false;
+        string vseType = string.Empty;
+        GetVseTypeFromJson(ref bUnderGameDir, ref vseType);
+    }
+
     /// <summary>
     /// Loads the updater type from VSE_Type.json and fills NewUIManager.I.vse_updater_type. It
     /// returns true only when that file deserializes to a non-null value.

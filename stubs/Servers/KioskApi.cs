@@ -118,12 +118,15 @@ namespace StandInServers
             return Response.Json("{}");
         }
 
-        // The advert host: index files and images under Data/Servers/adverts/.
+        // The advert host: index files and images under Data/Servers/adverts/<folder>/, where every country's
+        // folder (/vsa/image/CountryCode/<cc>/) is the one folder "country".
         static Response Image(StandInServer s, Request r)
         {
             const string prefix = "/vsa/image/";
             if (r.Method != "GET" || !r.Path.StartsWith(prefix, StringComparison.Ordinal) || r.Path.Contains("..")) return null;
-            string file = Path.Combine(s.DataDir, "Servers", "adverts", r.Path.Substring(prefix.Length));
+            string[] parts = r.Path.Substring(prefix.Length).Split('/');
+            if (parts[0] == "CountryCode" && parts.Length == 3) parts = new[] { "country", parts[2] };
+            string file = Path.Combine(s.DataDir, "Servers", "adverts", string.Join("/", parts));
             if (!File.Exists(file)) return null;
             return Response.Bytes(File.ReadAllBytes(file), file.EndsWith(".txt") ? "text/plain; charset=utf-8" : "image/png");
         }

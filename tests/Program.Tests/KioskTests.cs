@@ -438,4 +438,25 @@ public class KioskTests
             Assert.Equal(Ball.Instance.TotalDistance.ToString("0.0"), UiShotRange.i.lblText.text);
         }, withAssets: true);
     }
+
+    [Fact]
+    public void AdvertsAreFetchedFromTheImageHostAndAddedToTheIntroScreens()
+    {
+        Kiosk(game =>
+        {
+            // The game installed in a folder named Game, with the updater's type file beside it.
+            string root = System.IO.Path.GetDirectoryName(Application.dataPath);
+            System.Diagnostics.Process.Start("ln", "-s \"" + root + "\" \"" + root + "/Game\"").WaitForExit();
+            System.IO.File.WriteAllText(root + "/VSE_Type.json", "{\"type\":\"live\"}");
+            StandIn.DataPath = root + "/Game/Program_Data";
+            game.Start(Player.KioskScenes.Scene);
+            Assert.True(StandIn.RunUntil(() => GameObject.FindObjectsOfType<UITexture>().Count(t => t.name == "VCAdvertiaement Texture") == 2, 300));
+            Assert.Equal("live", NewUIManager.I.vse_updater_type.type);
+            UITexture touch = UiIntro.i.GetComponentsInChildren<UITexture>().Single(t => t.name == "VCAdvertiaement Texture");
+            Assert.Equal(800, touch.width);
+            UITexture projector = ProjectUI.i.goIntro.GetComponentsInChildren<UITexture>().Single(t => t.name == "VCAdvertiaement Texture");
+            Assert.Equal(400, projector.width);
+            Assert.Equal(200f, ProjectUI.i.goIntro.transform.Find("UIIntro/textTouchScreen").localPosition.y);
+        });
+    }
 }
