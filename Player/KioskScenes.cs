@@ -242,7 +242,9 @@ namespace Player
                 inGame.listRectSubMenuAi.Add(item.AddComponent<RectTransform>());
                 item.AddComponent<UIButton>();
             }
+            // The tooltip rests beside the screen's right edge.
             inGame.rectTooltip = Part(go, "tooltip").AddComponent<RectTransform>();
+            inGame.rectTooltip.anchoredPosition = new Vector2(400f, 0f);
             // The menus of the practice and game modes, the replay and the swing analysis, and the aim arrows (1 to 4: up, down, left, right).
             for (int root = 0; root < 3; root++)
                 inGame.listRoot.Add(Part(go, "root" + root));

@@ -1027,6 +1027,14 @@ public class UiInGame : UiRoot
         rectTooltip.gameObject.SetActive(false);
     }
 
+    // Slides the readied tooltip in (x 0, where the sub-menus show), and out again 3 seconds later.
+    public void ShowTooltip()
+    {
+        bMovingTooltip = true;
+        LeanTween.moveX(rectTooltip, 0f, 0.3f).setEase(LeanTweenType.easeInQuad);
+        Invoke("EndTooltip", 3f);
+    }
+
     public void EndTooltip()
     {
 		Debug.Log("EndTooltip()");

@@ -407,7 +407,7 @@ public class KioskTests
     }
 
     [Fact]
-    public void InGameOverlayOpensItsMenusAndTheHudShowsAShotInTheChosenUnits()
+    public void InGameOverlayOpensItsMenusAndTooltipAndTheHudShowsAShotInTheChosenUnits()
     {
         Kiosk(game =>
         {
@@ -430,6 +430,15 @@ public class KioskTests
             // The aim button shows the aim arrows.
             UICamera.Click(menu.transform.Find("btnAiming").gameObject);
             Assert.True(UiInGame.i.rootArrowKeys.activeSelf);
+
+            // A tooltip (an upload's result) slides in, and out 3 s later.
+            UiInGame.i.InstantShowTooltip(6, 0.1f);
+            StandIn.RunFrames(30);
+            Assert.Equal(0f, UiInGame.i.rectTooltip.anchoredPosition.x);
+            Assert.True(UiInGame.i.rectTooltip.gameObject.activeSelf);
+            StandIn.RunFrames(200);
+            Assert.False(UiInGame.i.rectTooltip.gameObject.activeSelf);
+            Assert.Equal(400f, UiInGame.i.rectTooltip.anchoredPosition.x);
 
             // A device shot: the HUD's distance in metres.
             GameModeTests.DeviceShot();
