@@ -109,7 +109,9 @@ namespace Player
             Part<UiRemainTimeAndShotCount>(root, "RemainTimeAndShotCount");
             SerialRegister(Part<UiSerialRegister>(root, "SerialRegister"));
             ScoreCard(Part<UiCourseScoreCard>(root, "CourseScoreCard"));
-            Part<UiSensorSleep>(root, "SensorSleep");
+            var sleep = Part<UiSensorSleep>(root, "SensorSleep");
+            sleep.tRestartWait = Part(Part(sleep.gameObject, "RestartWait"), "spinner").transform;
+            sleep.btn_OK = Button(sleep.gameObject, "btnOK", sleep, "btnOK", false);
 
             var intro = Part<UiIntro>(root, "Intro");
             Button(intro.gameObject, "btnScreen", intro, "btnScreen", false);
