@@ -23,7 +23,7 @@ namespace Player
 
         private static void Build()
         {
-            new GameObject("NewUIManager").AddComponent<NewUIManager>();
+            new GameObject("NewUIManager").AddComponent<NewUIManager>().gameObject.AddComponent<VSE_TypeJson>();
             new GameObject("VSEBLEManager").AddComponent<VSEBLEManager>();
             new GameObject("GameDataModel").AddComponent<GameDataModel>();
             new GameObject("UserDataModel").AddComponent<UserDataModel>();

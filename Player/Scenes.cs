@@ -30,6 +30,7 @@ namespace Player
             StandIn.RegisterScene("2.Strokes", StrokesScene);
             StandIn.RegisterScene("DrivingrangeNew", DrivingRangeScene);
             CourseScenes.Register();
+            KioskScenes.Register();
         }
 
         private static SceneAssetRef SceneRef(string name)

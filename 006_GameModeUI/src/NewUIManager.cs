@@ -69,10 +69,7 @@ public class NewUIManager : MonoBehaviour
 	}
 
 	void Start() {
-		// The updater type that the screens ask for (vse_updater_type), from VSE_Type.json.
-		bool bUnderGameDir = false;
-		string vseType = "";
-		VSE_TypeJson.GetVseTypeFromJson(ref bUnderGameDir, ref vseType);
+	
 	}
 	
 	void Update() {

@@ -1,0 +1,262 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace Player
+{
+    /// <summary>
+    /// The kiosk build's first scene, "Intro" (the scene the code loads after starting the camera program,
+    /// ExcuteCam): the kiosk's managers (network, user data, game data, tee device), the projector screen and
+    /// the touch screen's Ui* screens under one UI root, with the buttons the screens read and click.
+    /// </summary>
+    public static class KioskScenes
+    {
+        public const string Scene = "Intro";
+
+        public static void Register()
+        {
+            StandIn.RegisterPrefab("Assets/Prefabs/QRCode.prefab", () => new GameObject("QRCode").AddComponent<QRCodeEncodeController>().gameObject);
+            StandIn.RegisterScene(Scene, IntroScene);
+        }
+
+        private static GameObject Part(GameObject parent, string name)
+        {
+            var go = new GameObject(name);
+            go.transform.SetParent(parent.transform);
+            return go;
+        }
+
+        private static T Part<T>(GameObject parent, string name) where T : Component
+        {
+            return Part(parent, name).AddComponent<T>();
+        }
+
+        // A button with its label child; a click calls target's method, with the button when passButton.
+        private static UIButton Button(GameObject parent, string name, MonoBehaviour target = null, string method = null, bool passButton = true, string label = "Label")
+        {
+            var button = Part<UIButton>(parent, name);
+            Part<UILabel>(button.gameObject, label);
+            if (target != null)
+                button.onClick.Add(passButton ? new EventDelegate(target, method, button.gameObject) : new EventDelegate(target, method));
+            return button;
+        }
+
+        private static List<UIButton> Buttons(GameObject parent, MonoBehaviour target, string method, string label, params string[] names)
+        {
+            var list = new List<UIButton>();
+            foreach (string name in names)
+                list.Add(Button(parent, name, target, method, true, label));
+            return list;
+        }
+
+        // A private serialized field, set as the scene file sets it.
+        private static void Serialized(Type type, object target, string field, object value)
+        {
+            type.GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(target, value);
+        }
+
+        private static string[] Names(int from, int to, int step)
+        {
+            var names = new List<string>();
+            for (int n = from; n <= to; n += step)
+                names.Add(n.ToString());
+            return names.ToArray();
+        }
+
+        private static void IntroScene()
+        {
+            // The game's assets, from the cache the asset loader (0.AssetLoader) filled on an earlier start.
+            StandIn.TryGetPrefab("Assets/Prefabs/AssetBundleInfo.prefab", out GameObject assets);
+            UnityEngine.Object.Instantiate(assets);
+            StandIn.TryGetPrefab("Assets/Prefabs/ProjectUI.prefab", out GameObject projectUi);
+            // The projector's intro: the logo and the touch-screen text, which the adverts move up.
+            GameObject projectIntro = ((GameObject)UnityEngine.Object.Instantiate(projectUi)).GetComponent<ProjectUI>().goIntro;
+            Part<UISprite>(projectIntro, "VSE_logo");
+            Part(Part(projectIntro, "UIIntro"), "textTouchScreen");
+
+            var managers = new GameObject("Managers");
+            managers.AddComponent<VCHttp>();
+            managers.AddComponent<UserDataModel>();
+            managers.AddComponent<GameDataModel>();
+            managers.AddComponent<AutoTeeUpWrapper>();
+            managers.AddComponent<VSE_TypeJson>();
+            managers.AddComponent<VCAdvertiaement>();
+            new GameObject("LogText").AddComponent<LogText>();
+            new GameObject("ScreenLog").AddComponent<ScreenLog>();
+
+            // The kiosk's GUI manager with the kiosk score board.
+            var gui = new GameObject("GUIManager");
+            gui.SetActive(false);
+            var scoreCard = Part<UI_Game_ScoreCard18_View_VC>(gui, "ScoreCard18");
+            scoreCard.kiosk_ui = true;
+            var holes = new List<UILabel>();
+            for (int hole = 1; hole <= 18; hole++)
+                holes.Add(Part<UILabel>(scoreCard.gameObject, "Hole" + hole));
+            Serialized(typeof(UI_Game_ScoreCard), scoreCard, "holeCountLabel", holes);
+            gui.AddComponent<GUIManager>();
+            gui.AddComponent<GUIManagerKiosk>();
+            gui.SetActive(true);
+
+            var root = new GameObject("UI Root");
+            // The sensor network warning: one text per problem (socket, sensor IP, speed, socket while filming).
+            var tooltip = Part<UiTooltipCloseBtn>(root, "TooltipCloseBtn");
+            tooltip.listText = new List<GameObject>();
+            for (int text = 0; text < 4; text++)
+                tooltip.listText.Add(Part(tooltip.gameObject, "text" + text));
+            Part<UiStatusDashboard>(root, "StatusDashboard");
+            Part<UiPopupOkCancel>(root, "PopupOkCancel");
+            Part<UiProjectIntro>(root, "ProjectIntro");
+            Part<UiRemainTimeAndShotCount>(root, "RemainTimeAndShotCount");
+            SerialRegister(Part<UiSerialRegister>(root, "SerialRegister"));
+            ScoreCard(Part<UiCourseScoreCard>(root, "CourseScoreCard"));
+            var sleep = Part<UiSensorSleep>(root, "SensorSleep");
+            sleep.tRestartWait = Part(Part(sleep.gameObject, "RestartWait"), "spinner").transform;
+            sleep.btn_OK = Button(sleep.gameObject, "btnOK", sleep, "btnOK", false);
+
+            var intro = Part<UiIntro>(root, "Intro");
+            Button(intro.gameObject, "btnScreen", intro, "btnScreen", false);
+            Button(intro.gameObject, "btnShotDown", intro, "btnShotDown", false);
+
+            var loginGo = Part(root, "Login");
+            var login = loginGo.AddComponent<UiLogin>();
+            login.btnGuestLogin = Button(loginGo, "btnGuestLogin", login, "btnLoginNotMember", false, "label");
+            StandIn.TryGetPrefab("Assets/Prefabs/QRCode.prefab", out login.pfQRCode);
+
+            var modeSelect = Part<UiModeSelect>(root, "ModeSelect");
+            foreach (string mode in new[] { "1_btnDrivingRange", "2_btnGreenAttack", "3_btnCourseTeeShot", "4_btnCourse", "5_btnPutting", "6_btnPro", "7_btnFieldTraining" })
+                Button(modeSelect.gameObject, mode, modeSelect, "btnMode", true, "Text");
+            Button(modeSelect.gameObject, "btnLogOut", modeSelect, "btnLogOut");
+
+            var course = Part<UiModeSelectCourse>(root, "ModeSelectCourse");
+            course.listBtnHoleCount = Buttons(course.gameObject, course, "btnHoleCount", "Label", "1_9Hole", "2_18Hole");
+            course.listBtnTeePos = Buttons(course.gameObject, course, "btnTeePos", "Label", "1_Tee", "2_Tee", "3_Tee");
+
+            var multi = Part<UiModeSelectCourseMultiPlay>(root, "ModeSelectCourseMultiPlay");
+            multi.listBtnHoleCount = Buttons(multi.gameObject, multi, "btnHoleCount", "Label", "1Hole", "2Hole", "3Hole", "4Hole");
+            multi.listBtnTeePos = Buttons(multi.gameObject, multi, "btnTeePos", "Label", "1_Tee", "2_Tee", "3_Tee");
+            foreach (UIButton b in multi.listBtnHoleCount)
+                b.gameObject.AddComponent<UITexture>();
+            for (int page = 0; page < 3; page++)
+                multi.listCourseList.Add(Part<UiModeSelectCourseList>(multi.gameObject, "CourseList" + page));
+            // The first page holds the course the game ships (CCInfo/Wingedfoot); a button is named after its course.
+            var wingedfoot = Button(multi.listCourseList[0].gameObject, "Wingedfoot", multi, "btnCC", true, "textCC");
+            multi.listCourseList[0].listBtnCCInfo.Add(new UiModeSelectCourseList.btnCCInfo { uiButtonSprite = wingedfoot.gameObject.AddComponent<UITexture>() });
+
+            InGame(Part(root, "InGame"));
+            Part<UiClubSelectDR>(root, "ClubSelectDR");
+
+            var option = Part<UiOptionDR>(root, "OptionDR");
+            option.listBtnLenght = Buttons(option.gameObject, option, "onClickLength", "Label", "0", "1");
+            option.listBtnSpeed = Buttons(option.gameObject, option, "onClickSpeed", "Label", "0", "1", "2");
+            option.listBtnSecretMode = Buttons(option.gameObject, option, "onClickSecretMode", "Label", "0", "1");
+            option.listBtnAutoReplay = Buttons(option.gameObject, option, "onClickAutoReplay", "Label", "0", "1");
+            option.listBtnBallType = new List<UIButton> { Button(option.gameObject, "2pc", option, "onClickBallType_2pc", false), Button(option.gameObject, "3pc", option, "onClickBallType_3pc", false) };
+
+            var greenAttack = Part(root, "GreenAttackRangeSelect");
+            var greenButtons = Part(greenAttack, "rootButton");
+            greenAttack.AddComponent<UiGreenAttackRangeSelect>().rootButton = greenButtons;
+            Buttons(greenButtons, greenAttack.GetComponent<UiGreenAttackRangeSelect>(), "btnSelectRange", "Label", Names(10, 200, 10));
+
+            var fieldTraining = Part(root, "FieldTrainingRangeSelect");
+            var fieldButtons = Part(fieldTraining, "rootButton");
+            fieldTraining.AddComponent<UiFieldTrainingRangeSelect>().rootButton = fieldButtons;
+            Buttons(fieldButtons, fieldTraining.GetComponent<UiFieldTrainingRangeSelect>(), "btnSelectRange", "Label", Names(10, 230, 10));
+
+            var putting = Part<UiPuttingSetting>(root, "PuttingSetting");
+            putting.listBtnLenght = Buttons(putting.gameObject, putting, "btnRange", "label", Names(5, 30, 5));
+            putting.listBtnSpeed = Buttons(putting.gameObject, putting, "btnSpeedLevel", "label", Names(1, 5, 1));
+
+            var exit = Part<UiExitPopup>(root, "ExitPopup");
+            Button(exit.gameObject, "btnOk", exit, "btnOk", false);
+            Button(exit.gameObject, "btnCancel", exit, "btnCancel", false);
+
+            var power = Part<UiPowerOffPopup>(root, "PowerOffPopup");
+            power.bPowerOff = Button(power.gameObject, "btnPowerOff", power, "btnPowerOff", false);
+            power.bUpdate = Button(power.gameObject, "btnUpdate", power, "btnUpdate", false);
+            Button(option.gameObject, "btnStatusDashboard", option, "onClickStatusDashboard", false);
+
+            var result = Part<UiResult>(root, "Result");
+            for (int tab = 0; tab < 3; tab++)
+            {
+                result.listResultRoot.Add(Part(result.gameObject, "root" + tab));
+                result.listResultRootSelect.Add(Part(result.gameObject, "rootSelect" + tab));
+            }
+
+            foreach (Type screen in new[]
+            { typeof(UiLoding), typeof(UiNotice), typeof(UiNoticePowerOff), typeof(UiGoHomePopup),
+            })
+                Part(root, screen.Name.Substring(2)).AddComponent(screen);
+        }
+
+        // The course score card: par, score and putts, and the O and X marks of each of the 18 holes.
+        private static void ScoreCard(UiCourseScoreCard card)
+        {
+            card.listPar = new List<UILabel>();
+            card.listScore = new List<UILabel>();
+            card.listPutting = new List<UILabel>();
+            card.listO = new List<GameObject>();
+            card.listX = new List<GameObject>();
+            for (int hole = 1; hole <= 18; hole++)
+            {
+                card.listPar.Add(Part<UILabel>(card.gameObject, "par" + hole));
+                card.listScore.Add(Part<UILabel>(card.gameObject, "score" + hole));
+                card.listPutting.Add(Part<UILabel>(card.gameObject, "putting" + hole));
+                card.listO.Add(Part(card.gameObject, "O" + hole));
+                card.listX.Add(Part(card.gameObject, "X" + hole));
+            }
+        }
+
+        // The serial and licence key form: each input copies its text to its label, the confirm button sends them.
+        private static void SerialRegister(UiSerialRegister form)
+        {
+            UIInput Input(string name, string onChange)
+            {
+                var input = Part<UIInput>(form.gameObject, name);
+                input.onChange.Add(new EventDelegate(form, onChange));
+                return input;
+            }
+            form.inputSerialNumber = Input("inputSerialNumber", "OnInputChange_Serial");
+            form.inputLicenseKey1 = Input("inputLicenseKey1", "OnInputChange_LicenseKey1");
+            form.inputLicenseKey2 = Input("inputLicenseKey2", "OnInputChange_LicenseKey2");
+            form.inputLicenseKey3 = Input("inputLicenseKey3", "OnInputChange_LicenseKey3");
+            form.inputLicenseKey4 = Input("inputLicenseKey4", "OnInputChange_LicenseKey4");
+            form.btnConfirm = Button(form.gameObject, "btnConfirm", form, "OnBtnConfirm", false);
+            form.btnBack = Button(form.gameObject, "btnBack", form, "OnBtnBack", false);
+        }
+
+        // The in-game overlay: the replay slider (its background and thumb), the cursors, the drawing and coach sub-menus.
+        private static void InGame(GameObject go)
+        {
+            var inGame = go.AddComponent<UiInGame>();
+            var slider = Part<UISlider>(go, "sldReplay");
+            Part(slider.gameObject, "sprite_bg");
+            slider.thumb = Part<UISprite>(slider.gameObject, "thumb").transform;
+            Part(slider.thumb.gameObject, "draging");
+            inGame.uiSldReplay = slider;
+            inGame.rootDrawingSubMenu = Part(go, "rootDrawingSubMenu");
+            Part<UIButton>(inGame.rootDrawingSubMenu, "0_btnPen");
+            Part<UIButton>(inGame.rootDrawingSubMenu, "1_btnPen");
+            var ai = Part(go, "rootSubMenuAi");
+            inGame.listRectSubMenuAi = new List<RectTransform>();
+            for (int n = 0; n < 5; n++)
+            {
+                var item = Part(ai, n + "_btnAi");
+                inGame.listRectSubMenuAi.Add(item.AddComponent<RectTransform>());
+                item.AddComponent<UIButton>();
+            }
+            // The tooltip rests beside the screen's right edge.
+            inGame.rectTooltip = Part(go, "tooltip").AddComponent<RectTransform>();
+            inGame.rectTooltip.anchoredPosition = new Vector2(400f, 0f);
+            // The menus of the practice and game modes, the replay and the swing analysis, and the aim arrows (1 to 4: up, down, left, right).
+            for (int root = 0; root < 3; root++)
+                inGame.listRoot.Add(Part(go, "root" + root));
+            foreach (string menu in new[] { "btnMode", "btnClub", "btnOption", "btnResult", "btnAiming", "btnMulligan", "btnPuttingSetting" })
+                Button(inGame.listRoot[0], menu, inGame, menu, false);
+            inGame.rootArrowKeys = Part(go, "rootArrowKeys");
+            foreach (string arrow in Names(1, 4, 1))
+                Part<UIButton>(inGame.rootArrowKeys, arrow);
+            inGame.uiBtnUpload = Part<UIButton>(go, "btnUpload");
+            Part<UISprite>(inGame.uiBtnUpload.gameObject, "icon");
+        }
+    }
+}
