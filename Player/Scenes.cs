@@ -28,6 +28,7 @@ namespace Player
             StandIn.RegisterScene(FirstScene, AssetLoaderScene);
             StandIn.RegisterScene("2.Strokes", StrokesScene);
             StandIn.RegisterScene("DrivingrangeNew", DrivingRangeScene);
+            GameSelectScenes.Register();
         }
 
         private static SceneAssetRef SceneRef(string name)

@@ -86,6 +86,14 @@ public class GameDataModel : MonoBehaviour
             nowHoleList.Add(hole);
     }
 
+    // A game of the mode chosen on the game select screens, on the holes of the chosen course.
+    public void SelectGame(Define.GameMode mode, string ccName, List<int> holes)
+    {
+        nowGameMode = mode;
+        nowCCName = ccName;
+        nowHoleList = new List<int>(holes);
+    }
+
     void SelectMode(Define.GameMode mode, string ccName, int hole)
     {
         nowGameMode = mode;

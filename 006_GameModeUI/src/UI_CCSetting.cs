@@ -2,8 +2,9 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Course selection screen: its course items show which course is selected, and a click on an item
-/// selects that course. It slides in and out like the other select screens.
+/// Course selection screen: its items list the courses SelectGameScene read (the first one selected),
+/// a click on an item selects that course, and the start button starts the chosen game on it with
+/// the players set up before. It slides in and out like the other select screens.
 /// </summary>
 public class UI_CCSetting : IGUI
 {
@@ -20,6 +21,8 @@ public class UI_CCSetting : IGUI
     {
         base.Init();
 
+        SetOpenCallback(OnUI, null);
+
         showUIAnim = new List<IAnimation>
         {
             moveAnim,
@@ -30,6 +33,46 @@ public class UI_CCSetting : IGUI
         {
             moveAnim
         };
+    }
+
+    private void OnUI()
+    {
+        var courses = new List<GameModeUI.CourseData>();
+        foreach (var cc in SelectGameScene.Instance.ccDic.Values)
+        {
+            var course = new GameModeUI.CourseData
+            {
+                ccNameKey = cc.ccNameKey, text = cc.ccNameText, intro = cc.ccIntro, countryCode = cc.countryCode,
+                ccLevel = cc.ccLevel, ccType = cc.ccType, totalHoleCount = cc.theNumberOfHole, ccTexture = cc.ccImage, bOpen = true
+            };
+            course.parCountByHole = new Dictionary<int, int>(cc.parCountByHole);
+            course.holeOrder.AddRange(cc.parCountByHole.Keys);
+            courses.Add(course);
+        }
+
+        selectedCCData = courses.Count > 0 ? courses[0] : null;
+        for (int i = 0; i < itemList.Count; ++i)
+        {
+            itemList[i].gameObject.SetActive(i < courses.Count);
+            if (i < courses.Count)
+            {
+                itemList[i].UpdateUI(courses[i]);
+            }
+        }
+    }
+
+    // The game chosen before, on every hole of the selected course, played by the players set up before.
+    public void OnClickStartBtn()
+    {
+        if (selectedCCData == null)
+        {
+            return;
+        }
+        Singleton<SoundManager>.Instance.PlayClickUI();
+
+        GameDataModel.i.SelectGame(SelectGameScene.Instance.nowSelectedGameModData.gameMode, selectedCCData.ccNameKey, selectedCCData.holeOrder);
+        GameDataModel.i.SetPlayerData(SelectGameScene.Instance.nowPlayerDataList);
+        GameDataModel.i.OnClickNextButtonMultiPlay();
     }
 
     public static bool IsSelectedCCData(GameModeUI.CourseData ccData)

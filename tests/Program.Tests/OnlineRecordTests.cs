@@ -9,13 +9,15 @@ using Xunit;
 public class OnlineRecordTests
 {
     // The test's own registration of a user on the stand-in shot service.
-    internal static void RegisterUser(GameHost game, string id, string password)
+    internal static void RegisterUser(GameHost game, string id, string password, JObject profile = null)
     {
         var request = (HttpWebRequest)WebRequest.Create("http://127.0.0.1:" + game.Server.Port + "/__test/user");
         request.Method = "POST";
         request.Host = "api-dev.shotservice.example";
         request.Proxy = null;
-        byte[] body = Encoding.UTF8.GetBytes(new JObject { ["id"] = id, ["password"] = password, ["nickName"] = "Kim" }.ToString());
+        var user = new JObject { ["id"] = id, ["password"] = password, ["nickName"] = "Kim" };
+        user.Merge(profile);
+        byte[] body = Encoding.UTF8.GetBytes(user.ToString());
         using (var s = request.GetRequestStream())
         {
             s.Write(body, 0, body.Length);

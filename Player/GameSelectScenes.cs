@@ -1,0 +1,209 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+
+namespace Player
+{
+    /// <summary>
+    /// The game select scene (SelectGameScene) and the GUI scene (3.GUI) that a game returns to: the GUI
+    /// manager with the select screens (mode, game type, player setup with its login window, course
+    /// choice), the login and data holders, and in the GUI scene the admin login popup and its manager.
+    /// </summary>
+    public static class GameSelectScenes
+    {
+        public static void Register()
+        {
+            StandIn.RegisterScene("SelectGameScene", () => SelectScene(null));
+            StandIn.RegisterScene("3.GUI", () => SelectScene(AdminLoginPopup));
+        }
+
+        private static void SelectScene(Action<Transform> morePopups)
+        {
+            new GameObject("APIHandle").AddComponent<APIHandle>();
+            var publicHandle = new GameObject("PublicConnection").AddComponent<PublicHandle>();
+            publicHandle.gameObject.AddComponent<PublicConnection>();
+            new GameObject("GameDataModel").AddComponent<GameDataModel>();
+            var gui = new GameObject("GUIManager");
+            gui.SetActive(false);
+            SelectGameMode(Screen<UI_SelectGameMode>(gui.transform));
+            SelectGameType(Screen<UI_SelectGameType>(gui.transform));
+            PlayerSetting(Screen<UI_PlayerSetting>(gui.transform));
+            CCSetting(Screen<UI_CCSetting>(gui.transform));
+            morePopups?.Invoke(gui.transform);
+            // No projector screen here: the field is left empty, which the engine reads as a destroyed object.
+            var none = new GameObject("None");
+            UnityEngine.Object.DestroyImmediate(none);
+            gui.AddComponent<GUIManager>()._ProjectUI = none;
+            gui.SetActive(true);
+            new GameObject("SelectGameScene").AddComponent<SelectGameScene>();
+            if (morePopups != null)
+                Set(new GameObject("AdminFeatureManager").AddComponent<AdminFeatureManager>(), "WarningObject", Child<UILabel>(gui.transform, "Warning").gameObject);
+        }
+
+        private static T Screen<T>(Transform gui) where T : IGUI
+        {
+            var go = new GameObject(typeof(T).Name);
+            go.SetActive(false);
+            go.transform.SetParent(gui);
+            var screen = go.AddComponent<T>();
+            var move = Child<MoveAnimation>(go.transform, "MoveAnim");
+            Set(move, "target", go.transform);
+            Set(screen, "moveAnim", move);
+            Set(screen, "changeColorAnim", Child<ChangeColorUISpriteAnimation>(go.transform, "ColorAnim"));
+            return screen;
+        }
+
+        private static void SelectGameMode(UI_SelectGameMode screen)
+        {
+            var items = new List<GameModeItem>();
+            for (int i = 0; i < 4; i++)
+                items.Add(Child<GameModeItem>(screen.transform, "Mode" + i));
+            Set(screen, "gameModeItemList", items);
+        }
+
+        // Five game slots on a body that scrolls one slot per page button, an intro box per slot.
+        private static void SelectGameType(UI_SelectGameType screen)
+        {
+            var body = new GameObject("MoveBody").transform;
+            body.SetParent(screen.transform);
+            var items = new List<GameTypeItem>();
+            Type introType = typeof(UI_SelectGameType).GetNestedType("Intro", BindingFlags.NonPublic);
+            var intros = (IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(introType));
+            for (int i = 0; i < 5; i++)
+            {
+                items.Add(Child<GameTypeItem>(body, "Game" + i));
+                object intro = Activator.CreateInstance(introType);
+                var box = new GameObject("Intro" + i);
+                box.transform.SetParent(screen.transform);
+                Set(intro, "body", box);
+                Set(intro, "introTitle", Child<UILabel>(box.transform, "Title"));
+                Set(intro, "introText", Child<UILabel>(box.transform, "Text"));
+                Set(intro, "introImage", Child<UISprite>(box.transform, "Image"));
+                intros.Add(intro);
+            }
+            Set(screen, "itemList", items);
+            Set(screen, "tempItem", Child<GameTypeItem>(body, "TempGame"));
+            Set(screen, "introPanel", intros);
+            Set(screen, "moveBody", body);
+            Set(screen, "prePage", Button(screen.transform, "PrePage", screen, "OnClickPrePage"));
+            Set(screen, "nextPage", Button(screen.transform, "NextPage", screen, "OnClickNextPage"));
+            Button(screen.transform, "PreMenu", screen, "OnClickPreMenu");
+            foreach (var name in new[] { "preScrollAnim", "nextScrollAnim" })
+            {
+                var scroll = Child<MoveAnimation>(screen.transform, name);
+                Set(scroll, "target", body);
+                scroll.SetPosition(Vector3.zero, new Vector3(name == "preScrollAnim" ? 300 : -300, 0, 0));
+                Set(screen, name, scroll);
+            }
+        }
+
+        // Six player slots, each with its add panel (guest, login) and its player panel (name, the six value lists, delete).
+        private static void PlayerSetting(UI_PlayerSetting screen)
+        {
+            var hideRoot = new GameObject("HideItemRoot").transform;
+            hideRoot.SetParent(screen.transform);
+            var scrollItem = new GameObject("ScrollItem");
+            scrollItem.SetActive(false);
+            scrollItem.transform.SetParent(hideRoot);
+            scrollItem.AddComponent<UI_CustomScrollItem>();
+            Set(screen, "hideItemRoot", hideRoot);
+            Set(screen, "scrollItemPfb", scrollItem);
+            Set(screen, "nextBtn", Button(screen.transform, "NextBtn", screen, "OnClickNextBtn"));
+            Button(screen.transform, "PreBtn", screen, "OnClickPreBtn");
+            Button(screen.transform, "HomeBtn", screen, "OnClickHome");
+
+            var login = new GameObject("UI_PlayerLogin");
+            login.SetActive(false);
+            login.transform.SetParent(screen.transform);
+            Child<UILabel>(login.transform, "lbl_ID");
+            Child<UIInput>(login.transform, "input_Password");
+            Button(login.transform, "LoginBtn", login.AddComponent<Login_General>(), "OnLoginButtonHit");
+            Set(screen, "UI_PlayerLogin", login);
+
+            var items = new List<UI_PlayerSettingItem>();
+            for (int i = 0; i < 6; i++)
+            {
+                var item = Child<UI_PlayerSettingItem>(screen.transform, "Player" + i);
+                var add = new GameObject("AddPanel");
+                add.transform.SetParent(item.transform);
+                Button(add.transform, "AddGuestBtn", item, "OnClickAddGuestBtn");
+                Button(add.transform, "LoginBtn", screen, "ShowLoginWindow");
+                var panel = new GameObject("PlayerPanel");
+                panel.transform.SetParent(item.transform);
+                Set(item, "addUIPanel", add);
+                Set(item, "playerUIPanel", panel);
+                Set(item, "randomNameBtn", Button(panel.transform, "RandomNameBtn", item, "OnClickRandomName"));
+                Button(panel.transform, "DeleteBtn", item, "OnClickDeleteBtn");
+                foreach (var list in new[] { "Level", "TeePos", "TeeHeight", "Mulligan", "Concede", "PuttingLv" })
+                {
+                    Button(panel.transform, list + "Btn", item, "OnShow" + list + "Scroll");
+                    Set(item, char.ToLower(list[0]) + list.Substring(1) + "Scr", Child<UI_CustomScroll>(panel.transform, list + "Scroll"));
+                }
+                items.Add(item);
+            }
+            Set(screen, "playerItemList", items);
+        }
+
+        private static void CCSetting(UI_CCSetting screen)
+        {
+            var items = new List<UI_CCItem>();
+            for (int i = 0; i < 4; i++)
+            {
+                var item = Child<UI_CCItem>(screen.transform, "Course" + i);
+                var level = Child<UICCLevel>(item.transform, "Level");
+                var stars = new List<UISprite>();
+                for (int s = 0; s < 5; s++)
+                    stars.Add(Child<UISprite>(level.transform, "Star" + s));
+                Set(level, "starList", stars);
+                Set(item, "ccLevel", level);
+                items.Add(item);
+            }
+            Set(screen, "itemList", items);
+            Button(screen.transform, "StartBtn", screen, "OnClickStartBtn");
+        }
+
+        // The admin password popup: the password input that AdminLogin finds by name, and its OK and close buttons.
+        private static void AdminLoginPopup(Transform gui)
+        {
+            var go = new GameObject("AdminLogin");
+            go.SetActive(false);
+            go.transform.SetParent(gui);
+            var login = go.AddComponent<AdminLogin>();
+            Set(login, "uiType", GUIManager.UIType.Popup);
+            Child<UIInput>(go.transform, "input_Password");
+            Button(go.transform, "OkBtn", login, "OnAdminLogin");
+            Button(go.transform, "CloseBtn", login, "CloseLoginWindow");
+        }
+
+        private static T Child<T>(Transform parent, string name) where T : Component
+        {
+            var go = new GameObject(name);
+            go.transform.SetParent(parent);
+            return go.AddComponent<T>();
+        }
+
+        private static GameObject Button(Transform parent, string name, MonoBehaviour target, string method)
+        {
+            var button = Child<UIButton>(parent, name);
+            button.onClick.Add(new EventDelegate(target, method));
+            return button.gameObject;
+        }
+
+        // A serialized field as the scene file sets it (most are private).
+        private static void Set(object target, string field, object value)
+        {
+            for (Type t = target.GetType(); t != null; t = t.BaseType)
+            {
+                FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+                if (f != null)
+                {
+                    f.SetValue(target, value);
+                    return;
+                }
+            }
+            throw new MissingFieldException(target.GetType().Name, field);
+        }
+    }
+}

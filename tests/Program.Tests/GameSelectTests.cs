@@ -1,0 +1,178 @@
+using System.Linq;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+// The game select scene (006's GUIManager screens, old flow): game select, player setup, course choice and the
+// round's start, clicked as a user does, from the Player's SelectGameScene builder.
+[Collection("Engine")]
+public class GameSelectTests
+{
+    // Inactive objects too, as a scene's reference to them.
+    private static GameObject Find(string path)
+    {
+        return GameObject.Find("GUIManager").transform.Find(path)?.gameObject;
+    }
+
+    private static string Text(string path)
+    {
+        return Find(path).GetComponent<UILabel>().text;
+    }
+
+    // Clicks the object and lets the screens' slide animations end.
+    private static void Click(string path)
+    {
+        GameObject go = Find(path);
+        Assert.NotNull(go);
+        UICamera.Click(go);
+        StandIn.RunFrames(30);
+    }
+
+    private static void ChooseMode(int mode)
+    {
+        StandIn.RunFrames(30);
+        Click("UI_SelectGameMode/Mode" + mode);
+    }
+
+    [Fact]
+    public void TheModesAndTheirGamesComeFromGameModeXmlPageByPageAndAGameOpensThePlayerSetup()
+    {
+        using (var game = new GameHost(withServer: false))
+        {
+            game.Start("SelectGameScene");
+            StandIn.RunFrames(30);
+            Assert.Equal("ROUND", Text("UI_SelectGameMode/Mode0/normalItemTitleLabel"));
+            Assert.Equal("GAMES", Text("UI_SelectGameMode/Mode2/normalItemTitleLabel"));
+            // The closed mode says so and takes no click.
+            Assert.True(Find("UI_SelectGameMode/Mode3/notOpenedYet").activeSelf);
+            Click("UI_SelectGameMode/Mode3");
+            Assert.True(GUIManager.Instance.IsShow<UI_SelectGameMode>());
+
+            // Six open games (the seventh is closed): five on the page, the next-page button on.
+            Click("UI_SelectGameMode/Mode2");
+            Assert.False(GUIManager.Instance.IsShow<UI_SelectGameMode>());
+            Assert.True(GUIManager.Instance.IsShow<UI_SelectGameType>());
+            Assert.Equal("GAMES", Text("UI_SelectGameType/titleLabel"));
+            Assert.Equal("Nearest to the Pin", Text("UI_SelectGameType/MoveBody/Game0/basicTitleLabel"));
+            Assert.Equal("Approach Near", Text("UI_SelectGameType/MoveBody/Game4/basicTitleLabel"));
+            Assert.True(Find("UI_SelectGameType/NextPage").activeSelf);
+            Assert.False(Find("UI_SelectGameType/PrePage").activeSelf);
+
+            // The pointer over a game opens its intro box.
+            UICamera.Hover(Find("UI_SelectGameType/MoveBody/Game1"), true);
+            Assert.True(Find("UI_SelectGameType/Intro1").activeSelf);
+            Assert.Equal("Longest drive of five", Text("UI_SelectGameType/Intro1/Text"));
+            UICamera.Hover(Find("UI_SelectGameType/MoveBody/Game1"), false);
+            Assert.False(Find("UI_SelectGameType/Intro1").activeSelf);
+
+            Click("UI_SelectGameType/NextPage");
+            Assert.Equal("Long Drive", Text("UI_SelectGameType/MoveBody/Game0/basicTitleLabel"));
+            Assert.Equal("Approach Stroke", Text("UI_SelectGameType/MoveBody/Game4/basicTitleLabel"));
+            Assert.False(Find("UI_SelectGameType/NextPage").activeSelf);
+            Assert.True(Find("UI_SelectGameType/PrePage").activeSelf);
+
+            // A party game opens the player setup.
+            Click("UI_SelectGameType/MoveBody/Game0");
+            Assert.Equal(Define.GameMode.LongDrive, SelectGameScene.Instance.nowSelectedGameModData.gameMode);
+            Assert.False(GUIManager.Instance.IsShow<UI_SelectGameType>());
+            Assert.True(GUIManager.Instance.IsShow<UI_PlayerSetting>());
+        }
+    }
+
+    [Fact]
+    public void GuestsAndAMemberAreSetUpAndTheMembersMulliganChargeIsRefusedAsUnpaid()
+    {
+        using (var game = new GameHost())
+        {
+            OnlineRecordTests.RegisterUser(game, "kim", "pw1", new JObject { ["mulligan"] = 2, ["concedeDistance"] = 1.0, ["teeHeight"] = 1,
+                ["teePosition"] = 2, ["playerLevel"] = 3 });
+            game.Start("SelectGameScene");
+            ChooseMode(0);
+            Assert.True(GUIManager.Instance.IsShow<UI_PlayerSetting>());
+            var players = SelectGameScene.Instance.nowPlayerDataList;
+
+            // Two guests; the first gets a random name from the name lists and its six values chosen from the lists.
+            Click("UI_PlayerSetting/Player0/AddPanel/AddGuestBtn");
+            Click("UI_PlayerSetting/Player1/AddPanel/AddGuestBtn");
+            Assert.Equal(new[] { "Player 1", "Player 2" }, players.Select(p => p.userName));
+            Assert.True(Find("UI_PlayerSetting/Player2/AddPanel").activeSelf);
+            Click("UI_PlayerSetting/Player0/PlayerPanel/RandomNameBtn");
+            string[] name = players[0].userName.Split(' ');
+            Assert.Contains(name[0], SelectGameScene.Instance.abjNameList);
+            Assert.Contains(name[1], SelectGameScene.Instance.nouNameList);
+            foreach (var choice in new[] { new[] { "Level", "Amateur" }, new[] { "TeePos", "Champion" }, new[] { "TeeHeight", "40 mm" },
+                new[] { "Mulligan", "2" }, new[] { "Concede", "1.5 m" }, new[] { "PuttingLv", "Hard" } })
+            {
+                Click("UI_PlayerSetting/Player0/PlayerPanel/" + choice[0] + "Btn");
+                var item = Find("UI_PlayerSetting/Player0/PlayerPanel/" + choice[0] + "Scroll/grid").GetComponentsInChildren<UI_CustomScrollItem>()
+                    .Single(i => i.GetComponentInChildren<UILabel>().text == choice[1]);
+                UICamera.Click(item.gameObject);
+                Assert.Equal(choice[1], Text("UI_PlayerSetting/Player0/" + char.ToLower(choice[0][0]) + choice[0].Substring(1) + "Label"));
+            }
+            var first = players[0];
+            Assert.Equal(new[] { 1, (int)Define.RuleType.FourBall, 40, 1, 3, 3 },
+                new[] { first.level, first.teePos, first.teeHeight, first.baseMulligan, first.concede, first.puttingLv });
+
+            // The first guest is removed; the second moves up.
+            Click("UI_PlayerSetting/Player0/PlayerPanel/DeleteBtn");
+            Assert.Equal(new[] { "Player 2" }, players.Select(p => p.userName));
+            Assert.Equal("Player 2", Text("UI_PlayerSetting/Player0/userNameLabel"));
+
+            // A member signs in from the login window and is added from the login callback.
+            Click("UI_PlayerSetting/Player1/AddPanel/LoginBtn");
+            Find("UI_PlayerSetting/UI_PlayerLogin/lbl_ID").GetComponent<UILabel>().text = "kim";
+            Find("UI_PlayerSetting/UI_PlayerLogin/input_Password").GetComponent<UIInput>().value = "pw1";
+            Click("UI_PlayerSetting/UI_PlayerLogin/LoginBtn");
+            Assert.True(StandIn.RunUntil(() => players.Count == 2, 60));
+            Assert.False(players[1].bGuest);
+            Assert.Equal("kim", players[1].id);
+            Assert.Equal("Kim", Text("UI_PlayerSetting/Player1/userNameLabel"));
+            Assert.False(Find("UI_PlayerSetting/UI_PlayerLogin").activeSelf);
+
+            // A mulligan the member uses is charged to them; no balance was bought, so the service refuses it.
+            var charge = (System.Action<int>)typeof(GameSystem).GetField("MulliganCountDecreaseCB", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                .GetValue(Singleton<GameSystem>.Instance);
+            charge(0);
+            charge(1);
+            Assert.True(StandIn.RunUntil(() => game.Server.ShotService.Payments.Count == 1, 60));
+            JObject payment = game.Server.ShotService.Payments[0];
+            Assert.Equal("kim", (string)payment["userId"]);
+            Assert.Equal((int)PAYMENT_TYPE.MULLIGAN, (int)payment["paymentType"]);
+            Assert.True(StandIn.RunUntil(() => game.Logged("status = 402"), 60));
+        }
+    }
+
+    [Fact]
+    public void TheChosenCourseStartsTheChosenGameForThePlayersSetUp()
+    {
+        GameModeTests.InGameFolder(game =>
+        {
+            game.Start();
+            Assert.True(StandIn.RunUntil(() => SceneManager.GetActiveScene().name == "1.ChooseMode", 900));
+            SceneManager.LoadScene("SelectGameScene");
+            // The practice mode's one game is played alone: no player setup, the course choice at once.
+            ChooseMode(1);
+            Assert.True(GUIManager.Instance.IsShow<UI_CCSetting>());
+            var items = Enumerable.Range(0, 4).Select(i => Find("UI_CCSetting/Course" + i)).ToList();
+            Assert.Equal(2, items.Count(i => i.activeSelf));
+            GameObject winged = items.Single(i => i.activeSelf && i.transform.Find("ccNameLabel").GetComponent<UILabel>().text == "Winged Foot");
+            GameObject range = items.Single(i => i.activeSelf && i.transform.Find("ccNameLabel").GetComponent<UILabel>().text == "Driving Range");
+            Assert.Equal("18 Holes", winged.transform.Find("holeCountLabel").GetComponent<UILabel>().text);
+            Assert.Equal("menu_cc_item_type_forest", winged.transform.Find("ccTypeIcon").GetComponent<UISprite>().spriteName);
+            Assert.Equal("menu_cc_country_USA", winged.transform.Find("countryIcon").GetComponent<UISprite>().spriteName);
+            // Level 3 of 10: one full star, one half.
+            Assert.Equal(new[] { "full", "half", "empty", "empty", "empty" },
+                winged.transform.Find("Level").GetComponentsInChildren<UISprite>().Select(s => s.spriteName.Substring(18)));
+
+            UICamera.Click(range);
+            Assert.Equal("menu_cc_item_back_on", range.transform.Find("background").GetComponent<UISprite>().spriteName);
+            Assert.Equal("menu_cc_item_back", winged.transform.Find("background").GetComponent<UISprite>().spriteName);
+            Click("UI_CCSetting/StartBtn");
+            Assert.True(StandIn.RunUntil(() => DrivingRange.i != null && DrivingRange.i._CurrentState == "READYTOSHOT", 600));
+            Assert.Equal("DrivingrangeNew", RoundInfo.Instance.CCName);
+            Assert.Equal(Define.GameMode.DrivingRange, RoundInfo.Instance.GameMode);
+            Assert.Equal("Player 1", PlayerInfo.Instance.GetAlias(1));
+        });
+    }
+}
