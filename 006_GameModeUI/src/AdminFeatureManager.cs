@@ -61,7 +61,7 @@ public class AdminFeatureManager : MonoBehaviour
         // The handler removes itself on its first call, so later scene loads do not run
         // LoadMapScene again.
         SceneManager.sceneLoaded += AfterLoadedScene;
-        SceneManager.LoadScene( "Strokes" );
+        SceneManager.LoadScene( "2.Strokes" );
     }
 
     void AfterLoadedScene( Scene scene, LoadSceneMode mode )

@@ -175,4 +175,38 @@ public class GameSelectTests
             Assert.Equal("Player 1", PlayerInfo.Instance.GetAlias(1));
         });
     }
+
+    [Fact]
+    public void ShiftF2OpensTheAdminLoginAWrongPasswordIsWarnedAndTheRightOneReloadsTheGameAndItsCourse()
+    {
+        GameModeTests.InGameFolder(game =>
+        {
+            game.Start();
+            Assert.True(StandIn.RunUntil(() => SceneManager.GetActiveScene().name == "1.ChooseMode", 900));
+            // The last game, as the round file keeps it: the driving range.
+            string round = Application.dataPath + "/../XML/RoundInfo.xml";
+            System.IO.File.WriteAllText(round, System.IO.File.ReadAllText(round).Replace("Wingedfoot", "DrivingrangeNew").Replace("<GameMode>1<", "<GameMode>2<"));
+            SceneManager.LoadScene("3.GUI");
+            StandIn.RunFrames(5);
+            Assert.False(GUIManager.Instance.IsShow<AdminLogin>());
+            StandIn.PressKey(KeyCode.LeftShift);
+            StandIn.PressKey(KeyCode.F2);
+            StandIn.RunFrames(2);
+            StandIn.ReleaseKey(KeyCode.F2);
+            StandIn.ReleaseKey(KeyCode.LeftShift);
+            Assert.True(GUIManager.Instance.IsShow<AdminLogin>());
+
+            Find("AdminLogin/input_Password").GetComponent<UIInput>().value = "admin";
+            Click("AdminLogin/OkBtn");
+            Assert.Equal("잘못된 비밀번호입니다.", Text("Warning"));
+            Assert.True(GUIManager.Instance.IsShow<AdminLogin>());
+            Assert.Null(SceneManager.GetSceneByName("2.Strokes").name);
+
+            Find("AdminLogin/input_Password").GetComponent<UIInput>().value = "ADMIN_PASSWORD_PLACEHOLDER";
+            UICamera.Click(Find("AdminLogin/OkBtn"));
+            Assert.True(StandIn.RunUntil(() => DrivingRange.i != null && DrivingRange.i._CurrentState == "READYTOSHOT", 600));
+            Assert.True(SceneManager.GetSceneByName("DrivingrangeNew").isLoaded);
+            Assert.False(SceneManager.GetSceneByName("3.GUI").isLoaded);
+        });
+    }
 }
