@@ -17,6 +17,13 @@ namespace Player
         {
             StandIn.RegisterScene("SelectGameScene", () => SelectScene(null));
             StandIn.RegisterScene("3.GUI", () => SelectScene(AdminLoginPopup));
+            // The minimap's camera over the hole, looking down; it renders into the map's texture.
+            StandIn.RegisterPrefab("Assets/_AssetBundle/Prefabs/TopViewCamera.prefab", () =>
+            {
+                var camera = new GameObject("TopViewCamera").AddComponent<Camera>();
+                camera.orthographic = true;
+                return camera.gameObject;
+            });
         }
 
         private static void SelectScene(Action<Transform> morePopups)
@@ -24,7 +31,10 @@ namespace Player
             new GameObject("APIHandle").AddComponent<APIHandle>();
             var publicHandle = new GameObject("PublicConnection").AddComponent<PublicHandle>();
             publicHandle.gameObject.AddComponent<PublicConnection>();
+            // The game's data models, which the game started from here keeps its players and shots in.
             new GameObject("GameDataModel").AddComponent<GameDataModel>();
+            new GameObject("UserDataModel").AddComponent<UserDataModel>();
+            new GameObject("LocalShotDataManager").AddComponent<LocalShotDataManager>();
             var gui = new GameObject("GUIManager");
             gui.SetActive(false);
             SelectGameMode(Screen<UI_SelectGameMode>(gui.transform));
@@ -175,6 +185,71 @@ namespace Player
             Child<UIInput>(go.transform, "input_Password");
             Button(go.transform, "OkBtn", login, "OnAdminLogin");
             Button(go.transform, "CloseBtn", login, "CloseLoginWindow");
+        }
+
+        // The round HUD screens of the game scene's GUI manager: the minimap (a 400 px map, a marker per player), the player list (a row per player) and the menu popup
+        // (scorecard, mulligan, skip hole, quit) with the confirm popup its choices open.
+        public static void RoundHud(Transform gui)
+        {
+            var map = RoundScreen<UI_Minimap>(gui, GUIManager.UIType.GUI);
+            var texture = Child<UITexture>(map.transform, "texture");
+            texture.width = texture.height = 400;
+            Set(map, "texture", texture);
+            var points = new List<UISprite>();
+            for (int i = 0; i < 6; i++)
+                points.Add(Child<UISprite>(map.transform, "Player" + (i + 1)));
+            Set(map, "playerPointList", points);
+            var list = RoundScreen<UI_PlayerInfo>(gui, GUIManager.UIType.GUI);
+            var rows = new List<UI_PlayerInfo_Item>();
+            for (int i = 0; i < 6; i++)
+                rows.Add(Child<UI_PlayerInfo_Item>(list.transform, "Player" + (i + 1)));
+            Set(list, "playerList", rows);
+            var menu = RoundScreen<UI_Menu>(gui, GUIManager.UIType.Popup);
+            foreach (var choice in new[] { "OnScoreBtn", "OnMuliganBtn", "OnSkipHoleBtn", "OnFinishRoundBtn", "OnClose" })
+                Button(menu.transform, choice, menu, choice);
+            var confirm = RoundScreen<UI_Common_Popup>(gui, GUIManager.UIType.Popup);
+            Button(confirm.transform, "OkBtn", confirm, "OnClickOKBtn");
+            Button(confirm.transform, "CancelBtn", confirm, "OnClickCancelBtn");
+            var view = ScoreCard<UI_Game_ScoreCard18_View_VC>(gui, GUIManager.UIType.GUI, 18);
+            Button(view.transform, "CloseBtn", view, "OnClickClose");
+        }
+
+        // A scorecard of up to holes holes: the hole and par rows, and a row per player with a cell per hole.
+        private static T ScoreCard<T>(Transform gui, GUIManager.UIType type, int holes) where T : UI_Game_ScoreCard
+        {
+            var card = RoundScreen<T>(gui, type);
+            Set(card, "maxHoleCount", holes);
+            var holeLabels = new List<UILabel>();
+            var parLabels = new List<UILabel>();
+            for (int h = 0; h < holes; h++)
+            {
+                holeLabels.Add(Child<UILabel>(card.transform, "Hole" + (h + 1)));
+                parLabels.Add(Child<UILabel>(card.transform, "Par" + (h + 1)));
+            }
+            Set(card, "holeCountLabel", holeLabels);
+            Set(card, "parCountLabel", parLabels);
+            var players = new List<UI_ScorePlayer_Item>();
+            for (int i = 0; i < 6; i++)
+            {
+                var player = Child<UI_ScorePlayer_Item>(card.transform, "Player" + (i + 1));
+                var cells = new List<UI_ScoreHole_Item>();
+                for (int h = 0; h < holes; h++)
+                    cells.Add(Child<UI_ScoreHole_Item>(player.transform, "Hole" + (h + 1)));
+                Set(player, "holeList", cells);
+                players.Add(player);
+            }
+            Set(card, "playerList", players);
+            return card;
+        }
+
+        private static T RoundScreen<T>(Transform gui, GUIManager.UIType type) where T : IGUI
+        {
+            var go = new GameObject(typeof(T).Name);
+            go.SetActive(false);
+            go.transform.SetParent(gui);
+            var screen = go.AddComponent<T>();
+            Set(screen, "uiType", type);
+            return screen;
         }
 
         private static T Child<T>(Transform parent, string name) where T : Component

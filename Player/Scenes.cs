@@ -50,6 +50,7 @@ namespace Player
                 new AssetRef(Bundled + "Prefabs/NewFlag.prefab"),
                 new AssetRef(Bundled + "Prefabs/GimmeCircle.prefab"),
                 new AssetRef(Bundled + "Prefabs/ChangeScreen.prefab"),
+                new AssetRef(Bundled + "Prefabs/TopViewCamera.prefab"),
                 new AssetRef(Bundled + "Prefabs/Ball_TeeShot.prefab"),
             };
             info.listMatRef = new List<AssetRef>();
@@ -152,6 +153,7 @@ namespace Player
                 screen.transform.SetParent(gui.transform);
                 screen.AddComponent(ui);
             }
+            GameSelectScenes.RoundHud(gui.transform);
             gui.AddComponent<GUIManager>();
             // NGUI's camera: orthographic, the screen's height two units.
             var uiCamera = new GameObject("UICamera").AddComponent<Camera>();

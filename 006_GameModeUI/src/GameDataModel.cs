@@ -187,8 +187,9 @@ public class GameDataModel : MonoBehaviour
             Node(sb, "PlayerLevel", p.level.ToString());
             Node(sb, "Tee", p.teePos.ToString());
             Node(sb, "TeeHeight", p.teeHeight.ToString());
-            Node(sb, "Mulligan", p.baseMulligan.ToString());
-            Node(sb, "Concede", p.concede.ToString());
+            // The setup keeps list indexes: the mulligans (plus a member's own) and the concede distance are read from them.
+            Node(sb, "Mulligan", (Define.mulliganValueDic[p.baseMulligan] + p.playerMulligan).ToString());
+            Node(sb, "Concede", Define.concedeValueDic[p.concede].ToString(System.Globalization.CultureInfo.InvariantCulture));
             Node(sb, "PuttingLv", p.puttingLv.ToString());
             Node(sb, "BallPos", "0,0,0");
             Node(sb, "TheNumberOfShot", "0");

@@ -70,6 +70,8 @@ public class UI_CCSetting : IGUI
         }
         Singleton<SoundManager>.Instance.PlayClickUI();
 
+        // The scorecards read the chosen course's name where the kiosk's course choice keeps it.
+        NewUIModeSelectCourseMultiPlay.ccName = selectedCCData.ccNameKey;
         GameDataModel.i.SelectGame(SelectGameScene.Instance.nowSelectedGameModData.gameMode, selectedCCData.ccNameKey, selectedCCData.holeOrder);
         GameDataModel.i.SetPlayerData(SelectGameScene.Instance.nowPlayerDataList);
         GameDataModel.i.OnClickNextButtonMultiPlay();
@@ -83,7 +85,8 @@ public class UI_CCSetting : IGUI
     public void UpdateCCInfo(GameModeUI.CourseData ccData)
     {
         selectedCCData = ccData;
-        for (int i = 0; i < itemList.Count; ++i)
+        // Items beyond the course list are hidden and hold no course.
+        for (int i = 0; i < itemList.Count && itemList[i].gameObject.activeSelf; ++i)
         {
             itemList[i].UpdateUI();
         }

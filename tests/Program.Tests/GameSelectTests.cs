@@ -209,4 +209,96 @@ public class GameSelectTests
             Assert.False(SceneManager.GetSceneByName("3.GUI").isLoaded);
         });
     }
+
+    // The round's spoken calls start powershell (System.Speech); here the test plays that program: a script on the
+    // path that writes each text it is given to a file, one line each.
+    private static void WithSpeech(System.Action<string> test)
+    {
+        string dir = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "speech_" + System.Guid.NewGuid().ToString("N"));
+        System.IO.Directory.CreateDirectory(dir);
+        string said = dir + "/said.txt", path = System.Environment.GetEnvironmentVariable("PATH");
+        System.IO.File.WriteAllText(dir + "/powershell", "#!/bin/sh\necho \"$TTS_TEXT\" >> " + said + "\n");
+        System.Diagnostics.Process.Start("chmod", "+x " + dir + "/powershell").WaitForExit();
+        System.Environment.SetEnvironmentVariable("PATH", dir + ":" + path);
+        try
+        {
+            test(said);
+        }
+        finally
+        {
+            System.Environment.SetEnvironmentVariable("PATH", path);
+            System.IO.Directory.Delete(dir, true);
+        }
+    }
+
+    [Fact]
+    public void ARoundPlayedWithDeviceShotsShowsThePlayerListAndItsMenuUsesAMulliganThroughTheGameSystem()
+    {
+        WithSpeech(said => GameModeTests.InGameFolder(game =>
+        {
+            game.Start();
+            Assert.True(StandIn.RunUntil(() => SceneManager.GetActiveScene().name == "1.ChooseMode", 900));
+            SceneManager.LoadScene("SelectGameScene");
+            ChooseMode(0);
+            // The kiosk's in-game screen, where a round shows the mulligans left, with its labels as its scene (not this
+            // job's) holds them.
+            StandIn.Wire(NewUIInGame.I);
+            Click("UI_PlayerSetting/Player0/AddPanel/AddGuestBtn");
+            Click("UI_PlayerSetting/Player1/AddPanel/AddGuestBtn");
+            Click("UI_PlayerSetting/Player0/PlayerPanel/MulliganBtn");
+            UICamera.Click(Find("UI_PlayerSetting/Player0/PlayerPanel/MulliganScroll/grid").GetComponentsInChildren<UI_CustomScrollItem>()
+                .Single(i => i.GetComponentInChildren<UILabel>().text == "2").gameObject);
+            Click("UI_PlayerSetting/NextBtn");
+            UICamera.Click(Enumerable.Range(0, 4).Select(i => Find("UI_CCSetting/Course" + i))
+                .Single(i => i.activeSelf && i.transform.Find("ccNameLabel").GetComponent<UILabel>().text == "Winged Foot"));
+            UICamera.Click(Find("UI_CCSetting/StartBtn"));
+            Assert.True(StandIn.RunUntil(() => Stroke.instance != null && Stroke.instance._CurrentState == "READYTOSHOT", 900));
+            // The in-game screens come up half a second after the start.
+            StandIn.RunFrames(60);
+            Stroke round = Stroke.instance;
+            Assert.IsType<RoundingManager>(round);
+            Assert.Equal(1, RoundInfo.Instance.NowPlayer);
+
+            // The player list: a row per player, the one to play selected, with the hole's length to go.
+            GameObject list = GUIManager.Instance.GetUI<UI_PlayerInfo>().gameObject;
+            Assert.True(list.activeSelf);
+            string RowLabel(int player, string label) => list.transform.Find("Player" + player + "/" + label).GetComponent<UILabel>().text;
+            Assert.Equal("Player 1", RowLabel(1, "selectedPlayerName"));
+            Assert.Equal("Player 2", RowLabel(2, "unselectedPlayerName"));
+            Assert.Equal("x2", RowLabel(1, "selectedMuligunCoung"));
+            string teeToCup = RowLabel(1, "selectedDistanceHole");
+
+            GameModeTests.PlayShot(round);
+            StandIn.RunFrames(2);
+            // Player 2, farther from the cup, plays next; player 1's row shows the distance left.
+            Assert.Equal(2, RoundInfo.Instance.NowPlayer);
+            Assert.Equal("Player 2", RowLabel(2, "selectedPlayerName"));
+            Assert.NotEqual(teeToCup, RowLabel(1, "unselectedDistanceHole"));
+            Assert.Equal(teeToCup, RowLabel(2, "selectedDistanceHole"));
+            Assert.Contains("Player 1 Tee off", System.IO.File.ReadAllText(said));
+
+            // The menu (opened as the kiosk's menu button does): a mulligan, confirmed, takes player 1's shot back.
+            void Choose(string choice)
+            {
+                round.forceOnClickMenuButton();
+                UICamera.Click(GUIManager.Instance.GetUI<UI_Menu>().transform.Find(choice).gameObject);
+                UICamera.Click(GUIManager.Instance.GetUI<UI_Common_Popup>().transform.Find("OkBtn").gameObject);
+                Assert.False(GUIManager.Instance.IsShow<UI_Common_Popup>());
+                StandIn.RunFrames(5);
+                Assert.True(StandIn.RunUntil(() => round._CurrentState == "READYTOSHOT", 600));
+                StandIn.RunFrames(2);
+            }
+            Choose("OnMuliganBtn");
+            Assert.Equal(1, PlayerInfo.Instance.GetMulligan(1));
+            Assert.Equal(0, PlayerInfo.Instance.GetTheNumberOfShot(1));
+            Assert.Equal(1, RoundInfo.Instance.NowPlayer);
+            Assert.Equal("x1", RowLabel(1, "selectedMuligunCoung"));
+            Assert.Equal(teeToCup, RowLabel(1, "selectedDistanceHole"));
+
+            // Skipping the hole goes on to the second.
+            Choose("OnSkipHoleBtn");
+            Assert.Equal(2, RoundInfo.Instance.CurrentHole);
+            Assert.EndsWith(" 2", list.GetComponent<UI_PlayerInfo>().lblHoleNumber.text);
+        }));
+    }
 }
