@@ -1,3 +1,4 @@
+using System.Reflection;
 using UnityEngine;
 
 namespace Player
@@ -24,12 +25,69 @@ namespace Player
                 return go;
             });
             StandIn.RegisterScene("Wingedfoot", WingedfootScene);
+            // The players' pins that the short games' close-up of the cup shows (art: blank).
+            for (int n = 1; n <= 6; n++)
+            {
+                string pin = n + "P_Pin";
+                StandIn.RegisterResource("Games/Rounding/Prefabs/" + pin, () => new GameObject(pin));
+            }
+            StandIn.RegisterPrefab(Bundled + "Prefabs/TopViewCamera.prefab", () =>
+            {
+                var camera = new GameObject("TopViewCamera").AddComponent<Camera>();
+                camera.orthographic = true;
+                return camera.gameObject;
+            });
+        }
+
+        // The course minimaps, the short games' screens and the hole-end scorecard of the GUI manager (closed), with the
+        // markers and rows for each of the six players and the scorecard's 18 holes.
+        internal static void Screens(Transform gui)
+        {
+            foreach (var type in new[] { typeof(UI_Minimap), typeof(UI_Minimap_ShortGame) })
+                Rows<UISprite>(Screen(gui, type), typeof(UI_Minimap), "playerPointList");
+            Rows<UI_ShortGame_PlayerInfo_Item>(Screen(gui, typeof(UI_ShortGame_PlayerInfo)), typeof(UI_ShortGame_PlayerInfo), "playerUI");
+            Rows<UIWidget>(Screen(gui, typeof(UI_ShortGame_Start)), typeof(UI_ShortGame_Start), "playerColorWidget");
+            // The remaining distance grows as the ball nears the cup along a straight curve.
+            Set(Screen(gui, typeof(UI_ShortGame_Remain_Distance)), typeof(UI_ShortGame_Remain_Distance), "rateCurve",
+                new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 1f)));
+            foreach (var type in new[] { typeof(UI_HoleDistanceHeight), typeof(UI_ShortGame_Fly_Distance),
+                typeof(UI_Stroke_Result_Score), typeof(UI_Shot_Result), typeof(UI_ShortGame_Menu) })
+                Screen(gui, type);
+            Component card = Screen(gui, typeof(UI_Game_ScoreCard18_View_VC));
+            Rows<UILabel>(card, typeof(UI_Game_ScoreCard), "holeCountLabel", 18);
+            Rows<UILabel>(card, typeof(UI_Game_ScoreCard), "parCountLabel", 18);
+            foreach (var player in Rows<UI_ScorePlayer_Item>(card, typeof(UI_Game_ScoreCard), "playerList"))
+                Rows<UI_ScoreHole_Item>(player, typeof(UI_ScorePlayer_Item), "holeList", 18);
+        }
+
+        private static Component Screen(Transform gui, System.Type type)
+        {
+            var screen = new GameObject(type.Name);
+            screen.SetActive(false);
+            screen.transform.SetParent(gui);
+            return screen.AddComponent(type);
+        }
+
+        private static System.Collections.Generic.List<T> Rows<T>(Component screen, System.Type declaring, string field, int count = 6) where T : Component
+        {
+            var rows = new System.Collections.Generic.List<T>();
+            for (int n = 1; n <= count; n++)
+                rows.Add(Child(screen, field + n, Vector3.zero).gameObject.AddComponent<T>());
+            Set(screen, declaring, field, rows);
+            return rows;
+        }
+
+        // A serialized field the scene gives its value.
+        private static void Set(Component screen, System.Type declaring, string field, object value)
+        {
+            declaring.GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(screen, value);
         }
 
         // A course of 18 holes side by side, each played up the z axis from its tees (x = (n - 1) * 120) to its cup:
         // rough all over, a 40 m fairway, a green of radius 15 m round the cup and the tee ground, on ground rising
         // gently toward the greens; each hole's tees, landing point (ip_0) and cup under marks/hole_n, and its area
-        // (an Inbound object named for it). Holes/Hole and StartPosition mark hole 1's cup and tee for the contests.
+        // (an Inbound object named for it). Holes/Hole and StartPosition mark hole 1's cup and tee for the contests; the
+        // range's settings for the range played on the course.
         private static void WingedfootScene()
         {
             int holes = WingedfootPars.Length;
@@ -82,6 +140,49 @@ namespace Player
             Mark(new GameObject("Holes").transform, "Hole", GameObject.Find("marks/hole_1/hole_cup").transform.position);
             Mark(null, "StartPosition", GameObject.Find("marks/hole_1/white").transform.position);
             new GameObject("Directional Light").AddComponent<Light>();
+            new GameObject("DrivingRangeController").AddComponent<DrivingRangeController>();
+        }
+
+        // What the practice modes look up on the range map (each switches itself off in the other modes): the green
+        // attack's tee markers every 10 m / 10 yd toward its cups 220 m (the 10 m target: 30 m) up the range, and the
+        // field training's nine target cups 250 m out with its markers toward them, both made as the editor made them.
+        internal static void PracticeTargets()
+        {
+            GameObject cup = GameObject.Find("marks/hole_1/hole_cup");
+            var greenAttack = Inactive("RangeShotTeeManager").AddComponent<RangeShotTeeManager>();
+            greenAttack.org_hole_cup = cup;
+            greenAttack.rangeshot_hole_cup = Child(greenAttack, "rangeshot_hole_cup", new Vector3(0f, 0f, 220f)).gameObject;
+            greenAttack.rangeshot_hole_cup_0 = Child(greenAttack, "rangeshot_hole_cup_0", new Vector3(0f, 0f, 30f)).gameObject;
+            greenAttack.rootMeter = Child(greenAttack, "meter", Vector3.zero);
+            greenAttack.rootYard = Child(greenAttack, "yard", Vector3.zero);
+            greenAttack.CreateChildDummy();
+            greenAttack.gameObject.SetActive(true);
+
+            var field = Inactive("FieldTrainingManager").AddComponent<FieldTrainingManager>();
+            field.org_hole_cup = cup;
+            field.teeShotDummy = GameObject.Find("marks/hole_1/white");
+            field.rootMeter = Child(field, "meter", Vector3.zero);
+            field.rootYard = Child(field, "yard", Vector3.zero);
+            field.hole_list = new System.Collections.Generic.List<GameObject>();
+            for (int n = 0; n < 9; n++)
+                field.hole_list.Add(Child(field, "hole_cup_" + n, new Vector3((n - 4) * 15f, 0f, 250f)).gameObject);
+            field.CreateChildDummy();
+            field.gameObject.SetActive(true);
+        }
+
+        private static GameObject Inactive(string name)
+        {
+            var go = new GameObject(name);
+            go.SetActive(false);
+            return go;
+        }
+
+        private static Transform Child(Component parent, string name, Vector3 position)
+        {
+            var child = new GameObject(name).transform;
+            child.SetParent(parent.transform);
+            child.position = position;
+            return child;
         }
 
         private static TerrainLayer Layer(string texture)

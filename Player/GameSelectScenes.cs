@@ -17,13 +17,6 @@ namespace Player
         {
             StandIn.RegisterScene("SelectGameScene", () => SelectScene(null));
             StandIn.RegisterScene("3.GUI", () => SelectScene(AdminLoginPopup));
-            // The minimap's camera over the hole, looking down; it renders into the map's texture.
-            StandIn.RegisterPrefab("Assets/_AssetBundle/Prefabs/TopViewCamera.prefab", () =>
-            {
-                var camera = new GameObject("TopViewCamera").AddComponent<Camera>();
-                camera.orthographic = true;
-                return camera.gameObject;
-            });
         }
 
         private static void SelectScene(Action<Transform> morePopups)
@@ -187,18 +180,10 @@ namespace Player
             Button(go.transform, "CloseBtn", login, "CloseLoginWindow");
         }
 
-        // The round HUD screens of the game scene's GUI manager: the minimap (a 400 px map, a marker per player), the player list (a row per player) and the menu popup
+        // The round HUD screens of the game scene's GUI manager: the player list (a row per player) and the menu popup
         // (scorecard, mulligan, skip hole, quit) with the confirm popup its choices open.
         public static void RoundHud(Transform gui)
         {
-            var map = RoundScreen<UI_Minimap>(gui, GUIManager.UIType.GUI);
-            var texture = Child<UITexture>(map.transform, "texture");
-            texture.width = texture.height = 400;
-            Set(map, "texture", texture);
-            var points = new List<UISprite>();
-            for (int i = 0; i < 6; i++)
-                points.Add(Child<UISprite>(map.transform, "Player" + (i + 1)));
-            Set(map, "playerPointList", points);
             var list = RoundScreen<UI_PlayerInfo>(gui, GUIManager.UIType.GUI);
             var rows = new List<UI_PlayerInfo_Item>();
             for (int i = 0; i < 6; i++)
@@ -210,8 +195,6 @@ namespace Player
             var confirm = RoundScreen<UI_Common_Popup>(gui, GUIManager.UIType.Popup);
             Button(confirm.transform, "OkBtn", confirm, "OnClickOKBtn");
             Button(confirm.transform, "CancelBtn", confirm, "OnClickCancelBtn");
-            var view = ScoreCard<UI_Game_ScoreCard18_View_VC>(gui, GUIManager.UIType.GUI, 18);
-            Button(view.transform, "CloseBtn", view, "OnClickClose");
         }
 
         // A scorecard of up to holes holes: the hole and par rows, and a row per player with a cell per hole.

@@ -50,8 +50,8 @@ namespace Player
                 new AssetRef(Bundled + "Prefabs/NewFlag.prefab"),
                 new AssetRef(Bundled + "Prefabs/GimmeCircle.prefab"),
                 new AssetRef(Bundled + "Prefabs/ChangeScreen.prefab"),
-                new AssetRef(Bundled + "Prefabs/TopViewCamera.prefab"),
                 new AssetRef(Bundled + "Prefabs/Ball_TeeShot.prefab"),
+                new AssetRef(Bundled + "Prefabs/TopViewCamera.prefab"),
             };
             info.listMatRef = new List<AssetRef>();
             info.pfFastLineRenderer = new AssetRef(Bundled + "Prefabs/FastLineRenderer.prefab");
@@ -153,6 +153,7 @@ namespace Player
                 screen.transform.SetParent(gui.transform);
                 screen.AddComponent(ui);
             }
+            CourseScenes.Screens(gui.transform);
             GameSelectScenes.RoundHud(gui.transform);
             gui.AddComponent<GUIManager>();
             // NGUI's camera: orthographic, the screen's height two units.
@@ -165,6 +166,7 @@ namespace Player
             gui.SetActive(true);
             new GameObject("UiResult").AddComponent<UiResult>();
             new GameObject("UiSensorSleep").AddComponent<UiSensorSleep>();
+            new GameObject("ScreenLog").AddComponent<ScreenLog>();
         }
 
         // The driving range map: a flat fairway 320 m long from behind the tee, the tees and the cup of
@@ -189,6 +191,7 @@ namespace Player
 
             new GameObject("Directional Light").AddComponent<Light>();
             new GameObject("DrivingRangeController").AddComponent<DrivingRangeController>();
+            CourseScenes.PracticeTargets();
         }
     }
 }
