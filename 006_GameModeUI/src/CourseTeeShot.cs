@@ -45,6 +45,7 @@ public class CourseTeeShot : Stroke
     protected override void OnDestroy()
     {
         base.OnDestroy();
+        EventManager.Remove(EventEnum.CreateBallFinished, Event_CreateBall);
         RemoveCallback();
     }
 

@@ -42,6 +42,7 @@ public class DrivingRangeCourse : Stroke
     protected override void OnDestroy()
     {
         base.OnDestroy();
+        BRAVATIA.Event.EventManager.Remove(BRAVATIA.Event.EventEnum.Event_CreateBall, Event_CreateBall);
         RemoveCallback();
     }
 
