@@ -180,8 +180,9 @@ namespace Player
             Button(go.transform, "CloseBtn", login, "CloseLoginWindow");
         }
 
-        // The round HUD screens of the game scene's GUI manager: the player list (a row per player) and the menu popup
-        // (scorecard, mulligan, skip hole, quit) with the confirm popup its choices open.
+        // The round HUD screens of the game scene's GUI manager: the player list (a row per player), the menu popup
+        // (scorecard, mulligan, skip hole, quit) with the confirm popup its choices open, and the scorecard popups of
+        // 6, 9 and 18 holes it opens.
         public static void RoundHud(Transform gui)
         {
             var list = RoundScreen<UI_PlayerInfo>(gui, GUIManager.UIType.GUI);
@@ -195,12 +196,15 @@ namespace Player
             var confirm = RoundScreen<UI_Common_Popup>(gui, GUIManager.UIType.Popup);
             Button(confirm.transform, "OkBtn", confirm, "OnClickOKBtn");
             Button(confirm.transform, "CancelBtn", confirm, "OnClickCancelBtn");
+            foreach (var card in new UI_Game_ScoreCard[] { ScoreCard<UI_Game_ScoreCard6_Popup>(gui, 6),
+                ScoreCard<UI_Game_ScoreCard9_PopUp>(gui, 9), ScoreCard<UI_Game_ScoreCard18_Popup>(gui, 18) })
+                Button(card.transform, "CloseBtn", card, "OnCloseBtn");
         }
 
-        // A scorecard of up to holes holes: the hole and par rows, and a row per player with a cell per hole.
-        private static T ScoreCard<T>(Transform gui, GUIManager.UIType type, int holes) where T : UI_Game_ScoreCard
+        // A scorecard popup of up to holes holes: the hole and par rows, and a row per player with a cell per hole.
+        private static T ScoreCard<T>(Transform gui, int holes) where T : UI_Game_ScoreCard
         {
-            var card = RoundScreen<T>(gui, type);
+            var card = RoundScreen<T>(gui, GUIManager.UIType.Popup);
             Set(card, "maxHoleCount", holes);
             var holeLabels = new List<UILabel>();
             var parLabels = new List<UILabel>();

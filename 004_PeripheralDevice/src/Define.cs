@@ -96,6 +96,7 @@ public class Define
         REAL_GOLF = ROUNDING,
         Game_Real = ROUNDING,
         StrokePlay = ROUNDING,
+        BASIC = ROUNDING,
         DRIVINGRANGE = 2,   // 드라이빙 레인지
         DrivingRange = DRIVINGRANGE,
         DRIVING_RANGE = DRIVINGRANGE,
@@ -135,7 +136,6 @@ public class Define
         MODE8,
         Training,
         Discipline_Ranking,
-        BASIC,
         Contest,
         MULTI,
         PRACTICE,

@@ -47,6 +47,8 @@ public abstract class UI_Game_ScoreCard : UI_ScoreCard {
 	}
 
 	public override void Init () {
+		// Each time the card opens it shows the round as it stands.
+		SetOpenCallback (UpdateDataUI, null);
 		titleHoleLabel.text = "Hole";
 		// Placeholder numbers 1..maxHoleCount; SetHoleAndParUI later overwrites them with the
 		// round's holes.

@@ -231,11 +231,10 @@ public class GameSelectTests
         }
     }
 
-    [Fact]
-    public void ARoundPlayedWithDeviceShotsShowsThePlayerListAndItsMenuUsesAMulliganThroughTheGameSystem()
+    // A round of Wingedfoot for two guests (the first with two mulligans) started from the game select, up to the first
+    // tee-up and the in-game screens.
+    private static Stroke StartRound(GameHost game)
     {
-        WithSpeech(said => GameModeTests.InGameFolder(game =>
-        {
             game.Start();
             Assert.True(StandIn.RunUntil(() => SceneManager.GetActiveScene().name == "1.ChooseMode", 900));
             SceneManager.LoadScene("SelectGameScene");
@@ -255,8 +254,28 @@ public class GameSelectTests
             Assert.True(StandIn.RunUntil(() => Stroke.instance != null && Stroke.instance._CurrentState == "READYTOSHOT", 900));
             // The in-game screens come up half a second after the start.
             StandIn.RunFrames(60);
-            Stroke round = Stroke.instance;
-            Assert.IsType<RoundingManager>(round);
+            Assert.IsType<RoundingManager>(Stroke.instance);
+            return Stroke.instance;
+    }
+
+    // A menu choice (the menu opened as the kiosk's menu button does) confirmed, up to the next tee-up.
+    private static void Choose(Stroke round, string choice)
+    {
+        round.forceOnClickMenuButton();
+        UICamera.Click(GUIManager.Instance.GetUI<UI_Menu>().transform.Find(choice).gameObject);
+        UICamera.Click(GUIManager.Instance.GetUI<UI_Common_Popup>().transform.Find("OkBtn").gameObject);
+        Assert.False(GUIManager.Instance.IsShow<UI_Common_Popup>());
+        StandIn.RunFrames(5);
+        Assert.True(StandIn.RunUntil(() => round._CurrentState == "READYTOSHOT", 600));
+        StandIn.RunFrames(2);
+    }
+
+    [Fact]
+    public void ARoundPlayedWithDeviceShotsShowsThePlayerListAndItsMenuUsesAMulliganThroughTheGameSystem()
+    {
+        WithSpeech(said => GameModeTests.InGameFolder(game =>
+        {
+            Stroke round = StartRound(game);
             Assert.Equal(1, RoundInfo.Instance.NowPlayer);
 
             // The player list: a row per player, the one to play selected, with the hole's length to go.
@@ -277,18 +296,8 @@ public class GameSelectTests
             Assert.Equal(teeToCup, RowLabel(2, "selectedDistanceHole"));
             Assert.Contains("Player 1 Tee off", System.IO.File.ReadAllText(said));
 
-            // The menu (opened as the kiosk's menu button does): a mulligan, confirmed, takes player 1's shot back.
-            void Choose(string choice)
-            {
-                round.forceOnClickMenuButton();
-                UICamera.Click(GUIManager.Instance.GetUI<UI_Menu>().transform.Find(choice).gameObject);
-                UICamera.Click(GUIManager.Instance.GetUI<UI_Common_Popup>().transform.Find("OkBtn").gameObject);
-                Assert.False(GUIManager.Instance.IsShow<UI_Common_Popup>());
-                StandIn.RunFrames(5);
-                Assert.True(StandIn.RunUntil(() => round._CurrentState == "READYTOSHOT", 600));
-                StandIn.RunFrames(2);
-            }
-            Choose("OnMuliganBtn");
+            // The menu's mulligan, confirmed, takes player 1's shot back.
+            Choose(round, "OnMuliganBtn");
             Assert.Equal(1, PlayerInfo.Instance.GetMulligan(1));
             Assert.Equal(0, PlayerInfo.Instance.GetTheNumberOfShot(1));
             Assert.Equal(1, RoundInfo.Instance.NowPlayer);
@@ -296,9 +305,38 @@ public class GameSelectTests
             Assert.Equal(teeToCup, RowLabel(1, "selectedDistanceHole"));
 
             // Skipping the hole goes on to the second.
-            Choose("OnSkipHoleBtn");
+            Choose(round, "OnSkipHoleBtn");
             Assert.Equal(2, RoundInfo.Instance.CurrentHole);
             Assert.EndsWith(" 2", list.GetComponent<UI_PlayerInfo>().lblHoleNumber.text);
+        }));
+    }
+
+    [Fact]
+    public void TheMenusScorecardShowsTheHolesPlayedWithTheirMarksAndTheTotalsAgainstPar()
+    {
+        WithSpeech(said => GameModeTests.InGameFolder(game =>
+        {
+            Stroke round = StartRound(game);
+            // Hole 1 skipped: both players are scored double par, 8 on its par 4.
+            Choose(round, "OnSkipHoleBtn");
+            round.forceOnClickMenuButton();
+            UICamera.Click(GUIManager.Instance.GetUI<UI_Menu>().transform.Find("OnScoreBtn").gameObject);
+            var card = GUIManager.Instance.GetUI<UI_Game_ScoreCard18_Popup>();
+            Assert.True(card.IsShow());
+            string Label(string path) => card.transform.Find(path).GetComponent<UILabel>().text;
+            Assert.Equal(new[] { "1", "4", "18", "5", "72" }, new[] { Label("Hole1"), Label("Par1"), Label("Hole18"), Label("Par18"), Label("parTotalLabel") });
+            foreach (int player in new[] { 1, 2 })
+            {
+                Assert.Equal("Player " + player, Label("Player" + player + "/playerNameLabel"));
+                Assert.Equal("8", Label("Player" + player + "/Hole1/scoreLabel"));
+                Assert.Equal("mark_d-bogey", card.transform.Find("Player" + player + "/Hole1/scoreIcon").GetComponent<UISprite>().spriteName);
+                // The hole being played shows a dash in the popup.
+                Assert.Equal("-", Label("Player" + player + "/Hole2/scoreLabel"));
+                Assert.Equal("8(+4)", Label("Player" + player + "/totalScoreLabel"));
+            }
+            Assert.False(card.transform.Find("Player3").gameObject.activeSelf);
+            UICamera.Click(card.transform.Find("CloseBtn").gameObject);
+            Assert.False(card.IsShow());
         }));
     }
 }
