@@ -1107,7 +1107,6 @@ public class Define
         fairway_drivingrange,
         lightrough,
         LightRough = lightrough,
-        LowRough = LightRough,
         LIGHT_ROUGH = LightRough,
         heavyrough,
         Rough = heavyrough,
@@ -1137,7 +1136,6 @@ public class Define
         WATER = Water,
         concrete,       //포장된 곳은 이쪽.
         Rock = concrete,
-        Flatby = Rock,
         STONEWALL = Rock,
         CONCRETE = Rock,
         holecup,
@@ -1146,7 +1144,6 @@ public class Define
         OB = outofbound,
         treetrunk,
         Tree = treetrunk,
-        TRAPPED_TREE = Tree,
         TREE = Tree,
         treebrush,
         perfect_elasticity,     //완전 반사 처리.
@@ -1185,6 +1182,10 @@ public class Define
         WaterHazard_Side,
         NoMove,
         Multi,
+        // Each bottom bar's own name for a lie it shows as "other": not the rough, concrete or tree the ball reports.
+        LowRough,
+        Flatby,
+        TRAPPED_TREE,
     }
 
 

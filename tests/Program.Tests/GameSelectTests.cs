@@ -339,4 +339,51 @@ public class GameSelectTests
             Assert.False(card.IsShow());
         }));
     }
+
+    // Each bottom bar names the lie in its own vocabulary; a ground the ball lies on reads the same in all three.
+    [Fact]
+    public void TheBottomBarsNameTheBallsLieAlike()
+    {
+        using (var game = new GameHost())
+        {
+            game.Start();
+            Assert.True(StandIn.RunUntil(() => SceneManager.GetActiveScene().name == "1.ChooseMode", 900));
+            var bars = new UI_Bottom[] { Bar<UI_Basic_Bottom>(), Bar<UI_Round_Bottom>(), Bar<UI_Short_Bottom>() };
+            Ball ball = AssetBundleInfo.i.GetGameObject("Ball").GetComponent<Ball>();
+            // The course's area under the ground (in bounds).
+            var area = new GameObject("Inbound_1") { layer = LayerMask.NameToLayer("Inbound") };
+            area.transform.position = new Vector3(0f, -2f, 0f);
+            area.AddComponent<BoxCollider>().size = new Vector3(50f, 0.2f, 50f);
+            GameObject terrain = null;
+            foreach (var lie in new[] { new[] { "FWY_grass", "Fairway" }, new[] { "GRN_grass", "Green" }, new[] { "TBA_grass", "Tee" },
+                new[] { "BNK_sand", "Bunker" }, new[] { "RGH_grass", "Light Rough" }, new[] { "HRG_grass", "Rough" },
+                new[] { "FRG_grass", "Other" }, new[] { "rock_wall", "Obstacle" } })
+            {
+                Object.DestroyImmediate(terrain);
+                var data = new TerrainData { heightmapResolution = 33, size = new Vector3(100f, 10f, 100f) };
+                data.SetHeights(0, 0, new float[33, 33]);
+                data.terrainLayers = new[] { new TerrainLayer { diffuseTexture = new Texture2D(1, 1) { name = lie[0] } } };
+                terrain = new GameObject("Terrain");
+                terrain.transform.position = new Vector3(-50f, 0f, -50f);
+                terrain.AddComponent<Terrain>().terrainData = data;
+                terrain.AddComponent<TerrainCollider>();
+                ball.Position = new Vector3(0f, ball.BallRadius, 0f);
+                foreach (var bar in bars)
+                {
+                    bar.GetType().GetMethod("UpdateFieldUI", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(bar, null);
+                    Assert.Equal(lie[1], bar.transform.Find("fieldStateLabel").GetComponent<UILabel>().text);
+                }
+            }
+        }
+    }
+
+    // A bottom bar as its scene holds it, closed.
+    private static T Bar<T>() where T : UI_Bottom
+    {
+        var go = new GameObject(typeof(T).Name);
+        go.SetActive(false);
+        T bar = go.AddComponent<T>();
+        StandIn.Wire(bar);
+        return bar;
+    }
 }
