@@ -182,7 +182,8 @@ namespace Player
 
         // The round HUD screens of the game scene's GUI manager: the player list (a row per player), the menu popup
         // (scorecard, mulligan, skip hole, quit) with the confirm popup its choices open, and the scorecard popups of
-        // 6, 9 and 18 holes it opens.
+        // 6, 9 and 18 holes it opens, the nearest-to-the-pin start banner and player list (a marker or row per player), and
+        // the contests' scorecards (nearest to the pin, long drive).
         public static void RoundHud(Transform gui)
         {
             var list = RoundScreen<UI_PlayerInfo>(gui, GUIManager.UIType.GUI);
@@ -199,6 +200,43 @@ namespace Player
             foreach (var card in new UI_Game_ScoreCard[] { ScoreCard<UI_Game_ScoreCard6_Popup>(gui, 6),
                 ScoreCard<UI_Game_ScoreCard9_PopUp>(gui, 9), ScoreCard<UI_Game_ScoreCard18_Popup>(gui, 18) })
                 Button(card.transform, "CloseBtn", card, "OnCloseBtn");
+            var start = RoundScreen<UI_NearPin_Start>(gui, GUIManager.UIType.GUI);
+            Set(start, "playerColorWidget", Rows<UIWidget>(start.transform, "Player"));
+            var players = RoundScreen<UI_NearPin_PlayerInfo>(gui, GUIManager.UIType.GUI);
+            Set(players, "playerUI", Rows<Item_PlayerInfo_NearPin>(players.transform, "Player").ConvertAll(row => (Item_PlayerInfo)row));
+            ContestCard<UI_ScoreCard_NearPin, Item_ScoreCard_NearPin>(gui, "holeList", 18);
+            ContestCard<UI_ScoreCard_LongDrive, Item_ScoreCard_LongDrive>(gui, "shotList", 5);
+        }
+
+        // A contest's scorecard popup: a column per hole (nearest to the pin) or drive (long drive), and a row per player
+        // with a distance and a best mark for each column.
+        private static void ContestCard<TCard, TItem>(Transform gui, string columns, int count) where TCard : ScoreCard where TItem : ScoreCardItem
+        {
+            var card = RoundScreen<TCard>(gui, GUIManager.UIType.Popup);
+            var titles = new List<UILabel>();
+            for (int c = 0; c < count; c++)
+                titles.Add(Child<UILabel>(card.transform, "Column" + (c + 1)));
+            Set(card, columns, titles);
+            Type cellType = typeof(TItem).GetNestedType("Hole", BindingFlags.NonPublic);
+            var items = new List<ScoreCardItem>();
+            for (int p = 1; p <= 6; p++)
+            {
+                var item = Child<TItem>(card.transform, "Player" + p);
+                Set(item, "playerIdx", p);
+                var cells = (IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(cellType));
+                for (int c = 0; c < count; c++)
+                {
+                    object cell = Activator.CreateInstance(cellType);
+                    var distance = Child<UILabel>(item.transform, "Column" + (c + 1));
+                    Set(cell, "distance", distance);
+                    Set(cell, "bestIcon", Child<UISprite>(distance.transform, "Best").gameObject);
+                    cells.Add(cell);
+                }
+                Set(item, columns, cells);
+                items.Add(item);
+            }
+            Set(card, "itemList", items);
+            Button(card.transform, "CloseBtn", card, "CloseUI");
         }
 
         // A scorecard popup of up to holes holes: the hole and par rows, and a row per player with a cell per hole.
@@ -227,6 +265,14 @@ namespace Player
             }
             Set(card, "playerList", players);
             return card;
+        }
+
+        private static List<T> Rows<T>(Transform parent, string name) where T : Component
+        {
+            var rows = new List<T>();
+            for (int i = 1; i <= 6; i++)
+                rows.Add(Child<T>(parent, name + i));
+            return rows;
         }
 
         private static T RoundScreen<T>(Transform gui, GUIManager.UIType type) where T : IGUI

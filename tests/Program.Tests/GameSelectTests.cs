@@ -231,31 +231,43 @@ public class GameSelectTests
         }
     }
 
-    // A round of Wingedfoot for two guests (the first with two mulligans) started from the game select, up to the first
-    // tee-up and the in-game screens.
+    // A game (the mode's only one, or the named one of its game page) of Wingedfoot for two guests, started from the game
+    // select, up to the first tee-up and the in-game screens.
+    private static Stroke StartGame(GameHost game, int mode, string gameItem = null, System.Action setUp = null)
+    {
+        game.Start();
+        Assert.True(StandIn.RunUntil(() => SceneManager.GetActiveScene().name == "1.ChooseMode", 900));
+        SceneManager.LoadScene("SelectGameScene");
+        ChooseMode(mode);
+        // The kiosk's in-game screen, where a round shows the mulligans left, with its labels as its scene (not this
+        // job's) holds them.
+        StandIn.Wire(NewUIInGame.I);
+        if (gameItem != null)
+            Click("UI_SelectGameType/MoveBody/" + gameItem);
+        Click("UI_PlayerSetting/Player0/AddPanel/AddGuestBtn");
+        Click("UI_PlayerSetting/Player1/AddPanel/AddGuestBtn");
+        setUp?.Invoke();
+        Click("UI_PlayerSetting/NextBtn");
+        UICamera.Click(Enumerable.Range(0, 4).Select(i => Find("UI_CCSetting/Course" + i))
+            .Single(i => i.activeSelf && i.transform.Find("ccNameLabel").GetComponent<UILabel>().text == "Winged Foot"));
+        UICamera.Click(Find("UI_CCSetting/StartBtn"));
+        Assert.True(StandIn.RunUntil(() => Stroke.instance != null && Stroke.instance._CurrentState == "READYTOSHOT", 900));
+        // The in-game screens come up half a second after the start.
+        StandIn.RunFrames(60);
+        return Stroke.instance;
+    }
+
+    // A round, the first player with two mulligans.
     private static Stroke StartRound(GameHost game)
     {
-            game.Start();
-            Assert.True(StandIn.RunUntil(() => SceneManager.GetActiveScene().name == "1.ChooseMode", 900));
-            SceneManager.LoadScene("SelectGameScene");
-            ChooseMode(0);
-            // The kiosk's in-game screen, where a round shows the mulligans left, with its labels as its scene (not this
-            // job's) holds them.
-            StandIn.Wire(NewUIInGame.I);
-            Click("UI_PlayerSetting/Player0/AddPanel/AddGuestBtn");
-            Click("UI_PlayerSetting/Player1/AddPanel/AddGuestBtn");
+        Stroke round = StartGame(game, 0, null, () =>
+        {
             Click("UI_PlayerSetting/Player0/PlayerPanel/MulliganBtn");
             UICamera.Click(Find("UI_PlayerSetting/Player0/PlayerPanel/MulliganScroll/grid").GetComponentsInChildren<UI_CustomScrollItem>()
                 .Single(i => i.GetComponentInChildren<UILabel>().text == "2").gameObject);
-            Click("UI_PlayerSetting/NextBtn");
-            UICamera.Click(Enumerable.Range(0, 4).Select(i => Find("UI_CCSetting/Course" + i))
-                .Single(i => i.activeSelf && i.transform.Find("ccNameLabel").GetComponent<UILabel>().text == "Winged Foot"));
-            UICamera.Click(Find("UI_CCSetting/StartBtn"));
-            Assert.True(StandIn.RunUntil(() => Stroke.instance != null && Stroke.instance._CurrentState == "READYTOSHOT", 900));
-            // The in-game screens come up half a second after the start.
-            StandIn.RunFrames(60);
-            Assert.IsType<RoundingManager>(Stroke.instance);
-            return Stroke.instance;
+        });
+        Assert.IsType<RoundingManager>(round);
+        return round;
     }
 
     // A menu choice (the menu opened as the kiosk's menu button does) confirmed, up to the next tee-up.
@@ -385,5 +397,41 @@ public class GameSelectTests
         T bar = go.AddComponent<T>();
         StandIn.Wire(bar);
         return bar;
+    }
+
+    [Fact]
+    public void TheNearestPinScorecardShowsEachPlayersNearestShotAndRank()
+    {
+        WithSpeech(said => GameModeTests.InGameFolder(game =>
+        {
+            Stroke round = StartGame(game, 2, "Game0");
+            Assert.IsType<NearPinManager>(round);
+            // Three shots of the four of the first hole, farther from the pin first.
+            GameModeTests.PlayShot(round, 30, 30, 5);
+            GameModeTests.PlayShot(round);
+            GameModeTests.PlayShot(round, 40, 20, 5);
+            StandIn.RunFrames(2);
+
+            round.forceOnClickMenuButton();
+            // Its score button, as the menu's scene wires it.
+            GUIManager.Instance.GetUI<UI_ShortGame_Menu>().OnScoreBtn();
+            var card = GUIManager.Instance.GetUI<UI_ScoreCard_NearPin>();
+            Assert.True(card.IsShow());
+            var score = (NearPinScore)ScoreData.Instance;
+            string Label(string path) => card.transform.Find(path).GetComponent<UILabel>().text;
+            foreach (int player in new[] { 1, 2 })
+            {
+                string nearest = EnvironInfo.Instance.GetConvertedDistanceStr(score.GetDistance(player, 0));
+                Assert.Equal("Player " + player, Label("Player" + player + "/playerName"));
+                Assert.Equal(nearest, Label("Player" + player + "/Column1"));
+                Assert.Equal(nearest, Label("Player" + player + "/finalDis"));
+                Assert.Equal("", Label("Player" + player + "/Column2"));
+                Assert.Equal("popup_score_rank" + score.GetRank(player), card.transform.Find("Player" + player + "/rankIcon").GetComponent<UISprite>().spriteName);
+            }
+            Assert.NotEqual(score.GetRank(1), score.GetRank(2));
+            Assert.False(card.transform.Find("Player3").gameObject.activeSelf);
+            UICamera.Click(card.transform.Find("CloseBtn").gameObject);
+            Assert.False(card.IsShow());
+        }));
     }
 }
