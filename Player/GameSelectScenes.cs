@@ -182,8 +182,9 @@ namespace Player
 
         // The round HUD screens of the game scene's GUI manager: the player list (a row per player), the menu popup
         // (scorecard, mulligan, skip hole, quit) with the confirm popup its choices open, and the scorecard popups of
-        // 6, 9 and 18 holes it opens, the nearest-to-the-pin start banner and player list (a marker or row per player), and
-        // the contests' scorecards (nearest to the pin, long drive).
+        // 6, 9 and 18 holes it opens, the nearest-to-the-pin start banner and player list (a marker or row per player), the
+        // contests' scorecards (nearest to the pin, long drive), and the long drive's bottom bar, menu, start banner (a
+        // distance per drive) and player list.
         public static void RoundHud(Transform gui)
         {
             var list = RoundScreen<UI_PlayerInfo>(gui, GUIManager.UIType.GUI);
@@ -206,6 +207,13 @@ namespace Player
             Set(players, "playerUI", Rows<Item_PlayerInfo_NearPin>(players.transform, "Player").ConvertAll(row => (Item_PlayerInfo)row));
             ContestCard<UI_ScoreCard_NearPin, Item_ScoreCard_NearPin>(gui, "holeList", 18);
             ContestCard<UI_ScoreCard_LongDrive, Item_ScoreCard_LongDrive>(gui, "shotList", 5);
+            RoundScreen<UI_LongDrive_Bottom>(gui, GUIManager.UIType.GUI);
+            RoundScreen<UI_LongDrive_Menu>(gui, GUIManager.UIType.Popup);
+            var drives = RoundScreen<UI_LongDrive_Start>(gui, GUIManager.UIType.GUI);
+            Set(drives, "distanceLabel", Rows<UILabel>(drives.transform, "Drive").GetRange(0, 5));
+            Set(drives, "playerColorWidget", Rows<UIWidget>(drives.transform, "Player"));
+            var drivers = RoundScreen<UI_LongDrive_PlayerInfo>(gui, GUIManager.UIType.GUI);
+            Set(drivers, "playerUI", Rows<Item_PlayerInfo_LongDrive>(drivers.transform, "Player").ConvertAll(row => (Item_PlayerInfo)row));
         }
 
         // A contest's scorecard popup: a column per hole (nearest to the pin) or drive (long drive), and a row per player

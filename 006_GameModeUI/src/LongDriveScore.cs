@@ -81,6 +81,9 @@ public class LongDriveScore : ScoreData
         }
         foreach (KeyValuePair<int, float> item in distanceDic[playerIdx])
         {
+            // An out-of-bounds drive (-1) has no distance to be the best.
+            if (item.Value == -1)
+                continue;
             // Replaces only on a strictly longer distance, so a tie keeps the earlier shot.
             // Returns true with bestShotCount -1 if the player has no shots.
             if (-1 == bestShotCount || ScoreCompareType.Worse == IsBetterScore(bestDistance, item.Value))

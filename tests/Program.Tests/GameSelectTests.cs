@@ -399,6 +399,17 @@ public class GameSelectTests
         return bar;
     }
 
+    // A contest's scorecard opened by its menu's score button (called as the menu's scene wires it).
+    private static T OpenCard<T>(Stroke round, System.Action scoreButton) where T : ScoreCard
+    {
+        StandIn.RunFrames(2);
+        round.forceOnClickMenuButton();
+        scoreButton();
+        var card = GUIManager.Instance.GetUI<T>();
+        Assert.True(card.IsShow());
+        return card;
+    }
+
     [Fact]
     public void TheNearestPinScorecardShowsEachPlayersNearestShotAndRank()
     {
@@ -410,13 +421,7 @@ public class GameSelectTests
             GameModeTests.PlayShot(round, 30, 30, 5);
             GameModeTests.PlayShot(round);
             GameModeTests.PlayShot(round, 40, 20, 5);
-            StandIn.RunFrames(2);
-
-            round.forceOnClickMenuButton();
-            // Its score button, as the menu's scene wires it.
-            GUIManager.Instance.GetUI<UI_ShortGame_Menu>().OnScoreBtn();
-            var card = GUIManager.Instance.GetUI<UI_ScoreCard_NearPin>();
-            Assert.True(card.IsShow());
+            var card = OpenCard<UI_ScoreCard_NearPin>(round, () => GUIManager.Instance.GetUI<UI_ShortGame_Menu>().OnScoreBtn());
             var score = (NearPinScore)ScoreData.Instance;
             string Label(string path) => card.transform.Find(path).GetComponent<UILabel>().text;
             foreach (int player in new[] { 1, 2 })
@@ -433,5 +438,52 @@ public class GameSelectTests
             UICamera.Click(card.transform.Find("CloseBtn").gameObject);
             Assert.False(card.IsShow());
         }));
+    }
+
+    [Fact]
+    public void TheLongDriveScorecardShowsEachDriveAndTheBest()
+    {
+        WithSpeech(said => GameModeTests.InGameFolder(game =>
+        {
+            Stroke round = StartGame(game, 2, "Game1");
+            Assert.IsType<LongDriveManager>(round);
+            // A drive each (the wind may take one out of bounds); each shows in its column, an in-bounds one as the best.
+            GameModeTests.PlayShot(round);
+            GameModeTests.PlayShot(round, 65, 12);
+            var card = OpenCard<UI_ScoreCard_LongDrive>(round, () => GUIManager.Instance.GetUI<UI_LongDrive_Menu>().OnScoreBtn());
+            var score = (LongDriveScore)ScoreData.Instance;
+            string Label(string path) => card.transform.Find(path).GetComponent<UILabel>().text;
+            foreach (int player in new[] { 1, 2 })
+            {
+                float distance = score.GetDistance(player, 1);
+                string drive = distance == -1 ? "OB" : EnvironInfo.Instance.GetConvertedDistanceStr(distance);
+                Assert.Equal(new[] { "Player " + player, drive, "-", distance == -1 ? "-" : drive }, new[] { Label("Player" + player + "/playerName"),
+                    Label("Player" + player + "/Column1"), Label("Player" + player + "/Column2"), Label("Player" + player + "/bestDistance") });
+                Assert.Equal(distance != -1, card.transform.Find("Player" + player + "/rankIcon").gameObject.activeSelf);
+            }
+            UICamera.Click(card.transform.Find("CloseBtn").gameObject);
+            Assert.False(card.IsShow());
+        }));
+    }
+
+    // An out-of-bounds drive (kept as -1) is no best drive: a player with only such drives has none to show.
+    [Fact]
+    public void AnOutOfBoundsDriveIsNoBestDrive()
+    {
+        GameFiles.Use(root =>
+        {
+            GameFiles.LoadRound(1);
+            ScoreData.Init(Define.GameMode.LongDrive);
+            var score = (LongDriveScore)ScoreData.Instance;
+            score.SetDistance(1, 1, -1f);
+            int best = 0;
+            float distance = 0;
+            score.TryGetBestShot(1, ref best, ref distance);
+            Assert.Equal(-1, best);
+            score.SetDistance(1, 2, 230f);
+            score.TryGetBestShot(1, ref best, ref distance);
+            Assert.Equal(2, best);
+            Assert.Equal(230f, distance);
+        });
     }
 }
