@@ -182,9 +182,8 @@ namespace Player
 
         // The round HUD screens of the game scene's GUI manager: the player list (a row per player), the menu popup
         // (scorecard, mulligan, skip hole, quit) with the confirm popup its choices open, and the scorecard popups of
-        // 6, 9 and 18 holes it opens, the nearest-to-the-pin start banner and player list (a marker or row per player), the
-        // contests' scorecards (nearest to the pin, long drive), and the long drive's bottom bar, menu, start banner (a
-        // distance per drive) and player list.
+        // 6, 9 and 18 holes it opens, and the long drive's scorecard, bottom bar, menu, start banner (a distance per drive)
+        // and player list (the near-pin contest's screens are in CourseScenes).
         public static void RoundHud(Transform gui)
         {
             var list = RoundScreen<UI_PlayerInfo>(gui, GUIManager.UIType.GUI);
@@ -201,11 +200,6 @@ namespace Player
             foreach (var card in new UI_Game_ScoreCard[] { ScoreCard<UI_Game_ScoreCard6_Popup>(gui, 6),
                 ScoreCard<UI_Game_ScoreCard9_PopUp>(gui, 9), ScoreCard<UI_Game_ScoreCard18_Popup>(gui, 18) })
                 Button(card.transform, "CloseBtn", card, "OnCloseBtn");
-            var start = RoundScreen<UI_NearPin_Start>(gui, GUIManager.UIType.GUI);
-            Set(start, "playerColorWidget", Rows<UIWidget>(start.transform, "Player"));
-            var players = RoundScreen<UI_NearPin_PlayerInfo>(gui, GUIManager.UIType.GUI);
-            Set(players, "playerUI", Rows<Item_PlayerInfo_NearPin>(players.transform, "Player").ConvertAll(row => (Item_PlayerInfo)row));
-            ContestCard<UI_ScoreCard_NearPin, Item_ScoreCard_NearPin>(gui, "holeList", 18);
             ContestCard<UI_ScoreCard_LongDrive, Item_ScoreCard_LongDrive>(gui, "shotList", 5);
             RoundScreen<UI_LongDrive_Bottom>(gui, GUIManager.UIType.GUI);
             RoundScreen<UI_LongDrive_Menu>(gui, GUIManager.UIType.Popup);
@@ -216,8 +210,7 @@ namespace Player
             Set(drivers, "playerUI", Rows<Item_PlayerInfo_LongDrive>(drivers.transform, "Player").ConvertAll(row => (Item_PlayerInfo)row));
         }
 
-        // A contest's scorecard popup: a column per hole (nearest to the pin) or drive (long drive), and a row per player
-        // with a distance and a best mark for each column.
+        // A contest's scorecard popup: a column per drive, and a row per player with a distance and a best mark for each.
         private static void ContestCard<TCard, TItem>(Transform gui, string columns, int count) where TCard : ScoreCard where TItem : ScoreCardItem
         {
             var card = RoundScreen<TCard>(gui, GUIManager.UIType.Popup);

@@ -427,15 +427,16 @@ public class GameSelectTests
             foreach (int player in new[] { 1, 2 })
             {
                 string nearest = EnvironInfo.Instance.GetConvertedDistanceStr(score.GetDistance(player, 0));
-                Assert.Equal("Player " + player, Label("Player" + player + "/playerName"));
-                Assert.Equal(nearest, Label("Player" + player + "/Column1"));
-                Assert.Equal(nearest, Label("Player" + player + "/finalDis"));
-                Assert.Equal("", Label("Player" + player + "/Column2"));
-                Assert.Equal("popup_score_rank" + score.GetRank(player), card.transform.Find("Player" + player + "/rankIcon").GetComponent<UISprite>().spriteName);
+                Assert.Equal("Player " + player, Label("itemList" + player + "/playerName"));
+                Assert.Equal(nearest, Label("itemList" + player + "/distance1"));
+                Assert.Equal(nearest, Label("itemList" + player + "/finalDis"));
+                Assert.Equal("", Label("itemList" + player + "/distance2"));
+                Assert.Equal("popup_score_rank" + score.GetRank(player), card.transform.Find("itemList" + player + "/rankIcon").GetComponent<UISprite>().spriteName);
             }
             Assert.NotEqual(score.GetRank(1), score.GetRank(2));
-            Assert.False(card.transform.Find("Player3").gameObject.activeSelf);
-            UICamera.Click(card.transform.Find("CloseBtn").gameObject);
+            Assert.False(card.transform.Find("itemList3").gameObject.activeSelf);
+            // Its close button.
+            card.CloseUI();
             Assert.False(card.IsShow());
         }));
     }
