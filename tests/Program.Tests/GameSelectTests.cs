@@ -233,7 +233,7 @@ public class GameSelectTests
 
     // A game (the mode's only one, or the named one of its game page) of Wingedfoot for two guests, started from the game
     // select, up to the first tee-up and the in-game screens.
-    private static Stroke StartGame(GameHost game, int mode, string gameItem = null, System.Action setUp = null)
+    private static Stroke StartGame(GameHost game, int mode, string gameItem = null, System.Action setUp = null, string course = "Winged Foot")
     {
         game.Start();
         Assert.True(StandIn.RunUntil(() => SceneManager.GetActiveScene().name == "1.ChooseMode", 900));
@@ -249,7 +249,7 @@ public class GameSelectTests
         setUp?.Invoke();
         Click("UI_PlayerSetting/NextBtn");
         UICamera.Click(Enumerable.Range(0, 4).Select(i => Find("UI_CCSetting/Course" + i))
-            .Single(i => i.activeSelf && i.transform.Find("ccNameLabel").GetComponent<UILabel>().text == "Winged Foot"));
+            .Single(i => i.activeSelf && i.transform.Find("ccNameLabel").GetComponent<UILabel>().text == course));
         UICamera.Click(Find("UI_CCSetting/StartBtn"));
         Assert.True(StandIn.RunUntil(() => Stroke.instance != null && Stroke.instance._CurrentState == "READYTOSHOT", 900));
         // The in-game screens come up half a second after the start.
@@ -349,6 +349,25 @@ public class GameSelectTests
             Assert.False(card.transform.Find("Player3").gameObject.activeSelf);
             UICamera.Click(card.transform.Find("CloseBtn").gameObject);
             Assert.False(card.IsShow());
+        }));
+    }
+
+    [Fact]
+    public void AShortRoundsScorecardIsTheSixHoleOne()
+    {
+        WithSpeech(said => GameModeTests.InGameFolder(game =>
+        {
+            // A round on the one hole of the range map.
+            Stroke round = StartGame(game, 0, course: "Driving Range");
+            Assert.IsType<RoundingManager>(round);
+            round.forceOnClickMenuButton();
+            UICamera.Click(GUIManager.Instance.GetUI<UI_Menu>().transform.Find("OnScoreBtn").gameObject);
+            var card = GUIManager.Instance.GetUI<UI_Game_ScoreCard6_Popup>();
+            Assert.True(card.IsShow());
+            Assert.False(GUIManager.Instance.IsShow<UI_Game_ScoreCard18_Popup>());
+            string Label(string path) => card.transform.Find(path).GetComponent<UILabel>().text;
+            Assert.Equal(new[] { "1", "4", "", "", "4" }, new[] { Label("Hole1"), Label("Par1"), Label("Hole2"), Label("Par6"), Label("parTotalLabel") });
+            Assert.Equal("-", Label("Player1/Hole1/scoreLabel"));
         }));
     }
 
