@@ -465,8 +465,7 @@ public class UI_Minimap : IGUI
         Vector3 holePos2 = GetUIPositionOnWorld(holePos);
 
         holePointer.localPosition = holePos2;
-		// The raw world position is assigned here, not the converted UI position holePos2.
-		holeInfoBody.localPosition = holePos;
+		holeInfoBody.localPosition = holePos2;
 
         Vector3 direction = holePos2 - ipPos2;
         lineIPToHole.transform.localPosition = direction * 0.5f + ipPos2;

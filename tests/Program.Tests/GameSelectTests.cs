@@ -298,6 +298,10 @@ public class GameSelectTests
             Assert.Equal("Player 2", RowLabel(2, "unselectedPlayerName"));
             Assert.Equal("x2", RowLabel(1, "selectedMuligunCoung"));
             string teeToCup = RowLabel(1, "selectedDistanceHole");
+            // The minimap shows the hole's info box at its pin.
+            Transform map = GUIManager.Instance.GetUI<UI_Minimap>().transform;
+            Assert.True(map.gameObject.activeSelf);
+            Assert.Equal(map.Find("holePointer").localPosition.ToString(), map.Find("holeInfoBody").localPosition.ToString());
 
             GameModeTests.PlayShot(round);
             StandIn.RunFrames(2);
