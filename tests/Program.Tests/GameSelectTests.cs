@@ -324,6 +324,14 @@ public class GameSelectTests
             Choose(round, "OnSkipHoleBtn");
             Assert.Equal(2, RoundInfo.Instance.CurrentHole);
             Assert.EndsWith(" 2", list.GetComponent<UI_PlayerInfo>().lblHoleNumber.text);
+
+            // Quitting ends the game: the GUI scene comes back with the game select.
+            round.forceOnClickMenuButton();
+            UICamera.Click(GUIManager.Instance.GetUI<UI_Menu>().transform.Find("OnFinishRoundBtn").gameObject);
+            UICamera.Click(GUIManager.Instance.GetUI<UI_Common_Popup>().transform.Find("OkBtn").gameObject);
+            Assert.True(StandIn.RunUntil(() => SceneManager.GetActiveScene().name == "3.GUI" && Stroke.instance == null, 600));
+            StandIn.RunFrames(30);
+            Assert.True(GUIManager.Instance.IsShow<UI_SelectGameMode>());
         }));
     }
 
