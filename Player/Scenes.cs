@@ -29,6 +29,7 @@ namespace Player
             ChooseModeScene.Register();
             StandIn.RegisterScene("2.Strokes", StrokesScene);
             StandIn.RegisterScene("DrivingrangeNew", DrivingRangeScene);
+            GameSelectScenes.Register();
             CourseScenes.Register();
             KioskScenes.Register();
         }
@@ -155,6 +156,7 @@ namespace Player
                 screen.AddComponent(ui);
             }
             CourseScenes.Screens(gui.transform);
+            GameSelectScenes.RoundHud(gui.transform);
             gui.AddComponent<GUIManager>();
             // NGUI's camera: orthographic, the screen's height two units.
             var uiCamera = new GameObject("UICamera").AddComponent<Camera>();

@@ -86,6 +86,14 @@ public class GameDataModel : MonoBehaviour
             nowHoleList.Add(hole);
     }
 
+    // A game of the mode chosen on the game select screens, on the holes of the chosen course.
+    public void SelectGame(Define.GameMode mode, string ccName, List<int> holes)
+    {
+        nowGameMode = mode;
+        nowCCName = ccName;
+        nowHoleList = new List<int>(holes);
+    }
+
     void SelectMode(Define.GameMode mode, string ccName, int hole)
     {
         nowGameMode = mode;
@@ -181,8 +189,9 @@ public class GameDataModel : MonoBehaviour
             Node(sb, "PlayerLevel", p.level.ToString());
             Node(sb, "Tee", p.teePos.ToString());
             Node(sb, "TeeHeight", p.teeHeight.ToString());
-            Node(sb, "Mulligan", p.baseMulligan.ToString());
-            Node(sb, "Concede", p.concede.ToString());
+            // The setup keeps list indexes: the mulligans (plus a member's own) and the concede distance are read from them.
+            Node(sb, "Mulligan", (Define.mulliganValueDic[p.baseMulligan] + p.playerMulligan).ToString());
+            Node(sb, "Concede", Define.concedeValueDic[p.concede].ToString(System.Globalization.CultureInfo.InvariantCulture));
             Node(sb, "PuttingLv", p.puttingLv.ToString());
             Node(sb, "BallPos", "0,0,0");
             Node(sb, "TheNumberOfShot", "0");

@@ -1,0 +1,521 @@
+using System.Linq;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+// The game select scene (006's GUIManager screens, old flow): game select, player setup, course choice and the
+// round's start, clicked as a user does, from the Player's SelectGameScene builder.
+[Collection("Engine")]
+public class GameSelectTests
+{
+    // Inactive objects too, as a scene's reference to them.
+    private static GameObject Find(string path)
+    {
+        return GameObject.Find("GUIManager").transform.Find(path)?.gameObject;
+    }
+
+    private static string Text(string path)
+    {
+        return Find(path).GetComponent<UILabel>().text;
+    }
+
+    // Clicks the object and lets the screens' slide animations end.
+    private static void Click(string path)
+    {
+        GameObject go = Find(path);
+        Assert.NotNull(go);
+        UICamera.Click(go);
+        StandIn.RunFrames(30);
+    }
+
+    private static void ChooseMode(int mode)
+    {
+        StandIn.RunFrames(30);
+        Click("UI_SelectGameMode/Mode" + mode);
+    }
+
+    [Fact]
+    public void TheModesAndTheirGamesComeFromGameModeXmlPageByPageAndAGameOpensThePlayerSetup()
+    {
+        using (var game = new GameHost(withServer: false))
+        {
+            game.Start("SelectGameScene");
+            StandIn.RunFrames(30);
+            Assert.Equal("ROUND", Text("UI_SelectGameMode/Mode0/normalItemTitleLabel"));
+            Assert.Equal("GAMES", Text("UI_SelectGameMode/Mode2/normalItemTitleLabel"));
+            // The closed mode says so and takes no click.
+            Assert.True(Find("UI_SelectGameMode/Mode3/notOpenedYet").activeSelf);
+            Click("UI_SelectGameMode/Mode3");
+            Assert.True(GUIManager.Instance.IsShow<UI_SelectGameMode>());
+
+            // Six open games (the seventh is closed): five on the page, the next-page button on.
+            Click("UI_SelectGameMode/Mode2");
+            Assert.False(GUIManager.Instance.IsShow<UI_SelectGameMode>());
+            Assert.True(GUIManager.Instance.IsShow<UI_SelectGameType>());
+            Assert.Equal("GAMES", Text("UI_SelectGameType/titleLabel"));
+            Assert.Equal("Nearest to the Pin", Text("UI_SelectGameType/MoveBody/Game0/basicTitleLabel"));
+            Assert.Equal("Approach Near", Text("UI_SelectGameType/MoveBody/Game4/basicTitleLabel"));
+            Assert.True(Find("UI_SelectGameType/NextPage").activeSelf);
+            Assert.False(Find("UI_SelectGameType/PrePage").activeSelf);
+
+            // The pointer over a game opens its intro box.
+            UICamera.Hover(Find("UI_SelectGameType/MoveBody/Game1"), true);
+            Assert.True(Find("UI_SelectGameType/Intro1").activeSelf);
+            Assert.Equal("Longest drive of five", Text("UI_SelectGameType/Intro1/Text"));
+            UICamera.Hover(Find("UI_SelectGameType/MoveBody/Game1"), false);
+            Assert.False(Find("UI_SelectGameType/Intro1").activeSelf);
+
+            Click("UI_SelectGameType/NextPage");
+            Assert.Equal("Long Drive", Text("UI_SelectGameType/MoveBody/Game0/basicTitleLabel"));
+            Assert.Equal("Approach Stroke", Text("UI_SelectGameType/MoveBody/Game4/basicTitleLabel"));
+            Assert.False(Find("UI_SelectGameType/NextPage").activeSelf);
+            Assert.True(Find("UI_SelectGameType/PrePage").activeSelf);
+
+            // A party game opens the player setup.
+            Click("UI_SelectGameType/MoveBody/Game0");
+            Assert.Equal(Define.GameMode.LongDrive, SelectGameScene.Instance.nowSelectedGameModData.gameMode);
+            Assert.False(GUIManager.Instance.IsShow<UI_SelectGameType>());
+            Assert.True(GUIManager.Instance.IsShow<UI_PlayerSetting>());
+        }
+    }
+
+    [Fact]
+    public void GuestsAndAMemberAreSetUpAndTheMembersMulliganChargeIsRefusedAsUnpaid()
+    {
+        using (var game = new GameHost())
+        {
+            OnlineRecordTests.RegisterUser(game, "kim", "pw1", new JObject { ["mulligan"] = 2, ["concedeDistance"] = 1.0, ["teeHeight"] = 1,
+                ["teePosition"] = 2, ["playerLevel"] = 3 });
+            game.Start("SelectGameScene");
+            ChooseMode(0);
+            Assert.True(GUIManager.Instance.IsShow<UI_PlayerSetting>());
+            var players = SelectGameScene.Instance.nowPlayerDataList;
+
+            // Two guests; the first gets a random name from the name lists and its six values chosen from the lists.
+            Click("UI_PlayerSetting/Player0/AddPanel/AddGuestBtn");
+            Click("UI_PlayerSetting/Player1/AddPanel/AddGuestBtn");
+            Assert.Equal(new[] { "Player 1", "Player 2" }, players.Select(p => p.userName));
+            Assert.True(Find("UI_PlayerSetting/Player2/AddPanel").activeSelf);
+            Click("UI_PlayerSetting/Player0/PlayerPanel/RandomNameBtn");
+            string[] name = players[0].userName.Split(' ');
+            Assert.Contains(name[0], SelectGameScene.Instance.abjNameList);
+            Assert.Contains(name[1], SelectGameScene.Instance.nouNameList);
+            foreach (var choice in new[] { new[] { "Level", "Amateur" }, new[] { "TeePos", "Champion" }, new[] { "TeeHeight", "40 mm" },
+                new[] { "Mulligan", "2" }, new[] { "Concede", "1.5 m" }, new[] { "PuttingLv", "Hard" } })
+            {
+                Click("UI_PlayerSetting/Player0/PlayerPanel/" + choice[0] + "Btn");
+                var item = Find("UI_PlayerSetting/Player0/PlayerPanel/" + choice[0] + "Scroll/grid").GetComponentsInChildren<UI_CustomScrollItem>()
+                    .Single(i => i.GetComponentInChildren<UILabel>().text == choice[1]);
+                UICamera.Click(item.gameObject);
+                Assert.Equal(choice[1], Text("UI_PlayerSetting/Player0/" + char.ToLower(choice[0][0]) + choice[0].Substring(1) + "Label"));
+            }
+            var first = players[0];
+            Assert.Equal(new[] { 1, (int)Define.RuleType.FourBall, 40, 1, 3, 3 },
+                new[] { first.level, first.teePos, first.teeHeight, first.baseMulligan, first.concede, first.puttingLv });
+
+            // The first guest is removed; the second moves up.
+            Click("UI_PlayerSetting/Player0/PlayerPanel/DeleteBtn");
+            Assert.Equal(new[] { "Player 2" }, players.Select(p => p.userName));
+            Assert.Equal("Player 2", Text("UI_PlayerSetting/Player0/userNameLabel"));
+
+            // A member signs in from the login window and is added from the login callback.
+            Click("UI_PlayerSetting/Player1/AddPanel/LoginBtn");
+            Find("UI_PlayerSetting/UI_PlayerLogin/lbl_ID").GetComponent<UILabel>().text = "kim";
+            Find("UI_PlayerSetting/UI_PlayerLogin/input_Password").GetComponent<UIInput>().value = "pw1";
+            Click("UI_PlayerSetting/UI_PlayerLogin/LoginBtn");
+            Assert.True(StandIn.RunUntil(() => players.Count == 2, 60));
+            Assert.False(players[1].bGuest);
+            Assert.Equal("kim", players[1].id);
+            Assert.Equal("Kim", Text("UI_PlayerSetting/Player1/userNameLabel"));
+            Assert.False(Find("UI_PlayerSetting/UI_PlayerLogin").activeSelf);
+
+            // A mulligan the member uses is charged to them; no balance was bought, so the service refuses it.
+            var charge = (System.Action<int>)typeof(GameSystem).GetField("MulliganCountDecreaseCB", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                .GetValue(Singleton<GameSystem>.Instance);
+            charge(0);
+            charge(1);
+            Assert.True(StandIn.RunUntil(() => game.Server.ShotService.Payments.Count == 1, 60));
+            JObject payment = game.Server.ShotService.Payments[0];
+            Assert.Equal("kim", (string)payment["userId"]);
+            Assert.Equal((int)PAYMENT_TYPE.MULLIGAN, (int)payment["paymentType"]);
+            Assert.True(StandIn.RunUntil(() => game.Logged("status = 402"), 60));
+        }
+    }
+
+    [Fact]
+    public void TheChosenCourseStartsTheChosenGameForThePlayersSetUp()
+    {
+        GameModeTests.InGameFolder(game =>
+        {
+            game.Start();
+            Assert.True(StandIn.RunUntil(() => SceneManager.GetActiveScene().name == "1.ChooseMode", 900));
+            SceneManager.LoadScene("SelectGameScene");
+            // The practice mode's one game is played alone: no player setup, the course choice at once.
+            ChooseMode(1);
+            Assert.True(GUIManager.Instance.IsShow<UI_CCSetting>());
+            var items = Enumerable.Range(0, 4).Select(i => Find("UI_CCSetting/Course" + i)).ToList();
+            Assert.Equal(2, items.Count(i => i.activeSelf));
+            GameObject winged = items.Single(i => i.activeSelf && i.transform.Find("ccNameLabel").GetComponent<UILabel>().text == "Winged Foot");
+            GameObject range = items.Single(i => i.activeSelf && i.transform.Find("ccNameLabel").GetComponent<UILabel>().text == "Driving Range");
+            Assert.Equal("18 Holes", winged.transform.Find("holeCountLabel").GetComponent<UILabel>().text);
+            Assert.Equal("menu_cc_item_type_forest", winged.transform.Find("ccTypeIcon").GetComponent<UISprite>().spriteName);
+            Assert.Equal("menu_cc_country_USA", winged.transform.Find("countryIcon").GetComponent<UISprite>().spriteName);
+            // Level 3 of 10: one full star, one half.
+            Assert.Equal(new[] { "full", "half", "empty", "empty", "empty" },
+                winged.transform.Find("Level").GetComponentsInChildren<UISprite>().Select(s => s.spriteName.Substring(18)));
+
+            UICamera.Click(range);
+            Assert.Equal("menu_cc_item_back_on", range.transform.Find("background").GetComponent<UISprite>().spriteName);
+            Assert.Equal("menu_cc_item_back", winged.transform.Find("background").GetComponent<UISprite>().spriteName);
+            Click("UI_CCSetting/StartBtn");
+            Assert.True(StandIn.RunUntil(() => DrivingRange.i != null && DrivingRange.i._CurrentState == "READYTOSHOT", 600));
+            Assert.Equal("DrivingrangeNew", RoundInfo.Instance.CCName);
+            Assert.Equal(Define.GameMode.DrivingRange, RoundInfo.Instance.GameMode);
+            Assert.Equal("Player 1", PlayerInfo.Instance.GetAlias(1));
+        });
+    }
+
+    [Fact]
+    public void ShiftF2OpensTheAdminLoginAWrongPasswordIsWarnedAndTheRightOneReloadsTheGameAndItsCourse()
+    {
+        GameModeTests.InGameFolder(game =>
+        {
+            game.Start();
+            Assert.True(StandIn.RunUntil(() => SceneManager.GetActiveScene().name == "1.ChooseMode", 900));
+            // The last game, as the round file keeps it: the driving range.
+            string round = Application.dataPath + "/../XML/RoundInfo.xml";
+            System.IO.File.WriteAllText(round, System.IO.File.ReadAllText(round).Replace("Wingedfoot", "DrivingrangeNew").Replace("<GameMode>1<", "<GameMode>2<"));
+            SceneManager.LoadScene("3.GUI");
+            StandIn.RunFrames(5);
+            Assert.False(GUIManager.Instance.IsShow<AdminLogin>());
+            StandIn.PressKey(KeyCode.LeftShift);
+            StandIn.PressKey(KeyCode.F2);
+            StandIn.RunFrames(2);
+            StandIn.ReleaseKey(KeyCode.F2);
+            StandIn.ReleaseKey(KeyCode.LeftShift);
+            Assert.True(GUIManager.Instance.IsShow<AdminLogin>());
+
+            Find("AdminLogin/input_Password").GetComponent<UIInput>().value = "admin";
+            Click("AdminLogin/OkBtn");
+            Assert.Equal("잘못된 비밀번호입니다.", Text("Warning"));
+            Assert.True(GUIManager.Instance.IsShow<AdminLogin>());
+            Assert.Null(SceneManager.GetSceneByName("2.Strokes").name);
+
+            Find("AdminLogin/input_Password").GetComponent<UIInput>().value = "ADMIN_PASSWORD_PLACEHOLDER";
+            UICamera.Click(Find("AdminLogin/OkBtn"));
+            Assert.True(StandIn.RunUntil(() => DrivingRange.i != null && DrivingRange.i._CurrentState == "READYTOSHOT", 600));
+            Assert.True(SceneManager.GetSceneByName("DrivingrangeNew").isLoaded);
+            Assert.False(SceneManager.GetSceneByName("3.GUI").isLoaded);
+        });
+    }
+
+    // The round's spoken calls start powershell (System.Speech); here the test plays that program: a script on the
+    // path that writes each text it is given to a file, one line each.
+    private static void WithSpeech(System.Action<string> test)
+    {
+        string dir = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "speech_" + System.Guid.NewGuid().ToString("N"));
+        System.IO.Directory.CreateDirectory(dir);
+        string said = dir + "/said.txt", path = System.Environment.GetEnvironmentVariable("PATH");
+        System.IO.File.WriteAllText(dir + "/powershell", "#!/bin/sh\necho \"$TTS_TEXT\" >> " + said + "\n");
+        System.Diagnostics.Process.Start("chmod", "+x " + dir + "/powershell").WaitForExit();
+        System.Environment.SetEnvironmentVariable("PATH", dir + ":" + path);
+        try
+        {
+            test(said);
+        }
+        finally
+        {
+            System.Environment.SetEnvironmentVariable("PATH", path);
+            System.IO.Directory.Delete(dir, true);
+        }
+    }
+
+    // A game (the mode's only one, or the named one of its game page) of Wingedfoot for two guests, started from the game
+    // select, up to the first tee-up and the in-game screens.
+    private static Stroke StartGame(GameHost game, int mode, string gameItem = null, System.Action setUp = null, string course = "Winged Foot")
+    {
+        game.Start();
+        Assert.True(StandIn.RunUntil(() => SceneManager.GetActiveScene().name == "1.ChooseMode", 900));
+        SceneManager.LoadScene("SelectGameScene");
+        ChooseMode(mode);
+        // The kiosk's in-game screen, where a round shows the mulligans left, with its labels as its scene (not this
+        // job's) holds them.
+        StandIn.Wire(NewUIInGame.I);
+        if (gameItem != null)
+            Click("UI_SelectGameType/MoveBody/" + gameItem);
+        Click("UI_PlayerSetting/Player0/AddPanel/AddGuestBtn");
+        Click("UI_PlayerSetting/Player1/AddPanel/AddGuestBtn");
+        setUp?.Invoke();
+        Click("UI_PlayerSetting/NextBtn");
+        UICamera.Click(Enumerable.Range(0, 4).Select(i => Find("UI_CCSetting/Course" + i))
+            .Single(i => i.activeSelf && i.transform.Find("ccNameLabel").GetComponent<UILabel>().text == course));
+        UICamera.Click(Find("UI_CCSetting/StartBtn"));
+        Assert.True(StandIn.RunUntil(() => Stroke.instance != null && Stroke.instance._CurrentState == "READYTOSHOT", 900));
+        // The in-game screens come up half a second after the start.
+        StandIn.RunFrames(60);
+        return Stroke.instance;
+    }
+
+    // A round, the first player with two mulligans.
+    private static Stroke StartRound(GameHost game)
+    {
+        Stroke round = StartGame(game, 0, null, () =>
+        {
+            Click("UI_PlayerSetting/Player0/PlayerPanel/MulliganBtn");
+            UICamera.Click(Find("UI_PlayerSetting/Player0/PlayerPanel/MulliganScroll/grid").GetComponentsInChildren<UI_CustomScrollItem>()
+                .Single(i => i.GetComponentInChildren<UILabel>().text == "2").gameObject);
+        });
+        Assert.IsType<RoundingManager>(round);
+        return round;
+    }
+
+    // A menu choice (the menu opened as the kiosk's menu button does) confirmed, up to the next tee-up.
+    private static void Choose(Stroke round, string choice)
+    {
+        round.forceOnClickMenuButton();
+        UICamera.Click(GUIManager.Instance.GetUI<UI_Menu>().transform.Find(choice).gameObject);
+        UICamera.Click(GUIManager.Instance.GetUI<UI_Common_Popup>().transform.Find("OkBtn").gameObject);
+        Assert.False(GUIManager.Instance.IsShow<UI_Common_Popup>());
+        StandIn.RunFrames(5);
+        Assert.True(StandIn.RunUntil(() => round._CurrentState == "READYTOSHOT", 600));
+        StandIn.RunFrames(2);
+    }
+
+    [Fact]
+    public void ARoundPlayedWithDeviceShotsShowsThePlayerListAndItsMenuUsesAMulliganThroughTheGameSystem()
+    {
+        WithSpeech(said => GameModeTests.InGameFolder(game =>
+        {
+            Stroke round = StartRound(game);
+            Assert.Equal(1, RoundInfo.Instance.NowPlayer);
+
+            // The player list: a row per player, the one to play selected, with the hole's length to go.
+            GameObject list = GUIManager.Instance.GetUI<UI_PlayerInfo>().gameObject;
+            Assert.True(list.activeSelf);
+            string RowLabel(int player, string label) => list.transform.Find("Player" + player + "/" + label).GetComponent<UILabel>().text;
+            Assert.Equal("Player 1", RowLabel(1, "selectedPlayerName"));
+            Assert.Equal("Player 2", RowLabel(2, "unselectedPlayerName"));
+            Assert.Equal("x2", RowLabel(1, "selectedMuligunCoung"));
+            string teeToCup = RowLabel(1, "selectedDistanceHole");
+            // The minimap shows the hole's info box at its pin.
+            Transform map = GUIManager.Instance.GetUI<UI_Minimap>().transform;
+            Assert.True(map.gameObject.activeSelf);
+            Assert.Equal(map.Find("holePointer").localPosition.ToString(), map.Find("holeInfoBody").localPosition.ToString());
+
+            GameModeTests.PlayShot(round);
+            StandIn.RunFrames(2);
+            // Player 2, farther from the cup, plays next; player 1's row shows the distance left.
+            Assert.Equal(2, RoundInfo.Instance.NowPlayer);
+            Assert.Equal("Player 2", RowLabel(2, "selectedPlayerName"));
+            Assert.NotEqual(teeToCup, RowLabel(1, "unselectedDistanceHole"));
+            Assert.Equal(teeToCup, RowLabel(2, "selectedDistanceHole"));
+            Assert.Contains("Player 1 Tee off", System.IO.File.ReadAllText(said));
+
+            // The menu's mulligan, confirmed, takes player 1's shot back.
+            Choose(round, "OnMuliganBtn");
+            Assert.Equal(1, PlayerInfo.Instance.GetMulligan(1));
+            Assert.Equal(0, PlayerInfo.Instance.GetTheNumberOfShot(1));
+            Assert.Equal(1, RoundInfo.Instance.NowPlayer);
+            Assert.Equal("x1", RowLabel(1, "selectedMuligunCoung"));
+            Assert.Equal(teeToCup, RowLabel(1, "selectedDistanceHole"));
+
+            // Skipping the hole goes on to the second.
+            Choose(round, "OnSkipHoleBtn");
+            Assert.Equal(2, RoundInfo.Instance.CurrentHole);
+            Assert.EndsWith(" 2", list.GetComponent<UI_PlayerInfo>().lblHoleNumber.text);
+
+            // Quitting ends the game: the GUI scene comes back with the game select.
+            round.forceOnClickMenuButton();
+            UICamera.Click(GUIManager.Instance.GetUI<UI_Menu>().transform.Find("OnFinishRoundBtn").gameObject);
+            UICamera.Click(GUIManager.Instance.GetUI<UI_Common_Popup>().transform.Find("OkBtn").gameObject);
+            Assert.True(StandIn.RunUntil(() => SceneManager.GetActiveScene().name == "3.GUI" && Stroke.instance == null, 600));
+            StandIn.RunFrames(30);
+            Assert.True(GUIManager.Instance.IsShow<UI_SelectGameMode>());
+        }));
+    }
+
+    [Fact]
+    public void TheMenusScorecardShowsTheHolesPlayedWithTheirMarksAndTheTotalsAgainstPar()
+    {
+        WithSpeech(said => GameModeTests.InGameFolder(game =>
+        {
+            Stroke round = StartRound(game);
+            // Hole 1 skipped: both players are scored double par, 8 on its par 4.
+            Choose(round, "OnSkipHoleBtn");
+            round.forceOnClickMenuButton();
+            UICamera.Click(GUIManager.Instance.GetUI<UI_Menu>().transform.Find("OnScoreBtn").gameObject);
+            var card = GUIManager.Instance.GetUI<UI_Game_ScoreCard18_Popup>();
+            Assert.True(card.IsShow());
+            string Label(string path) => card.transform.Find(path).GetComponent<UILabel>().text;
+            Assert.Equal(new[] { "1", "4", "18", "5", "72" }, new[] { Label("Hole1"), Label("Par1"), Label("Hole18"), Label("Par18"), Label("parTotalLabel") });
+            foreach (int player in new[] { 1, 2 })
+            {
+                Assert.Equal("Player " + player, Label("Player" + player + "/playerNameLabel"));
+                Assert.Equal("8", Label("Player" + player + "/Hole1/scoreLabel"));
+                Assert.Equal("mark_d-bogey", card.transform.Find("Player" + player + "/Hole1/scoreIcon").GetComponent<UISprite>().spriteName);
+                // The hole being played shows a dash in the popup.
+                Assert.Equal("-", Label("Player" + player + "/Hole2/scoreLabel"));
+                Assert.Equal("8(+4)", Label("Player" + player + "/totalScoreLabel"));
+            }
+            Assert.False(card.transform.Find("Player3").gameObject.activeSelf);
+            UICamera.Click(card.transform.Find("CloseBtn").gameObject);
+            Assert.False(card.IsShow());
+        }));
+    }
+
+    [Fact]
+    public void AShortRoundsScorecardIsTheSixHoleOne()
+    {
+        WithSpeech(said => GameModeTests.InGameFolder(game =>
+        {
+            // A round on the one hole of the range map.
+            Stroke round = StartGame(game, 0, course: "Driving Range");
+            Assert.IsType<RoundingManager>(round);
+            round.forceOnClickMenuButton();
+            UICamera.Click(GUIManager.Instance.GetUI<UI_Menu>().transform.Find("OnScoreBtn").gameObject);
+            var card = GUIManager.Instance.GetUI<UI_Game_ScoreCard6_Popup>();
+            Assert.True(card.IsShow());
+            Assert.False(GUIManager.Instance.IsShow<UI_Game_ScoreCard18_Popup>());
+            string Label(string path) => card.transform.Find(path).GetComponent<UILabel>().text;
+            Assert.Equal(new[] { "1", "4", "", "", "4" }, new[] { Label("Hole1"), Label("Par1"), Label("Hole2"), Label("Par6"), Label("parTotalLabel") });
+            Assert.Equal("-", Label("Player1/Hole1/scoreLabel"));
+        }));
+    }
+
+    // Each bottom bar names the lie in its own vocabulary; a ground the ball lies on reads the same in all three.
+    [Fact]
+    public void TheBottomBarsNameTheBallsLieAlike()
+    {
+        using (var game = new GameHost())
+        {
+            game.Start();
+            Assert.True(StandIn.RunUntil(() => SceneManager.GetActiveScene().name == "1.ChooseMode", 900));
+            var bars = new UI_Bottom[] { Bar<UI_Basic_Bottom>(), Bar<UI_Round_Bottom>(), Bar<UI_Short_Bottom>() };
+            Ball ball = AssetBundleInfo.i.GetGameObject("Ball").GetComponent<Ball>();
+            // The course's area under the ground (in bounds).
+            var area = new GameObject("Inbound_1") { layer = LayerMask.NameToLayer("Inbound") };
+            area.transform.position = new Vector3(0f, -2f, 0f);
+            area.AddComponent<BoxCollider>().size = new Vector3(50f, 0.2f, 50f);
+            GameObject terrain = null;
+            foreach (var lie in new[] { new[] { "FWY_grass", "Fairway" }, new[] { "GRN_grass", "Green" }, new[] { "TBA_grass", "Tee" },
+                new[] { "BNK_sand", "Bunker" }, new[] { "RGH_grass", "Light Rough" }, new[] { "HRG_grass", "Rough" },
+                new[] { "FRG_grass", "Other" }, new[] { "rock_wall", "Obstacle" } })
+            {
+                Object.DestroyImmediate(terrain);
+                var data = new TerrainData { heightmapResolution = 33, size = new Vector3(100f, 10f, 100f) };
+                data.SetHeights(0, 0, new float[33, 33]);
+                data.terrainLayers = new[] { new TerrainLayer { diffuseTexture = new Texture2D(1, 1) { name = lie[0] } } };
+                terrain = new GameObject("Terrain");
+                terrain.transform.position = new Vector3(-50f, 0f, -50f);
+                terrain.AddComponent<Terrain>().terrainData = data;
+                terrain.AddComponent<TerrainCollider>();
+                ball.Position = new Vector3(0f, ball.BallRadius, 0f);
+                foreach (var bar in bars)
+                {
+                    bar.GetType().GetMethod("UpdateFieldUI", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(bar, null);
+                    Assert.Equal(lie[1], bar.transform.Find("fieldStateLabel").GetComponent<UILabel>().text);
+                }
+            }
+        }
+    }
+
+    // A bottom bar as its scene holds it, closed.
+    private static T Bar<T>() where T : UI_Bottom
+    {
+        var go = new GameObject(typeof(T).Name);
+        go.SetActive(false);
+        T bar = go.AddComponent<T>();
+        StandIn.Wire(bar);
+        return bar;
+    }
+
+    // A contest's scorecard opened by its menu's score button (called as the menu's scene wires it).
+    private static T OpenCard<T>(Stroke round, System.Action scoreButton) where T : ScoreCard
+    {
+        StandIn.RunFrames(2);
+        round.forceOnClickMenuButton();
+        scoreButton();
+        var card = GUIManager.Instance.GetUI<T>();
+        Assert.True(card.IsShow());
+        return card;
+    }
+
+    [Fact]
+    public void TheNearestPinScorecardShowsEachPlayersNearestShotAndRank()
+    {
+        WithSpeech(said => GameModeTests.InGameFolder(game =>
+        {
+            Stroke round = StartGame(game, 2, "Game0");
+            Assert.IsType<NearPinManager>(round);
+            // Three shots of the four of the first hole, farther from the pin first.
+            GameModeTests.PlayShot(round, 30, 30, 5);
+            GameModeTests.PlayShot(round);
+            GameModeTests.PlayShot(round, 40, 20, 5);
+            var card = OpenCard<UI_ScoreCard_NearPin>(round, () => GUIManager.Instance.GetUI<UI_ShortGame_Menu>().OnScoreBtn());
+            var score = (NearPinScore)ScoreData.Instance;
+            string Label(string path) => card.transform.Find(path).GetComponent<UILabel>().text;
+            foreach (int player in new[] { 1, 2 })
+            {
+                string nearest = EnvironInfo.Instance.GetConvertedDistanceStr(score.GetDistance(player, 0));
+                Assert.Equal("Player " + player, Label("itemList" + player + "/playerName"));
+                Assert.Equal(nearest, Label("itemList" + player + "/distance1"));
+                Assert.Equal(nearest, Label("itemList" + player + "/finalDis"));
+                Assert.Equal("", Label("itemList" + player + "/distance2"));
+                Assert.Equal("popup_score_rank" + score.GetRank(player), card.transform.Find("itemList" + player + "/rankIcon").GetComponent<UISprite>().spriteName);
+            }
+            Assert.NotEqual(score.GetRank(1), score.GetRank(2));
+            Assert.False(card.transform.Find("itemList3").gameObject.activeSelf);
+            // Its close button.
+            card.CloseUI();
+            Assert.False(card.IsShow());
+        }));
+    }
+
+    [Fact]
+    public void TheLongDriveScorecardShowsEachDriveAndTheBest()
+    {
+        WithSpeech(said => GameModeTests.InGameFolder(game =>
+        {
+            Stroke round = StartGame(game, 2, "Game1");
+            Assert.IsType<LongDriveManager>(round);
+            // A drive each (the wind may take one out of bounds); each shows in its column, an in-bounds one as the best.
+            GameModeTests.PlayShot(round);
+            GameModeTests.PlayShot(round, 65, 12);
+            var card = OpenCard<UI_ScoreCard_LongDrive>(round, () => GUIManager.Instance.GetUI<UI_LongDrive_Menu>().OnScoreBtn());
+            var score = (LongDriveScore)ScoreData.Instance;
+            string Label(string path) => card.transform.Find(path).GetComponent<UILabel>().text;
+            foreach (int player in new[] { 1, 2 })
+            {
+                float distance = score.GetDistance(player, 1);
+                string drive = distance == -1 ? "OB" : EnvironInfo.Instance.GetConvertedDistanceStr(distance);
+                Assert.Equal(new[] { "Player " + player, drive, "-", distance == -1 ? "-" : drive }, new[] { Label("Player" + player + "/playerName"),
+                    Label("Player" + player + "/Column1"), Label("Player" + player + "/Column2"), Label("Player" + player + "/bestDistance") });
+                Assert.Equal(distance != -1, card.transform.Find("Player" + player + "/rankIcon").gameObject.activeSelf);
+            }
+            UICamera.Click(card.transform.Find("CloseBtn").gameObject);
+            Assert.False(card.IsShow());
+        }));
+    }
+
+    // An out-of-bounds drive (kept as -1) is no best drive: a player with only such drives has none to show.
+    [Fact]
+    public void AnOutOfBoundsDriveIsNoBestDrive()
+    {
+        GameFiles.Use(root =>
+        {
+            GameFiles.LoadRound(1);
+            ScoreData.Init(Define.GameMode.LongDrive);
+            var score = (LongDriveScore)ScoreData.Instance;
+            score.SetDistance(1, 1, -1f);
+            int best = 0;
+            float distance = 0;
+            score.TryGetBestShot(1, ref best, ref distance);
+            Assert.Equal(-1, best);
+            score.SetDistance(1, 2, 230f);
+            score.TryGetBestShot(1, ref best, ref distance);
+            Assert.Equal(2, best);
+            Assert.Equal(230f, distance);
+        });
+    }
+}
