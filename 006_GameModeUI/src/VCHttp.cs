@@ -751,10 +751,11 @@ public class VCHttp : MonoBehaviour
     {
 
         // When every adapter has been tried without success, the search stops. No polling is
-        // started, and successFindMac stays empty.
+        // started, successFindMac stays empty and the terminal is not verified.
         if (index >= maxCount)
         {   // 못찾은 경우....
             Debug.LogError("### Error ReqSendEthernetMac Over Check Index : " + index + " max : " + maxCount);
+            UserDataModel.isVerified = false;
             CancelInvoke("InvokeCheckSuccess_EthernetMac");
             return;
         }

@@ -103,11 +103,19 @@ public class KioskTests
     {
         Kiosk(game =>
         {
+            UserDataModel.isVerified = true;
             game.Start(Player.KioskScenes.Scene);
             Assert.True(StandIn.RunUntil(() => game.Logged("Error ReqSendEthernetMac Over Check Index"), 300));
             StandIn.RunFrames(120);
             Assert.Equal("", VCHttp.successFindMac);
             Assert.Empty(Api(game).Polled);
+            // Not verified: a member's data is not uploaded.
+            Assert.False(UserDataModel.isVerified);
+            UserDataModel.isGuestLogin = false;
+            UserDataModel.userID = "member7";
+            VCHttp.i.ReqCourseEndData();
+            StandIn.RunFrames(60);
+            Assert.Empty(Api(game).CourseData);
         });
         Kiosk(game =>
         {
