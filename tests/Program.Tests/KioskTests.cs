@@ -136,36 +136,45 @@ public class KioskTests
     {
         Kiosk(game =>
         {
-            StartRegistered(game);
-            // No booking: nothing starts.
-            Assert.Equal(0, VCHttp.tVSE.scheduleNo);
-            Assert.True(UiIntro.i.gameObject.activeSelf);
-            UiRoot.ShowUI(UiRoot.UI.DR_ClubSetting);
-            StandIn.RunFrames(2);
-            Assert.False(UiRemainTimeAndShotCount.i.icoMinute.activeSelf);
+            // The tee device (Setting.xml AutoTeeUp=1), found among the listed ports.
+            using (var tee = new AutoTeeUpTests.ListedDevice("kiosk_tee"))
+            {
+                StartRegistered(game);
+                Assert.Equal("\u0002M000\u0003", tee.Sent(6, 3000));
+                tee.Reply("\u0002M045\u0003");
+                // No booking: nothing starts.
+                Assert.Equal(0, VCHttp.tVSE.scheduleNo);
+                Assert.True(UiIntro.i.gameObject.activeSelf);
+                UiRoot.ShowUI(UiRoot.UI.DR_ClubSetting);
+                StandIn.RunFrames(2);
+                Assert.False(UiRemainTimeAndShotCount.i.icoMinute.activeSelf);
 
-            // A booking with 50 s left; a guest logs in and plays: the HUD counts the seconds down.
-            Booking(game, 50);
-            UntilPolled(game, 2);
-            Assert.NotEqual(0, VCHttp.tVSE.scheduleNo);
-            GuestAtTheMenu();
-            UiRoot.ShowUI(UiRoot.UI.DR_ClubSetting);
-            StandIn.RunFrames(2);
-            UILabel time = UiRemainTimeAndShotCount.i.lblTime;
-            int left = int.Parse(new string(time.text.Where(char.IsDigit).ToArray()));
-            Assert.InRange(left, 40, 50);
-            System.Threading.Thread.Sleep(1100);
-            StandIn.RunFrames(61);
-            Assert.True(int.Parse(new string(time.text.Where(char.IsDigit).ToArray())) < left);
-            Assert.Equal(Color.red, time.color);
-            Assert.True(UiRemainTimeAndShotCount.i.icoMinute.activeSelf);
+                // A booking with 50 s left; a guest logs in and plays: the HUD counts the seconds down.
+                Booking(game, 50);
+                UntilPolled(game, 2);
+                Assert.NotEqual(0, VCHttp.tVSE.scheduleNo);
+                // The tee device gets the minutes left, rounded up.
+                string sent = "";
+                Assert.True(StandIn.RunUntil(() => (sent += tee.Pair.Device.ReadExisting()).Contains("\u0002S001\u0003"), 60));
+                GuestAtTheMenu();
+                UiRoot.ShowUI(UiRoot.UI.DR_ClubSetting);
+                StandIn.RunFrames(2);
+                UILabel time = UiRemainTimeAndShotCount.i.lblTime;
+                int left = int.Parse(new string(time.text.Where(char.IsDigit).ToArray()));
+                Assert.InRange(left, 40, 50);
+                System.Threading.Thread.Sleep(1100);
+                StandIn.RunFrames(61);
+                Assert.True(int.Parse(new string(time.text.Where(char.IsDigit).ToArray())) < left);
+                Assert.Equal(Color.red, time.color);
+                Assert.True(UiRemainTimeAndShotCount.i.icoMinute.activeSelf);
 
-            // The booking ends: the next poll ends the session (the notice), and the intro follows.
-            Booking(game, -1);
-            UntilPolled(game, 3);
-            Assert.True(UiNotice.i.gameObject.activeSelf);
-            Assert.Equal("", UserDataModel.userID);
-            Assert.True(StandIn.RunUntil(() => ProjectUI.i.goIntro.activeSelf && !UiModeSelect.i.gameObject.activeSelf, 400));
+                // The booking ends: the next poll ends the session (the notice), and the intro follows.
+                Booking(game, -1);
+                UntilPolled(game, 3);
+                Assert.True(UiNotice.i.gameObject.activeSelf);
+                Assert.Equal("", UserDataModel.userID);
+                Assert.True(StandIn.RunUntil(() => ProjectUI.i.goIntro.activeSelf && !UiModeSelect.i.gameObject.activeSelf, 400));
+            }
         });
     }
 
