@@ -234,8 +234,16 @@ namespace Player
             Part(slider.thumb.gameObject, "draging");
             inGame.uiSldReplay = slider;
             inGame.rootDrawingSubMenu = Part(go, "rootDrawingSubMenu");
-            Part<UIButton>(inGame.rootDrawingSubMenu, "0_btnPen");
-            Part<UIButton>(inGame.rootDrawingSubMenu, "1_btnPen");
+            // The replay's pen: its two pens and the colour list (its background, the chosen colour, then the four colours).
+            var drawing = Part<GestureRecognizer.DrawingTouch>(go, "Drawing");
+            drawing.recognizer = drawing.gameObject.AddComponent<GestureRecognizer.Recognizer>();
+            Button(inGame.rootDrawingSubMenu, "0_btnPen", drawing, "btnDrawingMenu_FromReplayUi");
+            Button(inGame.rootDrawingSubMenu, "1_btnPen", drawing, "btnDrawingMenu_FromReplayUi");
+            var colors = Part<UISprite>(inGame.rootDrawingSubMenu, "btnColor").gameObject;
+            Part<UISprite>(colors, "bg").gameObject.SetActive(false);
+            Part<UISprite>(colors, "choice");
+            foreach (string color in new[] { "5_btnWhite", "6_btnBlue", "7_btnGreen", "8_btnYellow" })
+                Button(colors, color, drawing, "btnDrawingMenu_FromReplayUi").gameObject.AddComponent<RectTransform>();
             var ai = Part(go, "rootSubMenuAi");
             inGame.listRectSubMenuAi = new List<RectTransform>();
             for (int n = 0; n < 5; n++)
@@ -252,7 +260,8 @@ namespace Player
                 inGame.listRoot.Add(Part(go, "root" + root));
             foreach (string menu in new[] { "btnMode", "btnClub", "btnOption", "btnResult", "btnAiming", "btnMulligan", "btnPuttingSetting" })
                 Button(inGame.listRoot[0], menu, inGame, menu, false);
-            inGame.rootArrowKeys = Part(go, "rootArrowKeys");
+            // The arrows stand beside the overlay, which hides itself in its Awake before it lists them.
+            inGame.rootArrowKeys = Part(go.transform.parent.gameObject, "rootArrowKeys");
             foreach (string arrow in Names(1, 4, 1))
                 Part<UIButton>(inGame.rootArrowKeys, arrow);
             inGame.uiBtnUpload = Part<UIButton>(go, "btnUpload");

@@ -447,6 +447,11 @@ public class KioskTests
             // The aim button shows the aim arrows.
             UICamera.Click(menu.transform.Find("btnAiming").gameObject);
             Assert.True(UiInGame.i.rootArrowKeys.activeSelf);
+            // A tap on an arrow reaches the mode's aim.
+            GameObject left = UiInGame.i.rootArrowKeys.transform.Find("3").gameObject;
+            UICamera.Press(left, true);
+            UICamera.Press(left, false);
+            Assert.True(game.Logged("SAM MoveIP L vTargetPos"));
 
             // A tooltip (an upload's result) slides in, and out 3 s later.
             UiInGame.i.InstantShowTooltip(6, 0.1f);
@@ -462,6 +467,20 @@ public class KioskTests
             Assert.True(StandIn.RunUntil(() => DrivingRange.i._CurrentState == "MOVEBALL", 100));
             Assert.True(StandIn.RunUntil(() => DrivingRange.i._CurrentState != "MOVEBALL", 1500));
             Assert.Equal(Ball.Instance.TotalDistance.ToString("0.0"), UiShotRange.i.lblText.text);
+
+            // A mulligan after the shot: the kiosk's player has none, so the checks refuse it.
+            Assert.Equal(1, Ball.MuligunCheckShotCount);
+            UICamera.Click(menu.transform.Find("btnMulligan").gameObject);
+            Assert.Equal(1, Ball.MuligunCheckShotCount);
+
+            // The replay's pen: the second pen lit, a colour chosen opens the colour list in that colour.
+            Transform pens = UiInGame.i.rootDrawingSubMenu.transform;
+            UICamera.Click(pens.Find("1_btnPen").gameObject);
+            Assert.Equal("pen1_on", pens.Find("1_btnPen").GetComponent<UIButton>().normalSprite);
+            Assert.Equal("pen_off", pens.Find("0_btnPen").GetComponent<UIButton>().normalSprite);
+            UICamera.Click(pens.Find("btnColor/6_btnBlue").gameObject);
+            Assert.Equal(new Color(0f, 0f, 1f), pens.Find("btnColor/choice").GetComponent<UISprite>().color);
+            Assert.True(pens.Find("btnColor/bg").gameObject.activeSelf);
         }, withAssets: true);
     }
 
