@@ -165,7 +165,9 @@ namespace Player
             StandIn.TryGetPrefab("Assets/Prefabs/ProjectUI.prefab", out gui.GetComponent<GUIManager>()._ProjectUI);
             gui.SetActive(true);
             new GameObject("UiResult").AddComponent<UiResult>();
-            new GameObject("UiSensorSleep").AddComponent<UiSensorSleep>();
+            // The kiosk's first scene holds its own sleep prompt.
+            if (!UiSensorSleep.i)
+                new GameObject("UiSensorSleep").AddComponent<UiSensorSleep>();
             new GameObject("ScreenLog").AddComponent<ScreenLog>();
         }
 

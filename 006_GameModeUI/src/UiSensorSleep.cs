@@ -36,6 +36,16 @@ public class UiSensorSleep : MonoBehaviour {
 		lblWaitRestart.text = arr_str_sleep[2];
 
 		gameObject.SetActive( false );
+		// The sensor's sleep timer tells when it has gone to sleep.
+		BRAVATIA.Event.EventManager.Register( BRAVATIA.Event.EventEnum.BeginSensorSleep, Event_BeginSensorSleep );
+	}
+
+	void OnDestroy() {
+		BRAVATIA.Event.EventManager.Remove( BRAVATIA.Event.EventEnum.BeginSensorSleep, Event_BeginSensorSleep );
+	}
+
+	void Event_BeginSensorSleep( params object[] args ) {
+		Show();
 	}
 
 	void OnDisable() {

@@ -43,6 +43,7 @@ public class KioskTests
         finally
         {
             StandIn.SystemLanguage = SystemLanguage.English;
+            HWSensor.sensorSleepTime = 900;
             // The kiosk's log writer stopped the log writing for good when it was destroyed, as at the program's end.
             LogText.bRunning = true;
             if (System.IO.Directory.Exists(cache))
@@ -305,6 +306,18 @@ public class KioskTests
             Assert.Equal("icoProblem", UiStatusDashboard.i.sprSensorNetwork.spriteName);
             Assert.Equal("Serial Number : ", UiStatusDashboard.i.lblSerialNumber.text);
 
+            // A driving range with the sensor's sleep time cut to a second: the prompt shows when the sensor sleeps, its OK
+            // (enabled after 6 s) restarts the sensor and hides the prompt 6 s later; the restarted sensor sleeps again.
+            HWSensor.sensorSleepTime = 1;
+            UICamera.Click(UiModeSelect.i.transform.Find("1_btnDrivingRange").gameObject);
+            Assert.True(StandIn.RunUntil(() => UiSensorSleep.i.gameObject.activeSelf, 1800));
+            Assert.False(UiSensorSleep.i.btn_OK.enabled);
+            StandIn.RunFrames(361);
+            UICamera.Click(UiSensorSleep.i.btn_OK.gameObject);
+            Assert.True(UiSensorSleep.i.tRestartWait.parent.gameObject.activeSelf);
+            Assert.True(StandIn.RunUntil(() => !UiSensorSleep.i.gameObject.activeSelf, 361));
+            Assert.True(StandIn.RunUntil(() => UiSensorSleep.i.gameObject.activeSelf, 1200));
+
             // Logout: the server is told the booking's schedule, the notice ends the session and the intro follows.
             long schedule = VCHttp.tVSE.scheduleNo;
             UICamera.Click(UiModeSelect.i.transform.Find("btnLogOut").gameObject);
@@ -318,8 +331,7 @@ public class KioskTests
             // The next poll finds the booking without its member: nobody is logged in again.
             UntilPolled(game, Api(game).Polled.Count + 1);
             Assert.Equal("", UserDataModel.userID);
-
-        });
+        }, withAssets: true);
     }
 
     [Fact]
