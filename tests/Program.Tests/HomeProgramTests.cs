@@ -215,16 +215,17 @@ public class HomeProgramTests
             Assert.False(Ui(eUI.ModeSelect).activeSelf);
             Assert.False(NewUIManager.I.bIsLoading);
 
-            // The bar's club and option buttons open these screens once the game's GUI manager has hidden its score card
-            // (the GUI manager's HUD is not this scene's); they are opened as those buttons do.
-            NewUIManager.I.ShowUI(eUI.DR_ClubSetting);
+            // The bar's club and option buttons open these screens, after the game's GUI manager has hidden its score card.
+            Click(eUI.InGame, "Club");
+            Assert.True(Ui(eUI.DR_ClubSetting).activeSelf);
             Click(eUI.DR_ClubSetting, "Clubs/I7");
             Assert.Equal(Define.ClubTypeZentetix.Iron7, HWSensor.Instance.nowClubType);
             StandIn.RunFrames(40);
             Assert.False(Ui(eUI.DR_ClubSetting).activeSelf);
 
             // Metres and m/s: saved, read under the old option screen's name too, and sent to the device as code 2.
-            NewUIManager.I.ShowUI(eUI.DR_OptionSetting);
+            Click(eUI.InGame, "Option");
+            Assert.True(Ui(eUI.DR_OptionSetting).activeSelf);
             Click(eUI.DR_OptionSetting, "Length/0");
             Click(eUI.DR_OptionSetting, "Speed/0");
             Assert.Equal(0, VSE_Setting.i.vse_data.Meter_Yard);
@@ -237,13 +238,24 @@ public class HomeProgramTests
             Click(eUI.DR_OptionSetting, "OK");
             Assert.False(Ui(eUI.DR_OptionSetting).activeSelf);
 
+            // After a shot the mulligan's checks refuse it: the range's player has no mulligans.
+            DeviceShot(5, 3);
+            int shots = Ball.MuligunCheckShotCount;
+            Click(eUI.InGame, "Mulligan");
+            Assert.True(shots > 0 && shots == Ball.MuligunCheckShotCount);
+
             // The aim arrows move the aim point.
             var arrows = Ui(eUI.InGame).GetComponent<NewUIInGame>().rootArrowKeys;
-            arrows.SetActive(true);
+            Click(eUI.InGame, "Aiming");
+            Assert.True(arrows.activeSelf);
             Vector3 aim = PlayerInfo.Instance.GetIPPosition(RoundInfo.Instance.NowPlayer);
             UICamera.Click(arrows.transform.Find("3").gameObject);
             StandIn.Frame();
             Assert.NotEqual(aim, PlayerInfo.Instance.GetIPPosition(RoundInfo.Instance.NowPlayer));
+
+            // The mode button opens the mode menu over the game.
+            Click(eUI.InGame, "Mode");
+            Assert.True(Ui(eUI.ModeSelect).activeSelf && NewUIModeSelect.I.isInGameOpen);
 
             // Exit goes back to the intro; go home unloads the game and opens the mode menu.
             NewUIManager.I.ShowUI(eUI.ExitPopup);
@@ -253,6 +265,16 @@ public class HomeProgramTests
             Click(eUI.GoHomePopup, "OK");
             Assert.True(StandIn.RunUntil(() => !SceneManager.GetSceneByName("2.Strokes").isLoaded, 120));
             Assert.True(Ui(eUI.ModeSelect).activeSelf);
+
+            // The green attack's distance picker, from the bar: 150 m aims at the range's 15th target.
+            Click(eUI.ModeSelect, "2.GreenAttack");
+            Assert.True(StandIn.RunUntil(() => GreenAttackRange.i != null && GreenAttackRange.i._CurrentState == "READYTOSHOT", 900));
+            StandIn.RunFrames(60);
+            Click(eUI.InGame, "AttackRange");
+            Assert.True(Ui(eUI.GA_RangeSelect).activeSelf);
+            Click(eUI.GA_RangeSelect, "Ranges/150");
+            Assert.Equal(14, GreenAttackRange.i.IndexRange);
+            Assert.True(StandIn.RunUntil(() => !Ui(eUI.GA_RangeSelect).activeSelf, 60));
         });
     }
 
