@@ -104,7 +104,8 @@ namespace Player
             for (int text = 0; text < 4; text++)
                 tooltip.listText.Add(Part(tooltip.gameObject, "text" + text));
             Part<UiStatusDashboard>(root, "StatusDashboard");
-            Part<UiPopupOkCancel>(root, "PopupOkCancel");
+            var popup = Part<UiPopupOkCancel>(root, "PopupOkCancel");
+            popup._2OkButton = Button(popup.gameObject, "btnOk", popup, "btnOk", false);
             Part<UiProjectIntro>(root, "ProjectIntro");
             Part<UiRemainTimeAndShotCount>(root, "RemainTimeAndShotCount");
             SerialRegister(Part<UiSerialRegister>(root, "SerialRegister"));
@@ -173,6 +174,7 @@ namespace Player
             var power = Part<UiPowerOffPopup>(root, "PowerOffPopup");
             power.bPowerOff = Button(power.gameObject, "btnPowerOff", power, "btnPowerOff", false);
             power.bUpdate = Button(power.gameObject, "btnUpdate", power, "btnUpdate", false);
+            Button(power.gameObject, "btnCancel", power, "btnCancel", false);
             Button(option.gameObject, "btnStatusDashboard", option, "onClickStatusDashboard", false);
 
             var result = Part<UiResult>(root, "Result");

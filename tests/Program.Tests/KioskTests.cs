@@ -293,7 +293,24 @@ public class KioskTests
     {
         Kiosk(game =>
         {
-            StartRegistered(game, "member7");
+            // The intro's power button, before anyone logs in: "update" removes the program's update folder and marks the
+            // cache for a reset, after which the popup takes no other action.
+            StartRegistered(game);
+            string updates = Application.dataPath + "/../VseSPA/";
+            System.IO.Directory.CreateDirectory(updates);
+            UICamera.Click(UiIntro.i.transform.Find("btnShotDown").gameObject);
+            Assert.True(UiPowerOffPopup.i.gameObject.activeSelf);
+            UICamera.Click(UiPowerOffPopup.i.bUpdate.gameObject);
+            UICamera.Click(UiPopupOkCancel.i.transform.Find("btnOk").gameObject);
+            Assert.False(System.IO.Directory.Exists(updates));
+            Assert.Equal("reset", System.IO.File.ReadAllText(Caching.currentCacheForWriting.path + "/reset.txt"));
+            Assert.False(UiPowerOffPopup.i.bPowerOff.isEnabled);
+            UICamera.Click(UiPowerOffPopup.i.transform.Find("btnCancel").gameObject);
+            Assert.False(UiPowerOffPopup.i.gameObject.activeSelf);
+
+            // A member logs in at the counter.
+            Booking(game, 600, "member7");
+            UntilPolled(game, 2);
             // This machine has no sensor card: the sensor network warning shows its IP-setting text.
             Assert.True(UiTooltipCloseBtn.i.gameObject.activeSelf && UiTooltipCloseBtn.i.listText[0].activeSelf);
             Assert.False(UiTooltipCloseBtn.i.listText[1].activeSelf);
