@@ -275,6 +275,20 @@ public class HomeProgramTests
             Click(eUI.GA_RangeSelect, "Ranges/150");
             Assert.Equal(14, GreenAttackRange.i.IndexRange);
             Assert.True(StandIn.RunUntil(() => !Ui(eUI.GA_RangeSelect).activeSelf, 60));
+
+            // Field training's picker likewise (the menu takes a mode 2 s after the last): 220 m, its 22nd target.
+            NewUIManager.I.ShowUI(eUI.GoHomePopup);
+            Click(eUI.GoHomePopup, "OK");
+            Assert.True(StandIn.RunUntil(() => !SceneManager.GetSceneByName("2.Strokes").isLoaded, 120));
+            StandIn.RunFrames(120);
+            Click(eUI.ModeSelect, "7.FieldTraining");
+            Assert.True(StandIn.RunUntil(() => FieldTrainingRange.i != null && FieldTrainingRange.i._CurrentState == "READYTOSHOT", 900));
+            StandIn.RunFrames(60);
+            Click(eUI.InGame, "AttackRange");
+            Assert.True(Ui(eUI.FT_RangeSelect).activeSelf);
+            Click(eUI.FT_RangeSelect, "Ranges/220");
+            Assert.Equal(21, FieldTrainingRange.i.IndexRange);
+            Assert.True(StandIn.RunUntil(() => !Ui(eUI.FT_RangeSelect).activeSelf, 60));
         });
     }
 
