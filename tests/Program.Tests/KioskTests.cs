@@ -43,6 +43,7 @@ public class KioskTests
         finally
         {
             StandIn.SystemLanguage = SystemLanguage.English;
+            HWSensor.sensorSleepTime = 900;
             // The kiosk's log writer stopped the log writing for good when it was destroyed, as at the program's end.
             LogText.bRunning = true;
             if (System.IO.Directory.Exists(cache))
@@ -103,11 +104,19 @@ public class KioskTests
     {
         Kiosk(game =>
         {
+            UserDataModel.isVerified = true;
             game.Start(Player.KioskScenes.Scene);
             Assert.True(StandIn.RunUntil(() => game.Logged("Error ReqSendEthernetMac Over Check Index"), 300));
             StandIn.RunFrames(120);
             Assert.Equal("", VCHttp.successFindMac);
             Assert.Empty(Api(game).Polled);
+            // Not verified: a member's data is not uploaded.
+            Assert.False(UserDataModel.isVerified);
+            UserDataModel.isGuestLogin = false;
+            UserDataModel.userID = "member7";
+            VCHttp.i.ReqCourseEndData();
+            StandIn.RunFrames(60);
+            Assert.Empty(Api(game).CourseData);
         });
         Kiosk(game =>
         {
@@ -128,36 +137,45 @@ public class KioskTests
     {
         Kiosk(game =>
         {
-            StartRegistered(game);
-            // No booking: nothing starts.
-            Assert.Equal(0, VCHttp.tVSE.scheduleNo);
-            Assert.True(UiIntro.i.gameObject.activeSelf);
-            UiRoot.ShowUI(UiRoot.UI.DR_ClubSetting);
-            StandIn.RunFrames(2);
-            Assert.False(UiRemainTimeAndShotCount.i.icoMinute.activeSelf);
+            // The tee device (Setting.xml AutoTeeUp=1), found among the listed ports.
+            using (var tee = new AutoTeeUpTests.ListedDevice("kiosk_tee"))
+            {
+                StartRegistered(game);
+                Assert.Equal("\u0002M000\u0003", tee.Sent(6, 3000));
+                tee.Reply("\u0002M045\u0003");
+                // No booking: nothing starts.
+                Assert.Equal(0, VCHttp.tVSE.scheduleNo);
+                Assert.True(UiIntro.i.gameObject.activeSelf);
+                UiRoot.ShowUI(UiRoot.UI.DR_ClubSetting);
+                StandIn.RunFrames(2);
+                Assert.False(UiRemainTimeAndShotCount.i.icoMinute.activeSelf);
 
-            // A booking with 50 s left; a guest logs in and plays: the HUD counts the seconds down.
-            Booking(game, 50);
-            UntilPolled(game, 2);
-            Assert.NotEqual(0, VCHttp.tVSE.scheduleNo);
-            GuestAtTheMenu();
-            UiRoot.ShowUI(UiRoot.UI.DR_ClubSetting);
-            StandIn.RunFrames(2);
-            UILabel time = UiRemainTimeAndShotCount.i.lblTime;
-            int left = int.Parse(new string(time.text.Where(char.IsDigit).ToArray()));
-            Assert.InRange(left, 40, 50);
-            System.Threading.Thread.Sleep(1100);
-            StandIn.RunFrames(61);
-            Assert.True(int.Parse(new string(time.text.Where(char.IsDigit).ToArray())) < left);
-            Assert.Equal(Color.red, time.color);
-            Assert.True(UiRemainTimeAndShotCount.i.icoMinute.activeSelf);
+                // A booking with 50 s left; a guest logs in and plays: the HUD counts the seconds down.
+                Booking(game, 50);
+                UntilPolled(game, 2);
+                Assert.NotEqual(0, VCHttp.tVSE.scheduleNo);
+                // The tee device gets the minutes left, rounded up.
+                string sent = "";
+                Assert.True(StandIn.RunUntil(() => (sent += tee.Pair.Device.ReadExisting()).Contains("\u0002S001\u0003"), 60));
+                GuestAtTheMenu();
+                UiRoot.ShowUI(UiRoot.UI.DR_ClubSetting);
+                StandIn.RunFrames(2);
+                UILabel time = UiRemainTimeAndShotCount.i.lblTime;
+                int left = int.Parse(new string(time.text.Where(char.IsDigit).ToArray()));
+                Assert.InRange(left, 40, 50);
+                System.Threading.Thread.Sleep(1100);
+                StandIn.RunFrames(61);
+                Assert.True(int.Parse(new string(time.text.Where(char.IsDigit).ToArray())) < left);
+                Assert.Equal(Color.red, time.color);
+                Assert.True(UiRemainTimeAndShotCount.i.icoMinute.activeSelf);
 
-            // The booking ends: the next poll ends the session (the notice), and the intro follows.
-            Booking(game, -1);
-            UntilPolled(game, 3);
-            Assert.True(UiNotice.i.gameObject.activeSelf);
-            Assert.Equal("", UserDataModel.userID);
-            Assert.True(StandIn.RunUntil(() => ProjectUI.i.goIntro.activeSelf && !UiModeSelect.i.gameObject.activeSelf, 400));
+                // The booking ends: the next poll ends the session (the notice), and the intro follows.
+                Booking(game, -1);
+                UntilPolled(game, 3);
+                Assert.True(UiNotice.i.gameObject.activeSelf);
+                Assert.Equal("", UserDataModel.userID);
+                Assert.True(StandIn.RunUntil(() => ProjectUI.i.goIntro.activeSelf && !UiModeSelect.i.gameObject.activeSelf, 400));
+            }
         });
     }
 
@@ -275,7 +293,24 @@ public class KioskTests
     {
         Kiosk(game =>
         {
-            StartRegistered(game, "member7");
+            // The intro's power button, before anyone logs in: "update" removes the program's update folder and marks the
+            // cache for a reset, after which the popup takes no other action.
+            StartRegistered(game);
+            string updates = Application.dataPath + "/../VseSPA/";
+            System.IO.Directory.CreateDirectory(updates);
+            UICamera.Click(UiIntro.i.transform.Find("btnShotDown").gameObject);
+            Assert.True(UiPowerOffPopup.i.gameObject.activeSelf);
+            UICamera.Click(UiPowerOffPopup.i.bUpdate.gameObject);
+            UICamera.Click(UiPopupOkCancel.i.transform.Find("btnOk").gameObject);
+            Assert.False(System.IO.Directory.Exists(updates));
+            Assert.Equal("reset", System.IO.File.ReadAllText(Caching.currentCacheForWriting.path + "/reset.txt"));
+            Assert.False(UiPowerOffPopup.i.bPowerOff.isEnabled);
+            UICamera.Click(UiPowerOffPopup.i.transform.Find("btnCancel").gameObject);
+            Assert.False(UiPowerOffPopup.i.gameObject.activeSelf);
+
+            // A member logs in at the counter.
+            Booking(game, 600, "member7");
+            UntilPolled(game, 2);
             // This machine has no sensor card: the sensor network warning shows its IP-setting text.
             Assert.True(UiTooltipCloseBtn.i.gameObject.activeSelf && UiTooltipCloseBtn.i.listText[0].activeSelf);
             Assert.False(UiTooltipCloseBtn.i.listText[1].activeSelf);
@@ -287,6 +322,18 @@ public class KioskTests
             StandIn.RunFrames(2);
             Assert.Equal("icoProblem", UiStatusDashboard.i.sprSensorNetwork.spriteName);
             Assert.Equal("Serial Number : ", UiStatusDashboard.i.lblSerialNumber.text);
+
+            // A driving range with the sensor's sleep time cut to a second: the prompt shows when the sensor sleeps, its OK
+            // (enabled after 6 s) restarts the sensor and hides the prompt 6 s later; the restarted sensor sleeps again.
+            HWSensor.sensorSleepTime = 1;
+            UICamera.Click(UiModeSelect.i.transform.Find("1_btnDrivingRange").gameObject);
+            Assert.True(StandIn.RunUntil(() => UiSensorSleep.i.gameObject.activeSelf, 1800));
+            Assert.False(UiSensorSleep.i.btn_OK.enabled);
+            StandIn.RunFrames(361);
+            UICamera.Click(UiSensorSleep.i.btn_OK.gameObject);
+            Assert.True(UiSensorSleep.i.tRestartWait.parent.gameObject.activeSelf);
+            Assert.True(StandIn.RunUntil(() => !UiSensorSleep.i.gameObject.activeSelf, 361));
+            Assert.True(StandIn.RunUntil(() => UiSensorSleep.i.gameObject.activeSelf, 1200));
 
             // Logout: the server is told the booking's schedule, the notice ends the session and the intro follows.
             long schedule = VCHttp.tVSE.scheduleNo;
@@ -301,8 +348,7 @@ public class KioskTests
             // The next poll finds the booking without its member: nobody is logged in again.
             UntilPolled(game, Api(game).Polled.Count + 1);
             Assert.Equal("", UserDataModel.userID);
-
-        });
+        }, withAssets: true);
     }
 
     [Fact]
@@ -430,6 +476,11 @@ public class KioskTests
             // The aim button shows the aim arrows.
             UICamera.Click(menu.transform.Find("btnAiming").gameObject);
             Assert.True(UiInGame.i.rootArrowKeys.activeSelf);
+            // A tap on an arrow reaches the mode's aim.
+            GameObject left = UiInGame.i.rootArrowKeys.transform.Find("3").gameObject;
+            UICamera.Press(left, true);
+            UICamera.Press(left, false);
+            Assert.True(game.Logged("SAM MoveIP L vTargetPos"));
 
             // A tooltip (an upload's result) slides in, and out 3 s later.
             UiInGame.i.InstantShowTooltip(6, 0.1f);
@@ -445,6 +496,20 @@ public class KioskTests
             Assert.True(StandIn.RunUntil(() => DrivingRange.i._CurrentState == "MOVEBALL", 100));
             Assert.True(StandIn.RunUntil(() => DrivingRange.i._CurrentState != "MOVEBALL", 1500));
             Assert.Equal(Ball.Instance.TotalDistance.ToString("0.0"), UiShotRange.i.lblText.text);
+
+            // A mulligan after the shot: the kiosk's player has none, so the checks refuse it.
+            int shots = Ball.MuligunCheckShotCount;
+            UICamera.Click(menu.transform.Find("btnMulligan").gameObject);
+            Assert.True(shots > 0 && shots == Ball.MuligunCheckShotCount);
+
+            // The replay's pen: the second pen lit, a colour chosen opens the colour list in that colour.
+            Transform pens = UiInGame.i.rootDrawingSubMenu.transform;
+            UICamera.Click(pens.Find("1_btnPen").gameObject);
+            Assert.Equal("pen1_on", pens.Find("1_btnPen").GetComponent<UIButton>().normalSprite);
+            Assert.Equal("pen_off", pens.Find("0_btnPen").GetComponent<UIButton>().normalSprite);
+            UICamera.Click(pens.Find("btnColor/6_btnBlue").gameObject);
+            Assert.Equal(new Color(0f, 0f, 1f), pens.Find("btnColor/choice").GetComponent<UISprite>().color);
+            Assert.True(pens.Find("btnColor/bg").gameObject.activeSelf);
         }, withAssets: true);
     }
 
