@@ -238,12 +238,6 @@ public class HomeProgramTests
             Click(eUI.DR_OptionSetting, "OK");
             Assert.False(Ui(eUI.DR_OptionSetting).activeSelf);
 
-            // After a shot the mulligan's checks refuse it: the range's player has no mulligans.
-            DeviceShot(5, 3);
-            int shots = Ball.MuligunCheckShotCount;
-            Click(eUI.InGame, "Mulligan");
-            Assert.True(shots > 0 && shots == Ball.MuligunCheckShotCount);
-
             // The aim arrows move the aim point.
             var arrows = Ui(eUI.InGame).GetComponent<NewUIInGame>().rootArrowKeys;
             Click(eUI.InGame, "Aiming");
@@ -252,6 +246,14 @@ public class HomeProgramTests
             UICamera.Click(arrows.transform.Find("3").gameObject);
             StandIn.Frame();
             Assert.NotEqual(aim, PlayerInfo.Instance.GetIPPosition(RoundInfo.Instance.NowPlayer));
+
+            // After a shot a mulligan takes it back: the range's player has the setup's first choice, three mulligans.
+            DeviceShot(5, 3);
+            Assert.True(Ball.MuligunCheckShotCount > 0);
+            Click(eUI.InGame, "Mulligan");
+            Assert.Equal(0, Ball.MuligunCheckShotCount);
+            Assert.Equal(2, PlayerInfo.Instance.GetMulligan(RoundInfo.Instance.NowPlayer));
+            StandIn.RunFrames(120);
 
             // The mode button opens the mode menu over the game.
             Click(eUI.InGame, "Mode");
