@@ -22,6 +22,7 @@ namespace Player
                 else firstScene = args[i];
             }
 
+            UseHostPrograms();
             Scenes.Register();
             int lastLoad = -1;
             SceneManager.sceneLoaded += (scene, mode) =>
@@ -37,6 +38,13 @@ namespace Player
             Console.WriteLine("[Player] stopped at frame " + Time.frameCount + (StandIn.QuitRequested ? ", the program quit" : ""));
             StandIn.Shutdown();
             return 0;
+        }
+
+        /// <summary>The host OS's programs the game starts (the speech's powershell): their stand-ins beside the Player.</summary>
+        public static void UseHostPrograms()
+        {
+            string dir = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "powershell"), path = Environment.GetEnvironmentVariable("PATH");
+            if (!path.StartsWith(dir)) Environment.SetEnvironmentVariable("PATH", dir + System.IO.Path.PathSeparator + path);
         }
     }
 }

@@ -96,7 +96,7 @@ public class VCHttp : MonoBehaviour
         {
         }
     }
-    public static timeVSE tVSE;
+    public static timeVSE tVSE = new timeVSE();  // (the home program, which has no kiosk link, keeps its shots with no booking)
 
     private class DeviceLicense
     {

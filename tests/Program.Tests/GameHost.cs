@@ -40,6 +40,7 @@ public sealed class GameHost : IDisposable
             // A port nothing listens on.
             StandInHosts.Set("assets.example", "http://127.0.0.1:9");
         }
+        Player.Program.UseHostPrograms();
         Player.Scenes.Register();
     }
 

@@ -210,27 +210,6 @@ public class GameSelectTests
         });
     }
 
-    // The round's spoken calls start powershell (System.Speech); here the test plays that program: a script on the
-    // path that writes each text it is given to a file, one line each.
-    private static void WithSpeech(System.Action<string> test)
-    {
-        string dir = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "speech_" + System.Guid.NewGuid().ToString("N"));
-        System.IO.Directory.CreateDirectory(dir);
-        string said = dir + "/said.txt", path = System.Environment.GetEnvironmentVariable("PATH");
-        System.IO.File.WriteAllText(dir + "/powershell", "#!/bin/sh\necho \"$TTS_TEXT\" >> " + said + "\n");
-        System.Diagnostics.Process.Start("chmod", "+x " + dir + "/powershell").WaitForExit();
-        System.Environment.SetEnvironmentVariable("PATH", dir + ":" + path);
-        try
-        {
-            test(said);
-        }
-        finally
-        {
-            System.Environment.SetEnvironmentVariable("PATH", path);
-            System.IO.Directory.Delete(dir, true);
-        }
-    }
-
     // A game (the mode's only one, or the named one of its game page) of Wingedfoot for two guests, started from the game
     // select, up to the first tee-up and the in-game screens.
     private static Stroke StartGame(GameHost game, int mode, string gameItem = null, System.Action setUp = null, string course = "Winged Foot")
@@ -285,7 +264,7 @@ public class GameSelectTests
     [Fact]
     public void ARoundPlayedWithDeviceShotsShowsThePlayerListAndItsMenuUsesAMulliganThroughTheGameSystem()
     {
-        WithSpeech(said => GameModeTests.InGameFolder(game =>
+        GameModeTests.InGameFolder(game =>
         {
             Stroke round = StartRound(game);
             Assert.Equal(1, RoundInfo.Instance.NowPlayer);
@@ -310,7 +289,6 @@ public class GameSelectTests
             Assert.Equal("Player 2", RowLabel(2, "selectedPlayerName"));
             Assert.NotEqual(teeToCup, RowLabel(1, "unselectedDistanceHole"));
             Assert.Equal(teeToCup, RowLabel(2, "selectedDistanceHole"));
-            Assert.Contains("Player 1 Tee off", System.IO.File.ReadAllText(said));
 
             // The menu's mulligan, confirmed, takes player 1's shot back.
             Choose(round, "OnMuliganBtn");
@@ -332,13 +310,52 @@ public class GameSelectTests
             Assert.True(StandIn.RunUntil(() => SceneManager.GetActiveScene().name == "3.GUI" && Stroke.instance == null, 600));
             StandIn.RunFrames(30);
             Assert.True(GUIManager.Instance.IsShow<UI_SelectGameMode>());
-        }));
+        });
+    }
+
+    // The spoken calls start the host's speech program (its stand-in logs each call): the command line names the voice's
+    // language, the text comes in TTS_TEXT.
+    [Fact]
+    public void TheRoundsSpokenCallsStartTheSpeechProgramWithTheTextAndTheVoicesLanguage()
+    {
+        string log = System.IO.Path.GetTempFileName();
+        System.Environment.SetEnvironmentVariable("STANDIN_SPEECH_LOG", log);
+        try
+        {
+            GameModeTests.InGameFolder(game =>
+            {
+                string[] Said(int count)
+                {
+                    Assert.True(StandIn.RunUntil(() => System.IO.File.ReadAllLines(log).Length >= count, 300));
+                    return System.IO.File.ReadAllLines(log);
+                }
+                string Command(string lang) => " | -Command Add-Type -AssemblyName System.Speech; $synth = New-Object System.Speech.Synthesis.SpeechSynthesizer; "
+                    + "$synth.SelectVoiceByHints([System.Speech.Synthesis.VoiceGender]::Neutral, [System.Speech.Synthesis.VoiceAge]::NotSet, 0, "
+                    + "[System.Globalization.CultureInfo]::GetCultureInfo('" + lang + "')); $synth.Speak($env:TTS_TEXT)";
+                Stroke round = StartGame(game, 0);
+                Assert.Equal("[powershell] TTS_TEXT=Player 1 Tee off" + Command("en-US"), Said(1)[0]);
+                // A drive down the fairway, past 180 yd, is a nice shot (SoundManager); then the next player is called.
+                GameModeTests.PlayShot(round);
+                Assert.Equal(Define.GroundAttributes.FWay, Ball.Instance.GetGroundAttribute(Ball.Instance.Position));
+                Assert.Equal(new[] { "Nice Shot", "Player 2 Tee off" }, Said(3).Skip(1).Select(l => l.Substring(22, l.IndexOf(" | ") - 22)));
+                // A call in Korean, and the plain call, always in US English.
+                round.PlayAutoTTS("Korean", 2);
+                Assert.EndsWith(Command("ko-KR"), Said(4)[3]);
+                round.PlayTTS("Plain", 3);
+                Assert.Equal("[powershell] TTS_TEXT=Plain" + Command("en-US"), Said(5)[4]);
+            });
+        }
+        finally
+        {
+            System.Environment.SetEnvironmentVariable("STANDIN_SPEECH_LOG", null);
+            System.IO.File.Delete(log);
+        }
     }
 
     [Fact]
     public void TheMenusScorecardShowsTheHolesPlayedWithTheirMarksAndTheTotalsAgainstPar()
     {
-        WithSpeech(said => GameModeTests.InGameFolder(game =>
+        GameModeTests.InGameFolder(game =>
         {
             Stroke round = StartRound(game);
             // Hole 1 skipped: both players are scored double par, 8 on its par 4.
@@ -361,13 +378,13 @@ public class GameSelectTests
             Assert.False(card.transform.Find("Player3").gameObject.activeSelf);
             UICamera.Click(card.transform.Find("CloseBtn").gameObject);
             Assert.False(card.IsShow());
-        }));
+        });
     }
 
     [Fact]
     public void AShortRoundsScorecardIsTheSixHoleOne()
     {
-        WithSpeech(said => GameModeTests.InGameFolder(game =>
+        GameModeTests.InGameFolder(game =>
         {
             // A round on the one hole of the range map.
             Stroke round = StartGame(game, 0, course: "Driving Range");
@@ -380,7 +397,7 @@ public class GameSelectTests
             string Label(string path) => card.transform.Find(path).GetComponent<UILabel>().text;
             Assert.Equal(new[] { "1", "4", "", "", "4" }, new[] { Label("Hole1"), Label("Par1"), Label("Hole2"), Label("Par6"), Label("parTotalLabel") });
             Assert.Equal("-", Label("Player1/Hole1/scoreLabel"));
-        }));
+        });
     }
 
     // Each bottom bar names the lie in its own vocabulary; a ground the ball lies on reads the same in all three.
@@ -444,7 +461,7 @@ public class GameSelectTests
     [Fact]
     public void TheNearestPinScorecardShowsEachPlayersNearestShotAndRank()
     {
-        WithSpeech(said => GameModeTests.InGameFolder(game =>
+        GameModeTests.InGameFolder(game =>
         {
             Stroke round = StartGame(game, 2, "Game0");
             Assert.IsType<NearPinManager>(round);
@@ -469,13 +486,13 @@ public class GameSelectTests
             // Its close button.
             card.CloseUI();
             Assert.False(card.IsShow());
-        }));
+        });
     }
 
     [Fact]
     public void TheLongDriveScorecardShowsEachDriveAndTheBest()
     {
-        WithSpeech(said => GameModeTests.InGameFolder(game =>
+        GameModeTests.InGameFolder(game =>
         {
             Stroke round = StartGame(game, 2, "Game1");
             Assert.IsType<LongDriveManager>(round);
@@ -495,7 +512,7 @@ public class GameSelectTests
             }
             UICamera.Click(card.transform.Find("CloseBtn").gameObject);
             Assert.False(card.IsShow());
-        }));
+        });
     }
 
     // An out-of-bounds drive (kept as -1) is no best drive: a player with only such drives has none to show.
