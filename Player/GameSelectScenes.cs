@@ -182,7 +182,7 @@ namespace Player
 
         // The round HUD screens of the game scene's GUI manager: the player list (a row per player), the menu popup
         // (scorecard, mulligan, skip hole, quit) with the confirm popup its choices open, and the scorecard popups of
-        // 6, 9 and 18 holes it opens, and the long drive's scorecard, bottom bar, menu, start banner (a distance per drive)
+        // 6, 9 and 18 holes it opens, the hole's result banner, and the long drive's scorecard, bottom bar, menu, start banner (a distance per drive)
         // and player list (the near-pin contest's screens are in CourseScenes).
         public static void RoundHud(Transform gui)
         {
@@ -208,6 +208,12 @@ namespace Player
             Set(drives, "playerColorWidget", Rows<UIWidget>(drives.transform, "Player"));
             var drivers = RoundScreen<UI_LongDrive_PlayerInfo>(gui, GUIManager.UIType.GUI);
             Set(drivers, "playerUI", Rows<Item_PlayerInfo_LongDrive>(drivers.transform, "Player").ConvertAll(row => (Item_PlayerInfo)row));
+            // The hole's result banner: an image per score term.
+            var result = RoundScreen<UI_Result_Score>(gui, GUIManager.UIType.GUI);
+            var images = new List<UI_Result_Score.Score>();
+            foreach (Define.ScoreType term in Enum.GetValues(typeof(Define.ScoreType)))
+                images.Add(new UI_Result_Score.Score { type = term, body = Child<UISprite>(result.transform, term.ToString()).gameObject });
+            Set(result, "scoreImage", images);
         }
 
         // A contest's scorecard popup: a column per drive, and a row per player with a distance and a best mark for each.

@@ -179,11 +179,12 @@ public class RoundRulesTests
         });
     }
 
-    // The round as the course screen starts it: two holes of Wingedfoot for two players. The players tee off on hole 1
-    // from their tees, the first player first, and the minimap shows the hole. (The tee-up then calls the players by
-    // speech through powershell, an outside program that is not on this machine, so the first shot is not played here.)
+    // The round as the course screen starts it: two holes of Wingedfoot for two players, the first player first, the
+    // minimap showing the hole. Each hole is played from its tees with short device shots (a few metres): the player
+    // farther from the cup plays, a player's hole ends one shot before double par (scored double par), the hole's scores
+    // are saved to the players' file, the round goes on to hole 2 and ends after it.
     [Fact]
-    public void TheRoundStartsOnItsFirstHoleWithEachPlayerOnTheTee()
+    public void TheRoundIsPlayedHoleByHoleToItsEnd()
     {
         GameModeTests.InGameFolder(game =>
         {
@@ -191,18 +192,36 @@ public class RoundRulesTests
             Assert.IsType<RoundingManager>(round);
             Assert.Equal("Wingedfoot", RoundInfo.Instance.CCName);
             Assert.Equal(new[] { 1, 2 }, RoundInfo.Instance.HoleInfo);
-            Assert.Equal(1, RoundInfo.Instance.CurrentHole);
             Assert.Equal(1, RoundInfo.Instance.NowPlayer);
             StandIn.Frame();
-            Vector3 cup = GameObject.Find("marks/hole_1/hole_cup").transform.position;
-            for (int p = 1; p <= 2; p++)
-            {
-                Vector3 tee = GameObject.Find("marks/hole_1/" + PlayerInfo.Instance.GetTeeType(p).ToString().ToLower()).transform.position;
-                Assert.Equal(tee.z, PlayerInfo.Instance.GetBallPosition(p).z, 2);
-                Assert.Equal(Vector3.Distance(tee, cup), PlayerInfo.Instance.GetRemainDistance(p), 0);
-            }
-            Assert.Equal(PlayerInfo.Instance.GetBallPosition(1).z, Ball.Instance.Position.z, 2);
             Assert.True(GUIManager.Instance.IsShow<UI_Minimap>());
+            foreach (int hole in new[] { 1, 2 })
+            {
+                Assert.Equal(hole, RoundInfo.Instance.CurrentHole);
+                Vector3 cup = GameObject.Find("marks/hole_" + hole + "/hole_cup").transform.position;
+                for (int p = 1; p <= 2; p++)
+                {
+                    Vector3 tee = GameObject.Find("marks/hole_" + hole + "/" + PlayerInfo.Instance.GetTeeType(p).ToString().ToLower()).transform.position;
+                    Assert.Equal(tee.z, PlayerInfo.Instance.GetBallPosition(p).z, 2);
+                    Assert.Equal(Vector3.Distance(tee, cup), PlayerInfo.Instance.GetRemainDistance(p), 0);
+                }
+                int par = CCInfo.Instance.holeData[hole].Par;
+                var shots = new int[3];
+                while (RoundInfo.Instance.CurrentHole == hole && round._CurrentState != "ENDING")
+                {
+                    int player = RoundInfo.Instance.NowPlayer, other = 3 - player;
+                    if (PlayerInfo.Instance.GetState(other) != Define.PlayerState.HOLEEND && shots[other] > 0)
+                        Assert.True(PlayerInfo.Instance.GetRemainDistance(player) >= PlayerInfo.Instance.GetRemainDistance(other));
+                    GameModeTests.PlayShot(round, 8, 10);
+                    shots[player]++;
+                }
+                Assert.Equal(new[] { 0, par * 2 - 1, par * 2 - 1 }, shots);
+                var saved = new System.Xml.XmlDocument();
+                saved.Load(Application.dataPath + "/../XML/PlayerInfo.xml");
+                foreach (int p in new[] { 1, 2 })
+                    Assert.Equal((par * 2).ToString(), saved.SelectSingleNode("PlayerInfos/Player" + p + "/Score").InnerText.Split(',')[hole - 1]);
+            }
+            Assert.Equal("ENDING", round._CurrentState);
         });
     }
 }
