@@ -43,22 +43,22 @@ public class GameModeTests
 
     // A shot from the device; the frames run until the ball has stopped and the mode is ready for the next shot (or the
     // game has ended).
-    internal static void PlayShot(Stroke mode, float speed = 70, float angle = 12, int club = 1)
+    internal static void PlayShot(Stroke mode, float speed = 70, float angle = 12, int club = 1, float side = 0)
     {
-        DeviceShot(speed, angle, club);
+        DeviceShot(speed, angle, club, side);
         Assert.True(StandIn.RunUntil(() => mode._CurrentState == "MOVEBALL", 100));
         Assert.True(StandIn.RunUntil(() => mode._CurrentState == "READYTOSHOT" || mode._CurrentState == "ENDING", 3000), mode._CurrentState);
     }
 
     // A driver shot as VSEBLEManager keeps its values and hands it to the sensor.
-    internal static void DeviceShot(float speed = 70, float angle = 12, int club = 1)
+    internal static void DeviceShot(float speed = 70, float angle = 12, int club = 1, float side = 0)
     {
         var device = VSEBLEManager.I;
         device.strShotIndex = "20260101120000_1";
         device.nDeiveClub = club;
-        device.fSpeed = speed; device.fClubSpeed = 47; device.fShotAngle = angle; device.fSideAngle = 0;
+        device.fSpeed = speed; device.fClubSpeed = 47; device.fShotAngle = angle; device.fSideAngle = side;
         device.fSpinRate = device.fBackSpin = 2700;
-        Assert.True(StandIn.RunUntil(() => HWSensor.Instance.OnShotDataAvailable(club, speed, angle, 0, 2700, 0, 25, 1013.25, 0, 0, 1, false, 2700), 600));
+        Assert.True(StandIn.RunUntil(() => HWSensor.Instance.OnShotDataAvailable(club, speed, angle, side, 2700, 0, 25, 1013.25, 0, 0, 1, false, 2700), 600));
     }
 
     // A game writes its round and players to the XML folder: it plays in a data folder of its own, with the shipped data.

@@ -496,9 +496,11 @@ public class GameSelectTests
         {
             Stroke round = StartGame(game, 2, "Game1");
             Assert.IsType<LongDriveManager>(round);
-            // A drive each (the wind may take one out of bounds); each shows in its column, an in-bounds one as the best.
+            // A drive each, the second player's hooked out of bounds to the left (the other holes lie to the right); each
+            // shows in its column, an in-bounds one as the best (the wind may take the first out too).
             GameModeTests.PlayShot(round);
-            GameModeTests.PlayShot(round, 65, 12);
+            GameModeTests.PlayShot(round, 65, 12, side: -25);
+            Assert.Equal(-1, ((LongDriveScore)ScoreData.Instance).GetDistance(2, 1));
             var card = OpenCard<UI_ScoreCard_LongDrive>(round, () => GUIManager.Instance.GetUI<UI_LongDrive_Menu>().OnScoreBtn());
             var score = (LongDriveScore)ScoreData.Instance;
             string Label(string path) => card.transform.Find(path).GetComponent<UILabel>().text;
