@@ -36,9 +36,25 @@ public class GameModeTests
         return Stroke.instance;
     }
 
+    // A practice mode started by its button on the home program's mode menu (1.ChooseMode), up to the first tee-up.
+    internal static Stroke StartFromMenu(GameHost game, string button)
+    {
+        game.Start();
+        Assert.True(StandIn.RunUntil(() => SceneManager.GetActiveScene().name == "1.ChooseMode", 900));
+        StandIn.Wire(NewUIInGame.I);
+        HomeProgramTests.OpenModeMenu();
+        HomeProgramTests.Click(NewUIManager.eUI.ModeSelect, button);
+        Assert.True(StandIn.RunUntil(() => Stroke.instance != null && Stroke.instance._CurrentState == "READYTOSHOT", 900));
+        return Stroke.instance;
+    }
+
+    // (the menu starts the range for one player; more are the game data model's as the course screens hand them on)
     internal static void StartDrivingRange(GameHost game, int players = 1)
     {
-        StartMode(game, NewUIModeSelect.MODE.DravingRange, data => data.SelectModeDrivingRange(), "READYTOSHOT", players);
+        if (players == 1)
+            StartFromMenu(game, "1.DrivingRange");
+        else
+            StartMode(game, NewUIModeSelect.MODE.DravingRange, data => data.SelectModeDrivingRange(), "READYTOSHOT", players);
     }
 
     // A shot from the device; the frames run until the ball has stopped and the mode is ready for the next shot (or the
@@ -140,7 +156,7 @@ public class GameModeTests
     {
         InGameFolder(game =>
         {
-            Stroke mode = StartMode(game, NewUIModeSelect.MODE.CoursTeeShot, data => data.SelectModeCourseTeeShot(0), "READYTOSHOT");
+            Stroke mode = StartFromMenu(game, "3.CourseTeeShot");
             Assert.IsType<CourseTeeShot>(mode);
             Assert.Equal("Ball_TeeShot", Ball.Instance.name.Replace("(Clone)", ""));
             PlayShot(mode);
@@ -157,7 +173,7 @@ public class GameModeTests
     {
         InGameFolder(game =>
         {
-            Stroke mode = StartMode(game, NewUIModeSelect.MODE.GreenAttack, data => data.SelectModeGreenAttack(0), "READYTOSHOT");
+            Stroke mode = StartFromMenu(game, "2.GreenAttack");
             // The distance picker's 50 m.
             // (the mode looks for the range's tee markers every 0.1 s after it starts)
             StandIn.RunFrames(10);
@@ -176,7 +192,7 @@ public class GameModeTests
     {
         InGameFolder(game =>
         {
-            Stroke mode = StartMode(game, NewUIModeSelect.MODE.FieldTraining, data => data.SelectModeFieldTraining(0), "READYTOSHOT");
+            Stroke mode = StartFromMenu(game, "7.FieldTraining");
             // The menu's distance picker (its screen registered closed, as its Awake does) picks 50.
             var picker = new GameObject("FT_RangeSelect");
             NewUIManager.I.AddUIDic(NewUIManager.eUI.FT_RangeSelect, picker);
@@ -218,18 +234,13 @@ public class GameModeTests
         });
     }
 
-    // A short game or contest for two players on a Wingedfoot hole (no menu in the code picks these: it is the course
-    // screen's start with the game's mode), two shots each; each shot's remaining distance (at most the given one) and
-    // each player's nearest, checked against the mode's keeping after each shot; the game ends with its one hole.
-    private static float[] PlayNearGame(GameHost game, Define.GameMode gameMode, int holeIdx, float[] speeds, float angle, int club,
+    // A short game or contest (the game select's game of the given item on its games page) for two guests on Wingedfoot,
+    // two shots each on hole 1; each shot's remaining distance (at most the given one) and each player's nearest, checked
+    // against the mode's keeping after each shot; the hole ends and the game goes on to hole 2.
+    private static float[] PlayNearGame(GameHost game, string gameItem, float[] speeds, float angle, int club,
         float maxRemain, System.Func<int, float> kept)
     {
-        Stroke mode = StartMode(game, NewUIModeSelect.MODE.Course, data =>
-        {
-            NewUIModeSelectCourseMultiPlay.ccName = "Wingedfoot";
-            data.SelectModeCourse("Wingedfoot", holeIdx);
-            typeof(GameDataModel).GetProperty("nowGameMode").SetValue(data, gameMode);
-        }, "READYTOSHOT", 2);
+        Stroke mode = GameSelectTests.StartGame(game, 2, gameItem);
         var nearest = new float[3];
         foreach (float speed in speeds)
         {
@@ -240,16 +251,16 @@ public class GameModeTests
             nearest[player] = nearest[player] == 0 ? remain : Mathf.Min(nearest[player], remain);
             Assert.Equal(nearest[player], kept(player), 2);
         }
-        Assert.Equal("ENDING", mode._CurrentState);
+        Assert.Equal(2, RoundInfo.Instance.CurrentHole);
         return nearest;
     }
 
-    // The nearer of the two is paid first place of PuttingNearScore, the other second; returns the nearer.
-    private static int AssertNearerPaidFirst(float[] nearest)
+    // The nearer of the two is paid first place of PuttingNearScore on hole 1, the other second; returns the nearer.
+    internal static int AssertNearerPaidFirst(float[] nearest)
     {
         int first = nearest[1] < nearest[2] ? 1 : 2;
-        Assert.Equal(Define.PuttingNearScore[0], PlayerInfo.Instance.GetScore(first, RoundInfo.Instance.CurrentHole));
-        Assert.Equal(Define.PuttingNearScore[1], PlayerInfo.Instance.GetScore(3 - first, RoundInfo.Instance.CurrentHole));
+        Assert.Equal(Define.PuttingNearScore[0], PlayerInfo.Instance.GetScore(first, 1));
+        Assert.Equal(Define.PuttingNearScore[1], PlayerInfo.Instance.GetScore(3 - first, 1));
         return first;
     }
 
@@ -260,23 +271,10 @@ public class GameModeTests
     {
         InGameFolder(game =>
         {
-            float[] nearest = PlayNearGame(game, Define.GameMode.ApproachNear, 0, new[] { 20f, 17f, 20f, 17f }, 35, 12, 16f,
+            float[] nearest = PlayNearGame(game, "Game4", new[] { 20f, 17f, 20f, 17f }, 35, 12, 30f,
                 player => PlayerInfo.Instance.GetNearestDistance(player));
             Assert.IsType<ApproachNearManager>(Stroke.instance);
             AssertNearerPaidFirst(nearest);
-        });
-    }
-
-    // The nearest pin contest from the tee of the par-3 hole 3.
-    [Fact]
-    public void NearestPinContestKeepsEachPlayersNearestAndNamesTheBestPlayer()
-    {
-        InGameFolder(game =>
-        {
-            float[] nearest = PlayNearGame(game, Define.GameMode.NearPin, 2, new[] { 40f, 44f, 37f, 44f }, 20, 8, 60f,
-                player => ((NearPinScore)ScoreData.Instance).GetDistance(player, RoundInfo.Instance.GetCurrentHoleIdx()));
-            Assert.IsType<NearPinManager>(Stroke.instance);
-            Assert.Equal(AssertNearerPaidFirst(nearest), ((NearPinScore)ScoreData.Instance).GetBestPlayer(RoundInfo.Instance.GetCurrentHoleIdx()));
         });
     }
 

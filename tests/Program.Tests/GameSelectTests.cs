@@ -212,7 +212,7 @@ public class GameSelectTests
 
     // A game (the mode's only one, or the named one of its game page) of Wingedfoot for two guests, started from the game
     // select, up to the first tee-up and the in-game screens.
-    private static Stroke StartGame(GameHost game, int mode, string gameItem = null, System.Action setUp = null, string course = "Winged Foot")
+    internal static Stroke StartGame(GameHost game, int mode, string gameItem = null, System.Action setUp = null, string course = "Winged Foot")
     {
         game.Start();
         Assert.True(StandIn.RunUntil(() => SceneManager.GetActiveScene().name == "1.ChooseMode", 900));
@@ -486,6 +486,9 @@ public class GameSelectTests
             // Its close button.
             card.CloseUI();
             Assert.False(card.IsShow());
+            // The hole's last shot: the nearer is the hole's best player, paid first place.
+            GameModeTests.PlayShot(round, 35, 25, 5);
+            Assert.Equal(GameModeTests.AssertNearerPaidFirst(new[] { 0, score.GetDistance(1, 0), score.GetDistance(2, 0) }), score.GetBestPlayer(0));
         });
     }
 
