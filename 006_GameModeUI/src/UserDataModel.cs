@@ -292,9 +292,7 @@ public class UserDataModel : MonoBehaviour
     public void Event_ShotData(object[] args)
     {
         long duc = (long)args[0];
-        // The kiosk's shot record, kept where the kiosk's network part (VCHttp) runs.
-        if (null != VCHttp.i)
-            SensorShotData(duc, (float)args[1], (float)args[2], (float)args[3], (int)args[4], (int)args[5]);
+        SensorShotData(duc, (float)args[1], (float)args[2], (float)args[3], (int)args[4], (int)args[5]);
     }
 
     /// <summary>
