@@ -142,8 +142,17 @@ namespace Player
             // The first page holds the course the game ships (CCInfo/Wingedfoot); a button is named after its course.
             var wingedfoot = Button(multi.listCourseList[0].gameObject, "Wingedfoot", multi, "btnCC", true, "textCC");
             multi.listCourseList[0].listBtnCCInfo.Add(new UiModeSelectCourseList.btnCCInfo { uiButtonSprite = wingedfoot.gameObject.AddComponent<UITexture>() });
+            Button(multi.gameObject, "btnOK", multi, "btnOK", false);
+            PlayerSetting(Part(multi.gameObject, "PlayerSetting"));
 
             InGame(Part(root, "InGame"));
+            // The in-game bar that the shot screen (UiShotInfo) and a round's strokes reach: its menus of the range and the game.
+            var bar = Part(root, "NewUIInGame");
+            bar.SetActive(false);
+            var newInGame = bar.AddComponent<NewUIInGame>();
+            newInGame.listRoot.Add(Part(bar, "RootDR"));
+            newInGame.listRoot.Add(Part(bar, "RootRange"));
+            bar.SetActive(true);
             Part<UiClubSelectDR>(root, "ClubSelectDR");
 
             var option = Part<UiOptionDR>(root, "OptionDR");
@@ -188,6 +197,23 @@ namespace Player
             { typeof(UiLoding), typeof(UiNotice), typeof(UiNoticePowerOff), typeof(UiGoHomePopup),
             })
                 Part(root, screen.Name.Substring(2)).AddComponent(screen);
+        }
+
+        // The course's player slots (six), each with its tee position and mulligan lists; the slots are set before the panel wakes.
+        private static void PlayerSetting(GameObject go)
+        {
+            go.SetActive(false);
+            var panel = go.AddComponent<UI_PlayerSetting_VC>();
+            var items = new List<UI_PlayerSettingItem_VC>();
+            for (int slot = 1; slot <= 6; slot++)
+            {
+                var item = Part<UI_PlayerSettingItem_VC>(go, "Player" + slot);
+                Serialized(typeof(UI_PlayerSettingItem_VC), item, "teePosScr", Part<UI_CustomScroll_VC>(item.gameObject, "TeePos"));
+                Serialized(typeof(UI_PlayerSettingItem_VC), item, "mulliganScr", Part<UI_CustomScroll_VC>(item.gameObject, "Mulligan"));
+                items.Add(item);
+            }
+            Serialized(typeof(UI_PlayerSetting_VC), panel, "playerItemList", items);
+            go.SetActive(true);
         }
 
         // The course score card: par, score and putts, and the O and X marks of each of the 18 holes.

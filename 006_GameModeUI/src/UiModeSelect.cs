@@ -55,6 +55,9 @@ public class UiModeSelect : UiRoot
         set
         {
             _mode = value;
+            // The game's strokes read the mode from the new menu (NewUIModeSelect.I.mode), which writes it back here.
+            if (NewUIModeSelect.I.mode != (NewUIModeSelect.MODE)value)
+                NewUIModeSelect.I.mode = (NewUIModeSelect.MODE)value;
         }
     }
 

@@ -43,21 +43,29 @@ public class AutoTeeUpTests
         }
     }
 
+    // The tee type in the settings of the data folder at root (none: the settings only read again).
+    internal static void SetAutoTeeUp(string root, int autoTeeUp)
+    {
+        if (root != null)
+        {
+            string xml = root + "/XML/Setting.xml";
+            File.WriteAllText(xml, File.ReadAllText(xml).Replace("<AutoTeeUp>1</AutoTeeUp>", "<AutoTeeUp>" + autoTeeUp + "</AutoTeeUp>"));
+        }
+        typeof(SettingInfo).GetField("instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+    }
+
     private static void WithSetting(int autoTeeUp, Action<string> test)
     {
         GameFiles.Use(root =>
         {
-            string xml = root + "/XML/Setting.xml";
-            File.WriteAllText(xml, File.ReadAllText(xml).Replace("<AutoTeeUp>1</AutoTeeUp>", "<AutoTeeUp>" + autoTeeUp + "</AutoTeeUp>"));
-            var instance = typeof(SettingInfo).GetField("instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
-            instance.SetValue(null, null);
+            SetAutoTeeUp(root, autoTeeUp);
             try
             {
                 test(root);
             }
             finally
             {
-                instance.SetValue(null, null);
+                SetAutoTeeUp(null, 0);
             }
         });
     }

@@ -255,7 +255,7 @@ public class KioskTests
     }
 
     [Fact]
-    public void AVerifiedTerminalReportsAShotAndTheErrorReportCarriesItsCode()
+    public void AVerifiedTerminalReportsAShotAndACourseEndAndTheErrorReportCarriesItsCode()
     {
         Kiosk(game =>
         {
@@ -285,6 +285,70 @@ public class KioskTests
             Assert.Equal("N001", (string)Api(game).ErrorReports[0]["errorCode"]);
             Assert.Equal("sensor socket closed", (string)Api(game).ErrorReports[0]["errorMessage"]);
             Assert.Equal(AdapterId(), (string)Api(game).ErrorReports[0]["deviceId"]);
+        }, withAssets: true);
+
+        // A one-hole course round from the kiosk's menu, with the type-2 tee device: its K command moves the aim, and the
+        // round's end data reaches the server.
+        Kiosk(game =>
+        {
+            AutoTeeUpTests.SetAutoTeeUp(Application.dataPath + "/..", 2);
+            try
+            {
+                using (var tee = new AutoTeeUpTests.ListedDevice("kiosk_tee2"))
+                {
+                    // The device answers each start (sent on every booking poll) with its tee height, within the driver's 0.3 s.
+                    bool playing = true;
+                    var device = new System.Threading.Thread(() =>
+                    {
+                        string sent = "";
+                        while (playing)
+                        {
+                            sent += tee.Pair.Device.ReadExisting();
+                            if (sent.Contains("\u0002zn\u0003"))
+                            {
+                                sent = "";
+                                tee.Pair.Device.Write("\u0002M035\u0003");
+                            }
+                            System.Threading.Thread.Sleep(5);
+                        }
+                    });
+                    device.Start();
+                    StartRegistered(game, "member7");
+                    Assert.True(StandIn.RunUntil(() =>
+                    {
+                        if (Time.frameCount % 120 == 119 && AutoTeeUpCT.i != null) AutoTeeUpWrapper.i.SetTime(1);
+                        return game.Logged("AutoTeeUpCT SerialPort Connect : " + tee.Node);
+                    }, 3000));
+                    Assert.True(StandIn.RunUntil(() => UiModeSelect.i.gameObject.activeSelf, 60));
+                    UICamera.Click(UiModeSelect.i.transform.Find("4_btnCourse").gameObject);
+                    Assert.True(StandIn.RunUntil(() => UiModeSelectCourseMultiPlay.i.gameObject.activeSelf, 60));
+                    UICamera.Click(UiModeSelectCourseMultiPlay.i.listBtnHoleCount[0].gameObject);
+                    UICamera.Click(UiModeSelectCourseMultiPlay.i.transform.Find("btnOK").gameObject);
+                    Assert.True(StandIn.RunUntil(() => Stroke.instance != null && Stroke.instance._CurrentState == "READYTOSHOT", 1500));
+                    Assert.Equal(new[] { 1 }, RoundInfo.Instance.HoleInfo);
+
+                    // The touch screen's overlay open, the device's K 3 moves the aim to the left.
+                    UiRoot.ShowUI(UiRoot.UI.InGame, true);
+                    tee.Reply("\u0002K3\u0003");
+                    Assert.True(StandIn.RunUntil(() => game.Logged("SAM MoveIP L vTargetPos"), 120));
+
+                    Stroke round = Stroke.instance;
+                    while (round._CurrentState != "ENDING")
+                        GameModeTests.PlayShot(round, 8, 10);
+                    Assert.True(StandIn.RunUntil(() => Api(game).CourseData.Count == 1, 300));
+                    JObject data = Api(game).CourseData[0];
+                    Assert.Equal("member7", (string)data["userId"]);
+                    Assert.Equal(1L, (long)data["holeCount"]);
+                    Assert.Equal(CCInfo.Instance.holeData[1].Par, (int)data["par"][0]);
+                    Assert.Equal(CCInfo.Instance.holeData[1].Par * 2 - 1, (int)data["shotCount"][0]);
+                    playing = false;
+                    device.Join();
+                }
+            }
+            finally
+            {
+                AutoTeeUpTests.SetAutoTeeUp(null, 0);
+            }
         }, withAssets: true);
     }
 
