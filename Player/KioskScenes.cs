@@ -68,6 +68,19 @@ namespace Player
             // The game's assets, from the cache the asset loader (0.AssetLoader) filled on an earlier start.
             StandIn.TryGetPrefab("Assets/Prefabs/AssetBundleInfo.prefab", out GameObject assets);
             UnityEngine.Object.Instantiate(assets);
+            // The kiosk's GUI manager with the kiosk score board, awake before the projector screen's shot labels, which reach it in theirs.
+            var gui = new GameObject("GUIManager");
+            gui.SetActive(false);
+            var scoreCard = Part<UI_Game_ScoreCard18_View_VC>(gui, "ScoreCard18");
+            scoreCard.kiosk_ui = true;
+            var holes = new List<UILabel>();
+            for (int hole = 1; hole <= 18; hole++)
+                holes.Add(Part<UILabel>(scoreCard.gameObject, "Hole" + hole));
+            Serialized(typeof(UI_Game_ScoreCard), scoreCard, "holeCountLabel", holes);
+            gui.AddComponent<GUIManager>();
+            gui.AddComponent<GUIManagerKiosk>();
+            gui.SetActive(true);
+
             StandIn.TryGetPrefab("Assets/Prefabs/ProjectUI.prefab", out GameObject projectUi);
             // The projector's intro: the logo and the touch-screen text, which the adverts move up.
             GameObject projectIntro = ((GameObject)UnityEngine.Object.Instantiate(projectUi)).GetComponent<ProjectUI>().goIntro;
@@ -83,19 +96,6 @@ namespace Player
             managers.AddComponent<VCAdvertiaement>();
             new GameObject("LogText").AddComponent<LogText>();
             new GameObject("ScreenLog").AddComponent<ScreenLog>();
-
-            // The kiosk's GUI manager with the kiosk score board.
-            var gui = new GameObject("GUIManager");
-            gui.SetActive(false);
-            var scoreCard = Part<UI_Game_ScoreCard18_View_VC>(gui, "ScoreCard18");
-            scoreCard.kiosk_ui = true;
-            var holes = new List<UILabel>();
-            for (int hole = 1; hole <= 18; hole++)
-                holes.Add(Part<UILabel>(scoreCard.gameObject, "Hole" + hole));
-            Serialized(typeof(UI_Game_ScoreCard), scoreCard, "holeCountLabel", holes);
-            gui.AddComponent<GUIManager>();
-            gui.AddComponent<GUIManagerKiosk>();
-            gui.SetActive(true);
 
             var root = new GameObject("UI Root");
             // The sensor network warning: one text per problem (socket, sensor IP, speed, socket while filming).

@@ -314,6 +314,8 @@ public class KioskTests
                     });
                     device.Start();
                     StartRegistered(game, "member7");
+                    // The scene woke whole: the projector's shot labels found the GUI manager, the shot screen its in-game bar.
+                    Assert.DoesNotContain(StandIn.LogLines, l => l.StartsWith("[Exception]") && l.Contains(".Awake ()"));
                     Assert.True(StandIn.RunUntil(() =>
                     {
                         if (Time.frameCount % 120 == 119 && AutoTeeUpCT.i != null) AutoTeeUpWrapper.i.SetTime(1);
