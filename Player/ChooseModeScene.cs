@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.SceneManagement;
+using static Player.Scenes;
 
 namespace Player
 {
@@ -146,11 +147,6 @@ namespace Player
         }
 
         // A field the scene sets that the script keeps private ([SerializeField]).
-        private static void Set(object target, string field, object value)
-        {
-            target.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(target, value);
-        }
-
         // The in-game bar and the screens it opens.
         private static void InGameScreens(Transform root)
         {

@@ -1,5 +1,6 @@
 using System.Reflection;
 using UnityEngine;
+using static Player.Scenes;
 
 namespace Player
 {
@@ -45,23 +46,23 @@ namespace Player
         internal static void Screens(Transform gui)
         {
             foreach (var type in new[] { typeof(UI_Minimap), typeof(UI_Minimap_ShortGame) })
-                Rows<UISprite>(Screen(gui, type), typeof(UI_Minimap), "playerPointList");
-            Rows<UI_ShortGame_PlayerInfo_Item>(Screen(gui, typeof(UI_ShortGame_PlayerInfo)), typeof(UI_ShortGame_PlayerInfo), "playerUI");
-            Rows<UIWidget>(Screen(gui, typeof(UI_ShortGame_Start)), typeof(UI_ShortGame_Start), "playerColorWidget");
+                Rows<UISprite>(Screen(gui, type), "playerPointList");
+            Rows<UI_ShortGame_PlayerInfo_Item>(Screen(gui, typeof(UI_ShortGame_PlayerInfo)), "playerUI");
+            Rows<UIWidget>(Screen(gui, typeof(UI_ShortGame_Start)), "playerColorWidget");
             // The remaining distance grows as the ball nears the cup along a straight curve.
-            Set(Screen(gui, typeof(UI_ShortGame_Remain_Distance)), typeof(UI_ShortGame_Remain_Distance), "rateCurve",
+            Set(Screen(gui, typeof(UI_ShortGame_Remain_Distance)), "rateCurve",
                 new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 1f)));
             foreach (var type in new[] { typeof(UI_HoleDistanceHeight), typeof(UI_ShortGame_Fly_Distance),
                 typeof(UI_Stroke_Result_Score), typeof(UI_Shot_Result), typeof(UI_ShortGame_Menu) })
                 Screen(gui, type);
-            Rows<Item_PlayerInfo>(Screen(gui, typeof(UI_NearPin_PlayerInfo)), typeof(PlayerInfoUI), "playerUI", 6, typeof(Item_PlayerInfo_NearPin));
-            Rows<UIWidget>(Screen(gui, typeof(UI_NearPin_Start)), typeof(UI_NearPin_Start), "playerColorWidget");
+            Rows<Item_PlayerInfo>(Screen(gui, typeof(UI_NearPin_PlayerInfo)), "playerUI", 6, typeof(Item_PlayerInfo_NearPin));
+            Rows<UIWidget>(Screen(gui, typeof(UI_NearPin_Start)), "playerColorWidget");
             Component nearPinCard = Screen(gui, typeof(UI_ScoreCard_NearPin));
-            Rows<UILabel>(nearPinCard, typeof(UI_ScoreCard_NearPin), "holeList", 18);
-            var cards = Rows<ScoreCardItem>(nearPinCard, typeof(UI_ScoreCard_NearPin), "itemList", 6, typeof(Item_ScoreCard_NearPin));
+            Rows<UILabel>(nearPinCard, "holeList", 18);
+            var cards = Rows<ScoreCardItem>(nearPinCard, "itemList", 6, typeof(Item_ScoreCard_NearPin));
             for (int n = 0; n < cards.Count; n++)
             {
-                Set(cards[n], typeof(Item_ScoreCard_NearPin), "playerIdx", n + 1);
+                Set(cards[n], "playerIdx", n + 1);
                 // Each hole's distance and best mark.
                 System.Type hole = typeof(Item_ScoreCard_NearPin).GetNestedType("Hole", BindingFlags.NonPublic);
                 var holes = (System.Collections.IList)System.Activator.CreateInstance(typeof(System.Collections.Generic.List<>).MakeGenericType(hole));
@@ -72,13 +73,13 @@ namespace Player
                     hole.GetField("bestIcon").SetValue(entry, Child(cards[n], "best" + h, Vector3.zero).gameObject);
                     holes.Add(entry);
                 }
-                Set(cards[n], typeof(Item_ScoreCard_NearPin), "holeList", holes);
+                Set(cards[n], "holeList", holes);
             }
             Component card = Screen(gui, typeof(UI_Game_ScoreCard18_View_VC));
-            Rows<UILabel>(card, typeof(UI_Game_ScoreCard), "holeCountLabel", 18);
-            Rows<UILabel>(card, typeof(UI_Game_ScoreCard), "parCountLabel", 18);
-            foreach (var player in Rows<UI_ScorePlayer_Item>(card, typeof(UI_Game_ScoreCard), "playerList"))
-                Rows<UI_ScoreHole_Item>(player, typeof(UI_ScorePlayer_Item), "holeList", 18);
+            Rows<UILabel>(card, "holeCountLabel", 18);
+            Rows<UILabel>(card, "parCountLabel", 18);
+            foreach (var player in Rows<UI_ScorePlayer_Item>(card, "playerList"))
+                Rows<UI_ScoreHole_Item>(player, "holeList", 18);
         }
 
         private static Component Screen(Transform gui, System.Type type)
@@ -89,20 +90,16 @@ namespace Player
             return screen.AddComponent(type);
         }
 
-        private static System.Collections.Generic.List<T> Rows<T>(Component screen, System.Type declaring, string field, int count = 6, System.Type row = null) where T : Component
+        private static System.Collections.Generic.List<T> Rows<T>(Component screen, string field, int count = 6, System.Type row = null) where T : Component
         {
             var rows = new System.Collections.Generic.List<T>();
             for (int n = 1; n <= count; n++)
                 rows.Add((T)Child(screen, field + n, Vector3.zero).gameObject.AddComponent(row ?? typeof(T)));
-            Set(screen, declaring, field, rows);
+            Set(screen, field, rows);
             return rows;
         }
 
         // A serialized field the scene gives its value.
-        private static void Set(Component screen, System.Type declaring, string field, object value)
-        {
-            declaring.GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(screen, value);
-        }
 
         // A course of 18 holes side by side, each played up the z axis from its tees (x = (n - 1) * 120) to its cup:
         // rough all over, a 40 m fairway, a green of radius 15 m round the cup and the tee ground, on ground rising

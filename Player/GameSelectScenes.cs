@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
+using static Player.Scenes;
 
 namespace Player
 {
@@ -304,21 +305,6 @@ namespace Player
             var button = Child<UIButton>(parent, name);
             button.onClick.Add(new EventDelegate(target, method));
             return button.gameObject;
-        }
-
-        // A serialized field as the scene file sets it (most are private).
-        private static void Set(object target, string field, object value)
-        {
-            for (Type t = target.GetType(); t != null; t = t.BaseType)
-            {
-                FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-                if (f != null)
-                {
-                    f.SetValue(target, value);
-                    return;
-                }
-            }
-            throw new MissingFieldException(target.GetType().Name, field);
         }
     }
 }

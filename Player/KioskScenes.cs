@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using static Player.Scenes;
 
 namespace Player
 {
@@ -50,10 +51,6 @@ namespace Player
         }
 
         // A private serialized field, set as the scene file sets it.
-        private static void Serialized(Type type, object target, string field, object value)
-        {
-            type.GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(target, value);
-        }
 
         private static string[] Names(int from, int to, int step)
         {
@@ -76,7 +73,7 @@ namespace Player
             var holes = new List<UILabel>();
             for (int hole = 1; hole <= 18; hole++)
                 holes.Add(Part<UILabel>(scoreCard.gameObject, "Hole" + hole));
-            Serialized(typeof(UI_Game_ScoreCard), scoreCard, "holeCountLabel", holes);
+            Set(scoreCard, "holeCountLabel", holes);
             gui.AddComponent<GUIManager>();
             gui.AddComponent<GUIManagerKiosk>();
             gui.SetActive(true);
@@ -208,11 +205,11 @@ namespace Player
             for (int slot = 1; slot <= 6; slot++)
             {
                 var item = Part<UI_PlayerSettingItem_VC>(go, "Player" + slot);
-                Serialized(typeof(UI_PlayerSettingItem_VC), item, "teePosScr", Part<UI_CustomScroll_VC>(item.gameObject, "TeePos"));
-                Serialized(typeof(UI_PlayerSettingItem_VC), item, "mulliganScr", Part<UI_CustomScroll_VC>(item.gameObject, "Mulligan"));
+                Set(item, "teePosScr", Part<UI_CustomScroll_VC>(item.gameObject, "TeePos"));
+                Set(item, "mulliganScr", Part<UI_CustomScroll_VC>(item.gameObject, "Mulligan"));
                 items.Add(item);
             }
-            Serialized(typeof(UI_PlayerSetting_VC), panel, "playerItemList", items);
+            Set(panel, "playerItemList", items);
             go.SetActive(true);
         }
 

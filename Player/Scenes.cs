@@ -34,6 +34,21 @@ namespace Player
             KioskScenes.Register();
         }
 
+        // A serialized field as the scene file sets it (most are private).
+        internal static void Set(object target, string field, object value)
+        {
+            for (System.Type t = target.GetType(); t != null; t = t.BaseType)
+            {
+                System.Reflection.FieldInfo f = t.GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly);
+                if (f != null)
+                {
+                    f.SetValue(target, value);
+                    return;
+                }
+            }
+            throw new System.MissingFieldException(target.GetType().Name, field);
+        }
+
         private static SceneAssetRef SceneRef(string name)
         {
             return new SceneAssetRef(Bundled + "Scenes/" + name + ".unity");
