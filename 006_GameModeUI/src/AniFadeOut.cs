@@ -86,7 +86,7 @@ public class AniFadeOut : MonoBehaviour
 			return;
 		}
 		isFadeOut = false;
-		if (endAction == ActionAfterFadeOut.DESTROY_THIS_COMPONENT)
+		if (endAction == ActionAfterFadeOut.REMOVE_COMPONENT)
 		{
 			Object.Destroy(GetComponent<AniFadeOut>());
 		}

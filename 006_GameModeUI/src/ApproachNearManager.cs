@@ -23,7 +23,7 @@ public class ApproachNearManager : Stroke
     {
         for (int i = 1; i <= RoundInfo.Instance.TheNumberOfPlayer; i++)
         {
-            PlayerInfo.Instance.SetState(i, Define.PlayerState.READY_TO_SHOT);
+            PlayerInfo.Instance.SetState(i, Define.PlayerState.TeeShot);
         }
     }
     protected override void SetLastBallPosition(Vector3 ballPos)
@@ -60,11 +60,11 @@ public class ApproachNearManager : Stroke
         // An approach turn ends after two shots, whatever the lie.
         if (shotCount >= 2)
         {
-            PlayerInfo.Instance.SetState(RoundInfo.Instance.NowPlayer, Define.PlayerState.INHOLE);
+            PlayerInfo.Instance.SetState(RoundInfo.Instance.NowPlayer, Define.PlayerState.HoleEnd);
         }
         else
         {
-            PlayerInfo.Instance.SetState(RoundInfo.Instance.NowPlayer, Define.PlayerState.READY_TO_SHOT);
+            PlayerInfo.Instance.SetState(RoundInfo.Instance.NowPlayer, Define.PlayerState.TeeShot);
         }
     }
 
@@ -207,7 +207,7 @@ public class ApproachNearManager : Stroke
         int keyoutPlayerCount = 0;
         for (int i = 1; i <= RoundInfo.Instance.TheNumberOfPlayer; i++)
         {
-            if (PlayerInfo.Instance.GetState(i) == Define.PlayerState.INHOLE)
+            if (PlayerInfo.Instance.GetState(i) == Define.PlayerState.HoleEnd)
                 keyoutPlayerCount++;
         }
 
@@ -223,13 +223,13 @@ public class ApproachNearManager : Stroke
             // 자기 자신과 비교할 수는 없다.
             if (decidePlayer != compareTargetPlayer)
             {
-                if (PlayerInfo.Instance.GetState(decidePlayer) == Define.PlayerState.INHOLE)
+                if (PlayerInfo.Instance.GetState(decidePlayer) == Define.PlayerState.HoleEnd)
                 {
                     decidePlayer = compareTargetPlayer;
                     continue;
                 }
 
-                if (PlayerInfo.Instance.GetState(compareTargetPlayer) == Define.PlayerState.INHOLE)
+                if (PlayerInfo.Instance.GetState(compareTargetPlayer) == Define.PlayerState.HoleEnd)
                 {
                     continue;
                 }

@@ -17,7 +17,7 @@ public class ApproachStrokeManager : Stroke
     {
         for (int playerIdx = 1; playerIdx <= RoundInfo.Instance.TheNumberOfPlayer; playerIdx++)
         {
-            PlayerInfo.Instance.SetState(playerIdx, PlayerState.Shot);
+            PlayerInfo.Instance.SetState(playerIdx, PlayerState.TeeShot);
         }
     }
 
@@ -30,13 +30,13 @@ public class ApproachStrokeManager : Stroke
         GroundAttributes groundAttribute = Ball.Instance.GetFieldType(ballPos);
         switch(groundAttribute)
         {
-            case GroundAttributes.SandBunker:
+            case GroundAttributes.bunker:
             case GroundAttributes.Hazard:
             case GroundAttributes.BackGround:
-            case GroundAttributes.OB:
+            case GroundAttributes.outofbound:
             case GroundAttributes.WaterHazard_Front:
             case GroundAttributes.WaterHazard_Side:
-            case GroundAttributes.WaterHazard:
+            case GroundAttributes.waterhazard:
                 ballPos = FindValidDropPos(groundAttribute, ballPos);
                 break;
             default:
@@ -69,11 +69,11 @@ public class ApproachStrokeManager : Stroke
         {
             if(isConceded && !Ball.Instance.IsHoleIn())
                 shotCount ++;
-            PlayerInfo.Instance.SetState(RoundInfo.Instance.NowPlayer, PlayerState.End);
+            PlayerInfo.Instance.SetState(RoundInfo.Instance.NowPlayer, PlayerState.HoleEnd);
         }
         else
         {
-            PlayerInfo.Instance.SetState(RoundInfo.Instance.NowPlayer, PlayerState.Shot);
+            PlayerInfo.Instance.SetState(RoundInfo.Instance.NowPlayer, PlayerState.TeeShot);
         }
     }
 
@@ -84,7 +84,7 @@ public class ApproachStrokeManager : Stroke
             PlayerState state = PlayerInfo.Instance.GetState(RoundInfo.Instance.NowPlayer);
             int shotCount = PlayerInfo.Instance.GetTheNumberOfShot(RoundInfo.Instance.NowPlayer);
 
-            if(state == PlayerState.End)
+            if(state == PlayerState.HoleEnd)
             {
                 GUIManager.Instance.GetUI<UI_Stroke_Result_Score>().SetScore(shotCount);
                 GUIManager.Instance.ShowUI<UI_Stroke_Result_Score>();

@@ -62,8 +62,8 @@ public class AutoTeeUpCT  : MonoBehaviour
     {
         // Remove-then-register (and unregister-then-register below) keeps the handler from being
         // added twice if Start runs again.
-        EventManager.Remove(EventEnum.Event_GoodShot, Event_GoodShot);
-        EventManager.Register(EventEnum.Event_GoodShot, Event_GoodShot, false);
+        EventManager.Remove(EventEnum.GoodShot, Event_GoodShot);
+        EventManager.Register(EventEnum.GoodShot, Event_GoodShot, false);
 
         UnregisterRecvMsgCallBack(CMD_M, OnCommandM);
         RegisterRecvMsgCallBack(CMD_M, OnCommandM);
@@ -106,7 +106,7 @@ public class AutoTeeUpCT  : MonoBehaviour
     }
     void OnDestroy()
     {
-        EventManager.Remove(EventEnum.Event_GoodShot, Event_GoodShot);
+        EventManager.Remove(EventEnum.GoodShot, Event_GoodShot);
 
         CancelInvoke("ProceeRecvCommand");
         // Removes the handler before Clear. Clear alone would also drop it.
@@ -441,7 +441,7 @@ public class AutoTeeUpCT  : MonoBehaviour
         // gives 35.
         GetByteTopNumberInt(bytes, 2, LEVEL_LEN, ref mValue);
         Debug.LogWarning(string.Format("### OnCommandM tee height {0}", mValue));
-        EventManager.Notify(EventEnum.Event_TeeHeightInit, mValue);
+        EventManager.Notify(EventEnum.AutoTeeUp_TeeHeight, mValue);
     }
 
 

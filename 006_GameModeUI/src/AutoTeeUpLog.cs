@@ -99,7 +99,7 @@ public class AutoTeeUpLog : MonoBehaviour
         Log(s);
         Debug.LogWarning("OnCommandM");
         // The parsed tee height is broadcast to any EVENT_SETTING_TEE_HEIGHT_LEVEL listeners.
-        EventManager.Notify(EventEnum.EVENT_SETTING_TEE_HEIGHT_LEVEL, new object[] { level });
+        EventManager.Notify(EventEnum.AutoTeeUp_TeeHeight, new object[] { level });
     }
 
     void OnCommandRun(byte[] bytes, int len)

@@ -55,14 +55,14 @@ public class BallLineManager : MonoBehaviour
     void Start()
     {
         // Removing before registering keeps a second Start from adding duplicate handlers.
-        EventManager.Remove(EventEnum.OnBeginLoadingScene, Event_BeginLoadingScene);
-        EventManager.Register(EventEnum.OnBeginLoadingScene, Event_BeginLoadingScene);
+        EventManager.Remove(EventEnum.BeginLoadingScene, Event_BeginLoadingScene);
+        EventManager.Register(EventEnum.BeginLoadingScene, Event_BeginLoadingScene);
 
         EventManager.Remove(EventEnum.MakeBallLine_DR, Event_MakeBallLine_DR);
         EventManager.Register(EventEnum.MakeBallLine_DR, Event_MakeBallLine_DR);
 
-        EventManager.Remove(EventEnum.KnockBall, Event_GoodShot);
-        EventManager.Register(EventEnum.KnockBall, Event_GoodShot);
+        EventManager.Remove(EventEnum.GoodShot, Event_GoodShot);
+        EventManager.Register(EventEnum.GoodShot, Event_GoodShot);
     }
 
     public void ClearAll()

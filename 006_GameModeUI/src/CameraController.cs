@@ -136,12 +136,12 @@ public class CameraController : MonoBehaviour
         {
             switch (attribute)
             {
-                case Define.GroundAttributes.Bunker:
+                case Define.GroundAttributes.bunker:
                     cameraLookAtHeight = CameraLookAtEdit + 0.7f;
                     cameraBallToCameraDistance = CameraBallToCameraLengthEdit + 1f;
                     cameraPosHeight = CameraHeightEdit + 1f;
                     return;
-                case Define.GroundAttributes.Green:
+                case Define.GroundAttributes.green:
                 case Define.GroundAttributes.PuttingGreen:
                     cameraLookAtHeight = GreenCameraLookAtEdit;
                     cameraBallToCameraDistance = GreenCameraBallToCameraLengthEdit;
@@ -183,7 +183,7 @@ public class CameraController : MonoBehaviour
         }
         else
         {
-            if (attribute == Define.GroundAttributes.Bunker)
+            if (attribute == Define.GroundAttributes.bunker)
             {
                 cameraLookAtHeight = CameraLookAtEdit + 0.7f;
                 cameraBallToCameraDistance = CameraBallToCameraLengthEdit + 1f;

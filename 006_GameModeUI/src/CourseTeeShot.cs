@@ -33,8 +33,8 @@ public class CourseTeeShot : Stroke
         base.Awake();
         // Removing before registering keeps one Event_CreateBall subscription even if Awake runs
         // twice.
-        EventManager.Remove(EventEnum.CreateBallFinished, Event_CreateBall);
-        EventManager.Register(EventEnum.CreateBallFinished, Event_CreateBall);
+        EventManager.Remove(EventEnum.CreateBall, Event_CreateBall);
+        EventManager.Register(EventEnum.CreateBall, Event_CreateBall);
     }
 
     protected override void Start()
@@ -45,7 +45,7 @@ public class CourseTeeShot : Stroke
     protected override void OnDestroy()
     {
         base.OnDestroy();
-        EventManager.Remove(EventEnum.CreateBallFinished, Event_CreateBall);
+        EventManager.Remove(EventEnum.CreateBall, Event_CreateBall);
         RemoveCallback();
     }
 
@@ -135,11 +135,11 @@ public class CourseTeeShot : Stroke
     {
         for (int i = 1; i <= RoundInfo.Instance.TheNumberOfPlayer; i++)
         {
-            PlayerInfo.Instance.SetState(i, PlayerState.READY);
-            PlayerInfo.Instance.SetClubType(i, ClubTypeZentetix.W1);
+            PlayerInfo.Instance.SetState(i, PlayerState.TeeShot);
+            PlayerInfo.Instance.SetClubType(i, ClubTypeZentetix.Driver);
         }
 
-        HWSensor.Instance.SetClubType(ClubTypeZentetix.W1);
+        HWSensor.Instance.SetClubType(ClubTypeZentetix.Driver);
     }
 
     /// <summary>
@@ -169,7 +169,7 @@ public class CourseTeeShot : Stroke
         // Player indices run from 1 to TheNumberOfPlayer inclusive.
         for (int i = 1; i <= RoundInfo.Instance.TheNumberOfPlayer; i++)
         {
-            PlayerInfo.Instance.SetState(i, PlayerState.ALLDONE);
+            PlayerInfo.Instance.SetState(i, PlayerState.HoleEnd);
         }
         Ball.SetEnableShot(false);
 
@@ -332,10 +332,10 @@ public class CourseTeeShot : Stroke
     /// </summary>
     protected override void CheckHoleEnd(ref int shotCount, GroundAttributes attribute)
     {
-        PlayerInfo.Instance.SetState(RoundInfo.Instance.NowPlayer, PlayerState.READY);
+        PlayerInfo.Instance.SetState(RoundInfo.Instance.NowPlayer, PlayerState.TeeShot);
     }
 
-    protected override void ShowShotResultUI(bool bShow, GroundAttributes attribute = GroundAttributes.GREEN)
+    protected override void ShowShotResultUI(bool bShow, GroundAttributes attribute = GroundAttributes.green)
     {
 
     }
@@ -438,7 +438,7 @@ public class CourseTeeShot : Stroke
         // 5.6.3 퍼팅 도입으로 인해 퍼팅 속도값을 변경된 값으로 설정 (여기서 설정하는 이유는 볼오브젝트 높이가 여기서 결정되기 때문)
         Ball.Instance.SetPuttingSpeedValue(PlayerInfo.GetPuttingSpeed(RoundInfo.NowPlayer));
         Vector3 ballPos = GetShotBallPosition(RoundInfo.NowPlayer);
-        if (PlayerInfo.GetState(RoundInfo.NowPlayer) == PlayerState.READY)
+        if (PlayerInfo.GetState(RoundInfo.NowPlayer) == PlayerState.TeeShot)
         {
             Vector3 groundPos = ballPos;
             // 그라운드에 붙어있는 매시의 높이로 티 위치를 변경한다.

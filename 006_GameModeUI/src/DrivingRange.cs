@@ -31,8 +31,8 @@ public class DrivingRange : Stroke
     protected override void Awake()
     {
         base.Awake();
-        EventManager.Remove(EventEnum.CreateBallFinished, Event_CreateBall);
-        EventManager.Register(EventEnum.CreateBallFinished, Event_CreateBall);
+        EventManager.Remove(EventEnum.CreateBall, Event_CreateBall);
+        EventManager.Register(EventEnum.CreateBall, Event_CreateBall);
     }
 
     protected override void Start()
@@ -47,7 +47,7 @@ public class DrivingRange : Stroke
         {
             for (int i = 0; i < commandLineArgs.Length; i++)
             {
-                EventManager.Notify(EventEnum.ReceivePadtaData, i + 2, commandLineArgs[i]);
+                EventManager.Notify(EventEnum.ScreenLog, i + 2, commandLineArgs[i]);
             }
         }
     }
@@ -57,7 +57,7 @@ public class DrivingRange : Stroke
         base.OnDestroy();
         // The event subscription is removed when the object is destroyed, so a destroyed instance
         // gets no more ball-created events.
-        EventManager.Remove(EventEnum.CreateBallFinished, Event_CreateBall);
+        EventManager.Remove(EventEnum.CreateBall, Event_CreateBall);
         RemoveCallback();
     }
 
@@ -184,13 +184,13 @@ public class DrivingRange : Stroke
     {
         for (int i = 1; i <= RoundInfo.Instance.TheNumberOfPlayer; i++)
         {
-            PlayerInfo.Instance.SetState(i, PlayerState.READY);
+            PlayerInfo.Instance.SetState(i, PlayerState.TeeShot);
 
             // Players get the W1_pro club while the sensor is still set to W1.
-            PlayerInfo.Instance.SetClubType(i, ClubTypeZentetix.W1_pro);
+            PlayerInfo.Instance.SetClubType(i, ClubTypeZentetix.Driver);
         }
 
-        HWSensor.Instance.SetClubType(ClubTypeZentetix.W1);
+        HWSensor.Instance.SetClubType(ClubTypeZentetix.Driver);
     }
 
     protected override void ReadyToShotUpdateCustom()
@@ -211,7 +211,7 @@ public class DrivingRange : Stroke
         bTimeOverChecked = true;
         for (int i = 1; i <= RoundInfo.Instance.TheNumberOfPlayer; i++)
         {
-            PlayerInfo.Instance.SetState(i, PlayerState.ALLDONE);
+            PlayerInfo.Instance.SetState(i, PlayerState.HoleEnd);
         }
         Ball.SetEnableShot(false);
 
@@ -358,10 +358,10 @@ public class DrivingRange : Stroke
 
     protected override void CheckHoleEnd(ref int shotCount, GroundAttributes attribute)
     {
-        PlayerInfo.Instance.SetState(RoundInfo.Instance.NowPlayer, PlayerState.READY);
+        PlayerInfo.Instance.SetState(RoundInfo.Instance.NowPlayer, PlayerState.TeeShot);
     }
 
-    protected override void ShowShotResultUI(bool bShow, GroundAttributes attribute = GroundAttributes.GREEN)
+    protected override void ShowShotResultUI(bool bShow, GroundAttributes attribute = GroundAttributes.green)
     {
 
     }

@@ -29,8 +29,8 @@ public class DrivingRangeCourse : Stroke
 
         // Removing before registering keeps a single handler even if Awake runs again on a
         // reloaded scene.
-        BRAVATIA.Event.EventManager.Remove(BRAVATIA.Event.EventEnum.Event_CreateBall, Event_CreateBall);
-        BRAVATIA.Event.EventManager.Register(BRAVATIA.Event.EventEnum.Event_CreateBall, Event_CreateBall, false);
+        BRAVATIA.Event.EventManager.Remove(BRAVATIA.Event.EventEnum.CreateBall, Event_CreateBall);
+        BRAVATIA.Event.EventManager.Register(BRAVATIA.Event.EventEnum.CreateBall, Event_CreateBall, false);
     }
 
     // Use this for initialization
@@ -42,7 +42,7 @@ public class DrivingRangeCourse : Stroke
     protected override void OnDestroy()
     {
         base.OnDestroy();
-        BRAVATIA.Event.EventManager.Remove(BRAVATIA.Event.EventEnum.Event_CreateBall, Event_CreateBall);
+        BRAVATIA.Event.EventManager.Remove(BRAVATIA.Event.EventEnum.CreateBall, Event_CreateBall);
         RemoveCallback();
     }
 
@@ -130,13 +130,13 @@ public class DrivingRangeCourse : Stroke
     {
         for (int playerIdx = 1; playerIdx <= RoundInfo.Instance.TheNumberOfPlayer; playerIdx++)
         {
-            PlayerInfo.Instance.SetState(playerIdx, PlayerState.ReadyToShot);
-            PlayerInfo.Instance.SetClubType(playerIdx, ClubTypeZentetix.I_7Iron);
+            PlayerInfo.Instance.SetState(playerIdx, PlayerState.TeeShot);
+            PlayerInfo.Instance.SetClubType(playerIdx, ClubTypeZentetix.Iron7);
         }
 
-        HWSensor.Instance.SetClubType(ClubTypeZentetix.D_Driver);
+        HWSensor.Instance.SetClubType(ClubTypeZentetix.Driver);
 
-        UiClubSelectDR.i.ChangeClubOutSide(ClubTypeZentetix.D_Driver);
+        UiClubSelectDR.i.ChangeClubOutSide(ClubTypeZentetix.Driver);
     }
 
     protected override void ReadyToShotUpdateCustom()
@@ -160,7 +160,7 @@ public class DrivingRangeCourse : Stroke
         
         for (int playerIdx = 1; playerIdx <= RoundInfo.Instance.TheNumberOfPlayer; playerIdx++)
         {
-            PlayerInfo.Instance.SetState(playerIdx, PlayerState.End);
+            PlayerInfo.Instance.SetState(playerIdx, PlayerState.HoleEnd);
         }
         // Shots are disabled before the popup so no swing can start while it is open; its single
         // button exits the game.
@@ -301,10 +301,10 @@ public class DrivingRangeCourse : Stroke
     {
         // There is no hole end here: every finished shot puts the current player back to ready to
         // shot.
-        PlayerInfo.Instance.SetState(RoundInfo.Instance.NowPlayer, PlayerState.ReadyToShot);
+        PlayerInfo.Instance.SetState(RoundInfo.Instance.NowPlayer, PlayerState.TeeShot);
     }
 
-    protected override void ShowShotResultUI(bool bShow, GroundAttributes attribute = GroundAttributes.Fairway)
+    protected override void ShowShotResultUI(bool bShow, GroundAttributes attribute = GroundAttributes.fairway)
     {
     }
 
@@ -372,8 +372,8 @@ public class DrivingRangeCourse : Stroke
     /// <summary>
     /// Tee colours that can be cycled; nowTeeType starts on Gold.
     /// </summary>
-    int tee_index = (int)TeeType.White;
-    int[] tee_index_color = new int[] { (int)TeeType.White, (int)TeeType.Red,(int)TeeType.Blue,(int)TeeType.Black,(int)TeeType.Gold };
+    int tee_index = (int)TeeType.WHITE;
+    int[] tee_index_color = new int[] { (int)TeeType.WHITE, (int)TeeType.RED,(int)TeeType.BLUE,(int)TeeType.BLACK,(int)TeeType.Gold };
     /// <summary>
     /// Used as the light's X angle (pitch) despite the name, in degrees.
     /// </summary>
@@ -424,7 +424,7 @@ public class DrivingRangeCourse : Stroke
 
         // A player not yet at End is teed up; the tee follows the ground when found, otherwise
         // sits at the stored position.
-        if (PlayerState.End != this.PlayerInfo.GetState(this.RoundInfo.NowPlayer))
+        if (PlayerState.HoleEnd != this.PlayerInfo.GetState(this.RoundInfo.NowPlayer))
         {
             Vector3 posOut = posBall;
             if (Ball.Instance.TryGetGroundPosition(posBall, ref posOut, 10.0f))

@@ -26,9 +26,9 @@ public class DrivingRangeLineScale : MonoBehaviour
     {
         i = this;
 
-        EventManager.Remove(EventEnum.EVENT_METER_YARD_CHANGE, new ObjectCallback(Event_MeterYardChange));
+        EventManager.Remove(EventEnum.MeterYardChange, new ObjectCallback(Event_MeterYardChange));
         // Removing first stops a reloaded scene from registering the handler twice.
-        EventManager.Register(EventEnum.EVENT_METER_YARD_CHANGE, new ObjectCallback(Event_MeterYardChange));
+        EventManager.Register(EventEnum.MeterYardChange, new ObjectCallback(Event_MeterYardChange));
     }
 
     void Start()
@@ -42,7 +42,7 @@ public class DrivingRangeLineScale : MonoBehaviour
 
     void OnDestroy()
     {
-        EventManager.Remove(EventEnum.EVENT_METER_YARD_CHANGE, new ObjectCallback(Event_MeterYardChange));
+        EventManager.Remove(EventEnum.MeterYardChange, new ObjectCallback(Event_MeterYardChange));
     }
 
     public void Event_MeterYardChange(object[] args) {

@@ -74,20 +74,20 @@ public class DrivingRangeMiniMap : MonoBehaviour
 
         // Removing before registering keeps one handler per event if Awake runs again on a new
         // instance.
-        EventManager.Remove(EventEnum.EVENT_BEGIN_LOGOUT, Event_BeginLogOut);
-        EventManager.Register(EventEnum.EVENT_BEGIN_LOGOUT, Event_BeginLogOut);
+        EventManager.Remove(EventEnum.BeginLogOut, Event_BeginLogOut);
+        EventManager.Register(EventEnum.BeginLogOut, Event_BeginLogOut);
 
-        EventManager.Remove(EventEnum.EVENT_METER_YARD_CHANGE, Event_MeterYardChange);
-        EventManager.Register(EventEnum.EVENT_METER_YARD_CHANGE, Event_MeterYardChange);
+        EventManager.Remove(EventEnum.MeterYardChange, Event_MeterYardChange);
+        EventManager.Register(EventEnum.MeterYardChange, Event_MeterYardChange);
 
-        EventManager.Remove(EventEnum.EVENT_BEGIN_LOAD_SCENE, Event_BeginLoadingScene);
-        EventManager.Register(EventEnum.EVENT_BEGIN_LOAD_SCENE, Event_BeginLoadingScene);
+        EventManager.Remove(EventEnum.BeginLoadingScene, Event_BeginLoadingScene);
+        EventManager.Register(EventEnum.BeginLoadingScene, Event_BeginLoadingScene);
 
-        EventManager.Remove(EventEnum.EVENT_END_LOAD_SCENE_STROKE, Event_EndLoadingSceneStroke);
-        EventManager.Register(EventEnum.EVENT_END_LOAD_SCENE_STROKE, Event_EndLoadingSceneStroke);
+        EventManager.Remove(EventEnum.EndLoadingSceneStroke, Event_EndLoadingSceneStroke);
+        EventManager.Register(EventEnum.EndLoadingSceneStroke, Event_EndLoadingSceneStroke);
 
-        EventManager.Remove(EventEnum.EVENT_CHANGE_SECRET_MODE, Event_ChangeSecretMode);
-        EventManager.Register(EventEnum.EVENT_CHANGE_SECRET_MODE, Event_ChangeSecretMode);
+        EventManager.Remove(EventEnum.ChangeSecretMode, Event_ChangeSecretMode);
+        EventManager.Register(EventEnum.ChangeSecretMode, Event_ChangeSecretMode);
 
         rctSideUpView.gameObject.SetActive(false);
     }
@@ -139,11 +139,11 @@ public class DrivingRangeMiniMap : MonoBehaviour
         DestroyVectorLine();
 
 
-        EventManager.Remove(EventEnum.EVENT_BEGIN_LOGOUT, Event_BeginLogOut);
-        EventManager.Remove(EventEnum.EVENT_METER_YARD_CHANGE, Event_MeterYardChange);
-        EventManager.Remove(EventEnum.EVENT_BEGIN_LOAD_SCENE, Event_BeginLoadingScene);
-        EventManager.Remove(EventEnum.EVENT_END_LOAD_SCENE_STROKE, Event_EndLoadingSceneStroke);
-        EventManager.Remove(EventEnum.EVENT_CHANGE_SECRET_MODE, Event_ChangeSecretMode);
+        EventManager.Remove(EventEnum.BeginLogOut, Event_BeginLogOut);
+        EventManager.Remove(EventEnum.MeterYardChange, Event_MeterYardChange);
+        EventManager.Remove(EventEnum.BeginLoadingScene, Event_BeginLoadingScene);
+        EventManager.Remove(EventEnum.EndLoadingSceneStroke, Event_EndLoadingSceneStroke);
+        EventManager.Remove(EventEnum.ChangeSecretMode, Event_ChangeSecretMode);
     }
 
     /// <summary>
@@ -287,7 +287,7 @@ public class DrivingRangeMiniMap : MonoBehaviour
         if (v.x > 220) return; //  MiniMap 박스 안에 가둬둠,
         if (v.x < 55) return; //   MiniMap 박스 안에 가둬둠,
 
-        if (RoundInfo.Instance.GameMode == Define.GameMode.RANGE) {
+        if (RoundInfo.Instance.GameMode == Define.GameMode.DRIVINGRANGE) {
                 // The point is drawn in any mode but stored only in RANGE mode, so ReMake replays
                 // only range shots.
                 line.points2.Add(v);      

@@ -39,15 +39,15 @@ public class EffectManager : Singleton<EffectManager> {
 
 		// Each pool gets its own prefab instance set, so Shot_Bunker and Bounding_Bunker, loaded
 		// from one asset, still keep separate pools.
-		effectPool.Add( Define.EffectType.Shot_Bunker, 			MiniPool.MakeMiniPool( hideRoot, Resources.Load("Effect/Impact_bunker_shot") 	as GameObject ) );
-		effectPool.Add( Define.EffectType.Shot_Ordinary,		MiniPool.MakeMiniPool( hideRoot, Resources.Load("Effect/Impact_Bounce")			as GameObject ) );
-		effectPool.Add( Define.EffectType.Shot_RoughShallow,	MiniPool.MakeMiniPool( hideRoot, Resources.Load("Effect/Impact_RG_shot")			as GameObject ) );
-		effectPool.Add( Define.EffectType.Shot_Water, 			MiniPool.MakeMiniPool( hideRoot, Resources.Load("Effect/Impact_water")				as GameObject ) );
+		effectPool.Add( Define.EffectType.ShotBunker, 			MiniPool.MakeMiniPool( hideRoot, Resources.Load("Effect/Impact_bunker_shot") 	as GameObject ) );
+		effectPool.Add( Define.EffectType.ShotFairway,		MiniPool.MakeMiniPool( hideRoot, Resources.Load("Effect/Impact_Bounce")			as GameObject ) );
+		effectPool.Add( Define.EffectType.ShotRough,	MiniPool.MakeMiniPool( hideRoot, Resources.Load("Effect/Impact_RG_shot")			as GameObject ) );
+		effectPool.Add( Define.EffectType.HitWater, 			MiniPool.MakeMiniPool( hideRoot, Resources.Load("Effect/Impact_water")				as GameObject ) );
 
-		effectPool.Add( Define.EffectType.Bounding_Bunker, 		MiniPool.MakeMiniPool( hideRoot, Resources.Load("Effect/Impact_bunker_shot") 	as GameObject ) );
-		effectPool.Add( Define.EffectType.Bounding_Fairway, 	MiniPool.MakeMiniPool( hideRoot, Resources.Load("Effect/Impact_FW_shot")		as GameObject ) );
-		effectPool.Add( Define.EffectType.Bounding_Rough, 		MiniPool.MakeMiniPool( hideRoot, Resources.Load("Effect/Impact_RG_shot")		as GameObject ) );
-		effectPool.Add( Define.EffectType.Bounding_Tee,		 	MiniPool.MakeMiniPool( hideRoot, Resources.Load("Effect/Impact_tee_shot")		as GameObject ) );
+		effectPool.Add( Define.EffectType.HitBunker, 		MiniPool.MakeMiniPool( hideRoot, Resources.Load("Effect/Impact_bunker_shot") 	as GameObject ) );
+		effectPool.Add( Define.EffectType.HitFairway, 	MiniPool.MakeMiniPool( hideRoot, Resources.Load("Effect/Impact_FW_shot")		as GameObject ) );
+		effectPool.Add( Define.EffectType.HitRough, 		MiniPool.MakeMiniPool( hideRoot, Resources.Load("Effect/Impact_RG_shot")		as GameObject ) );
+		effectPool.Add( Define.EffectType.ShotTee,		 	MiniPool.MakeMiniPool( hideRoot, Resources.Load("Effect/Impact_tee_shot")		as GameObject ) );
 
 	}
 

@@ -26,27 +26,27 @@ public class FieldTrainingRange : Stroke
         Define.ClubTypeZentetix.SW, /// 10M
         Define.ClubTypeZentetix.SW, /// 20M
         Define.ClubTypeZentetix.LW, /// 30M
-        Define.ClubTypeZentetix.AW, /// 40M
+        Define.ClubTypeZentetix.GW, /// 40M
         Define.ClubTypeZentetix.SW, /// 50M
         Define.ClubTypeZentetix.SW, /// 60M
         Define.ClubTypeZentetix.SW, /// 70M
-        Define.ClubTypeZentetix.AW, /// 80M
-        Define.ClubTypeZentetix.AW, /// 90M
-        Define.ClubTypeZentetix.AW, /// 100M
+        Define.ClubTypeZentetix.GW, /// 80M
+        Define.ClubTypeZentetix.GW, /// 90M
+        Define.ClubTypeZentetix.GW, /// 100M
         Define.ClubTypeZentetix.PW, /// 110M
-        Define.ClubTypeZentetix.IR9, /// 120M
-        Define.ClubTypeZentetix.IR8, /// 130M
-        Define.ClubTypeZentetix.IR7, /// 140M
-        Define.ClubTypeZentetix.IR6, /// 150M
-        Define.ClubTypeZentetix.IR5, /// 160M
-        Define.ClubTypeZentetix.IR4, /// 170M
-        Define.ClubTypeZentetix.UT4, /// 180M
-        Define.ClubTypeZentetix.UT3, /// 190M
-        Define.ClubTypeZentetix.WD3, /// 200M
-        Define.ClubTypeZentetix.WD3, /// 210M
-        Define.ClubTypeZentetix.WD3, /// 220M
-        Define.ClubTypeZentetix.WD3, /// 230M
-        Define.ClubTypeZentetix.DR, /// 240M
+        Define.ClubTypeZentetix.Iron9, /// 120M
+        Define.ClubTypeZentetix.Iron8, /// 130M
+        Define.ClubTypeZentetix.Iron7, /// 140M
+        Define.ClubTypeZentetix.Iron6, /// 150M
+        Define.ClubTypeZentetix.Iron5, /// 160M
+        Define.ClubTypeZentetix.Iron4, /// 170M
+        Define.ClubTypeZentetix.Util4, /// 180M
+        Define.ClubTypeZentetix.Util3, /// 190M
+        Define.ClubTypeZentetix.Wood3, /// 200M
+        Define.ClubTypeZentetix.Wood3, /// 210M
+        Define.ClubTypeZentetix.Wood3, /// 220M
+        Define.ClubTypeZentetix.Wood3, /// 230M
+        Define.ClubTypeZentetix.Driver, /// 240M
     };
 
     public Define.ClubTypeZentetix GetClubRange(int index)
@@ -56,7 +56,7 @@ public class FieldTrainingRange : Stroke
         if (index < 0 || index >= clubTypeRange.Length)
         {
             Debug.LogError("FieldTrainingManager::GetClub() index : " + index);
-            return Define.ClubTypeZentetix.IR7;
+            return Define.ClubTypeZentetix.Iron7;
         }
 
         return clubTypeRange[index];
@@ -121,11 +121,11 @@ public class FieldTrainingRange : Stroke
 
         // Remove before Register so that running Awake again does not leave duplicate handlers on
         // the event.
-        EventManager.Remove(EventEnum.CREATE_BALL, Event_CreateBall);
-        EventManager.Register(EventEnum.CREATE_BALL, Event_CreateBall);
+        EventManager.Remove(EventEnum.CreateBall, Event_CreateBall);
+        EventManager.Register(EventEnum.CreateBall, Event_CreateBall);
 
-        EventManager.Remove(EventEnum.UPDATE_METER_YARD_CHANGE, Event_MeterYardChange);
-        EventManager.Register(EventEnum.UPDATE_METER_YARD_CHANGE, Event_MeterYardChange);
+        EventManager.Remove(EventEnum.MeterYardChange, Event_MeterYardChange);
+        EventManager.Register(EventEnum.MeterYardChange, Event_MeterYardChange);
     }
 
     /// <summary>
@@ -156,8 +156,8 @@ public class FieldTrainingRange : Stroke
     {
         base.OnDestroy();
 
-        EventManager.Remove(EventEnum.CREATE_BALL, Event_CreateBall);
-        EventManager.Remove(EventEnum.UPDATE_METER_YARD_CHANGE, Event_MeterYardChange);
+        EventManager.Remove(EventEnum.CreateBall, Event_CreateBall);
+        EventManager.Remove(EventEnum.MeterYardChange, Event_MeterYardChange);
 
         RemoveCallback();
     }
@@ -271,8 +271,8 @@ public class FieldTrainingRange : Stroke
     {
         for (int playerIdx = 1; playerIdx <= RoundInfo.Instance.TheNumberOfPlayer; playerIdx++)
         {
-            PlayerInfo.Instance.SetState(playerIdx, Define.PlayerState.SHOT);
-            PlayerInfo.Instance.SetClubType(playerIdx, Define.ClubTypeZentetix.IR7);
+            PlayerInfo.Instance.SetState(playerIdx, Define.PlayerState.TeeShot);
+            PlayerInfo.Instance.SetClubType(playerIdx, Define.ClubTypeZentetix.Iron7);
         }
     }
     /// <summary>
@@ -304,7 +304,7 @@ public class FieldTrainingRange : Stroke
 
         for (int playerIdx = 1; playerIdx <= RoundInfo.Instance.TheNumberOfPlayer; playerIdx++)
         {
-            PlayerInfo.Instance.SetState(playerIdx, Define.PlayerState.SCORE_MAIN);
+            PlayerInfo.Instance.SetState(playerIdx, Define.PlayerState.HoleEnd);
         }
         Ball.SetEnableShot(false);
         GUIManager.Instance.ShowUI<UI_Common_OneBtnPopup>();
@@ -429,10 +429,10 @@ public class FieldTrainingRange : Stroke
     /// </summary>
     protected override void CheckHoleEnd(ref int shotCount, Define.GroundAttributes attribute)
     {
-        PlayerInfo.Instance.SetState(RoundInfo.Instance.NowPlayer, Define.PlayerState.SHOT);
+        PlayerInfo.Instance.SetState(RoundInfo.Instance.NowPlayer, Define.PlayerState.TeeShot);
     }
 
-    protected override void ShowShotResultUI(bool bShow, Define.GroundAttributes attribute = Define.GroundAttributes.ETC)
+    protected override void ShowShotResultUI(bool bShow, Define.GroundAttributes attribute = Define.GroundAttributes.common)
     {
     }
 

@@ -35,12 +35,12 @@ public class GameDataModel : MonoBehaviour
 
     public void SelectModeDrivingRange()
     {
-        SelectMode(Define.GameMode.DrivingRange, PRACTICE_CC_NAME, 1);
+        SelectMode(Define.GameMode.DRIVINGRANGE, PRACTICE_CC_NAME, 1);
     }
 
     public void SelectModeCourseTeeShot(int holeIdx)
     {
-        SelectMode(Define.GameMode.COURSE, PRACTICE_CC_NAME, holeIdx + 1);
+        SelectMode(Define.GameMode.CourseTeeShot, PRACTICE_CC_NAME, holeIdx + 1);
     }
 
     public void SelectModeGreenAttack(int holeIdx)
@@ -56,7 +56,7 @@ public class GameDataModel : MonoBehaviour
     // Pro mode is the driving range with the pro setting on (the caller turns it on).
     public void SelectModePro()
     {
-        SelectMode(Define.GameMode.DrivingRange, PRACTICE_CC_NAME, 1);
+        SelectMode(Define.GameMode.DRIVINGRANGE, PRACTICE_CC_NAME, 1);
     }
 
     public void SelectModeFieldTraining(int holeIdx)
@@ -67,7 +67,7 @@ public class GameDataModel : MonoBehaviour
     // One hole of the named course (holeIdx from 0).
     public void SelectModeCourse(string ccName, int holeIdx)
     {
-        SelectMode(Define.GameMode.StrokePlay, ccName, holeIdx + 1);
+        SelectMode(Define.GameMode.ROUNDING, ccName, holeIdx + 1);
     }
 
     // A round of holeCount holes from the first hole of the ccIndex-th course with that many holes.
@@ -79,7 +79,7 @@ public class GameDataModel : MonoBehaviour
             Debug.LogError("GameDataModel::SelectModeCourseAll() no course " + ccIndex + " of " + holeCount + " holes");
             return;
         }
-        nowGameMode = Define.GameMode.StrokePlay;
+        nowGameMode = Define.GameMode.ROUNDING;
         nowCCName = cc.ccNameKey;
         nowHoleList = new List<int>();
         for (int hole = 1; hole <= holeCount; hole++)

@@ -51,7 +51,7 @@ public class GameSystem : Singleton<GameSystem>
             return false;
         }
 
-        if (savedPlayerState == Define.PlayerState.GOAL)
+        if (savedPlayerState == Define.PlayerState.HoleEnd)
         {
             return false;
         }

@@ -25,7 +25,7 @@ public class GreenAttackRange : Stroke
 	List<List<Vector3>> allShotTraj;
 	RangeShotTeeManager rst;
 
-    Define.TeeType nowTeeType = TeeType.White;
+    Define.TeeType nowTeeType = TeeType.WHITE;
 	/// <summary>
 	/// Shared by every instance and kept across scenes. Index n means a target of (n + 1) * 10, so
 	/// the default 9 is 100.
@@ -76,11 +76,11 @@ public class GreenAttackRange : Stroke
 	{
 		base.Awake();
 		// Removing before registering keeps a handler from being added twice if Awake runs again.
-		EventManager.Remove(EventEnum.CREATE_BALL, Event_CreateBall);
-		EventManager.Register(EventEnum.CREATE_BALL, Event_CreateBall, false);
+		EventManager.Remove(EventEnum.CreateBall, Event_CreateBall);
+		EventManager.Register(EventEnum.CreateBall, Event_CreateBall, false);
 
-		EventManager.Remove(EventEnum.METER_YARD_CHANGE, Event_MeterYardChange);
-		EventManager.Register(EventEnum.METER_YARD_CHANGE, Event_MeterYardChange, false);
+		EventManager.Remove(EventEnum.MeterYardChange, Event_MeterYardChange);
+		EventManager.Register(EventEnum.MeterYardChange, Event_MeterYardChange, false);
 	}
 
 	protected override void Start()
@@ -104,8 +104,8 @@ public class GreenAttackRange : Stroke
 	{
 		base.OnDestroy();
 
-		EventManager.Remove(EventEnum.CREATE_BALL, Event_CreateBall);
-		EventManager.Remove(EventEnum.METER_YARD_CHANGE, Event_MeterYardChange);
+		EventManager.Remove(EventEnum.CreateBall, Event_CreateBall);
+		EventManager.Remove(EventEnum.MeterYardChange, Event_MeterYardChange);
 
 		RemoveCallback();
 	}
@@ -221,7 +221,7 @@ public class GreenAttackRange : Stroke
 	{
         for (int i = 1; i <= RoundInfo.Instance.TheNumberOfPlayer; ++i)
         {
-            PlayerInfo.Instance.SetState(i, PlayerState.Ready);
+            PlayerInfo.Instance.SetState(i, PlayerState.TeeShot);
             PlayerInfo.Instance.SetClubType(i, ClubTypeZentetix.X);
         }
 		HWSensor.Instance.SetClubType(ClubTypeZentetix.X);
@@ -255,7 +255,7 @@ public class GreenAttackRange : Stroke
        for (int i = 1; i <=  RoundInfo.Instance.TheNumberOfPlayer; ++i)
 		{
 
-            PlayerInfo.Instance.SetState(i, PlayerState.GameEndWait);
+            PlayerInfo.Instance.SetState(i, PlayerState.HoleEnd);
 		}
 
 		// Shooting is turned off before the popup appears, so no shot can start after time-out.
@@ -375,7 +375,7 @@ public class GreenAttackRange : Stroke
 	protected override void CheckHoleEnd(ref int shotCount, Define.GroundAttributes attribute)
 	{
         // The current player is always set back to Ready, so a hole never finishes in this mode.
-        PlayerInfo.Instance.SetState(RoundInfo.Instance.NowPlayer, PlayerState.Ready);
+        PlayerInfo.Instance.SetState(RoundInfo.Instance.NowPlayer, PlayerState.TeeShot);
 	}
 
 	protected override void ShowShotResultUI(bool bShow, Define.GroundAttributes attribute = Define.GroundAttributes.NONE)

@@ -124,7 +124,7 @@ public class GreenPuttingDummy : MonoBehaviour {
             vRayDir.y = hit.point.y;
             this.transform.position = vRayDir;
 
-            if ( GreenPuttingDummyManager.i.GetGreenAttribute( hit ) == Define.GroundAttributes.GRN )
+            if ( GreenPuttingDummyManager.i.GetGreenAttribute( hit ) == Define.GroundAttributes.green )
             {
                 bIsGreen = true;
             }

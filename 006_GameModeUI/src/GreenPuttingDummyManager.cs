@@ -80,7 +80,7 @@ public class GreenPuttingDummyManager : MonoBehaviour {
     {
         // Any name containing "GRN_" counts as green. Every other name is reported as TeeHead.
         if (objectName.Contains("GRN_"))
-            return GroundAttributes.GRN;
+            return GroundAttributes.green;
 
         else
             return GroundAttributes.TeeHead;

@@ -22,8 +22,8 @@ public class HWSellafenCamShotUI : MonoBehaviour {
 		i = this;
 		// Removing before registering keeps one handler even if Start runs again on a re-created
 		// object.
-		EventManager.Remove(EventEnum.EVENT_WINDMESURE_SUCCEED, Event_GoodShot);
-		EventManager.Register(EventEnum.EVENT_WINDMESURE_SUCCEED, Event_GoodShot);
+		EventManager.Remove(EventEnum.GoodShot, Event_GoodShot);
+		EventManager.Register(EventEnum.GoodShot, Event_GoodShot);
 		// Hidden until the first good shot arrives.
 		Hide ();
 	}

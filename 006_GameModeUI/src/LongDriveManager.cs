@@ -48,7 +48,7 @@ public class LongDriveManager : Stroke
             PlayerInfo.Instance.SetRemainDistance(playerIdx, GetDistanceToNowHolecup(newPos));
 
 			PlayerInfo.Instance.SetStartShotPosition(playerIdx, newPos);
-			PlayerInfo.Instance.SetClubType(playerIdx, ClubTypeZentetix.LD);
+			PlayerInfo.Instance.SetClubType(playerIdx, ClubTypeZentetix.Driver);
 			PlayerInfo.Instance.SetIPPosition(playerIdx, this.viewTarget);
 		}
 
@@ -58,7 +58,7 @@ public class LongDriveManager : Stroke
     {
         for(int playerIdx = 1; playerIdx <= RoundInfo.Instance.TheNumberOfPlayer; playerIdx ++)
         {
-            PlayerInfo.Instance.SetState(playerIdx, PlayerState.Shot);
+            PlayerInfo.Instance.SetState(playerIdx, PlayerState.TeeShot);
         }
     }
 
@@ -67,11 +67,11 @@ public class LongDriveManager : Stroke
         // A player is done after the configured maximum number of drives.
         if(shotCount >= Define.maxLongDriveShotCount)
         {
-            PlayerInfo.Instance.SetState(RoundInfo.Instance.NowPlayer, PlayerState.End);
+            PlayerInfo.Instance.SetState(RoundInfo.Instance.NowPlayer, PlayerState.HoleEnd);
         }
         else
         {
-            PlayerInfo.Instance.SetState(RoundInfo.Instance.NowPlayer, PlayerState.Shot);
+            PlayerInfo.Instance.SetState(RoundInfo.Instance.NowPlayer, PlayerState.TeeShot);
         }
     }
 
@@ -144,7 +144,7 @@ public class LongDriveManager : Stroke
         switch(v3Pos)
         {
             case GroundAttributes.BackGround:
-            case GroundAttributes.OB:
+            case GroundAttributes.outofbound:
             case GroundAttributes.Multi:
                 distance = -1.0f;
                 GUIManager.Instance.GetUI<UI_Shot_Result>().OB();
@@ -244,7 +244,7 @@ public class LongDriveManager : Stroke
 		bool doneGame = true;
 		for (int playerIdx = 1; playerIdx <= RoundInfo.Instance.TheNumberOfPlayer; playerIdx++)
 		{
-			if (PlayerInfo.Instance.GetState(playerIdx) != PlayerState.End)
+			if (PlayerInfo.Instance.GetState(playerIdx) != PlayerState.HoleEnd)
 				doneGame = false;
 		}
 

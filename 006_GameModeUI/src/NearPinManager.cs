@@ -20,7 +20,7 @@ public class NearPinManager : Stroke
     {
         for(int playerIdx = 1; playerIdx <= RoundInfo.Instance.TheNumberOfPlayer; playerIdx ++)
         {
-            PlayerInfo.Instance.SetState(playerIdx, PlayerState.Shot);
+            PlayerInfo.Instance.SetState(playerIdx, PlayerState.TeeShot);
         }
     }
 
@@ -55,11 +55,11 @@ public class NearPinManager : Stroke
         // Two shots end the player's turn.
         if(shotCount >= 2)
         {
-            PlayerInfo.Instance.SetState(RoundInfo.Instance.NowPlayer, PlayerState.End);
+            PlayerInfo.Instance.SetState(RoundInfo.Instance.NowPlayer, PlayerState.HoleEnd);
         }
         else
         {
-            PlayerInfo.Instance.SetState(RoundInfo.Instance.NowPlayer, PlayerState.Shot);
+            PlayerInfo.Instance.SetState(RoundInfo.Instance.NowPlayer, PlayerState.TeeShot);
         }
     }
 
@@ -165,7 +165,7 @@ public class NearPinManager : Stroke
         int endCount = 0;
         for(int playerIdx = 1; playerIdx <= RoundInfo.Instance.TheNumberOfPlayer; playerIdx ++)
         {
-            if(PlayerInfo.Instance.GetState(playerIdx) == PlayerState.End)
+            if(PlayerInfo.Instance.GetState(playerIdx) == PlayerState.HoleEnd)
                 endCount ++;
         }
 

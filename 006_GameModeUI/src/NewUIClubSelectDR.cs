@@ -267,7 +267,7 @@ public class NewUIClubSelectDR : MonoBehaviour {
             case "LW":          sprClub.spriteName = "wedge_Front"; HWSensor.Instance.SetClubType(Define.ClubTypeZentetix.LW); break;
 
             case "PUTTER":
-            case "Putter":      sprClub.spriteName = "Putter"; HWSensor.Instance.SetClubType(Define.ClubTypeZentetix.PUTTER); break;
+            case "Putter":      sprClub.spriteName = "Putter"; HWSensor.Instance.SetClubType(Define.ClubTypeZentetix.Putter); break;
             default:            Debug.LogError("Error.... UiClubSelectDR::onClickClub()..." + go.name); return;
         }
 

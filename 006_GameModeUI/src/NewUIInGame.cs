@@ -105,14 +105,14 @@ public class NewUIInGame : MonoBehaviour
 
         switch (RoundInfo.Instance.GameMode)
         {
-            case GameMode.FIELD_TRAINING:
-            case GameMode.GREEN_ATTACK:
+            case GameMode.FieldTraining:
+            case GameMode.GreenAttackRange:
                 goRealGame.SetActive(false);
                 objDR.SetActive(true);
                 listRoot[1].SetActive(true);
                 objShotInfo.SetActive(true);
                 break;
-            case GameMode.DRIVING_RANGE:
+            case GameMode.DRIVINGRANGE:
                 goRealGame.SetActive(false);
                 objDR.SetActive(true);
                 listRoot[0].SetActive(true);
@@ -127,7 +127,7 @@ public class NewUIInGame : MonoBehaviour
                 goRealGame.SetActive(false);
                 objDR.SetActive(true);
                 break;
-            case GameMode.REAL_GOLF:
+            case GameMode.ROUNDING:
                 listRoot[0].SetActive(true);
                 objClubSelect.SetActive(true);
                 rootArrowKeys.SetActive(false);
@@ -141,7 +141,7 @@ public class NewUIInGame : MonoBehaviour
                 rootArrowKeys.SetActive(false);
                 // The default branch also handles REAL_GOLF, but that case is already taken by its
                 // own branch above, so only the else part runs here.
-                if (RoundInfo.Instance.GameMode == GameMode.REAL_GOLF)
+                if (RoundInfo.Instance.GameMode == GameMode.ROUNDING)
                 {
                     objShotInfo.SetActive(false);
                     goRealGame.SetActive(true);
@@ -177,7 +177,7 @@ public class NewUIInGame : MonoBehaviour
         GUIManager.Instance.GetUI<UI_Game_ScoreCard18_View_VC>().HideGUI();
 
         // In real golf the mode button offers the go-home popup instead of mode select.
-        if (RoundInfo.Instance.GameMode == GameMode.REAL_GOLF)
+        if (RoundInfo.Instance.GameMode == GameMode.ROUNDING)
         {
             GUIManager.Instance.HideUI<UI_Ball_Point>();
             GUIManager.Instance.HideUI<UI_Ball_Cursor>();
@@ -322,7 +322,7 @@ public class NewUIInGame : MonoBehaviour
         GUIManager.Instance.HideUI<UI_Ball_Point>();
         GUIManager.Instance.HideUI<UI_Minimap_DrivingRange2>();
 
-        if (RoundInfo.Instance.GameMode == GameMode.REAL_GOLF)
+        if (RoundInfo.Instance.GameMode == GameMode.ROUNDING)
         {
             GUIManager.Instance.HideUI<UI_PlayerInfo>();
             GUIManager.Instance.HideUI<UI_Minimap>();
@@ -361,12 +361,12 @@ public class NewUIInGame : MonoBehaviour
         GUIManager.Instance.HideUI<UI_Ball_Point>();
         GUIManager.Instance.HideUI<UI_Minimap>();
 
-        if (RoundInfo.Instance.GameMode == GameMode.REAL_GOLF)
+        if (RoundInfo.Instance.GameMode == GameMode.ROUNDING)
         {
             GUIManager.Instance.HideUI<UI_PlayerInfo>();
             GUIManager.Instance.HideUI<UI_Minimap>();
         }
-        else if (RoundInfo.Instance.GameMode != GameMode.GREEN_ATTACK)
+        else if (RoundInfo.Instance.GameMode != GameMode.GreenAttackRange)
         {
             GUIManager.Instance.HideUI<UI_Minimap_DrivingRange2>();
 
@@ -393,7 +393,7 @@ public class NewUIInGame : MonoBehaviour
         GUIManager.Instance.HideUI<UI_Minimap_DrivingRange2>();
         GUIManager.Instance.HideUI<UI_Minimap>();
 
-        if (RoundInfo.Instance.GameMode == GameMode.REAL_GOLF)
+        if (RoundInfo.Instance.GameMode == GameMode.ROUNDING)
         {
             GUIManager.Instance.HideUI<UI_PlayerInfo>();
             GUIManager.Instance.HideUI<UI_Minimap>();
@@ -465,9 +465,9 @@ public class NewUIInGame : MonoBehaviour
         // Sensor step commands are ignored before a stroke exists, while mode select is open, or
         // outside real golf, driving range and field training.
         if (Stroke.instance == null || UiModeSelect.i.gameObject.activeSelf ||
-            (RoundInfo.Instance.GameMode != GameMode.REAL_GOLF &&
-            RoundInfo.Instance.GameMode != GameMode.DRIVING_RANGE &&
-            RoundInfo.Instance.GameMode != GameMode.FIELD_TRAINING))
+            (RoundInfo.Instance.GameMode != GameMode.ROUNDING &&
+            RoundInfo.Instance.GameMode != GameMode.DRIVINGRANGE &&
+            RoundInfo.Instance.GameMode != GameMode.FieldTraining))
         {
             Debug.LogWarning("### OnCommandK Not yet!!!");
             return;

@@ -12,12 +12,10 @@ public class NewUIModeSelect : MonoBehaviour
 	{
 		None			= 0,
 		DravingRange	= 1,
-		DistanceRange	= DravingRange,
 		GreenAttack		= 2,
 		CoursTeeShot	= 3,
 		Course			= 4,
 		Putting			= 5,
-		PuttingRange	= Putting,
 		Pro				= 6,
 		FieldTraining	= 7,
 	}
@@ -384,7 +382,7 @@ public class NewUIModeSelect : MonoBehaviour
 		// is dropped.
 		CancelInvoke();
                 
-        BRAVATIA.Event.EventManager.Notify(BRAVATIA.Event.EventEnum.SellafenConnectSpeed, "SellafenConnectSpeed", "모드 선택 : " + mode.ToString());
+        BRAVATIA.Event.EventManager.Notify(BRAVATIA.Event.EventEnum.EVENT_LOG_UNITY, "SellafenConnectSpeed", "모드 선택 : " + mode.ToString());
 
         var buttonIndex = -1;
 		switch(mode)

@@ -119,14 +119,14 @@ public class NewUIModeSelectCourseMultiPlay : MonoBehaviour
         {
             switch( I.selectTeePos )
             {
-            case 0: return Define.TeeType.Blue;
-            case 1: return Define.TeeType.Black;
-            case 2: return Define.TeeType.White;
-            case 3: return Define.TeeType.Red;
+            case 0: return Define.TeeType.BLUE;
+            case 1: return Define.TeeType.BLACK;
+            case 2: return Define.TeeType.WHITE;
+            case 3: return Define.TeeType.RED;
             }
 
             Debug.LogError("Error... Tee Type Index  : " + I.selectTeePos);
-            return Define.TeeType.Black;
+            return Define.TeeType.BLACK;
         }
     }
 

@@ -41,7 +41,7 @@ public class NewUIOptionDR : MonoBehaviour
         set 
         {
             sMeterYard = value; 
-            EventManager.Notify(EventEnum.EE_VSE_Log, "VSE_Log", "UiOptionDR.Meter_Yard : " + sMeterYard.ToString());
+            EventManager.Notify(EventEnum.EVENT_LOG_UNITY, "VSE_Log", "UiOptionDR.Meter_Yard : " + sMeterYard.ToString());
 
             UtilUnit.Meter_Yard = (int)sMeterYard;
             if (EnvironInfo.Instance != null)
@@ -69,7 +69,7 @@ public class NewUIOptionDR : MonoBehaviour
         set 
         {
             sSpeedUnit = value;
-            EventManager.Notify(EventEnum.EE_VSE_Log, "VSE_Log", "UiOptionDR.Speed_Unit : " + Speed_Unit.ToString());
+            EventManager.Notify(EventEnum.EVENT_LOG_UNITY, "VSE_Log", "UiOptionDR.Speed_Unit : " + Speed_Unit.ToString());
 
             UtilUnit.Speed_Unit = (int)sSpeedUnit;
         }
@@ -188,7 +188,7 @@ public class NewUIOptionDR : MonoBehaviour
     void SetMeterYard(bool bSave = true)
     {
         int nlength = (int)sMeterYard;
-        EventManager.Notify(EventEnum.EE_VSE_Log, "VSE_Log", "UiOptionDR.SetMeterYard() : " + nlength.ToString());
+        EventManager.Notify(EventEnum.EVENT_LOG_UNITY, "VSE_Log", "UiOptionDR.SetMeterYard() : " + nlength.ToString());
 
         for (int i = 0; i < listBtnLenght.Count; ++i)
         {
@@ -223,7 +223,7 @@ public class NewUIOptionDR : MonoBehaviour
         
         UtilUnit.Meter_Yard = nlength;
 
-        EventManager.Notify(EventEnum.EE_UpdateLength, nlength);
+        EventManager.Notify(EventEnum.MeterYardChange, nlength);
 
         if (bSave)
         {
@@ -233,7 +233,7 @@ public class NewUIOptionDR : MonoBehaviour
     void SetSpeedUnit(bool bSave = true)
     {
         int nSpeedUnit = (int)sSpeedUnit;        
-        EventManager.Notify(EventEnum.EE_VSE_Log, "VSE_Log", "UiOptionDR.SetSpeedUnit() : " + nSpeedUnit.ToString());
+        EventManager.Notify(EventEnum.EVENT_LOG_UNITY, "VSE_Log", "UiOptionDR.SetSpeedUnit() : " + nSpeedUnit.ToString());
 
         for (int i = 0; i < listBtnSpeed.Count; ++i)
         {
@@ -263,7 +263,7 @@ public class NewUIOptionDR : MonoBehaviour
         
         UtilUnit.Speed_Unit = nSpeedUnit;
         
-        EventManager.Notify(EventEnum.EE_UpdateSpeedUnit);
+        EventManager.Notify(EventEnum.SpeedUnityChange);
 
         if (bSave)
         {
@@ -276,7 +276,7 @@ public class NewUIOptionDR : MonoBehaviour
     /// </summary>
     public void ChangeUnit(bool bSave)
     {
-        EventManager.Notify(EventEnum.EE_VSE_Log, "VSE_Log", "UiOptionDR.ChangeUnit()");
+        EventManager.Notify(EventEnum.EVENT_LOG_UNITY, "VSE_Log", "UiOptionDR.ChangeUnit()");
 
         SetMeterYard(bSave);
         SetSpeedUnit(bSave);
@@ -321,7 +321,7 @@ public class NewUIOptionDR : MonoBehaviour
         // The button's object name must parse as an int equal to a MeterYard value. For example
         // "1" means Yard. A non-numeric name throws here.
         int nlength = int.Parse( go.name );
-        EventManager.Notify(EventEnum.EE_VSE_Log, "VSE_Log", "UiOptionDR.onClickLength() : " + nlength.ToString());
+        EventManager.Notify(EventEnum.EVENT_LOG_UNITY, "VSE_Log", "UiOptionDR.onClickLength() : " + nlength.ToString());
 
         for (int i = 0; i < listBtnLenght.Count; ++i)
         {
@@ -363,7 +363,7 @@ public class NewUIOptionDR : MonoBehaviour
         Debug.LogWarning("### onClickSpeed() go name : " + go.name);
         // The object name must parse as a SpeedUnit value. For example "2" means Mile_H.
         int nlength = int.Parse( go.name );
-        EventManager.Notify(EventEnum.EE_VSE_Log, "VSE_Log", "UiOptionDR.onClickSpeed() : " + nlength.ToString());
+        EventManager.Notify(EventEnum.EVENT_LOG_UNITY, "VSE_Log", "UiOptionDR.onClickSpeed() : " + nlength.ToString());
 
         for (int i = 0; i < listBtnSpeed.Count; ++i)
         {

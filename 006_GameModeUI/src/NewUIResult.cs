@@ -540,7 +540,7 @@ public class NewUIResult : MonoBehaviour
 
             DrivingRangeMiniMap.i.gameObject.SetActive(true);
         }
-        else if (RoundInfo.Instance.GameMode == Define.GameMode.ROUND)
+        else if (RoundInfo.Instance.GameMode == Define.GameMode.ROUNDING)
         {
             GUIManager.Instance.ShowUI<UI_PlayerInfo>();
             GUIManager.Instance.ShowUI<UI_Minimap>();

@@ -4,7 +4,6 @@
 public enum ActionAfterFadeOut
 {
     REMOVE_COMPONENT = 0,
-    DESTROY_THIS_COMPONENT = REMOVE_COMPONENT,
     DISABLE_OBJECT = 1,
     REMOVE_OBJECT = 2,
 }

@@ -30,7 +30,7 @@ public class PuttingNearManager : Stroke
     {
         for(int playerIdx = 1; playerIdx <= RoundInfo.Instance.TheNumberOfPlayer; playerIdx ++)
         {
-            PlayerInfo.Instance.SetState(playerIdx, PlayerState.Shot);
+            PlayerInfo.Instance.SetState(playerIdx, PlayerState.TeeShot);
         }
     }
 
@@ -71,11 +71,11 @@ public class PuttingNearManager : Stroke
     {
         if(shotCount >= 2)
         {
-            PlayerInfo.Instance.SetState(RoundInfo.Instance.NowPlayer, PlayerState.End);
+            PlayerInfo.Instance.SetState(RoundInfo.Instance.NowPlayer, PlayerState.HoleEnd);
         }
         else
         {
-            PlayerInfo.Instance.SetState(RoundInfo.Instance.NowPlayer, PlayerState.Shot);
+            PlayerInfo.Instance.SetState(RoundInfo.Instance.NowPlayer, PlayerState.TeeShot);
         }
     }
 
@@ -196,7 +196,7 @@ public class PuttingNearManager : Stroke
         int endCount = 0;
         for(int playerIdx = 1; playerIdx <= RoundInfo.Instance.TheNumberOfPlayer; playerIdx ++)
         {
-            if(PlayerInfo.Instance.GetState(playerIdx) == PlayerState.End)
+            if(PlayerInfo.Instance.GetState(playerIdx) == PlayerState.HoleEnd)
                 endCount ++;
         }
 
@@ -210,12 +210,12 @@ public class PuttingNearManager : Stroke
                 continue;
             // If the current pick has ended, the next player replaces it unconditionally, even one
             // that has ended; later comparisons skip ended players.
-            if(PlayerInfo.Instance.GetState(speakerPlayer) == PlayerState.End)
+            if(PlayerInfo.Instance.GetState(speakerPlayer) == PlayerState.HoleEnd)
             {
                 speakerPlayer = playerIdx;
                 continue;
             }
-            if(PlayerInfo.Instance.GetState(playerIdx) == PlayerState.End)
+            if(PlayerInfo.Instance.GetState(playerIdx) == PlayerState.HoleEnd)
                 continue;
             int speakerShot = PlayerInfo.Instance.GetTheNumberOfShot(speakerPlayer);
             int thisShot = PlayerInfo.Instance.GetTheNumberOfShot(playerIdx); 

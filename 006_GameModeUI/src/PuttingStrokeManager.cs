@@ -8,7 +8,7 @@ public class PuttingStrokeManager : Stroke {
     }
     protected override void InitPlayersStartShotState(){
         for (int i = 1; i<= RoundInfo.Instance.TheNumberOfPlayer; i++){
-            PlayerInfo.Instance.SetState(i, PlayerState.Ready);
+            PlayerInfo.Instance.SetState(i, PlayerState.TeeShot);
         }
     }
 
@@ -17,7 +17,7 @@ public class PuttingStrokeManager : Stroke {
         // OB and NoMove positions are kept as they are; any other ground is moved to a valid drop
         // position.
         switch(groundAttribute){
-            case GroundAttributes.OB:
+            case GroundAttributes.outofbound:
             case GroundAttributes.NoMove:
                 break;
             default:
@@ -49,9 +49,9 @@ public class PuttingStrokeManager : Stroke {
             // A conceded finish adds one stroke for the putt not taken; a hole-in never gets the
             // extra stroke, even when the distance is also within concede range.
             if(!Ball.Instance.IsHoleIn() && bDistanceDuplicate) shotCount++;
-            PlayerInfo.Instance.SetState(RoundInfo.Instance.NowPlayer, PlayerState.Complete);
+            PlayerInfo.Instance.SetState(RoundInfo.Instance.NowPlayer, PlayerState.HoleEnd);
         }else{
-            PlayerInfo.Instance.SetState(RoundInfo.Instance.NowPlayer, PlayerState.Ready);
+            PlayerInfo.Instance.SetState(RoundInfo.Instance.NowPlayer, PlayerState.TeeShot);
         }
     }
 
@@ -62,7 +62,7 @@ public class PuttingStrokeManager : Stroke {
         }
         PlayerState playerState = PlayerInfo.Instance.GetState(RoundInfo.Instance.NowPlayer);
         int nowShot = PlayerInfo.Instance.GetTheNumberOfShot(RoundInfo.Instance.NowPlayer);
-        if(playerState == PlayerState.Complete){
+        if(playerState == PlayerState.HoleEnd){
             GUIManager.Instance.GetUI<UI_Stroke_Result_Score>().SetScore(nowShot);
             GUIManager.Instance.ShowUI<UI_Stroke_Result_Score>();
         }

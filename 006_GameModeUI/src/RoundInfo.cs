@@ -123,7 +123,7 @@ public class RoundInfo
         if (CurrentHole == startHoleIdx && holeEnd == false)
             return "-";
 
-        if(Instance.GameMode != Define.GameMode.StrokePlay)
+        if(Instance.GameMode != Define.GameMode.ROUNDING)
         {
             return score.ToString();
         }

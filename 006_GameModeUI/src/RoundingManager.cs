@@ -12,8 +12,8 @@ public class RoundingManager : Stroke
         base.Awake();
 
         // Gimmick 처리 삽입
-        EventManager.Remove(EventEnum.Event_CreateBall, Event_CreateBall);
-        EventManager.Register(EventEnum.Event_CreateBall, Event_CreateBall, false);
+        EventManager.Remove(EventEnum.CreateBall, Event_CreateBall);
+        EventManager.Register(EventEnum.CreateBall, Event_CreateBall, false);
     }
 
     protected override void Start()
@@ -25,7 +25,7 @@ public class RoundingManager : Stroke
     {
         base.OnDestroy();
 
-        EventManager.Remove(EventEnum.Event_CreateBall, Event_CreateBall);
+        EventManager.Remove(EventEnum.CreateBall, Event_CreateBall);
         RemoveCallback();
     }
 
@@ -122,7 +122,7 @@ public class RoundingManager : Stroke
 
         // A hole score is written only once the player is in the hole, using the total shots
         // taken.
-        if (PlayerInfo.Instance.GetState(nowPlayer) == Define.PlayerState.INHOLE)
+        if (PlayerInfo.Instance.GetState(nowPlayer) == Define.PlayerState.HoleEnd)
         {
             PlayerInfo.Instance.SetScore(nowPlayer, nowHole, PlayerInfo.Instance.GetTheNumberOfShot(nowPlayer));
         }
@@ -134,7 +134,7 @@ public class RoundingManager : Stroke
     /// </summary>
     protected override bool IsNeededToShotNiceShotUI(Define.GroundAttributes startAttr, Define.GroundAttributes endAttr, float distFly, float distToHole, Define.TeeType tee)
     {
-        if (endAttr == Define.GroundAttributes.GREEN)
+        if (endAttr == Define.GroundAttributes.green)
         {
             if (tee == Define.TeeType.PEG)
             {

@@ -57,7 +57,7 @@ public class SceneLoader : MonoBehaviour
             case Define.GameMode.PRACTICE_A:
             case Define.GameMode.PRACTICE_B:
                 return gameObject.AddComponent<RoundingManager>();
-            case Define.GameMode.DrivingRange:
+            case Define.GameMode.DRIVINGRANGE:
                 {
                     // Only the exact, case-sensitive name "DrivingrangeNew" selects DrivingRange.
                     if("DrivingrangeNew" == ccName)
@@ -65,19 +65,19 @@ public class SceneLoader : MonoBehaviour
                     else
                         return gameObject.AddComponent<DrivingRangeCourse>();
                 }
-            case Define.GameMode.COURSE:
+            case Define.GameMode.CourseTeeShot:
                 return gameObject.AddComponent<CourseTeeShot>();
             case Define.GameMode.GreenAttackRange:
                 return gameObject.AddComponent<GreenAttackRange>();
             case Define.GameMode.FieldTraining:
                 return gameObject.AddComponent<FieldTrainingRange>();
-            case Define.GameMode.PuttingNear:
+            case Define.GameMode.Putting_Near:
                 return gameObject.AddComponent<PuttingNearManager>();
-            case Define.GameMode.PuttingStroke:
+            case Define.GameMode.Putting_Stroke:
                 return gameObject.AddComponent<PuttingStrokeManager>();
-            case Define.GameMode.ApproachNear:
+            case Define.GameMode.Approach_Near:
                 return gameObject.AddComponent<ApproachNearManager>();
-            case Define.GameMode.ApproachStroke:
+            case Define.GameMode.Approach_Stroke:
                 return gameObject.AddComponent<ApproachStrokeManager>();
             case Define.GameMode.NearPin:
                 return gameObject.AddComponent<NearPinManager>();

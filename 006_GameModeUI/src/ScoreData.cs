@@ -27,11 +27,11 @@ public abstract class ScoreData
     {
         switch (mode)
         {
-            case Define.GameMode.Game_NearPin:
+            case Define.GameMode.NearPin:
                 Instance = new NearPinScore();
                 break;
 
-            case Define.GameMode.Game_LongDrive:
+            case Define.GameMode.LongDrive:
                 Instance = new LongDriveScore();
                 break;
 

@@ -21,10 +21,10 @@ public class SecretModeUI : UiRoot
 		i = this;
 		texBackBuffer = null;
 		// Removing before registering keeps one subscription even if Awake runs again.
-		EventManager.Remove( EventEnum.VSE_SETTINGDATA_CHANGE, Event_VSE_SettingDataChange );
-		EventManager.Register( EventEnum.VSE_SETTINGDATA_CHANGE, Event_VSE_SettingDataChange );
-		EventManager.Remove(EventEnum.LoadingStrokeEnd, Event_EndLoadingSceneStroke);
-		EventManager.Register(EventEnum.LoadingStrokeEnd, Event_EndLoadingSceneStroke);
+		EventManager.Remove( EventEnum.VSE_SettingDataChange, Event_VSE_SettingDataChange );
+		EventManager.Register( EventEnum.VSE_SettingDataChange, Event_VSE_SettingDataChange );
+		EventManager.Remove(EventEnum.EndLoadingSceneStroke, Event_EndLoadingSceneStroke);
+		EventManager.Register(EventEnum.EndLoadingSceneStroke, Event_EndLoadingSceneStroke);
 	}
 	protected override void Start()
 	{
@@ -54,8 +54,8 @@ public class SecretModeUI : UiRoot
 		// Clearing the static keeps callers from reaching a destroyed instance.
 		i = null;
 		Destroy( texBackBuffer );
-		EventManager.Remove( EventEnum.VSE_SETTINGDATA_CHANGE, Event_VSE_SettingDataChange );
-		EventManager.Remove(EventEnum.LoadingStrokeEnd, Event_EndLoadingSceneStroke);
+		EventManager.Remove( EventEnum.VSE_SettingDataChange, Event_VSE_SettingDataChange );
+		EventManager.Remove(EventEnum.EndLoadingSceneStroke, Event_EndLoadingSceneStroke);
 	}
 
 
@@ -101,7 +101,7 @@ public class SecretModeUI : UiRoot
 			if (false == gameObject.activeSelf)
 			{
 				SetActiveInGameUi(true);
-				EventManager.Notify(EventEnum.UPDATE_SECRETMODE_UI);
+				EventManager.Notify(EventEnum.ChangeSecretMode);
 			}
 			base.SetActive(true);
 			switch (UiModeSelect.i.mode)
@@ -121,7 +121,7 @@ public class SecretModeUI : UiRoot
 			if (gameObject.activeSelf)
 			{
 				SetActiveInGameUi(false);
-				EventManager.Notify(EventEnum.UPDATE_SECRETMODE_UI);
+				EventManager.Notify(EventEnum.ChangeSecretMode);
 			}
 			base.SetActive(false);
 		}

@@ -282,7 +282,7 @@ public class SoundManager : Singleton<SoundManager>
             }
             else // 50 야드 이하의 타격
             {
-                if (startAttr == GroundAttributes.Sand) // 모래벙커에서 그린에 떨어질 시
+                if (startAttr == GroundAttributes.bunker) // 모래벙커에서 그린에 떨어질 시
                 {
                     if (distToHole < 7f)
                         Get2DSoundItem().PlaySound(GetGalleryAudio(Gallery.Amazing));
@@ -298,7 +298,7 @@ public class SoundManager : Singleton<SoundManager>
                 }
             }
         }
-        else if (endAttr == GroundAttributes.FWay)
+        else if (endAttr == GroundAttributes.fairway)
         {
             // Iron needs more than 150, other tees more than 180.
             if (tee == TeeType.Iron)
@@ -343,8 +343,8 @@ public class SoundManager : Singleton<SoundManager>
         switch (attr)
         {
             // Sand and LightRough append a lie clip; if that clip is missing nothing plays at all.
-            case GroundAttributes.Sand:
-            case GroundAttributes.LightRough:
+            case GroundAttributes.bunker:
+            case GroundAttributes.lightrough:
                 if(TryGetClipList(GetPlayerAudio(playerIdx), GetDistanceAudio(distance, bMeter), GetShotAttributeAudio(attr), ref list))
                     Get2DSoundItem().PlaySound(list);
                 break;
@@ -361,8 +361,8 @@ public class SoundManager : Singleton<SoundManager>
         // Only OB and Water have a clip; any other attribute is ignored.
         switch (attr)
         {
-            case GroundAttributes.OB:
-            case GroundAttributes.Water:
+            case GroundAttributes.outofbound:
+            case GroundAttributes.waterhazard:
                 Get2DSoundItem().PlaySound(GetShotAttributeAudio(attr));
                 break;
         }
@@ -374,7 +374,7 @@ public class SoundManager : Singleton<SoundManager>
 
     public void PlayClickUI()
     {
-        AudioClip clip = GetAudioClip(SoundEffect.Ui_Click.ToString());
+        AudioClip clip = GetAudioClip(SoundEffect.Click.ToString());
         Get2DSoundItem().PlaySound(clip);
     }
 
@@ -473,7 +473,7 @@ public class SoundManager : Singleton<SoundManager>
 
     private AudioClip GetShotAttributeAudio(GroundAttributes attribute)
     {
-        return GetAudioClip("GroundAttributes." + attribute);
+        return GetAudioClip(attribute.ToString());
     }
 
     private AudioClip GetGalleryAudio(Define.Gallery shot)
@@ -507,37 +507,37 @@ public class SoundManager : Singleton<SoundManager>
 
     void SetSoundEffectPaths()
     {
-        AddAudioClipHandle(SoundEffect.Ground_Green1.ToString(), "Sound/HitGround/BallGreen1.ogg");
-        AddAudioClipHandle(SoundEffect.Ground_Green2.ToString(), "Sound/HitGround/BallGreen2.ogg");
+        AddAudioClipHandle(SoundEffect.BALLGREEN1.ToString(), "Sound/HitGround/BallGreen1.ogg");
+        AddAudioClipHandle(SoundEffect.BALLGREEN2.ToString(), "Sound/HitGround/BallGreen2.ogg");
 
-        AddAudioClipHandle(SoundEffect.Ground_FWay1.ToString(), "Sound/HitGround/BallFWay1.mp3");
-        AddAudioClipHandle(SoundEffect.Ground_FWay2.ToString(), "Sound/HitGround/BallFWay2.mp3");
-        AddAudioClipHandle(SoundEffect.Ground_FWay3.ToString(), "Sound/HitGround/BallFWay3.mp3");
+        AddAudioClipHandle(SoundEffect.BALLFWAY1.ToString(), "Sound/HitGround/BallFWay1.mp3");
+        AddAudioClipHandle(SoundEffect.BALLFWAY2.ToString(), "Sound/HitGround/BallFWay2.mp3");
+        AddAudioClipHandle(SoundEffect.BALLFWAY3.ToString(), "Sound/HitGround/BallFWay3.mp3");
 
-        AddAudioClipHandle(SoundEffect.Ground_Rough1.ToString(), "Sound/HitGround/BallRuf1.ogg");
-        AddAudioClipHandle(SoundEffect.Ground_Rough2.ToString(), "Sound/HitGround/BallRuf2.ogg");
-        AddAudioClipHandle(SoundEffect.Ground_Rough3.ToString(), "Sound/HitGround/BallRuf3.ogg");
+        AddAudioClipHandle(SoundEffect.BALLRUF1.ToString(), "Sound/HitGround/BallRuf1.ogg");
+        AddAudioClipHandle(SoundEffect.BALLRUF2.ToString(), "Sound/HitGround/BallRuf2.ogg");
+        AddAudioClipHandle(SoundEffect.BALLRUF3.ToString(), "Sound/HitGround/BallRuf3.ogg");
 
-        AddAudioClipHandle(SoundEffect.Ground_Sand1.ToString(), "Sound/HitGround/BallSand1.ogg");
-        AddAudioClipHandle(SoundEffect.Ground_Sand2.ToString(), "Sound/HitGround/BallSand2.ogg");
-        AddAudioClipHandle(SoundEffect.Ground_Sand3.ToString(), "Sound/HitGround/BallSand3.ogg");
+        AddAudioClipHandle(SoundEffect.BALLSAND1.ToString(), "Sound/HitGround/BallSand1.ogg");
+        AddAudioClipHandle(SoundEffect.BALLSAND2.ToString(), "Sound/HitGround/BallSand2.ogg");
+        AddAudioClipHandle(SoundEffect.BALLSAND3.ToString(), "Sound/HitGround/BallSand3.ogg");
 
-        AddAudioClipHandle(SoundEffect.Ground_Soft.ToString(), "Sound/HitGround/BallRock.ogg");
-        AddAudioClipHandle(SoundEffect.Ground_Flag.ToString(), "Sound/HitGround/HOLECUP.ogg");
-        AddAudioClipHandle(SoundEffect.Ground_Water.ToString(), "Sound/HitGround/WATER.mp3");
-        AddAudioClipHandle(SoundEffect.Ground_Light_Rough.ToString(), "Sound/HitGround/BallBrush.ogg");
-        AddAudioClipHandle(SoundEffect.Ground_No_Object.ToString(), "Sound/HitGround/BallLeaf.mp3");
+        AddAudioClipHandle(SoundEffect.BALLROCK.ToString(), "Sound/HitGround/BallRock.ogg");
+        AddAudioClipHandle(SoundEffect.HOLECUP.ToString(), "Sound/HitGround/HOLECUP.ogg");
+        AddAudioClipHandle(SoundEffect.WATER.ToString(), "Sound/HitGround/WATER.mp3");
+        AddAudioClipHandle(SoundEffect.BALLBRUSH.ToString(), "Sound/HitGround/BallBrush.ogg");
+        AddAudioClipHandle(SoundEffect.BALLLEAF.ToString(), "Sound/HitGround/BallLeaf.mp3");
 
-        AddAudioClipHandle(SoundEffect.Shot_Driver.ToString(), "Sound/Shot/DRIVER.mp3");
-        AddAudioClipHandle(SoundEffect.Shot_Iron.ToString(), "Sound/Shot/IRON.mp3");
-        AddAudioClipHandle(SoundEffect.Shot_Putting.ToString(), "Sound/Shot/PUTTING.mp3");
-        AddAudioClipHandle(SoundEffect.Shot_Sand.ToString(), "Sound/Shot/SAND.mp3");
+        AddAudioClipHandle(SoundEffect.DRIVER.ToString(), "Sound/Shot/DRIVER.mp3");
+        AddAudioClipHandle(SoundEffect.IRON.ToString(), "Sound/Shot/IRON.mp3");
+        AddAudioClipHandle(SoundEffect.PUTTING.ToString(), "Sound/Shot/PUTTING.mp3");
+        AddAudioClipHandle(SoundEffect.SAND.ToString(), "Sound/Shot/SAND.mp3");
 
-        AddAudioClipHandle(SoundEffect.Etc_Player_Ready.ToString(), "Sound/Etc/PlayerReady.mp3");
-        AddAudioClipHandle(SoundEffect.Etc_Miss1.ToString(), "Sound/Etc/Miss1.mp3");
-        AddAudioClipHandle(SoundEffect.Etc_Miss2.ToString(), "Sound/Etc/Miss2.mp3");
+        AddAudioClipHandle(SoundEffect.PLAYERREADY.ToString(), "Sound/Etc/PlayerReady.mp3");
+        AddAudioClipHandle(SoundEffect.MISS1.ToString(), "Sound/Etc/Miss1.mp3");
+        AddAudioClipHandle(SoundEffect.MISS2.ToString(), "Sound/Etc/Miss2.mp3");
 
-        AddAudioClipHandle(SoundEffect.Ui_Click.ToString(), "Sound/UI/Click.mp3");
+        AddAudioClipHandle(SoundEffect.Click.ToString(), "Sound/UI/Click.mp3");
     }
 
     void SetNarrationPaths(string language, string sex)
@@ -593,19 +593,18 @@ public class SoundManager : Singleton<SoundManager>
 
         var attributePath = String.Format("Sound/Narration/Attribute/{0}/{1}/", language, sex);
 
-        // Keyed apart from SoundEffect: with Define's aliases GroundAttributes.Sand and SoundEffect.Shot_Sand both print "SAND".
-        AddAudioClipHandle("GroundAttributes." + GroundAttributes.Sand, attributePath + "BunkerShot.mp3");
-        AddAudioClipHandle("GroundAttributes." + GroundAttributes.LightRough, attributePath + "LightroughShot.mp3");
-        AddAudioClipHandle("GroundAttributes." + GroundAttributes.OB, attributePath + "OB.mp3");
-        AddAudioClipHandle("GroundAttributes." + GroundAttributes.Water, attributePath + "WaterHazard.mp3");
+        AddAudioClipHandle(GroundAttributes.bunker.ToString(), attributePath + "BunkerShot.mp3");
+        AddAudioClipHandle(GroundAttributes.lightrough.ToString(), attributePath + "LightroughShot.mp3");
+        AddAudioClipHandle(GroundAttributes.outofbound.ToString(), attributePath + "OB.mp3");
+        AddAudioClipHandle(GroundAttributes.waterhazard.ToString(), attributePath + "WaterHazard.mp3");
 
         var niceshotPath = String.Format("Sound/Narration/Niceshot/{0}/{1}/", language, sex);
 
-        AddAudioClipHandle(NiceShot.Aproach.ToString(), niceshotPath + "NiceApproach1.mp3");
-        AddAudioClipHandle(NiceShot.ON.ToString(), niceshotPath + "NiceOn1.mp3");
-        AddAudioClipHandle(NiceShot.Putting.ToString(), niceshotPath + "NicePutting1.mp3");
-        AddAudioClipHandle(NiceShot.Shot.ToString(), niceshotPath + "Gootshot1.mp3");
-        AddAudioClipHandle(NiceShot.Nice.ToString(), niceshotPath + "NiceShot1.mp3");
+        AddAudioClipHandle(NiceShot.NiceAproach.ToString(), niceshotPath + "NiceApproach1.mp3");
+        AddAudioClipHandle(NiceShot.NiceOn.ToString(), niceshotPath + "NiceOn1.mp3");
+        AddAudioClipHandle(NiceShot.NicePutting.ToString(), niceshotPath + "NicePutting1.mp3");
+        AddAudioClipHandle(NiceShot.GoodShot.ToString(), niceshotPath + "Gootshot1.mp3");
+        AddAudioClipHandle(NiceShot.NiceShot.ToString(), niceshotPath + "NiceShot1.mp3");
     }
 
     void SetGalleryPath()
@@ -620,10 +619,10 @@ public class SoundManager : Singleton<SoundManager>
     void SetBackgroundMusicPath()
     {
         var bgmPath = "Sound/Music/";
-        AddAudioClipHandle(BackgroundMusic.Adventure.ToString(), bgmPath + "Happy_Adventure.wav");
-        AddAudioClipHandle(BackgroundMusic.Ktties.ToString(), bgmPath + "Happy_Ktties.wav");
-        AddAudioClipHandle(BackgroundMusic.Thoughts.ToString(), bgmPath + "Happy_Thoughts.wav");
-        AddAudioClipHandle(BackgroundMusic.Palace.ToString(), bgmPath + "Magic_Palace.wav");
+        AddAudioClipHandle(BackgroundMusic.Type1.ToString(), bgmPath + "Happy_Adventure.wav");
+        AddAudioClipHandle(BackgroundMusic.Type2.ToString(), bgmPath + "Happy_Ktties.wav");
+        AddAudioClipHandle(BackgroundMusic.Type3.ToString(), bgmPath + "Happy_Thoughts.wav");
+        AddAudioClipHandle(BackgroundMusic.Type4.ToString(), bgmPath + "Magic_Palace.wav");
     }
 
     void SetUIPath()
@@ -735,7 +734,7 @@ public class SoundManager : Singleton<SoundManager>
     /// 배경음악을 재생합니다.
     /// </summary>
     /// <param name="type"></param>
-    public void PlayBackgroundMusic(BackgroundMusic type = BackgroundMusic.Adventure)
+    public void PlayBackgroundMusic(BackgroundMusic type = BackgroundMusic.Type1)
     {
         if (audioSource == null)
         {
@@ -763,19 +762,19 @@ public class SoundManager : Singleton<SoundManager>
         // so the waits must match the clip lengths; when the list ends it hands over to
         // PlayBackgroundMusic.
         audioSource.Stop();
-        audioSource.PlayOneShot(GetBackgroundMusicAudio(BackgroundMusic.Adventure));
+        audioSource.PlayOneShot(GetBackgroundMusicAudio(BackgroundMusic.Type1));
         yield return new WaitForSeconds(71);
 
         audioSource.Stop();
-        audioSource.PlayOneShot(GetBackgroundMusicAudio(BackgroundMusic.Ktties));
+        audioSource.PlayOneShot(GetBackgroundMusicAudio(BackgroundMusic.Type2));
         yield return new WaitForSeconds(28);
 
         audioSource.Stop();
-        audioSource.PlayOneShot(GetBackgroundMusicAudio(BackgroundMusic.Thoughts));
+        audioSource.PlayOneShot(GetBackgroundMusicAudio(BackgroundMusic.Type3));
         yield return new WaitForSeconds(64);
 
         audioSource.Stop();
-        audioSource.PlayOneShot(GetBackgroundMusicAudio(BackgroundMusic.Palace));
+        audioSource.PlayOneShot(GetBackgroundMusicAudio(BackgroundMusic.Type4));
         yield return new WaitForSeconds(18);
 
         PlayBackgroundMusic();

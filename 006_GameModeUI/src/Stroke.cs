@@ -239,8 +239,7 @@ public abstract class Stroke : IScene
         List<Define.TeeType> teeTypeList = new List<Define.TeeType>();
         foreach (Define.TeeType value in System.Enum.GetValues(typeof(Define.TeeType)))
         {
-            if (!teeTypeList.Contains(value))
-                teeTypeList.Add(value);
+            teeTypeList.Add(value);
         }
 
         for (int i = 0, count = RoundInfo.HoleInfo.Count; i < count; i++)
@@ -397,7 +396,7 @@ public abstract class Stroke : IScene
             vDestIP = CurrentHoleIPArray[0] - vCurBallPos; // 공 위치에서 IP까지의 방향벡터
             vDestIP.Normalize();
             vDestIP = vCurBallPos + vDestIP * fShotDist;
-            if (Ball.Instance.GetFieldType(vDestIP) == Define.GroundAttributes.FAIRWAY)
+            if (Ball.Instance.GetFieldType(vDestIP) == Define.GroundAttributes.fairway)
             {
                 return vDestIP;
             }
@@ -431,7 +430,7 @@ public abstract class Stroke : IScene
             vDestIP.Normalize();
             vDestIP = CurrentHoleIPArray[0] + vDestIP * shotvector;
 
-            if (Ball.Instance.GetFieldType(vDestIP) == Define.GroundAttributes.FAIRWAY)
+            if (Ball.Instance.GetFieldType(vDestIP) == Define.GroundAttributes.fairway)
             {
                 return vDestIP;
             }
@@ -457,7 +456,7 @@ public abstract class Stroke : IScene
         {
             vThisPos = vStartToFindPos + vDir * c;
             
-            if (Ball.Instance.GetFieldType(vThisPos) == Define.GroundAttributes.FAIRWAY)
+            if (Ball.Instance.GetFieldType(vThisPos) == Define.GroundAttributes.fairway)
             {
                 return vThisPos;
             } 
@@ -513,7 +512,7 @@ public abstract class Stroke : IScene
         // On a tee shot the tee is placed on the ground found below the stored tee position, if
         // any. The ball is then set a ball radius plus 0.00585 above the tee, so the ball rests on
         // it.
-        if (PlayerInfo.GetState(RoundInfo.NowPlayer) == Define.PlayerState.TEEOFF)
+        if (PlayerInfo.GetState(RoundInfo.NowPlayer) == Define.PlayerState.TeeShot)
         {
             Vector3 checkGroundPos = ballPosition;
 
@@ -711,7 +710,7 @@ public abstract class Stroke : IScene
     public bool IsTeeShot()
     {
         int park = CCInfo.holeData[RoundInfo.CurrentHole].Par;
-        if (PlayerInfo.GetState(RoundInfo.NowPlayer) == Define.PlayerState.TEEOFF && park > 3) //현재 코스가 비파3 필드이냐
+        if (PlayerInfo.GetState(RoundInfo.NowPlayer) == Define.PlayerState.TeeShot && park > 3) //현재 코스가 비파3 필드이냐
         {
             return true;
         }
@@ -726,7 +725,7 @@ public abstract class Stroke : IScene
 
         // Par-3 tee shots pick a club from distance. Longer holes always tee off with the driver.
         // Other lies choose from distance and ground, and the outline is treated as fairway.
-        if (PlayerInfo.GetState(RoundInfo.NowPlayer) == Define.PlayerState.TEEOFF)
+        if (PlayerInfo.GetState(RoundInfo.NowPlayer) == Define.PlayerState.TeeShot)
         {
             if (par <= 3)
             {
@@ -735,7 +734,7 @@ public abstract class Stroke : IScene
             else
             {
                 // Auto Tee 시 Driver 고정
-                HWSensor.Instance.SetClubType(Define.ClubTypeZentetix.DRIVER);
+                HWSensor.Instance.SetClubType(Define.ClubTypeZentetix.Driver);
             }
         }
         else
@@ -743,7 +742,7 @@ public abstract class Stroke : IScene
             // 아웃라인은 페어웨이로 판단
             if (state == Define.GroundAttributes.OUTLINE)
             {
-                state = Define.GroundAttributes.FAIRWAY;
+                state = Define.GroundAttributes.fairway;
             }
 
             HWSensor.Instance.SearchGolfClub(remainDist, state);
@@ -766,11 +765,11 @@ public abstract class Stroke : IScene
 
         int checkProValue = 0;
 
-        if (groundType == Define.GroundAttributes.BUNKER)
+        if (groundType == Define.GroundAttributes.bunker)
         {
             checkProValue = 15;
         }
-        else if (groundType == Define.GroundAttributes.ROUGH)
+        else if (groundType == Define.GroundAttributes.heavyrough)
         {
             checkProValue = 10;
         }
@@ -796,7 +795,7 @@ public abstract class Stroke : IScene
     {
         Vector3 ballPos = Ball.Instance.Position;
 
-        if (HWSensor.Instance.nowClubType == Define.ClubTypeZentetix.DRIVER || HWSensor.Instance.nowClubType == Define.ClubTypeZentetix.PUTTER)
+        if (HWSensor.Instance.nowClubType == Define.ClubTypeZentetix.Driver || HWSensor.Instance.nowClubType == Define.ClubTypeZentetix.Putter)
         {
             SwingPlate.SetPlateToFlat();
         }
@@ -843,7 +842,7 @@ public abstract class Stroke : IScene
         {
 
             // 퍼터가 아닐 때 Tail 그려지도록
-            if (HWSensor.Instance.nowClubType != Define.ClubTypeZentetix.PUTTER)
+            if (HWSensor.Instance.nowClubType != Define.ClubTypeZentetix.Putter)
             {
                 ballTailController.SetTrailRendererEnabled(true);
             }
@@ -1131,11 +1130,11 @@ public abstract class Stroke : IScene
         Define.GroundAttributes fieldType = Ball.Instance.GetFieldTypeAfterStop(ballPos);
         // Water takes priority. Only a ball that is not in water is checked against the hole area
         // and turned into OB.
-        if (fieldType != Define.GroundAttributes.WATER)
+        if (fieldType != Define.GroundAttributes.waterhazard)
         {
             if (CheckThisHoleArea(ballPos) == false)
             {
-                fieldType = Define.GroundAttributes.OB;
+                fieldType = Define.GroundAttributes.outofbound;
             }
         }
 
@@ -1169,29 +1168,29 @@ public abstract class Stroke : IScene
             }
 
             bool isNoDoubleBogy = false;
-            if (fieldType == Define.GroundAttributes.OB || fieldType == Define.GroundAttributes.WATER)
+            if (fieldType == Define.GroundAttributes.outofbound || fieldType == Define.GroundAttributes.waterhazard)
             {
                 isNoDoubleBogy = true;
             }
 
             switch (HWSensor.Instance.nowClubType)
             {
-                case Define.ClubTypeZentetix.DRIVER:
+                case Define.ClubTypeZentetix.Driver:
                     // Course statistics are indexed from 0, while CurrentHole starts at 1.
                     UserDataModel.courseData.AddShotDriver(
                         RoundInfo.Instance.CurrentHole - 1,
                         isOvershot,
                         isNoDoubleBogy,
                         Ball.Instance.movingDistance,
-                        Ball.Instance.GroundAttributes == Define.GroundAttributes.FAIRWAY
+                        Ball.Instance.GroundAttributes == Define.GroundAttributes.fairway
                     );
                     break;
-                case Define.ClubTypeZentetix.PUTTER:
+                case Define.ClubTypeZentetix.Putter:
                     UserDataModel.courseData.AddShotPutting(
                         RoundInfo.Instance.CurrentHole - 1,
                         isOvershot,
                         isNoDoubleBogy,
-                        Ball.Instance.GroundAttributes == Define.GroundAttributes.GREEN
+                        Ball.Instance.GroundAttributes == Define.GroundAttributes.green
                     );
                     break;
                 default:
@@ -1200,7 +1199,7 @@ public abstract class Stroke : IScene
                         RoundInfo.Instance.CurrentHole - 1,
                         isOvershot,
                         isNoDoubleBogy,
-                        Ball.Instance.GroundAttributes == Define.GroundAttributes.GREEN
+                        Ball.Instance.GroundAttributes == Define.GroundAttributes.green
                     );
                     break;
             }
@@ -1209,7 +1208,7 @@ public abstract class Stroke : IScene
 
         
         // score 계산이 끝난 시점임.
-        if (PlayerInfo.GetState(RoundInfo.NowPlayer) == Define.PlayerState.HOLEEND)
+        if (PlayerInfo.GetState(RoundInfo.NowPlayer) == Define.PlayerState.HoleEnd)
         {
            
             Singleton<GameSystem>.Instance.ClearSavedData();
@@ -1228,7 +1227,7 @@ public abstract class Stroke : IScene
     /// </summary>
     protected virtual void CheckOvershot(Define.GroundAttributes attribute, ref int shotCount)
     {
-        if (attribute == Define.GroundAttributes.WATER || attribute == Define.GroundAttributes.OB)
+        if (attribute == Define.GroundAttributes.waterhazard || attribute == Define.GroundAttributes.outofbound)
         {
             shotCount++;
         }
@@ -1250,35 +1249,35 @@ public abstract class Stroke : IScene
     {
         Define.GroundAttributes fieldType = Ball.Instance.GetFieldTypeAfterStop(ballPos);
 
-        if (fieldType != Define.GroundAttributes.WATER)                                    //공이 WATER가 아닐 때
+        if (fieldType != Define.GroundAttributes.waterhazard)                                    //공이 WATER가 아닐 때
         {
             if (CheckThisHoleArea(ballPos) == false) //홀 구역을 벗어나면 OB
             {
-                fieldType = Define.GroundAttributes.OB;
+                fieldType = Define.GroundAttributes.outofbound;
             }
         }
 
         switch (fieldType)
         {
-            case Define.GroundAttributes.OB:
+            case Define.GroundAttributes.outofbound:
                 {
                     ballPos = PlayerInfo.GetStartShotPosition(RoundInfo.NowPlayer); // 친 위치에서 다시 샷
                 }
                 break;
-            case Define.GroundAttributes.BUNKER: // 샷 궤적에서 드랍할 수 있는 위치를 찾는다.
-            case Define.GroundAttributes.HAZARD:
-            case Define.GroundAttributes.WATER:
+            case Define.GroundAttributes.bunker: // 샷 궤적에서 드랍할 수 있는 위치를 찾는다.
+            case Define.GroundAttributes.Hazard:
+            case Define.GroundAttributes.waterhazard:
             case Define.GroundAttributes.PENALTYAREA:
-            case Define.GroundAttributes.STONEWALL:
+            case Define.GroundAttributes.concrete:
             case Define.GroundAttributes.BRIDGE:
                 {
                     ballPos = FindValidDropPos(fieldType, ballPos);
                 }
                 break;
-            case Define.GroundAttributes.CARTPATH:
+            case Define.GroundAttributes.road:
                 break;
-            case Define.GroundAttributes.GREEN:
-            case Define.GroundAttributes.CONNECTION:
+            case Define.GroundAttributes.green:
+            case Define.GroundAttributes.apron:
                 if (IsOnSideGreen(ballPos))
                 {
                     ballPos = FindValidDropPos(fieldType, ballPos);
@@ -1321,7 +1320,7 @@ public abstract class Stroke : IScene
             // the green, 2 strokes are added. Either way the hole ends, and the total is capped at
             // double par. For example, on a par 4 after 7 strokes, adding 2 gives 9, which is
             // capped to 8.
-            if (attribute == Define.GroundAttributes.GREEN && isOnSideGreen == false)
+            if (attribute == Define.GroundAttributes.green && isOnSideGreen == false)
             {
                 if (distBallToHoleCup <= 5)
                 {
@@ -1339,12 +1338,12 @@ public abstract class Stroke : IScene
                     shotCount = doubleParNum;
                 }
             }
-            else if (attribute != Define.GroundAttributes.GREEN && distBallToHoleCup <= 5)
+            else if (attribute != Define.GroundAttributes.green && distBallToHoleCup <= 5)
             {
                 shotCount++;
                 isMaxScore = true;
             }
-            else if (attribute != Define.GroundAttributes.GREEN && distBallToHoleCup > 5 && distBallToHoleCup <= 20)
+            else if (attribute != Define.GroundAttributes.green && distBallToHoleCup > 5 && distBallToHoleCup <= 20)
             {
                 shotCount++;
                 shotCount++;
@@ -1372,23 +1371,23 @@ public abstract class Stroke : IScene
         if (distBallToHoleCup <= concede || shotCount >= doubleParNum || isHoleIn == true || isMaxScore == true)
         {
             Debug.LogWarning("Sam CheckHoleEnd HoleEnd ");
-            PlayerInfo.SetState(RoundInfo.NowPlayer, Define.PlayerState.HOLEEND);  //종료 상태 저장
+            PlayerInfo.SetState(RoundInfo.NowPlayer, Define.PlayerState.HoleEnd);  //종료 상태 저장
         }
         else
         {
             Debug.LogWarning("Sam CheckHoleEnd NOT HoleEnd ");
-            if (attribute != Define.GroundAttributes.OB)
+            if (attribute != Define.GroundAttributes.outofbound)
             {
-                PlayerInfo.SetState(RoundInfo.NowPlayer, Define.PlayerState.PLAYING);
+                PlayerInfo.SetState(RoundInfo.NowPlayer, Define.PlayerState.SecondShot);
             }
         }
     }
 
-    protected virtual void ShowShotResultUI(bool bShow, Define.GroundAttributes attribute = Define.GroundAttributes.FAIRWAY)
+    protected virtual void ShowShotResultUI(bool bShow, Define.GroundAttributes attribute = Define.GroundAttributes.fairway)
     {
         if (bShow)
         {
-            if (PlayerInfo.GetState(RoundInfo.NowPlayer) == Define.PlayerState.HOLEEND)
+            if (PlayerInfo.GetState(RoundInfo.NowPlayer) == Define.PlayerState.HoleEnd)
             {
                 
                 int park = CCInfo.holeData[RoundInfo.CurrentHole].Par;
@@ -1402,17 +1401,17 @@ public abstract class Stroke : IScene
                 // auto-finish strokes.
                 switch (scoreTerm)
                 {
-                    case Define.ScoreType.HOLEINONE : PlayAutoTTS("Nice Hole In One", 1); break;
-                    case Define.ScoreType.ALBATROSS : PlayAutoTTS("Nice Albatross", 1); break;
-                    case Define.ScoreType.EAGLE : PlayAutoTTS("Nice Eagle", 1); break;
-                    case Define.ScoreType.BIRDIE : PlayAutoTTS("Nice Birdie", 1); break;
-                    case Define.ScoreType.PAR : PlayAutoTTS("Nice Pah", 1); break;
+                    case Define.ScoreType.HoleInOne : PlayAutoTTS("Nice Hole In One", 1); break;
+                    case Define.ScoreType.Albatross : PlayAutoTTS("Nice Albatross", 1); break;
+                    case Define.ScoreType.Eagle : PlayAutoTTS("Nice Eagle", 1); break;
+                    case Define.ScoreType.Birdie : PlayAutoTTS("Nice Birdie", 1); break;
+                    case Define.ScoreType.Par : PlayAutoTTS("Nice Pah", 1); break;
 
                 }
                 
 
             }
-            else if (attribute == Define.GroundAttributes.WATER || attribute == Define.GroundAttributes.OB)
+            else if (attribute == Define.GroundAttributes.waterhazard || attribute == Define.GroundAttributes.outofbound)
             {
                 // 웅덩이 및 오비 UI
                 ShowWrongShotUI(attribute);
@@ -1427,11 +1426,11 @@ public abstract class Stroke : IScene
     // 웅덩이 및 오비 UI
     private void ShowWrongShotUI(Define.GroundAttributes attribute)
     {
-        if (attribute == Define.GroundAttributes.OB)
+        if (attribute == Define.GroundAttributes.outofbound)
         {
             GUIManager.Instance.GetUI<UI_Shot_Result>().OB();
         }
-        else if (attribute == Define.GroundAttributes.WATER)
+        else if (attribute == Define.GroundAttributes.waterhazard)
         {
             GUIManager.Instance.GetUI<UI_Shot_Result>().WaterHazard();
         }
@@ -1573,10 +1572,10 @@ public abstract class Stroke : IScene
         int doubleParNum = CCInfo.holeData[RoundInfo.CurrentHole].Par * 2;
         for (int i = 1; i <= RoundInfo.TheNumberOfPlayer; i++)
         {
-            if (PlayerInfo.GetState(i) != Define.PlayerState.HOLEEND)
+            if (PlayerInfo.GetState(i) != Define.PlayerState.HoleEnd)
             {
                 PlayerInfo.SetTheNumberOfShot(i, doubleParNum);
-                PlayerInfo.SetState(i, Define.PlayerState.HOLEEND);
+                PlayerInfo.SetState(i, Define.PlayerState.HoleEnd);
             }
         }
         Ball.Instance.Position = GetNowHolecupPos();
@@ -1733,7 +1732,7 @@ public abstract class Stroke : IScene
                 Vector3 vOffsetDir = Quaternion.AngleAxis(Random.Range(GetRandomAngle(c) - 5f, GetRandomAngle(c) + 5f), Vector3.up) * vDir2Target2 * distance;
                 v2 = holePosition + vOffsetDir;
 
-                if ((Ball.Instance.GetFieldType(v2) == Define.GroundAttributes.GREEN) && (IsOnSideGreen(v2) == false))
+                if ((Ball.Instance.GetFieldType(v2) == Define.GroundAttributes.green) && (IsOnSideGreen(v2) == false))
                 {
                     Vector3 checkGroundPos = Vector3.zero;
                     if (Ball.Instance.TryGetGroundPosition(v2, ref checkGroundPos, 10) == true)
@@ -1793,8 +1792,8 @@ public abstract class Stroke : IScene
             Vector3 vCheckPos = holePosition + vCheckDir;
 
             Define.GroundAttributes targetGroundAttribute = Ball.Instance.GetFieldType(vCheckPos);
-            if (targetGroundAttribute == Define.GroundAttributes.FAIRWAY ||
-                targetGroundAttribute == Define.GroundAttributes.ROUGH ||
+            if (targetGroundAttribute == Define.GroundAttributes.fairway ||
+                targetGroundAttribute == Define.GroundAttributes.heavyrough ||
                 targetGroundAttribute == Define.GroundAttributes.SCREENOUTLINE)
             {
                 Vector3 checkGroundPos = Vector3.zero;
@@ -1857,7 +1856,7 @@ public abstract class Stroke : IScene
         int count = 0;
         for (int i = 1; i <= RoundInfo.TheNumberOfPlayer; i++)
         {
-            if (PlayerInfo.GetState(i) == Define.PlayerState.HOLEEND)
+            if (PlayerInfo.GetState(i) == Define.PlayerState.HoleEnd)
             {
                 count++;
             }
@@ -1929,7 +1928,7 @@ public abstract class Stroke : IScene
 
         for (int i = 1; i <= RoundInfo.TheNumberOfPlayer; i++)
         {
-            if (PlayerInfo.GetState(i) == Define.PlayerState.HOLEEND)
+            if (PlayerInfo.GetState(i) == Define.PlayerState.HoleEnd)
             {
                 idxFinishedPlaer++;
 
@@ -1957,14 +1956,14 @@ public abstract class Stroke : IScene
             if (longestPlayer != i)
             {
                 // end 라면 Pass
-                if (PlayerInfo.GetState(longestPlayer) == Define.PlayerState.HOLEEND)
+                if (PlayerInfo.GetState(longestPlayer) == Define.PlayerState.HoleEnd)
                 {
                     longestPlayer = i;
                     continue;
                 }
 
                 // end가 아니라면 비교
-                if (PlayerInfo.GetState(i) != Define.PlayerState.HOLEEND)
+                if (PlayerInfo.GetState(i) != Define.PlayerState.HoleEnd)
                 {
                     // pause 상태
                     if (PlayerInfo.IsPause(longestPlayer))
@@ -2132,7 +2131,7 @@ public abstract class Stroke : IScene
         else
         {
             GameObject ballObj = null;
-            if (RoundInfo.Instance.GameMode == Define.GameMode.TEE)
+            if (RoundInfo.Instance.GameMode == Define.GameMode.CourseTeeShot)
             {
                 ballObj = AssetBundleInfo.i.GetGameObject("Ball_TeeShot");
             }
@@ -2554,20 +2553,20 @@ public abstract class Stroke : IScene
     /// </summary>
     protected virtual void BoundingProcess(Vector3 pos, Vector3 vel, Vector3 normal, Define.GroundAttributes attribute)
     {
-        if (attribute == Define.GroundAttributes.WATER)
+        if (attribute == Define.GroundAttributes.waterhazard)
             return;
 
         switch (attribute)
         {
             case Define.GroundAttributes.SCREENOUTLINE: Singleton<EffectManager>.Instance.ShowBoundingEffect(Define.EffectType.Fx_Stonewall, pos, vel); break;
-            case Define.GroundAttributes.GREEN:
-            case Define.GroundAttributes.FAIRWAY:
-            case Define.GroundAttributes.CONNECTION:
+            case Define.GroundAttributes.green:
+            case Define.GroundAttributes.fairway:
+            case Define.GroundAttributes.apron:
                 if (!Ball.IsPuttingMode()) Singleton<EffectManager>.Instance.ShowBoundingEffect(Define.EffectType.Fx_Grass, pos, vel);
                  break;
-            case Define.GroundAttributes.ROUGH:
-            case Define.GroundAttributes.BUNKER:
-            case Define.GroundAttributes.OB:
+            case Define.GroundAttributes.heavyrough:
+            case Define.GroundAttributes.bunker:
+            case Define.GroundAttributes.outofbound:
                 Singleton<EffectManager>.Instance.ShowBoundingEffect(Define.EffectType.Fx_Soil, pos, vel); break;
         }
 
@@ -2587,7 +2586,7 @@ public abstract class Stroke : IScene
         if (!MovingBallFirstCollision)
         {
             MovingBallFirstCollision = true;
-            if (attribute == Define.GroundAttributes.GREEN)
+            if (attribute == Define.GroundAttributes.green)
             {
                 ballTailController.SetTrailRendererEnabled(false);
             }
@@ -2599,19 +2598,19 @@ public abstract class Stroke : IScene
         switch (attribute)
         {
             case Define.GroundAttributes.OUTLINE: Singleton<EffectManager>.Instance.ShowShotEffect(Define.EffectType.Fx_Bunker, pos, vel); break;
-            case Define.GroundAttributes.FAIRWAY: Singleton<EffectManager>.Instance.ShowShotEffect(Define.EffectType.Fx_Drive_Grass, pos, vel); break;
+            case Define.GroundAttributes.fairway: Singleton<EffectManager>.Instance.ShowShotEffect(Define.EffectType.Fx_Drive_Grass, pos, vel); break;
             case Define.GroundAttributes.SCREENOUTLINE: Singleton<EffectManager>.Instance.ShowShotEffect(Define.EffectType.Fx_Wire_Hit, pos, vel); break;
-            case Define.GroundAttributes.ROUGH: Singleton<EffectManager>.Instance.ShowShotEffect(Define.EffectType.Fx_Soil_Hit, pos, vel); break;
+            case Define.GroundAttributes.heavyrough: Singleton<EffectManager>.Instance.ShowShotEffect(Define.EffectType.Fx_Soil_Hit, pos, vel); break;
         }
 
         switch (attribute)
         {
-            case Define.GroundAttributes.GREEN:
-            case Define.GroundAttributes.CONNECTION:
+            case Define.GroundAttributes.green:
+            case Define.GroundAttributes.apron:
                 break;
             default:
             {
-                if (HWSensor.Instance.nowClubType != Define.ClubTypeZentetix.PUTTER)
+                if (HWSensor.Instance.nowClubType != Define.ClubTypeZentetix.Putter)
                 {
                     ballTailController.SetTrailRendererTime(9f);
                 }
@@ -2623,7 +2622,7 @@ public abstract class Stroke : IScene
     // 워터 해저드 특별 연출
     private void HitWaterProcess(Vector3 pos, Vector3 vel)
     {
-        Define.SoundEffect soundType = GetBoundSoundType(vel, Define.GroundAttributes.WATER);
+        Define.SoundEffect soundType = GetBoundSoundType(vel, Define.GroundAttributes.waterhazard);
         Singleton<SoundManager>.Instance.Play3DSound(soundType, pos, 1);
 
         Singleton<EffectManager>.Instance.PlayEffect(Define.EffectType.Fx_Water, pos);
@@ -2632,13 +2631,13 @@ public abstract class Stroke : IScene
 
     private void HitTreeProcess(Vector3 pos, Vector3 vel)
     {
-        Define.SoundEffect soundType = GetBoundSoundType(vel, Define.GroundAttributes.TREE);
+        Define.SoundEffect soundType = GetBoundSoundType(vel, Define.GroundAttributes.treetrunk);
         Singleton<SoundManager>.Instance.Play3DSound(soundType, pos, 1);
     }
 
     private void HoleInProcess(GameObject holecup)
     {
-        Singleton<SoundManager>.Instance.Play3DSound(Define.SoundEffect.HOLEIN, holecup.transform.position, 1);
+        Singleton<SoundManager>.Instance.Play3DSound(Define.SoundEffect.HOLECUP, holecup.transform.position, 1);
     }
 
     private Define.SoundEffect GetShotSoundType(float distance, Define.GroundAttributes attribute)
@@ -2646,16 +2645,16 @@ public abstract class Stroke : IScene
         Define.SoundEffect idx;
         switch (attribute)
         {
-            case Define.GroundAttributes.GREEN:
-            case Define.GroundAttributes.CONNECTION:
-                idx = Define.SoundEffect.SWING_PUTTER;
+            case Define.GroundAttributes.green:
+            case Define.GroundAttributes.apron:
+                idx = Define.SoundEffect.PUTTING;
                 break;
             case Define.GroundAttributes.SCREENOUTLINE:
                 idx = Define.SoundEffect.SWING_SHORT;
                 break;
-            case Define.GroundAttributes.ROUGH:
-            case Define.GroundAttributes.BUNKER:
-            case Define.GroundAttributes.OB:
+            case Define.GroundAttributes.heavyrough:
+            case Define.GroundAttributes.bunker:
+            case Define.GroundAttributes.outofbound:
                 idx = Define.SoundEffect.SWING_LONG;
                 break;
             default:
@@ -2672,31 +2671,31 @@ public abstract class Stroke : IScene
 
         switch (attribute)
         {
-            case Define.GroundAttributes.GREEN:
-            case Define.GroundAttributes.CONNECTION:
+            case Define.GroundAttributes.green:
+            case Define.GroundAttributes.apron:
                 idx = speed > 4f ? Define.SoundEffect.BOUND_PUTTER_HARD : Define.SoundEffect.BOUND_PUTTER_SOFT;
                 break;
             case Define.GroundAttributes.PENALTYAREA:
             case Define.GroundAttributes.BRIDGE:
                 idx = Define.SoundEffect.BOUND_WOOD;
                 break;
-            case Define.GroundAttributes.WATER:
-                idx = Define.SoundEffect.BOUND_WATER;
+            case Define.GroundAttributes.waterhazard:
+                idx = Define.SoundEffect.WATER;
                 break;
             case Define.GroundAttributes.SCREENOUTLINE:
-            case Define.GroundAttributes.STONEWALL:
+            case Define.GroundAttributes.concrete:
                 idx = speed > 4f ? Define.SoundEffect.BOUND_WALL_HARD : (speed > 2f ? Define.SoundEffect.BOUND_WALL_MID : Define.SoundEffect.BOUND_WALL_SOFT);
                 break;
             case Define.GroundAttributes.OUTLINE:
-            case Define.GroundAttributes.FAIRWAY:
+            case Define.GroundAttributes.fairway:
                 idx = (speed > 4f ? Define.SoundEffect.BOUND_GRASS_HARD : (speed > 2f ? Define.SoundEffect.BOUND_GRASS_MID : Define.SoundEffect.BOUND_GRASS_SOFT));
                 break;
-            case Define.GroundAttributes.ROUGH:
-            case Define.GroundAttributes.BUNKER:
-            case Define.GroundAttributes.OB:
+            case Define.GroundAttributes.heavyrough:
+            case Define.GroundAttributes.bunker:
+            case Define.GroundAttributes.outofbound:
                 idx = (speed > 4f ? Define.SoundEffect.BOUND_SOIL_HARD : (speed > 2f ? Define.SoundEffect.BOUND_SOIL_MID : Define.SoundEffect.BOUND_SOIL_SOFT));
                 break;
-            case Define.GroundAttributes.TREE:
+            case Define.GroundAttributes.treetrunk:
                 idx = Define.SoundEffect.BOUND_TREE;
                 break;
             default:
@@ -2778,7 +2777,7 @@ public abstract class Stroke : IScene
         }
         else
         {
-            if (PlayerInfo.GetState(RoundInfo.NowPlayer) == Define.PlayerState.TEEOFF)
+            if (PlayerInfo.GetState(RoundInfo.NowPlayer) == Define.PlayerState.TeeShot)
             {
                 PlayAutoTTS(PlayerInfo.GetAlias(RoundInfo.NowPlayer) + " Tee off", 1);
             }
@@ -2868,7 +2867,7 @@ public abstract class Stroke : IScene
     /// </summary>
     protected virtual void PlayBallStopSound(Define.GroundAttributes endAttr)
     {
-        if (PlayerInfo.GetState(RoundInfo.NowPlayer) == Define.PlayerState.HOLEEND)
+        if (PlayerInfo.GetState(RoundInfo.NowPlayer) == Define.PlayerState.HoleEnd)
         {
             if (Ball.Instance.IsHoleIn())
             {
@@ -2879,22 +2878,22 @@ public abstract class Stroke : IScene
 
                 switch (scoreTerm)
                 {
-                    case Define.ScoreType.HOLEINONE: PlayAutoTTS("Nice Hole In One", 1); break;
-                    case Define.ScoreType.ALBATROSS: PlayAutoTTS("Nice Albatross", 1); break;
-                    case Define.ScoreType.EAGLE:  PlayAutoTTS("Nice Eagle", 1); break;
-                    case Define.ScoreType.BIRDIE: PlayAutoTTS("Nice Birdie", 1); break;
-                    case Define.ScoreType.PAR: PlayAutoTTS("Nice Par", 1); break;
+                    case Define.ScoreType.HoleInOne: PlayAutoTTS("Nice Hole In One", 1); break;
+                    case Define.ScoreType.Albatross: PlayAutoTTS("Nice Albatross", 1); break;
+                    case Define.ScoreType.Eagle:  PlayAutoTTS("Nice Eagle", 1); break;
+                    case Define.ScoreType.Birdie: PlayAutoTTS("Nice Birdie", 1); break;
+                    case Define.ScoreType.Par: PlayAutoTTS("Nice Par", 1); break;
                 }
             }
 
         }
         else
         {
-            if (endAttr == Define.GroundAttributes.OB)
+            if (endAttr == Define.GroundAttributes.outofbound)
             {
                 PlayAutoTTS("Out of Bound", 1);
             }
-            else if (endAttr == Define.GroundAttributes.WATER)
+            else if (endAttr == Define.GroundAttributes.waterhazard)
             {
                 PlayAutoTTS("waterhazard", 1);
             }
@@ -2909,7 +2908,7 @@ public abstract class Stroke : IScene
                 Singleton<SoundManager>.Instance.PlayNiceshotSound(startAttr, endAttr, distFly, distToHole, tee);
                 if (IsNeededToShotNiceShotUI(startAttr, endAttr, distFly, distToHole, tee))
                 {
-                    ShowNiceShotUI(Define.NiceShot.NICE_SHOT_YES);
+                    ShowNiceShotUI(Define.NiceShot.NiceShot);
                 }
             }
         }
@@ -2921,7 +2920,7 @@ public abstract class Stroke : IScene
 
     void ShowNiceShotUI(Define.NiceShot shotType)
     {
-        if (shotType == Define.NiceShot.NICE_SHOT_YES)
+        if (shotType == Define.NiceShot.NiceShot)
         {
             GUIManager.Instance.GetUI<UI_Shot_Result>().NiceShot();
             GUIManager.Instance.ShowUI<UI_Shot_Result>();
@@ -2931,7 +2930,7 @@ public abstract class Stroke : IScene
     {
         // Fireworks only on a hole-in, and only for birdie or better. Par and worse leave
         // effectPrefad empty and skip the effect.
-        if ((PlayerInfo.GetState(RoundInfo.NowPlayer) == Define.PlayerState.HOLEEND) && (Ball.Instance.IsHoleIn() == true))
+        if ((PlayerInfo.GetState(RoundInfo.NowPlayer) == Define.PlayerState.HoleEnd) && (Ball.Instance.IsHoleIn() == true))
         {
             // 홀인시에 불꽃 이펙트.
             int score = PlayerInfo.GetTheNumberOfShot(RoundInfo.NowPlayer);
@@ -2940,10 +2939,10 @@ public abstract class Stroke : IScene
             Define.ScoreType scoreTerm = GetScoreTerm(score, park);
             switch (scoreTerm)
             {
-                case Define.ScoreType.HOLEINONE: effectPrefad = "FireWorks/BurningTwinkle2"; break;
-                case Define.ScoreType.ALBATROSS: effectPrefad = "FireWorks/BurningTwinkle2"; break;
-                case Define.ScoreType.EAGLE: effectPrefad = "FireWorks/BurningTwinkle2"; break;
-                case Define.ScoreType.BIRDIE: effectPrefad = "FireWorks/PinkSnapCrackle"; break;
+                case Define.ScoreType.HoleInOne: effectPrefad = "FireWorks/BurningTwinkle2"; break;
+                case Define.ScoreType.Albatross: effectPrefad = "FireWorks/BurningTwinkle2"; break;
+                case Define.ScoreType.Eagle: effectPrefad = "FireWorks/BurningTwinkle2"; break;
+                case Define.ScoreType.Birdie: effectPrefad = "FireWorks/PinkSnapCrackle"; break;
             }
 
             if (effectPrefad != "")
@@ -3009,16 +3008,16 @@ public abstract class Stroke : IScene
             Define.GroundAttributes checkType = Ball.Instance.GetFieldType(checkPos);
             switch (checkType)
             {
-                case Define.GroundAttributes.BUNKER:
-                case Define.GroundAttributes.CONNECTION:
-                case Define.GroundAttributes.HAZARD:
+                case Define.GroundAttributes.bunker:
+                case Define.GroundAttributes.apron:
+                case Define.GroundAttributes.Hazard:
                 case Define.GroundAttributes.PENALTYAREA:
-                case Define.GroundAttributes.BOUNDARY:
-                case Define.GroundAttributes.OB:
-                case Define.GroundAttributes.STONEWALL:
+                case Define.GroundAttributes.outofbound_safe:
+                case Define.GroundAttributes.outofbound:
+                case Define.GroundAttributes.concrete:
                 case Define.GroundAttributes.BRIDGE:
                     continue;
-                case Define.GroundAttributes.WATER:
+                case Define.GroundAttributes.waterhazard:
                     // findValidPos starts at the ball and is moved to the water sample, so the
                     // 4-unit spacing rule measures from the water entry.
                     findValidPos = checkPos;
@@ -3048,13 +3047,13 @@ public abstract class Stroke : IScene
 
                 switch (checkType)
                 {
-                    case Define.GroundAttributes.FAIRWAY:
-                    case Define.GroundAttributes.ROUGH:
+                    case Define.GroundAttributes.fairway:
+                    case Define.GroundAttributes.heavyrough:
                     case Define.GroundAttributes.SCREENOUTLINE:
                         ballPos = checkGroundPos;
                         bFoundValidPos = true;
                         break;
-                    case Define.GroundAttributes.GREEN:
+                    case Define.GroundAttributes.green:
                         // The side-green test is made on the ball position passed in, not on the
                         // candidate sample.
                         if (!IsOnSideGreen(ballPos))
@@ -3089,7 +3088,7 @@ public abstract class Stroke : IScene
         Define.ClubTypeZentetix nextClubType = nowClubType;
 
 
-        if (ballState == Define.GroundAttributes.GREEN)
+        if (ballState == Define.GroundAttributes.green)
         {
             // 그리드 표시
             if (gridController.IsShow() == true)
@@ -3101,46 +3100,46 @@ public abstract class Stroke : IScene
                 gridController.Show();
             }
         }
-        else if (ballState == Define.GroundAttributes.CONNECTION)
+        else if (ballState == Define.GroundAttributes.apron)
         {
             nextClubType = Define.ClubTypeZentetix.GREENDRIVER;
         }
-        else if (ballState == Define.GroundAttributes.ROUGH)
+        else if (ballState == Define.GroundAttributes.heavyrough)
         {
             
             if (PlayerInfo.GetRemainDistance(RoundInfo.NowPlayer) < 20)
             {
-                if (nowClubType == Define.ClubTypeZentetix.PUTTER)
+                if (nowClubType == Define.ClubTypeZentetix.Putter)
                 {
-                    nextClubType = Define.ClubTypeZentetix.IRON7;
+                    nextClubType = Define.ClubTypeZentetix.Iron7;
                 }
                 else
                 {
-                    nextClubType = Define.ClubTypeZentetix.PUTTER;
+                    nextClubType = Define.ClubTypeZentetix.Putter;
                 }
             }
             else
             {
-                if (nowClubType == Define.ClubTypeZentetix.DRIVER)
+                if (nowClubType == Define.ClubTypeZentetix.Driver)
                 {
-                    nextClubType = Define.ClubTypeZentetix.IRON7;
+                    nextClubType = Define.ClubTypeZentetix.Iron7;
                 }
                 else
                 {
-                    nextClubType = Define.ClubTypeZentetix.DRIVER;
+                    nextClubType = Define.ClubTypeZentetix.Driver;
                 }
             }
         }
         // 드라이버, 아이언 교환 기능
         else
         {
-            if (nowClubType == Define.ClubTypeZentetix.DRIVER)
+            if (nowClubType == Define.ClubTypeZentetix.Driver)
             {
-                nextClubType = Define.ClubTypeZentetix.IRON7;
+                nextClubType = Define.ClubTypeZentetix.Iron7;
             }
             else
             {
-                nextClubType = Define.ClubTypeZentetix.DRIVER;
+                nextClubType = Define.ClubTypeZentetix.Driver;
             }
         }
 
@@ -3151,7 +3150,7 @@ public abstract class Stroke : IScene
             PlayerInfo.SetClubType(RoundInfo.NowPlayer, HWSensor.Instance.nowClubType);
             ShowBottomUI(true);
 
-            if (nowClubType == Define.ClubTypeZentetix.DRIVER || nextClubType == Define.ClubTypeZentetix.DRIVER)
+            if (nowClubType == Define.ClubTypeZentetix.Driver || nextClubType == Define.ClubTypeZentetix.Driver)
             {
                 GUIManager.Instance.ShowUI<UI_Ball_Position_Change_Message>();
             }
@@ -3339,8 +3338,8 @@ public abstract class Stroke : IScene
             checkPos.y += 10f;
             switch (Ball.Instance.GetFieldType(checkPos))
             {
-                case Define.GroundAttributes.GREEN:
-                case Define.GroundAttributes.CONNECTION:
+                case Define.GroundAttributes.green:
+                case Define.GroundAttributes.apron:
                     continue;
                 default:
                     return true;
@@ -3492,7 +3491,7 @@ public abstract class Stroke : IScene
     {
         for (int i = 1; i <= RoundInfo.TheNumberOfPlayer; i++)
         {
-            PlayerInfo.SetState(i, Define.PlayerState.TEEOFF);
+            PlayerInfo.SetState(i, Define.PlayerState.TeeShot);
             PlayerInfo.SetPause(i, false);
         }
     }
@@ -3531,35 +3530,35 @@ public abstract class Stroke : IScene
     {
         if (shotTh == 1)
         {
-            return Define.ScoreType.HOLEINONE;
+            return Define.ScoreType.HoleInOne;
         }
 
         if (shotTh >= (par + par))
         {
-            return Define.ScoreType.OOPS;
+            return Define.ScoreType.DoublePar;
         }
 
         int termIdx = shotTh - par;
         switch (termIdx)
         {
             case -3:
-                return Define.ScoreType.ALBATROSS;
+                return Define.ScoreType.Albatross;
             case -2:
-                return Define.ScoreType.EAGLE;
+                return Define.ScoreType.Eagle;
             case -1:
-                return Define.ScoreType.BIRDIE;
+                return Define.ScoreType.Birdie;
             case 0:
-                return Define.ScoreType.PAR;
+                return Define.ScoreType.Par;
             case 1:
-                return Define.ScoreType.BOGEY;
+                return Define.ScoreType.Bogey;
             case 2:
-                return Define.ScoreType.DOUBLEBOGEY;
+                return Define.ScoreType.DoubleBogey;
             case 3:
-                return Define.ScoreType.TRIPLEBOGEY;
+                return Define.ScoreType.TrippleBogey;
             case 4:
-                return Define.ScoreType.QUADRUPLEBOGEY;
+                return Define.ScoreType.Quadruple;
             default:
-                return Define.ScoreType.OOPS;
+                return Define.ScoreType.DoublePar;
         }
     }
 
@@ -3722,7 +3721,7 @@ public abstract class Stroke : IScene
     {
         if (!bFirstBound)
         {
-            BRAVATIA.Event.EventManager.Notify(BRAVATIA.Event.EventEnum.EVENT_SHOT_BOUND_FIRST);
+            BRAVATIA.Event.EventManager.Notify(BRAVATIA.Event.EventEnum.FirstBound);
             bFirstBound = true;
             shotData.carryPos = posBound;
             shotData.carryPos2D.x = posBound.x;

@@ -120,7 +120,7 @@ public class VSE_Setting
                     if (null != vse_data)
                     {
                         // V1.04.66 add
-                        EventManager.Notify(EventEnum.UI_OPTION_UPDATE_LOGO_);
+                        EventManager.Notify(EventEnum.VSE_SettingDataChange);
 
 
                         // A zero or negative sentinel in any listed field resets most fields to
@@ -258,7 +258,7 @@ public class VSE_Setting
                 sw.Close();
             }
 
-            EventManager.Notify(EventEnum.UI_OPTION_UPDATE_LOGO_);  // V1.04.66  add  
+            EventManager.Notify(EventEnum.VSE_SettingDataChange);  // V1.04.66  add  
         }
 
         catch
@@ -352,7 +352,7 @@ public class VSE_Setting
     public void SetSecretMode(bool active)
     {
         bSecretMode = active;
-        EventManager.Notify(EventEnum.UI_OPTION_UPDATE_LOGO_);
+        EventManager.Notify(EventEnum.VSE_SettingDataChange);
     }
 
     public int GetRealGame_18_Flag()

@@ -34,8 +34,8 @@ public class TeeHeight : MonoBehaviour
 		localPosition = transform.localPosition;
 
 		// Removing before registering keeps one subscription.
-		EventManager.Remove(EventEnum.TEE_HEIGHT, Event_TeeHeight);
-		EventManager.Register(EventEnum.TEE_HEIGHT, Event_TeeHeight);
+		EventManager.Remove(EventEnum.AutoTeeUp_TeeHeight, Event_TeeHeight);
+		EventManager.Register(EventEnum.AutoTeeUp_TeeHeight, Event_TeeHeight);
 	}
 	
 	public void Event_TeeHeight(object[] args)

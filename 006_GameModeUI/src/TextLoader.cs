@@ -66,16 +66,16 @@ public class TextLoader
         TEXT text;
         switch (attr)
         {
-            case GroundAttributes.Tee: text = TEXT.TXT_20046; break;
-            case GroundAttributes.Sand: text = TEXT.TXT_20047; break;
-            case GroundAttributes.FWay: text = TEXT.TXT_20048; break;
-            case GroundAttributes.Green: text = TEXT.TXT_20049; break;
-            case GroundAttributes.LightRough: text = TEXT.TXT_20050; break;
-            case GroundAttributes.Rough: text = TEXT.TXT_20051; break;
-            case GroundAttributes.Water: text = TEXT.TXT_20067; break;
+            case GroundAttributes.teeground: text = TEXT.TXT_20046; break;
+            case GroundAttributes.bunker: text = TEXT.TXT_20047; break;
+            case GroundAttributes.fairway: text = TEXT.TXT_20048; break;
+            case GroundAttributes.green: text = TEXT.TXT_20049; break;
+            case GroundAttributes.lightrough: text = TEXT.TXT_20050; break;
+            case GroundAttributes.heavyrough: text = TEXT.TXT_20051; break;
+            case GroundAttributes.waterhazard: text = TEXT.TXT_20067; break;
             case GroundAttributes.Hazard: text = TEXT.TXT_20068; break;
-            case GroundAttributes.Tree:
-            case GroundAttributes.Rock:
+            case GroundAttributes.treetrunk:
+            case GroundAttributes.concrete:
             case GroundAttributes.Building:
                 text = TEXT.TXT_20069; break;
             // Any attribute not listed, including OB, uses the default text.

@@ -44,14 +44,14 @@ public class UI_Basic_Bottom : UI_Bottom
     /// </summary>
     private Dictionary<Define.GroundAttributes, string> fieldStateInfo = new Dictionary<Define.GroundAttributes, string>()
     {
-        {Define.GroundAttributes.TBA, "hud_bottom_field_tba" },
-        {Define.GroundAttributes.RGH, "hud_bottom_field_rgh" },
-        {Define.GroundAttributes.FWY, "hud_bottom_field_fwy" },
-        {Define.GroundAttributes.BNK, "hud_bottom_field_bnk" },
-        {Define.GroundAttributes.GRN, "hud_bottom_field_grn" },
-        {Define.GroundAttributes.FRG, "hud_bottom_field_frg" },
-        {Define.GroundAttributes.CONCRETE, "hud_bottom_field_con" },
-        {Define.GroundAttributes.DEFAULT, "hud_bottom_field_hrg" },
+        {Define.GroundAttributes.teeground, "hud_bottom_field_tba" },
+        {Define.GroundAttributes.heavyrough, "hud_bottom_field_rgh" },
+        {Define.GroundAttributes.fairway, "hud_bottom_field_fwy" },
+        {Define.GroundAttributes.bunker, "hud_bottom_field_bnk" },
+        {Define.GroundAttributes.green, "hud_bottom_field_grn" },
+        {Define.GroundAttributes.apron, "hud_bottom_field_frg" },
+        {Define.GroundAttributes.concrete, "hud_bottom_field_con" },
+        {Define.GroundAttributes.NONE, "hud_bottom_field_hrg" },
     };
 
     /// <summary>
@@ -60,30 +60,30 @@ public class UI_Basic_Bottom : UI_Bottom
     /// </summary>
     private readonly Dictionary<Define.ClubTypeZentetix, string> clubInfo = new Dictionary<Define.ClubTypeZentetix, string>()
     {
-        {Define.ClubTypeZentetix.CLUB_WOOD_1, "hud_bottom_wood_icon" },
-            {Define.ClubTypeZentetix.CLUB_WOOD_2, "hud_bottom_wood_icon" },
-            {Define.ClubTypeZentetix.CLUB_WOOD_3, "hud_bottom_wood_icon" },
-            {Define.ClubTypeZentetix.CLUB_WOOD_4, "hud_bottom_wood_icon" },
-            {Define.ClubTypeZentetix.CLUB_WOOD_5, "hud_bottom_wood_icon" },
-            {Define.ClubTypeZentetix.CLUB_WOOD_7, "hud_bottom_wood_icon" },
-            {Define.ClubTypeZentetix.CLUB_WOOD_9, "hud_bottom_wood_icon" },
+        {Define.ClubTypeZentetix.Driver, "hud_bottom_wood_icon" },
+            {Define.ClubTypeZentetix.Wood2, "hud_bottom_wood_icon" },
+            {Define.ClubTypeZentetix.Wood3, "hud_bottom_wood_icon" },
+            {Define.ClubTypeZentetix.Wood4, "hud_bottom_wood_icon" },
+            {Define.ClubTypeZentetix.Wood5, "hud_bottom_wood_icon" },
+            {Define.ClubTypeZentetix.Wood7, "hud_bottom_wood_icon" },
+            {Define.ClubTypeZentetix.Wood9, "hud_bottom_wood_icon" },
             {Define.ClubTypeZentetix.CLUB_UT_L, "hud_bottom_wood_icon" },
             {Define.ClubTypeZentetix.CLUB_UT_L2, "hud_bottom_wood_icon" },
 
             {Define.ClubTypeZentetix.CLUB_IRON_2, "hud_bottom_iron_icon" },
-            {Define.ClubTypeZentetix.CLUB_IRON_3, "hud_bottom_iron_icon" },
-            {Define.ClubTypeZentetix.CLUB_IRON_4, "hud_bottom_iron_icon" },
-            {Define.ClubTypeZentetix.CLUB_IRON_5, "hud_bottom_iron_icon" },
-            {Define.ClubTypeZentetix.CLUB_IRON_6, "hud_bottom_iron_icon" },
-            {Define.ClubTypeZentetix.CLUB_IRON_7, "hud_bottom_iron_icon" },
-            {Define.ClubTypeZentetix.CLUB_IRON_9, "hud_bottom_iron_icon" },
+            {Define.ClubTypeZentetix.Iron3, "hud_bottom_iron_icon" },
+            {Define.ClubTypeZentetix.Iron4, "hud_bottom_iron_icon" },
+            {Define.ClubTypeZentetix.Iron5, "hud_bottom_iron_icon" },
+            {Define.ClubTypeZentetix.Iron6, "hud_bottom_iron_icon" },
+            {Define.ClubTypeZentetix.Iron7, "hud_bottom_iron_icon" },
+            {Define.ClubTypeZentetix.Iron9, "hud_bottom_iron_icon" },
 
-            {Define.ClubTypeZentetix.CLUB_WEDGE_56, "hud_bottom_wedge_icon" },
-            {Define.ClubTypeZentetix.CLUB_WEDGE_52, "hud_bottom_wedge_icon" },
+            {Define.ClubTypeZentetix.SW, "hud_bottom_wedge_icon" },
+            {Define.ClubTypeZentetix.GW, "hud_bottom_wedge_icon" },
             {Define.ClubTypeZentetix.CLUB_WEDGE_56b, "hud_bottom_wedge_icon" },
-            {Define.ClubTypeZentetix.CLUB_WEDGE_LOB, "hud_bottom_wedge_icon" },
+            {Define.ClubTypeZentetix.LW, "hud_bottom_wedge_icon" },
 
-            {Define.ClubTypeZentetix.CLUB_PUTTER, "hud_bottom_putter_icon" }
+            {Define.ClubTypeZentetix.Putter, "hud_bottom_putter_icon" }
     };
 
     /// <summary>
@@ -158,9 +158,9 @@ public class UI_Basic_Bottom : UI_Bottom
             || key == Define.GroundAttributes.ROUGH_B
             || key == Define.GroundAttributes.ROUGH_C
             || key == Define.GroundAttributes.ROUGH_D
-            || key == Define.GroundAttributes.WATER)
+            || key == Define.GroundAttributes.waterhazard)
         {
-            key = Define.GroundAttributes.DEFAULT;
+            key = Define.GroundAttributes.NONE;
         }
 
         string resource = "";
@@ -172,7 +172,7 @@ public class UI_Basic_Bottom : UI_Bottom
         else
         {
             Debug.LogError("something is wrong : " + key);
-            resource = fieldStateInfo[Define.GroundAttributes.DEFAULT];
+            resource = fieldStateInfo[Define.GroundAttributes.NONE];
         }
 
         fieldStateLabel.text = TextLoader.GetAttributeText(key);
@@ -216,6 +216,6 @@ public class UI_Basic_Bottom : UI_Bottom
     void ActiveTeeIcon()
     {
         // The tee icon is shown only for CLUB_WOOD_1.
-        teeIcon.SetActive(HWSensor.Instance.nowClubType == Define.ClubTypeZentetix.CLUB_WOOD_1);
+        teeIcon.SetActive(HWSensor.Instance.nowClubType == Define.ClubTypeZentetix.Driver);
     }
 }

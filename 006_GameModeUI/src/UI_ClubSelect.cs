@@ -29,9 +29,9 @@ public class UI_ClubSelect : IGUI {
 	private void UpdateUI () {
 		// Only these four club types light an icon; any other current type leaves every icon off.
 		driverItem.UpdateUI ("Driver", HWSensor.Instance.nowClubType == Define.ClubTypeZentetix.DOVER);
-		ironItem.UpdateUI ("Iron", HWSensor.Instance.nowClubType == Define.ClubTypeZentetix.IRON_7);
-		wedgeItem.UpdateUI ("Wedge", HWSensor.Instance.nowClubType == Define.ClubTypeZentetix.WEDGE);
-		putterItem.UpdateUI ("Putter", HWSensor.Instance.nowClubType == Define.ClubTypeZentetix.PUTTER);
+		ironItem.UpdateUI ("Iron", HWSensor.Instance.nowClubType == Define.ClubTypeZentetix.Iron7);
+		wedgeItem.UpdateUI ("Wedge", HWSensor.Instance.nowClubType == Define.ClubTypeZentetix.SW);
+		putterItem.UpdateUI ("Putter", HWSensor.Instance.nowClubType == Define.ClubTypeZentetix.Putter);
 	}
 
 	public void OnClose () {
@@ -43,15 +43,15 @@ public class UI_ClubSelect : IGUI {
 	}
 
 	public void OnClickIron () {
-		ChangeClub (Define.ClubTypeZentetix.IRON_7);
+		ChangeClub (Define.ClubTypeZentetix.Iron7);
 	}
 
 	public void OnClickWedge () {
-		ChangeClub (Define.ClubTypeZentetix.WEDGE);
+		ChangeClub (Define.ClubTypeZentetix.SW);
 	}
 
 	public void OnClickPutter () {
-		ChangeClub (Define.ClubTypeZentetix.PUTTER);
+		ChangeClub (Define.ClubTypeZentetix.Putter);
 	}
 
 	/// <summary>

@@ -36,36 +36,36 @@ public class UI_DrivingRange_Bottom : UI_Bottom
 
         switch (nowClub)
         {
-            case Define.ClubTypeZentetix.CLUB_WOOD_1:
-            case Define.ClubTypeZentetix.CLUB_WOOD_2:
-            case Define.ClubTypeZentetix.CLUB_WOOD_3:
-            case Define.ClubTypeZentetix.CLUB_WOOD_4:
-            case Define.ClubTypeZentetix.CLUB_WOOD_5:
-            case Define.ClubTypeZentetix.CLUB_WOOD_7:
-            case Define.ClubTypeZentetix.CLUB_WOOD_9:
+            case Define.ClubTypeZentetix.Driver:
+            case Define.ClubTypeZentetix.Wood2:
+            case Define.ClubTypeZentetix.Wood3:
+            case Define.ClubTypeZentetix.Wood4:
+            case Define.ClubTypeZentetix.Wood5:
+            case Define.ClubTypeZentetix.Wood7:
+            case Define.ClubTypeZentetix.Wood9:
             case Define.ClubTypeZentetix.CLUB_UT_L:
             case Define.ClubTypeZentetix.CLUB_UT_L2:
                 clubImage.spriteName = "dolls_bottom_club_driver";
                 clubLabel.text = TextLoader.Get(20027);
                 break;
             case Define.ClubTypeZentetix.CLUB_IRON_2:
-            case Define.ClubTypeZentetix.CLUB_IRON_3:
-            case Define.ClubTypeZentetix.CLUB_IRON_4:
-            case Define.ClubTypeZentetix.CLUB_IRON_5:
-            case Define.ClubTypeZentetix.CLUB_IRON_6:
-            case Define.ClubTypeZentetix.CLUB_IRON_7:
-            case Define.ClubTypeZentetix.CLUB_IRON_9:
+            case Define.ClubTypeZentetix.Iron3:
+            case Define.ClubTypeZentetix.Iron4:
+            case Define.ClubTypeZentetix.Iron5:
+            case Define.ClubTypeZentetix.Iron6:
+            case Define.ClubTypeZentetix.Iron7:
+            case Define.ClubTypeZentetix.Iron9:
                 clubImage.spriteName = "dolls_bottom_club_iron";
                 clubLabel.text = TextLoader.Get(20028);
                 break;
-            case Define.ClubTypeZentetix.CLUB_WEDGE_56:
-            case Define.ClubTypeZentetix.CLUB_WEDGE_52:
+            case Define.ClubTypeZentetix.SW:
+            case Define.ClubTypeZentetix.GW:
             case Define.ClubTypeZentetix.CLUB_WEDGE_56b:
-            case Define.ClubTypeZentetix.CLUB_WEDGE_LOB:
+            case Define.ClubTypeZentetix.LW:
                 clubImage.spriteName = "dolls_bottom_club_wedge";
                 clubLabel.text = TextLoader.Get(20064);
                 break;
-            case Define.ClubTypeZentetix.CLUB_PUTTER:
+            case Define.ClubTypeZentetix.Putter:
                 clubImage.spriteName = "dolls_bottom_club_putt";
                 clubLabel.text = TextLoader.Get(20065);
                 break;

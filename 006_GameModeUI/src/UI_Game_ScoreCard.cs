@@ -73,7 +73,7 @@ public abstract class UI_Game_ScoreCard : UI_ScoreCard {
 			totalScore += playerData[idx].scoreData[i];
 		}
 		playerData[idx].SetTotalScore (totalScore);
-		playerData[idx].SetHoleEnd (PlayerInfo.Instance.GetState (playerNumber) == Define.PlayerState.HOLEEND);
+		playerData[idx].SetHoleEnd (PlayerInfo.Instance.GetState (playerNumber) == Define.PlayerState.HoleEnd);
 	}
 
 	private void ParsingData () {
@@ -270,7 +270,7 @@ public abstract class UI_Game_ScoreCard : UI_ScoreCard {
 
 					// Over or under par is worked out only for shown scores in BASIC mode;
 					// otherwise 0.
-					int evenValue = scoreUIType == ScoreUIType.ShowAll &&  RoundInfo.Instance.GameMode == Define.GameMode.BASIC ? playerData[i].scoreData [courseData.holeInfo [j]] - courseData.parInfo[courseData.holeInfo [j]] : 0;
+					int evenValue = scoreUIType == ScoreUIType.ShowAll &&  RoundInfo.Instance.GameMode == Define.GameMode.ROUNDING ? playerData[i].scoreData [courseData.holeInfo [j]] - courseData.parInfo[courseData.holeInfo [j]] : 0;
 					switch (scoreUIType) {
 					case ScoreUIType.ShowAll:
 						// The current hole stays blank until this player has finished it.
@@ -303,7 +303,7 @@ public abstract class UI_Game_ScoreCard : UI_ScoreCard {
 						}
 					}
 				}
-				if (RoundInfo.Instance.GameMode == Define.GameMode.BASIC) {
+				if (RoundInfo.Instance.GameMode == Define.GameMode.ROUNDING) {
 					int totalScore = playerData[i].totalScore;
 					// An unfinished hole is left out of the total; the key is position + 1, which
 					// matches the hole number only when holes run from 1 in order.

@@ -25,7 +25,7 @@ public class UI_LongDrive_Bottom : UI_Bottom
         var club = HWSensor.Instance.nowClubType;
         // Relies on enum order: every value from DRIVER through W_19 counts as a wood, and
         // everything else shows the iron image.
-        if (club >= Define.ClubTypeZentetix.DRIVER && club <= Define.ClubTypeZentetix.W_19)
+        if (club >= Define.ClubTypeZentetix.Driver && club <= Define.ClubTypeZentetix.W_19)
         {
             clubImage.spriteName = "dolls_bottom_club_driver";
             clubLabel.text = TextLoader.Get(20027);
@@ -36,7 +36,7 @@ public class UI_LongDrive_Bottom : UI_Bottom
             clubLabel.text = TextLoader.Get(20028);
         }
 
-        teeIcon.SetActive(club == Define.ClubTypeZentetix.DRIVER);
+        teeIcon.SetActive(club == Define.ClubTypeZentetix.Driver);
     }
 
 

@@ -761,30 +761,30 @@ public class UI_Minimap : IGUI
                 {
                     switch (Ball.Instance.GetNowFieldType())
                     {
-                        case Define.GroundAttributes.Green:
+                        case Define.GroundAttributes.green:
                             shotType = arr_str_minimap[6];
                             break;
-                        case Define.GroundAttributes.Fairway:
+                        case Define.GroundAttributes.fairway:
                             shotType = arr_str_minimap[4];
                             break;
-                        case Define.GroundAttributes.TeeGround:
+                        case Define.GroundAttributes.teeground:
                             shotType = arr_str_minimap[5];
                             break;
-                        case Define.GroundAttributes.LightRough:
+                        case Define.GroundAttributes.lightrough:
                             // The percentages next to each lie are fixed display text; the code
                             // here never applies them.
                             shotType = arr_str_minimap[7] + " (-10%)";
                             break;
-                        case Define.GroundAttributes.HeavyRough:
+                        case Define.GroundAttributes.heavyrough:
                             shotType = arr_str_minimap[8] + " (-15%)";
                             break;
-                        case Define.GroundAttributes.Bunker:
+                        case Define.GroundAttributes.bunker:
                             shotType = arr_str_minimap[9] + " (-20%)";
                             break;
-                        case Define.GroundAttributes.Water:
+                        case Define.GroundAttributes.waterhazard:
                             shotType = arr_str_minimap[10];
                             break;
-                        case Define.GroundAttributes.Apron:
+                        case Define.GroundAttributes.apron:
                             shotType = "Apron";
                             break;
                         default:

@@ -38,14 +38,14 @@ public class UI_PlayerInfo : IGUI
     void OnEnable()
     {
         // Removing before registering keeps repeated enables from adding the same handler twice.
-        BRAVATIA.Event.EventManager.Remove(BRAVATIA.Event.EventEnum.ME_OnMeteryardChange, Event_MeterYardChange);
-        BRAVATIA.Event.EventManager.Register(BRAVATIA.Event.EventEnum.ME_OnMeteryardChange, Event_MeterYardChange, false);
+        BRAVATIA.Event.EventManager.Remove(BRAVATIA.Event.EventEnum.MeterYardChange, Event_MeterYardChange);
+        BRAVATIA.Event.EventManager.Register(BRAVATIA.Event.EventEnum.MeterYardChange, Event_MeterYardChange, false);
 
         UpdateHoleNumberDistance();
     }
     void OnDestroy()
     {
-        BRAVATIA.Event.EventManager.Remove(BRAVATIA.Event.EventEnum.ME_OnMeteryardChange, Event_MeterYardChange);
+        BRAVATIA.Event.EventManager.Remove(BRAVATIA.Event.EventEnum.MeterYardChange, Event_MeterYardChange);
     }
 
     /// <summary>

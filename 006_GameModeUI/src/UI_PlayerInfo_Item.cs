@@ -59,13 +59,13 @@ public class UI_PlayerInfo_Item : MonoBehaviour
     {
         // Removing before registering keeps a single subscription when the object is enabled more
         // than once.
-        EventManager.Remove(EventEnum.EVENT_CHANGED_METER_YARD, Event_MeterYardChange);
-        EventManager.Register(EventEnum.EVENT_CHANGED_METER_YARD, Event_MeterYardChange);
+        EventManager.Remove(EventEnum.MeterYardChange, Event_MeterYardChange);
+        EventManager.Register(EventEnum.MeterYardChange, Event_MeterYardChange);
     }
 
     private void OnDisable()
     {
-        EventManager.Remove(EventEnum.EVENT_CHANGED_METER_YARD, Event_MeterYardChange);
+        EventManager.Remove(EventEnum.MeterYardChange, Event_MeterYardChange);
     }
 
     /// <summary>
@@ -104,7 +104,7 @@ public class UI_PlayerInfo_Item : MonoBehaviour
         var playerName = PlayerInfo.Instance.GetAlias(playerIdx);
         var curScore = PlayerInfo.Instance.GetTotalScore(playerIdx);
         var remDistance = PlayerInfo.Instance.GetRemainDistance(playerIdx);
-        var remDistanceStr = PlayerInfo.Instance.GetState(playerIdx) == Define.PlayerState.HOLE_OUT
+        var remDistanceStr = PlayerInfo.Instance.GetState(playerIdx) == Define.PlayerState.HoleEnd
             ? "Hole Out"
             : EnvironInfo.Instance.GetConvertedDistanceStr2(remDistance);
         // The count is the shots already taken; the current player is shown on the shot about to
@@ -116,7 +116,7 @@ public class UI_PlayerInfo_Item : MonoBehaviour
         }
 
         var scoreStr =
-            RoundInfo.Instance.GetEvenScore(curScore, PlayerInfo.Instance.GetState(playerIdx) == Define.PlayerState.HOLE_OUT);
+            RoundInfo.Instance.GetEvenScore(curScore, PlayerInfo.Instance.GetState(playerIdx) == Define.PlayerState.HoleEnd);
 
         unselectedMuligunCoung.text = selectedMuligunCoung.text =
             "x" + PlayerInfo.Instance.GetMulligan(playerIdx).ToString();

@@ -16,40 +16,40 @@ public class UI_Round_Bottom : UI_Bottom
     /// </summary>
     private Dictionary<Define.GroundAttributes, string> fieldStateInfo = new Dictionary<Define.GroundAttributes, string>()
     {
-        {Define.GroundAttributes.TEE_GROUND, "hud_bottom_field_tba"},
-        {Define.GroundAttributes.HEAVY_ROUGH, "hud_bottom_field_rgh"},
-        {Define.GroundAttributes.FAIR_WAY, "hud_bottom_field_fwy"},
-        {Define.GroundAttributes.SAND, "hud_bottom_field_bnk"},
-        {Define.GroundAttributes.GREEN, "hud_bottom_field_grn"},
-        {Define.GroundAttributes.LIGHT_ROUGH, "hud_bottom_field_frg"},
-        {Define.GroundAttributes.CONCRETE, "hud_bottom_field_con"},
+        {Define.GroundAttributes.teeground, "hud_bottom_field_tba"},
+        {Define.GroundAttributes.heavyrough, "hud_bottom_field_rgh"},
+        {Define.GroundAttributes.fairway, "hud_bottom_field_fwy"},
+        {Define.GroundAttributes.bunker, "hud_bottom_field_bnk"},
+        {Define.GroundAttributes.green, "hud_bottom_field_grn"},
+        {Define.GroundAttributes.lightrough, "hud_bottom_field_frg"},
+        {Define.GroundAttributes.concrete, "hud_bottom_field_con"},
         {Define.GroundAttributes.NONE, "hud_bottom_field_hrg"},
     };
 
     private readonly Dictionary<Define.ClubTypeZentetix, string> clubInfo = new Dictionary<Define.ClubTypeZentetix, string>()
     {
         //driver
-        {Define.ClubTypeZentetix.DRIVER, "hud_bottom_wood_icon"},
-        {Define.ClubTypeZentetix.W_3, "hud_bottom_wood_icon"},
-        {Define.ClubTypeZentetix.W_4, "hud_bottom_wood_icon"},
-        {Define.ClubTypeZentetix.W_5, "hud_bottom_wood_icon"},
-        {Define.ClubTypeZentetix.W_7, "hud_bottom_wood_icon"},
-        {Define.ClubTypeZentetix.W_9, "hud_bottom_wood_icon"},
+        {Define.ClubTypeZentetix.Driver, "hud_bottom_wood_icon"},
+        {Define.ClubTypeZentetix.Wood3, "hud_bottom_wood_icon"},
+        {Define.ClubTypeZentetix.Wood4, "hud_bottom_wood_icon"},
+        {Define.ClubTypeZentetix.Wood5, "hud_bottom_wood_icon"},
+        {Define.ClubTypeZentetix.Wood7, "hud_bottom_wood_icon"},
+        {Define.ClubTypeZentetix.Wood9, "hud_bottom_wood_icon"},
         {Define.ClubTypeZentetix.W_15, "hud_bottom_wood_icon"},
         {Define.ClubTypeZentetix.W_17, "hud_bottom_wood_icon"},
         {Define.ClubTypeZentetix.W_19, "hud_bottom_wood_icon"},
         {Define.ClubTypeZentetix.I_2, "hud_bottom_iron_icon"},
-        {Define.ClubTypeZentetix.I_3, "hud_bottom_iron_icon"},
-        {Define.ClubTypeZentetix.I_4, "hud_bottom_iron_icon"},
-        {Define.ClubTypeZentetix.I_5, "hud_bottom_iron_icon"},
-        {Define.ClubTypeZentetix.I_6, "hud_bottom_iron_icon"},
-        {Define.ClubTypeZentetix.I_7, "hud_bottom_iron_icon"},
-        {Define.ClubTypeZentetix.I_8, "hud_bottom_iron_icon"},
+        {Define.ClubTypeZentetix.Iron3, "hud_bottom_iron_icon"},
+        {Define.ClubTypeZentetix.Iron4, "hud_bottom_iron_icon"},
+        {Define.ClubTypeZentetix.Iron5, "hud_bottom_iron_icon"},
+        {Define.ClubTypeZentetix.Iron6, "hud_bottom_iron_icon"},
+        {Define.ClubTypeZentetix.Iron7, "hud_bottom_iron_icon"},
+        {Define.ClubTypeZentetix.Iron8, "hud_bottom_iron_icon"},
         {Define.ClubTypeZentetix.PW, "hud_bottom_wedge_icon"},
         {Define.ClubTypeZentetix.GW, "hud_bottom_wedge_icon"},
         {Define.ClubTypeZentetix.SW, "hud_bottom_wedge_icon"},
         {Define.ClubTypeZentetix.LW, "hud_bottom_wedge_icon"},
-        {Define.ClubTypeZentetix.PAT, "hud_bottom_putter_icon"},
+        {Define.ClubTypeZentetix.Putter, "hud_bottom_putter_icon"},
     };
 
     [SerializeField] private UISprite fieldStateIcon;
@@ -124,10 +124,10 @@ public class UI_Round_Bottom : UI_Bottom
         // Hazard and obstacle lies have no icon, so they fall back to NONE.
         switch (attr)
         {
-            case Define.GroundAttributes.OB:
+            case Define.GroundAttributes.outofbound:
             case Define.GroundAttributes.OBSTACLE:
             case Define.GroundAttributes.TRAPPED_TREE:
-            case Define.GroundAttributes.RIVER:
+            case Define.GroundAttributes.waterhazard:
             case Define.GroundAttributes.LAKE:
             case Define.GroundAttributes.SAND_POT:
             case Define.GroundAttributes.BUNKER_TEE:
@@ -190,6 +190,6 @@ public class UI_Round_Bottom : UI_Bottom
     private void ActiveTeeIcon()
     {
         // The tee icon depends on the round's club, not the sensor club read above.
-        teeIcon.SetActive(HWSensor.Instance.nowClubType == Define.ClubTypeZentetix.DRIVER);
+        teeIcon.SetActive(HWSensor.Instance.nowClubType == Define.ClubTypeZentetix.Driver);
     }
 }

@@ -5,14 +5,14 @@ using static Define;
 public class UI_Short_Bottom : UI_Bottom
 {
     private Dictionary<GroundAttributes, string> fieldStateInfo = new Dictionary<GroundAttributes, string>() {
-        { GroundAttributes.Tee, "hud_bottom_field_tba" },
-        { GroundAttributes.Rough, "hud_bottom_field_rgh" },
-        { GroundAttributes.Fairway, "hud_bottom_field_fwy" },
-        { GroundAttributes.Bunker, "hud_bottom_field_bnk" },
-        { GroundAttributes.Green, "hud_bottom_field_grn" },
-        { GroundAttributes.DeepByRough, "hud_bottom_field_frg" },
+        { GroundAttributes.teeground, "hud_bottom_field_tba" },
+        { GroundAttributes.heavyrough, "hud_bottom_field_rgh" },
+        { GroundAttributes.fairway, "hud_bottom_field_fwy" },
+        { GroundAttributes.bunker, "hud_bottom_field_bnk" },
+        { GroundAttributes.green, "hud_bottom_field_grn" },
+        { GroundAttributes.apron, "hud_bottom_field_frg" },
         { GroundAttributes.Flatby, "hud_bottom_field_con" },
-        { GroundAttributes.HighByRough, "hud_bottom_field_hrg" },
+        { GroundAttributes.NONE, "hud_bottom_field_hrg" },
     };
 
     readonly private Dictionary<ClubTypeZentetix, string> clubInfo = new Dictionary<ClubTypeZentetix, string>() {
@@ -34,10 +34,10 @@ public class UI_Short_Bottom : UI_Bottom
         {ClubTypeZentetix.Fe6, "hud_bottom_iron_icon" },
         {ClubTypeZentetix.Fe7, "hud_bottom_iron_icon" },
 
-        {ClubTypeZentetix.W1, "hud_bottom_wedge_icon" },
+        {ClubTypeZentetix.Driver, "hud_bottom_wedge_icon" },
         {ClubTypeZentetix.W2, "hud_bottom_wedge_icon" },
-        {ClubTypeZentetix.W3, "hud_bottom_wedge_icon" },
-        {ClubTypeZentetix.W4, "hud_bottom_wedge_icon" },
+        {ClubTypeZentetix.Wood3, "hud_bottom_wedge_icon" },
+        {ClubTypeZentetix.Wood4, "hud_bottom_wedge_icon" },
 
         {ClubTypeZentetix.P, "hud_bottom_putter_icon" }
     };
@@ -93,8 +93,8 @@ public class UI_Short_Bottom : UI_Bottom
             case GroundAttributes.Grass2:
             case GroundAttributes.Flatby:
             case GroundAttributes.Grass3:
-            case GroundAttributes.Elsewhere:
-                attribute = GroundAttributes.HighByRough;
+            case GroundAttributes.common:
+                attribute = GroundAttributes.NONE;
                 break;
         }
 
@@ -106,7 +106,7 @@ public class UI_Short_Bottom : UI_Bottom
         else
         {
             Debug.LogError("something is wrong : " + attribute);
-            iconName = fieldStateInfo[GroundAttributes.HighByRough];
+            iconName = fieldStateInfo[GroundAttributes.NONE];
         }
 
         fieldStateLabel.text = TextLoader.GetAttributeText(attribute);

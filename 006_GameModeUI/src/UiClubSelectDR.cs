@@ -195,71 +195,71 @@ public class UiClubSelectDR : UiRoot
                 break;
             case "W3":
                 sprClub.spriteName = "Driver";
-                HWSensor.Instance.SetClubType(Define.ClubTypeZentetix.W3);
+                HWSensor.Instance.SetClubType(Define.ClubTypeZentetix.Wood3);
                 break;
             case "W4":
                 sprClub.spriteName = "Driver";
-                HWSensor.Instance.SetClubType(Define.ClubTypeZentetix.W4);
+                HWSensor.Instance.SetClubType(Define.ClubTypeZentetix.Wood4);
                 break;
             case "W5":
                 sprClub.spriteName = "Driver";
-                HWSensor.Instance.SetClubType(Define.ClubTypeZentetix.W5);
+                HWSensor.Instance.SetClubType(Define.ClubTypeZentetix.Wood5);
                 break;
             case "W6":
                 sprClub.spriteName = "Driver";
-                HWSensor.Instance.SetClubType(Define.ClubTypeZentetix.W6);
+                HWSensor.Instance.SetClubType(Define.ClubTypeZentetix.Wood6);
                 break;
             case "W7":
                 sprClub.spriteName = "Driver";
-                HWSensor.Instance.SetClubType(Define.ClubTypeZentetix.W7);
+                HWSensor.Instance.SetClubType(Define.ClubTypeZentetix.Wood7);
                 break;
             case "U2":
                 sprClub.spriteName = "Util";
-                HWSensor.Instance.SetClubType(Define.ClubTypeZentetix.U2);
+                HWSensor.Instance.SetClubType(Define.ClubTypeZentetix.Util2);
                 break;
             case "U3":
                 sprClub.spriteName = "Util";
-                HWSensor.Instance.SetClubType(Define.ClubTypeZentetix.U3);
+                HWSensor.Instance.SetClubType(Define.ClubTypeZentetix.Util3);
                 break;
             case "U4":
                 sprClub.spriteName = "Util";
-                HWSensor.Instance.SetClubType(Define.ClubTypeZentetix.U4);
+                HWSensor.Instance.SetClubType(Define.ClubTypeZentetix.Util4);
                 break;
             case "U5":
                 sprClub.spriteName = "Util";
-                HWSensor.Instance.SetClubType(Define.ClubTypeZentetix.U5);
+                HWSensor.Instance.SetClubType(Define.ClubTypeZentetix.Util5);
                 break;
             case "U7":
                 sprClub.spriteName = "Util";
-                HWSensor.Instance.SetClubType(Define.ClubTypeZentetix.U7);
+                HWSensor.Instance.SetClubType(Define.ClubTypeZentetix.Util7);
                 break;
             case "I3":
                 sprClub.spriteName = "Iron";
-                HWSensor.Instance.SetClubType(Define.ClubTypeZentetix.I3);
+                HWSensor.Instance.SetClubType(Define.ClubTypeZentetix.Iron3);
                 break;
             case "I4":
                 sprClub.spriteName = "Iron";
-                HWSensor.Instance.SetClubType(Define.ClubTypeZentetix.I4);
+                HWSensor.Instance.SetClubType(Define.ClubTypeZentetix.Iron4);
                 break;
             case "I5":
                 sprClub.spriteName = "Iron";
-                HWSensor.Instance.SetClubType(Define.ClubTypeZentetix.I5);
+                HWSensor.Instance.SetClubType(Define.ClubTypeZentetix.Iron5);
                 break;
             case "I6":
                 sprClub.spriteName = "Iron";
-                HWSensor.Instance.SetClubType(Define.ClubTypeZentetix.I6);
+                HWSensor.Instance.SetClubType(Define.ClubTypeZentetix.Iron6);
                 break;
             case "I7":
                 sprClub.spriteName = "Iron";
-                HWSensor.Instance.SetClubType(Define.ClubTypeZentetix.I7);
+                HWSensor.Instance.SetClubType(Define.ClubTypeZentetix.Iron7);
                 break;
             case "I8":
                 sprClub.spriteName = "Iron";
-                HWSensor.Instance.SetClubType(Define.ClubTypeZentetix.I8);
+                HWSensor.Instance.SetClubType(Define.ClubTypeZentetix.Iron8);
                 break;
             case "I9":
                 sprClub.spriteName = "Iron";
-                HWSensor.Instance.SetClubType(Define.ClubTypeZentetix.I9);
+                HWSensor.Instance.SetClubType(Define.ClubTypeZentetix.Iron9);
                 break;
             case "PW":
                 sprClub.spriteName = "Wedge";

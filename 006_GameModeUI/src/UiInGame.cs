@@ -535,7 +535,7 @@ public class UiInGame : UiRoot
             default:
                 listRoot[0].SetActive(true);
                 rootArrowKeys.SetActive(false);
-                if (RoundInfo.Instance.GameMode == Define.GameMode.Game_Real)
+                if (RoundInfo.Instance.GameMode == Define.GameMode.ROUNDING)
                 {
                     goRealGame.SetActive(true);
                 }
@@ -550,7 +550,7 @@ public class UiInGame : UiRoot
 	public void btnMode()
 	{
         Singleton<SoundManager>.Instance.PlayClickUI();
-        if (RoundInfo.Instance.GameMode == Define.GameMode.Game_Real)
+        if (RoundInfo.Instance.GameMode == Define.GameMode.ROUNDING)
         {
 			UiRoot.ShowUI(UI.GoHomePopup);
         }
@@ -1324,7 +1324,7 @@ public class UiInGame : UiRoot
     private void OnCommandK(byte[] bytes, int len)
 	{
 		if (Stroke.instance == null || UiModeSelect.i.gameObject.activeSelf
-            || (false == (RoundInfo.Instance.GameMode == Define.GameMode.Game_Real || RoundInfo.Instance.GameMode == Define.GameMode.Game_Practice || RoundInfo.Instance.GameMode == Define.GameMode.Replay)))
+            || (false == (RoundInfo.Instance.GameMode == Define.GameMode.ROUNDING || RoundInfo.Instance.GameMode == Define.GameMode.Game_Practice || RoundInfo.Instance.GameMode == Define.GameMode.Replay)))
         {
             Debug.LogWarning("### OnCommandK Not yet!!!");
             return;

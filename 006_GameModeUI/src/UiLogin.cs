@@ -172,13 +172,13 @@ public class UiLogin : UiRoot
 
         // Every sensor info update re-encodes the QR, so the code image keeps changing while the
         // screen is open.
-        BRAVATIA.Event.EventManager.Register(BRAVATIA.Event.EventEnum.SensorInfo_Getter_Name, Event_UpdateRemainTime);
-        BRAVATIA.Event.EventManager.Register(BRAVATIA.Event.EventEnum.Event_APIC_9055, Event_QRCodeLoginSuccess);
+        BRAVATIA.Event.EventManager.Register(BRAVATIA.Event.EventEnum.UpdateRemainTime, Event_UpdateRemainTime);
+        BRAVATIA.Event.EventManager.Register(BRAVATIA.Event.EventEnum.QRCodeLoginSuccess, Event_QRCodeLoginSuccess);
     }
     void RemoveEvent()
     {
-        BRAVATIA.Event.EventManager.Remove(BRAVATIA.Event.EventEnum.SensorInfo_Getter_Name, Event_UpdateRemainTime);
-        BRAVATIA.Event.EventManager.Remove(BRAVATIA.Event.EventEnum.Event_APIC_9055, Event_QRCodeLoginSuccess);
+        BRAVATIA.Event.EventManager.Remove(BRAVATIA.Event.EventEnum.UpdateRemainTime, Event_UpdateRemainTime);
+        BRAVATIA.Event.EventManager.Remove(BRAVATIA.Event.EventEnum.QRCodeLoginSuccess, Event_QRCodeLoginSuccess);
     }
 
     public void Event_UpdateRemainTime(params object[] args)

@@ -365,7 +365,7 @@ public class UiModeSelect : UiRoot
 
 
         // 모드를 선택할 때..  커넥터 볼륨을 최소로 설정.
-        BRAVATIA.Event.EventManager.Notify(BRAVATIA.Event.EventEnum.Action_SetRemoteVolume, "SellafenConnectSpeed", "모드 선택 : " + mode.ToString());
+        BRAVATIA.Event.EventManager.Notify(BRAVATIA.Event.EventEnum.EVENT_LOG_UNITY, "SellafenConnectSpeed", "모드 선택 : " + mode.ToString());
 
 
 

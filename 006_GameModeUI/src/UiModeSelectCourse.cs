@@ -264,13 +264,13 @@ public class UiModeSelectCourse : UiRoot
         {
             switch (i.selectTeePos)
             {
-                case 0: return Define.TeeType.White;
-                case 1: return Define.TeeType.Red;
-                case 2: return Define.TeeType.Blue;
+                case 0: return Define.TeeType.WHITE;
+                case 1: return Define.TeeType.RED;
+                case 2: return Define.TeeType.BLUE;
                 case 3: return Define.TeeType.Gold;
             };
             Debug.LogError("Error... Tee Type Index  : " + i.selectTeePos);
-            return Define.TeeType.Red;
+            return Define.TeeType.RED;
         }
     }
 

@@ -34,7 +34,7 @@ public class UiOptionDR : UiRoot
         set
         {
             sMeterYard = value;
-            EventManager.Notify(EventEnum.EVT_LOG, "VSE_Log", "UiOptionDR.Meter_Yard : " + sMeterYard.ToString());
+            EventManager.Notify(EventEnum.EVENT_LOG_UNITY, "VSE_Log", "UiOptionDR.Meter_Yard : " + sMeterYard.ToString());
             UtilUnit.Meter_Yard = (int)sMeterYard;
             if (EnvironInfo.Instance != null)
             {
@@ -62,7 +62,7 @@ public class UiOptionDR : UiRoot
         set
         {
             sSpeedUnit = value;
-            EventManager.Notify(EventEnum.EVT_LOG, "VSE_Log", "UiOptionDR.Speed_Unit : " + Speed_Unit.ToString());
+            EventManager.Notify(EventEnum.EVENT_LOG_UNITY, "VSE_Log", "UiOptionDR.Speed_Unit : " + Speed_Unit.ToString());
             UtilUnit.Speed_Unit = (int)sSpeedUnit;
         }
         get
@@ -198,7 +198,7 @@ public class UiOptionDR : UiRoot
     private void SetMeterYard(bool bSave = true)
     {
         int yd_Index = (int)sMeterYard;
-        EventManager.Notify(EventEnum.EVT_LOG, "VSE_Log", "UiOptionDR.SetMeterYard() : " + yd_Index.ToString());
+        EventManager.Notify(EventEnum.EVENT_LOG_UNITY, "VSE_Log", "UiOptionDR.SetMeterYard() : " + yd_Index.ToString());
 
         for (int A = 0; A < listBtnLenght.Count; A++)
         {
@@ -231,7 +231,7 @@ public class UiOptionDR : UiRoot
             EnvironInfo.Instance.SetMeterYard(yd_Index);
         }
         UtilUnit.Meter_Yard = yd_Index;
-        EventManager.Notify(EventEnum.EVT_UTIL_UNIT_CHANGED_METER_YARD, yd_Index);
+        EventManager.Notify(EventEnum.MeterYardChange, yd_Index);
 
         if (bSave)
         {
@@ -244,7 +244,7 @@ public class UiOptionDR : UiRoot
     private void SetSpeedUnit(bool bSave = true)
     {
         int s_unitIndex = (int)sSpeedUnit;
-        EventManager.Notify(EventEnum.EVT_LOG, "VSE_Log", "UiOptionDR.SetSpeedUnit() : " + s_unitIndex.ToString());
+        EventManager.Notify(EventEnum.EVENT_LOG_UNITY, "VSE_Log", "UiOptionDR.SetSpeedUnit() : " + s_unitIndex.ToString());
 
         for (int A = 0; A < listBtnSpeed.Count; A++)
         {
@@ -273,7 +273,7 @@ public class UiOptionDR : UiRoot
         }
 
         UtilUnit.Speed_Unit = s_unitIndex;
-        EventManager.Notify(EventEnum.EVT_UTIL_UNIT_CHANGED_SPEED);
+        EventManager.Notify(EventEnum.SpeedUnityChange);
 
         if (bSave)
         {
@@ -286,7 +286,7 @@ public class UiOptionDR : UiRoot
     /// </summary>
     public void ChangeUnit(bool bSave)
     {
-        EventManager.Notify(EventEnum.EVT_LOG, "VSE_Log", "UiOptionDR.ChangeUnit()");
+        EventManager.Notify(EventEnum.EVENT_LOG_UNITY, "VSE_Log", "UiOptionDR.ChangeUnit()");
         SetMeterYard(bSave);
         SetSpeedUnit(bSave);
     }
@@ -329,7 +329,7 @@ public class UiOptionDR : UiRoot
         // other name makes int.Parse throw.
         int toggleIndex = int.Parse(go.name);
 
-        EventManager.Notify(EventEnum.EVT_LOG, "VSE_Log", "UiOptionDR.onClickLength() : " + toggleIndex.ToString());
+        EventManager.Notify(EventEnum.EVENT_LOG_UNITY, "VSE_Log", "UiOptionDR.onClickLength() : " + toggleIndex.ToString());
 
         for (int A = 0; A < listBtnLenght.Count; A++)
         {
@@ -370,7 +370,7 @@ public class UiOptionDR : UiRoot
         // The GameObject name must parse as a SpeedUnit index, for example "2" for Mile_H.
         int toggleIndex = int.Parse(go.name);
 
-        EventManager.Notify(EventEnum.EVT_LOG, "VSE_Log", "UiOptionDR.onClickSpeed() : " + toggleIndex.ToString());
+        EventManager.Notify(EventEnum.EVENT_LOG_UNITY, "VSE_Log", "UiOptionDR.onClickSpeed() : " + toggleIndex.ToString());
 
         for (int A = 0; A < listBtnSpeed.Count; A++)
         {

@@ -24,7 +24,7 @@ public class UiProjectIntro : MonoBehaviour
         // Caps the frame rate at 60 each time the intro is shown.
         Application.targetFrameRate = 60;
 
-        EventManager.Notify(EventEnum.EVT_PROJECT_INTRO);
+        EventManager.Notify(EventEnum.OnEnable_UiProjectIntro);
         // Null checks allow the intro to open before the shot overlays exist.
         if(UiShotRange.i != null)
         {
@@ -39,7 +39,7 @@ public class UiProjectIntro : MonoBehaviour
 
     void OnDisable()
     {
-        EventManager.Notify(EventEnum.EVT_PROJECT_INTRO_CLOSED);
+        EventManager.Notify(EventEnum.OnDisable_UiProjectIntro);
     }
 
     public void ShowLogo()

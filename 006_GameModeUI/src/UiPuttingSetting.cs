@@ -375,13 +375,13 @@ public class UiPuttingSetting : UiRoot
     {
         Singleton<SoundManager>.Instance.PlayClickUI();
         SetRange(int.Parse(go.name));
-        BRAVATIA.Event.EventManager.Notify(BRAVATIA.Event.EventEnum.EVENT_SET_PUTT_RANGEINDEX, new object[] { puttingRange});
+        BRAVATIA.Event.EventManager.Notify(BRAVATIA.Event.EventEnum.ChangePuttingTargetLength, new object[] { puttingRange});
     }
     public void btnSpeedLevel(GameObject go)
     {
         Singleton<SoundManager>.Instance.PlayClickUI();
         // Speed buttons are named 1 to 5, and this turns the name into index 0 to 4.
         SetGreenSpeed(int.Parse(go.name) - 1);
-        BRAVATIA.Event.EventManager.Notify(BRAVATIA.Event.EventEnum.EVENT_SET_PUTT_GREEN_SPEED_INDEX, new object[] { puttingGreenSpeedValue, puttingGreenSpeedText });
+        BRAVATIA.Event.EventManager.Notify(BRAVATIA.Event.EventEnum.ChangePuttingGreenSpeed, new object[] { puttingGreenSpeedValue, puttingGreenSpeedText });
     }
 }

@@ -30,11 +30,11 @@ public class UiRemainTimeAndShotCount : MonoBehaviour
     {
         i = this;
         // Removing before registering keeps a re-run Awake from adding duplicate handlers.
-        BRAVATIA.Event.EventManager.Remove(BRAVATIA.Event.EventEnum.EVENT_GOODSHOT, Event_GoodShot);
-        BRAVATIA.Event.EventManager.Register(BRAVATIA.Event.EventEnum.EVENT_GOODSHOT, Event_GoodShot, false);
+        BRAVATIA.Event.EventManager.Remove(BRAVATIA.Event.EventEnum.GoodShot, Event_GoodShot);
+        BRAVATIA.Event.EventManager.Register(BRAVATIA.Event.EventEnum.GoodShot, Event_GoodShot, false);
 
-        BRAVATIA.Event.EventManager.Remove(BRAVATIA.Event.EventEnum.EVENT_VSE_SETTING_DATA_CHANGE, Event_VSE_SettingDataChange);
-        BRAVATIA.Event.EventManager.Register(BRAVATIA.Event.EventEnum.EVENT_VSE_SETTING_DATA_CHANGE, Event_VSE_SettingDataChange, false);
+        BRAVATIA.Event.EventManager.Remove(BRAVATIA.Event.EventEnum.VSE_SettingDataChange, Event_VSE_SettingDataChange);
+        BRAVATIA.Event.EventManager.Register(BRAVATIA.Event.EventEnum.VSE_SettingDataChange, Event_VSE_SettingDataChange, false);
     }
     void Start()
     {
@@ -92,8 +92,8 @@ public class UiRemainTimeAndShotCount : MonoBehaviour
     }
     void OnDestroy()
     {
-        BRAVATIA.Event.EventManager.Remove(BRAVATIA.Event.EventEnum.EVENT_GOODSHOT, Event_GoodShot);
-        BRAVATIA.Event.EventManager.Remove(BRAVATIA.Event.EventEnum.EVENT_VSE_SETTING_DATA_CHANGE, Event_VSE_SettingDataChange);
+        BRAVATIA.Event.EventManager.Remove(BRAVATIA.Event.EventEnum.GoodShot, Event_GoodShot);
+        BRAVATIA.Event.EventManager.Remove(BRAVATIA.Event.EventEnum.VSE_SettingDataChange, Event_VSE_SettingDataChange);
     }
 
     public void Event_GoodShot(object[] args)

@@ -223,7 +223,7 @@ public class UiResult : UiRoot
                 ResultShotData.dicTotalCountGreenAttack[shot.targetLenght]++;
 
                 // 미션성공 여부 : 홀 안에 들어에 들어가면 성공
-                if (Define.GroundAttributes.Hole == shot.groundAttribute || shot.bHoleIn)
+                if (Define.GroundAttributes.holecup == shot.groundAttribute || shot.bHoleIn)
                 {
                     shot.missionSuccess = true;
                     ResultShotData.dicSuccessCountGreenAttack[shot.targetLenght]++;
@@ -262,7 +262,7 @@ public class UiResult : UiRoot
             case NewUIModeSelect.MODE.CoursTeeShot:
                 // 페어웨이 안착률, 성공갯수, 총갯수
                 ResultShotData.totalCountCourseTeeShot++;
-                if (Define.GroundAttributes.Grass == shot.groundAttribute)
+                if (Define.GroundAttributes.green == shot.groundAttribute)
                 {
                     shot.missionSuccess = true;
                     ResultShotData.successCountCourseTeeShot++;
@@ -277,7 +277,7 @@ public class UiResult : UiRoot
             case NewUIModeSelect.MODE.Course:
                 if (Define.ClubTypeZentetix.Driver == shot.clubType)
                 {
-                    if (Define.GroundAttributes.Grass == shot.groundAttribute)
+                    if (Define.GroundAttributes.green == shot.groundAttribute)
                     {
                         shot.missionSuccess = true;
                     }	
@@ -290,8 +290,8 @@ public class UiResult : UiRoot
                     }                    
                 }
                 // Driver, Putter 를 제외한 모든 클럽을 사용할 때								
-                else if (Define.GroundAttributes.Grass == shot.groundAttribute ||
-                        Define.GroundAttributes.Hole == shot.groundAttribute ||
+                else if (Define.GroundAttributes.green == shot.groundAttribute ||
+                        Define.GroundAttributes.holecup == shot.groundAttribute ||
                         shot.bHoleIn)
                 {
                     shot.missionSuccess = true;

@@ -105,8 +105,8 @@ public class UiSerialRegister : MonoBehaviour {
 
     void Start() {
 		// Remove before Register keeps a single subscription if Start runs again.
-		BRAVATIA.Event.EventManager.Remove( BRAVATIA.Event.EventEnum.RefreshToken_Callback, new BRAVATIA.Event.ObjectCallback( Event_RefreshToken ) );
-		BRAVATIA.Event.EventManager.Register( BRAVATIA.Event.EventEnum.RefreshToken_Callback, new BRAVATIA.Event.ObjectCallback( Event_RefreshToken ), false );
+		BRAVATIA.Event.EventManager.Remove( BRAVATIA.Event.EventEnum.RefreshToken, new BRAVATIA.Event.ObjectCallback( Event_RefreshToken ) );
+		BRAVATIA.Event.EventManager.Register( BRAVATIA.Event.EventEnum.RefreshToken, new BRAVATIA.Event.ObjectCallback( Event_RefreshToken ), false );
 
 		transform.localPosition = Vector3.zero;
 		

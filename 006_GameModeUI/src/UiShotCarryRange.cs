@@ -32,11 +32,11 @@ public class UiShotCarryRange : UiRoot {
 		EventManager.Remove( EventEnum.MeterYardChange, new ObjectCallback( Event_MeterYardChange ) );
 		EventManager.Register( EventEnum.MeterYardChange, new ObjectCallback( Event_MeterYardChange ), false );
 
-		EventManager.Remove( EventEnum.Mode_Secret, new ObjectCallback( Event_ChangeSecretMode ) );
-		EventManager.Register( EventEnum.Mode_Secret, new ObjectCallback( Event_ChangeSecretMode ), false );
+		EventManager.Remove( EventEnum.ChangeSecretMode, new ObjectCallback( Event_ChangeSecretMode ) );
+		EventManager.Register( EventEnum.ChangeSecretMode, new ObjectCallback( Event_ChangeSecretMode ), false );
 
-		EventManager.Remove( EventEnum.ShotState_FirstBound, new ObjectCallback( Event_FirstBound ) );
-		EventManager.Register( EventEnum.ShotState_FirstBound, new ObjectCallback( Event_FirstBound ), false );
+		EventManager.Remove( EventEnum.FirstBound, new ObjectCallback( Event_FirstBound ) );
+		EventManager.Register( EventEnum.FirstBound, new ObjectCallback( Event_FirstBound ), false );
 
         str_shotCarryRange = TermModel.GetTermFromKey("VC_PRJ_CARRY");
         if (SystemLanguage.English == Application.systemLanguage)
@@ -47,8 +47,8 @@ public class UiShotCarryRange : UiRoot {
 
     void OnDestroy() {
 		EventManager.Remove( EventEnum.MeterYardChange, new ObjectCallback( Event_MeterYardChange ) );
-		EventManager.Remove( EventEnum.Mode_Secret, new ObjectCallback( Event_ChangeSecretMode ) );
-		EventManager.Remove( EventEnum.ShotState_FirstBound, new ObjectCallback( Event_FirstBound ) );
+		EventManager.Remove( EventEnum.ChangeSecretMode, new ObjectCallback( Event_ChangeSecretMode ) );
+		EventManager.Remove( EventEnum.FirstBound, new ObjectCallback( Event_FirstBound ) );
 	}
 
 	void OnEnable() {
@@ -89,9 +89,9 @@ public class UiShotCarryRange : UiRoot {
 	public override void SetActive( bool show ) {
 		//캐리와 apex는 시타모드일 때만 쓰인다.
 		if ( show ) {
-			if ( NewUIModeSelect.I.mode == NewUIModeSelect.MODE.DistanceRange
+			if ( NewUIModeSelect.I.mode == NewUIModeSelect.MODE.DravingRange
 				|| NewUIModeSelect.I.mode == NewUIModeSelect.MODE.GreenAttack
-				|| NewUIModeSelect.I.mode == NewUIModeSelect.MODE.PuttingRange
+				|| NewUIModeSelect.I.mode == NewUIModeSelect.MODE.Putting
 				|| NewUIModeSelect.I.mode == NewUIModeSelect.MODE.FieldTraining) {
 				gameObject.SetActive(true);
 			}

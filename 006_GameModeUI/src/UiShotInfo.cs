@@ -208,10 +208,10 @@ public class UiShotInfo : MonoBehaviour
         // without OnDisable.
         RemoveEvent();
 
-        EventManager.Register(EventEnum.ProcessShotData, Event_GoodShotClubInfo, false);
+        EventManager.Register(EventEnum.GoodShotClubInfo, Event_GoodShotClubInfo, false);
         EventManager.Register(EventEnum.EndLoadingSceneStroke, Event_EndLoadingSceneStroke, false);
         EventManager.Register(EventEnum.ClubChange, Event_ClubChange, false);
-        EventManager.Register(EventEnum.DistanceSpeedUnityChange, Event_MeterYardChange, false);
+        EventManager.Register(EventEnum.SpeedUnityChange, Event_MeterYardChange, false);
         EventManager.Register(EventEnum.SpeedUnityChange, Event_SpeedUnityChange, false);
         EventManager.Register(EventEnum.ChangeSecretMode, Event_ChangeSecretMode, false);
 
@@ -224,10 +224,10 @@ public class UiShotInfo : MonoBehaviour
 
     void RemoveEvent()
     {
-        EventManager.Remove(EventEnum.ProcessShotData, Event_GoodShotClubInfo);
+        EventManager.Remove(EventEnum.GoodShotClubInfo, Event_GoodShotClubInfo);
         EventManager.Remove(EventEnum.EndLoadingSceneStroke, Event_EndLoadingSceneStroke);
         EventManager.Remove(EventEnum.ClubChange, Event_ClubChange);
-        EventManager.Remove(EventEnum.DistanceSpeedUnityChange, Event_MeterYardChange);
+        EventManager.Remove(EventEnum.SpeedUnityChange, Event_MeterYardChange);
         EventManager.Remove(EventEnum.SpeedUnityChange, Event_SpeedUnityChange);
         EventManager.Remove(EventEnum.ChangeSecretMode, Event_ChangeSecretMode);
         EventManager.Remove(EventEnum.FirstBound, Event_FirstBound);
@@ -241,7 +241,7 @@ public class UiShotInfo : MonoBehaviour
     {
         // Only course play hides the panel here, and only when it is currently shown, so
         // bIsShowInfo stays in step with the slide.
-        if( RoundInfo.Instance.GameMode == Define.GameMode.Course && bIsShowInfo == true )
+        if( RoundInfo.Instance.GameMode == Define.GameMode.ROUNDING && bIsShowInfo == true )
         {
             bIsShowInfo = false;
             HideInfoUI();
@@ -251,7 +251,7 @@ public class UiShotInfo : MonoBehaviour
     public void Event_FirstBound(object[] args)
     {
         // 코스 모드일 때에만 첫 바운드시에 공정보 UI 갱신
-        if ( RoundInfo.Instance.GameMode == Define.GameMode.Course )
+        if ( RoundInfo.Instance.GameMode == Define.GameMode.ROUNDING )
         {
             ShowInfoUI();
         }
@@ -260,7 +260,7 @@ public class UiShotInfo : MonoBehaviour
     public void Event_EndBallMove( object[] args )
     {
         // 코스 모드일 때에만 볼이 멈추면 UI 숨김
-        if (RoundInfo.Instance.GameMode == Define.GameMode.Course)
+        if (RoundInfo.Instance.GameMode == Define.GameMode.ROUNDING)
         {
             HideInfoUI();
         }
@@ -474,12 +474,12 @@ public class UiShotInfo : MonoBehaviour
                 }
                 break;
 
-            case Define.ClubTypeZentetix._2W:
-            case Define.ClubTypeZentetix._3W:
-            case Define.ClubTypeZentetix._4W:
-            case Define.ClubTypeZentetix._5W:
-            case Define.ClubTypeZentetix._6W:
-            case Define.ClubTypeZentetix._7W:
+            case Define.ClubTypeZentetix.Wood2:
+            case Define.ClubTypeZentetix.Wood3:
+            case Define.ClubTypeZentetix.Wood4:
+            case Define.ClubTypeZentetix.Wood5:
+            case Define.ClubTypeZentetix.Wood6:
+            case Define.ClubTypeZentetix.Wood7:
                 {
                     // Relies on the enum name ending in its digit, e.g. _3W gives "W3"; a name
                     // with a different last character changes the label.
@@ -491,10 +491,10 @@ public class UiShotInfo : MonoBehaviour
                 break;
 
             case Define.ClubTypeZentetix._1U:
-            case Define.ClubTypeZentetix._2U:
-            case Define.ClubTypeZentetix._3U:
-            case Define.ClubTypeZentetix._4U:
-            case Define.ClubTypeZentetix._5U:
+            case Define.ClubTypeZentetix.Util2:
+            case Define.ClubTypeZentetix.Util3:
+            case Define.ClubTypeZentetix.Util4:
+            case Define.ClubTypeZentetix.Util5:
                 {
                     string txtClubType = this.clubType.ToString();
                     char txtClubNum = txtClubType[txtClubType.Length - 1];
@@ -505,13 +505,13 @@ public class UiShotInfo : MonoBehaviour
                 }
                 break;
 
-            case Define.ClubTypeZentetix._3I:
-            case Define.ClubTypeZentetix._4I:
-            case Define.ClubTypeZentetix._5I:
-            case Define.ClubTypeZentetix._6I:
-            case Define.ClubTypeZentetix._7I:
-            case Define.ClubTypeZentetix._8I:
-            case Define.ClubTypeZentetix._9I:
+            case Define.ClubTypeZentetix.Iron3:
+            case Define.ClubTypeZentetix.Iron4:
+            case Define.ClubTypeZentetix.Iron5:
+            case Define.ClubTypeZentetix.Iron6:
+            case Define.ClubTypeZentetix.Iron7:
+            case Define.ClubTypeZentetix.Iron8:
+            case Define.ClubTypeZentetix.Iron9:
                 {
                     string txtClubType = this.clubType.ToString();
                     char number = txtClubType[txtClubType.Length - 1];

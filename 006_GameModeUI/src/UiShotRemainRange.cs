@@ -23,8 +23,8 @@ public class UiShotRemainRange : UiRoot
 	{
 		i = this;
         // Removing the handler before registering it means a second Awake cannot add it twice.
-        BRAVATIA.Event.EventManager.Remove(BRAVATIA.Event.EventEnum.ChangeMeterYard, Event_MeterYardChange);
-        BRAVATIA.Event.EventManager.Register(BRAVATIA.Event.EventEnum.ChangeMeterYard, Event_MeterYardChange);
+        BRAVATIA.Event.EventManager.Remove(BRAVATIA.Event.EventEnum.MeterYardChange, Event_MeterYardChange);
+        BRAVATIA.Event.EventManager.Register(BRAVATIA.Event.EventEnum.MeterYardChange, Event_MeterYardChange);
 
         BRAVATIA.Event.EventManager.Remove(BRAVATIA.Event.EventEnum.ChangeSecretMode, Event_ChangeSecretMode);
         BRAVATIA.Event.EventManager.Register(BRAVATIA.Event.EventEnum.ChangeSecretMode, Event_ChangeSecretMode);
@@ -53,7 +53,7 @@ public class UiShotRemainRange : UiRoot
 
     void OnDestroy()
     {
-        BRAVATIA.Event.EventManager.Remove(BRAVATIA.Event.EventEnum.ChangeMeterYard, Event_MeterYardChange);
+        BRAVATIA.Event.EventManager.Remove(BRAVATIA.Event.EventEnum.MeterYardChange, Event_MeterYardChange);
         BRAVATIA.Event.EventManager.Remove(BRAVATIA.Event.EventEnum.ChangeSecretMode, Event_ChangeSecretMode);
     }
 	

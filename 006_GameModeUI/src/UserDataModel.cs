@@ -167,20 +167,20 @@ public class UserDataModel : MonoBehaviour
         i = this;
         // Removing before registering keeps the handlers from being attached twice if Awake runs
         // again on a new instance.
-        BRAVATIA.Event.EventManager.Remove(BRAVATIA.Event.EventEnum.EVENT_SHOT_DATA, Event_ShotData);
-        BRAVATIA.Event.EventManager.Register(BRAVATIA.Event.EventEnum.EVENT_SHOT_DATA, Event_ShotData);
+        BRAVATIA.Event.EventManager.Remove(BRAVATIA.Event.EventEnum.ShotData, Event_ShotData);
+        BRAVATIA.Event.EventManager.Register(BRAVATIA.Event.EventEnum.ShotData, Event_ShotData);
 
-        BRAVATIA.Event.EventManager.Remove(BRAVATIA.Event.EventEnum.EVENT_GOOD_SHOT, Event_GoodShot);
-        BRAVATIA.Event.EventManager.Register(BRAVATIA.Event.EventEnum.EVENT_GOOD_SHOT, Event_GoodShot);
+        BRAVATIA.Event.EventManager.Remove(BRAVATIA.Event.EventEnum.GoodShot, Event_GoodShot);
+        BRAVATIA.Event.EventManager.Register(BRAVATIA.Event.EventEnum.GoodShot, Event_GoodShot);
         
-        BRAVATIA.Event.EventManager.Remove(BRAVATIA.Event.EventEnum.EVENT_CLUB_INFO, Event_GoodShotClubInfo);
-        BRAVATIA.Event.EventManager.Register(BRAVATIA.Event.EventEnum.EVENT_CLUB_INFO, Event_GoodShotClubInfo);
+        BRAVATIA.Event.EventManager.Remove(BRAVATIA.Event.EventEnum.GoodShotClubInfo, Event_GoodShotClubInfo);
+        BRAVATIA.Event.EventManager.Register(BRAVATIA.Event.EventEnum.GoodShotClubInfo, Event_GoodShotClubInfo);
 
-        BRAVATIA.Event.EventManager.Remove(BRAVATIA.Event.EventEnum.EVENT_SAVE_COMPLETE_VIDEO_FILE_FRONT, Event_CompleteVideoFileSaveFront);
-        BRAVATIA.Event.EventManager.Register(BRAVATIA.Event.EventEnum.EVENT_SAVE_COMPLETE_VIDEO_FILE_FRONT, Event_CompleteVideoFileSaveFront);
+        BRAVATIA.Event.EventManager.Remove(BRAVATIA.Event.EventEnum.CompleteVideoFileSaveFront, Event_CompleteVideoFileSaveFront);
+        BRAVATIA.Event.EventManager.Register(BRAVATIA.Event.EventEnum.CompleteVideoFileSaveFront, Event_CompleteVideoFileSaveFront);
 
-        BRAVATIA.Event.EventManager.Remove(BRAVATIA.Event.EventEnum.EVENT_SAVE_COMPLETE_VIDEO_FILE_BACK, Event_CompleteVideoFileSaveBack);
-        BRAVATIA.Event.EventManager.Register(BRAVATIA.Event.EventEnum.EVENT_SAVE_COMPLETE_VIDEO_FILE_BACK, Event_CompleteVideoFileSaveBack);
+        BRAVATIA.Event.EventManager.Remove(BRAVATIA.Event.EventEnum.CompleteVideoFileSaveBack, Event_CompleteVideoFileSaveBack);
+        BRAVATIA.Event.EventManager.Register(BRAVATIA.Event.EventEnum.CompleteVideoFileSaveBack, Event_CompleteVideoFileSaveBack);
     }
 
     // Use this for initialization
@@ -266,11 +266,11 @@ public class UserDataModel : MonoBehaviour
 
     void OnDestroy()
     {
-        BRAVATIA.Event.EventManager.Remove(BRAVATIA.Event.EventEnum.EVENT_SHOT_DATA, Event_ShotData);
-        BRAVATIA.Event.EventManager.Remove(BRAVATIA.Event.EventEnum.EVENT_GOOD_SHOT, Event_GoodShot);
-        BRAVATIA.Event.EventManager.Remove(BRAVATIA.Event.EventEnum.EVENT_CLUB_INFO, Event_GoodShotClubInfo);
-        BRAVATIA.Event.EventManager.Remove(BRAVATIA.Event.EventEnum.EVENT_SAVE_COMPLETE_VIDEO_FILE_FRONT, Event_CompleteVideoFileSaveFront);
-        BRAVATIA.Event.EventManager.Remove(BRAVATIA.Event.EventEnum.EVENT_SAVE_COMPLETE_VIDEO_FILE_BACK, Event_CompleteVideoFileSaveBack);
+        BRAVATIA.Event.EventManager.Remove(BRAVATIA.Event.EventEnum.ShotData, Event_ShotData);
+        BRAVATIA.Event.EventManager.Remove(BRAVATIA.Event.EventEnum.GoodShot, Event_GoodShot);
+        BRAVATIA.Event.EventManager.Remove(BRAVATIA.Event.EventEnum.GoodShotClubInfo, Event_GoodShotClubInfo);
+        BRAVATIA.Event.EventManager.Remove(BRAVATIA.Event.EventEnum.CompleteVideoFileSaveFront, Event_CompleteVideoFileSaveFront);
+        BRAVATIA.Event.EventManager.Remove(BRAVATIA.Event.EventEnum.CompleteVideoFileSaveBack, Event_CompleteVideoFileSaveBack);
     }
 
     /// <summary>

@@ -127,7 +127,7 @@ public class VCAdvertiaement : MonoBehaviour
                 }
             }
 
-            EventManager.Notify(EventEnum.EVENT_WRITE_LOG_2_FILE, "VSE_Log", strEventLog);
+            EventManager.Notify(EventEnum.EVENT_LOG_UNITY, "VSE_Log", strEventLog);
 
             for (int i = 0; i < listFileName.Count; i++)
             {
@@ -137,7 +137,7 @@ public class VCAdvertiaement : MonoBehaviour
         else
         {
             Debug.LogWarning("VCAdvertiaement Error loading imageListData '" + request.error + "' from " + url);
-            EventManager.Notify(EventEnum.EVENT_WRITE_LOG_2_FILE, "VSE_Log", "VCAdvertiaement Error loading imageListData '" + request.error + "' from " + url);
+            EventManager.Notify(EventEnum.EVENT_LOG_UNITY, "VSE_Log", "VCAdvertiaement Error loading imageListData '" + request.error + "' from " + url);
             // Retried after 3 seconds; together with the check in RetryDownloadFile this allows at
             // most three retries after the first attempt.
             Invoke("RetryDownloadFile", 3f);
@@ -174,7 +174,7 @@ public class VCAdvertiaement : MonoBehaviour
         if (www.isNetworkError || www.isHttpError)
         {
             Debug.Log("GetTexture() error: " + www.error);
-            EventManager.Notify(EventEnum.EVENT_WRITE_LOG_2_FILE, "VSE_Log", "VCAdvertiaement GetTexture() error: " + www.error);
+            EventManager.Notify(EventEnum.EVENT_LOG_UNITY, "VSE_Log", "VCAdvertiaement GetTexture() error: " + www.error);
         }
         else
         {
@@ -182,7 +182,7 @@ public class VCAdvertiaement : MonoBehaviour
 
             if (ttt != null)
             {
-                EventManager.Notify(EventEnum.EVENT_WRITE_LOG_2_FILE, "VSE_Log", "VCAdvertiaement GetTexture() listTex[" + listTex.Count + "]: " + www.url);
+                EventManager.Notify(EventEnum.EVENT_LOG_UNITY, "VSE_Log", "VCAdvertiaement GetTexture() listTex[" + listTex.Count + "]: " + www.url);
                 listTex.Add(ttt);
                 // Images whose URL contains "1600px" go onto UiIntro and shift its logo and text
                 // up by 400; all other images go onto ProjectUI's intro, shifted by 200, with the

@@ -443,7 +443,7 @@ public class VCHttp : MonoBehaviour
             {
                 if (UiIntro.i.gameObject.activeSelf)
                 {
-                    EventManager.Notify(EventEnum.OnNotifyGUI
+                    EventManager.Notify(EventEnum.EVENT_LOG_UNITY
                     , "VSE_Log"
                     , "===== Counter Login ===== dist : " + res.distanceUnit + "   speed : " + res.speedUnit);
 
@@ -594,13 +594,13 @@ public class VCHttp : MonoBehaviour
             deviceLicenseToken = JsonConvert.DeserializeObject<VCHttp.DeviceLicenseToken>(resp.DataAsText);
             accessToken = deviceLicenseToken.accessToken;
 
-            BRAVATIA.Event.EventManager.Notify(BRAVATIA.Event.EventEnum.OnResAccessTokenDone, true);
+            BRAVATIA.Event.EventManager.Notify(BRAVATIA.Event.EventEnum.RefreshToken, true);
             Debug.Log("### AccessToken received");
 
             return;
         }
 
-        BRAVATIA.Event.EventManager.Notify(BRAVATIA.Event.EventEnum.OnResAccessTokenDone, false);
+        BRAVATIA.Event.EventManager.Notify(BRAVATIA.Event.EventEnum.RefreshToken, false);
         Debug.LogError("### Error..... AccessToken : ");
     }
 
@@ -1028,7 +1028,7 @@ public class VCHttp : MonoBehaviour
             if (null != res && true == res.IsLoginSuccess())
             {   // Login Success....
 
-                BRAVATIA.Event.EventManager.Notify(BRAVATIA.Event.EventEnum.OnNotifyGUI
+                BRAVATIA.Event.EventManager.Notify(BRAVATIA.Event.EventEnum.EVENT_LOG_UNITY
                     , "VSE_Log"
                     , "===== QR Login ===== dist : " + res.distance + "   speed : " + res.speed);
 
@@ -1050,7 +1050,7 @@ public class VCHttp : MonoBehaviour
                 UiOptionDR.i.ChangeUnit(true);
 
                 Debug.LogWarning("WWWWW Success QR Login() : " + res.uid + " : " + res.distance + " : " + res.speed);
-                EventManager.Notify(EventEnum.OnActivateAfterQRCode);
+                EventManager.Notify(EventEnum.QRCodeLoginSuccess);
             }
             else
             {
@@ -1238,14 +1238,14 @@ public class VCHttp : MonoBehaviour
 
                 Debug.LogError(failMessage + " : cbUploadShotData() : " + shotId);
 
-                EventManager.Notify(EventEnum.OnNotifyGUI
+                EventManager.Notify(EventEnum.EVENT_LOG_UNITY
                     , "Shot_Log"
                     , "cbUploadShotData() shot_id : " + shotId + " : " + failMessage );
             }
             else
             {
                 Debug.LogError(failMessage + " : cbUploadShotData() shot id not find...");
-                EventManager.Notify(EventEnum.OnNotifyGUI
+                EventManager.Notify(EventEnum.EVENT_LOG_UNITY
                     , "Shot_Log"
                     , " cbUploadShotData() shot id not find... : " + failMessage);
             }
@@ -1346,7 +1346,7 @@ public class VCHttp : MonoBehaviour
         {
             sdi.successData = false;
             Debug.LogError("### ReqShotDataReportRequest() if (UserDataModel.SDI.club <= 0) club is  : " + sdi.club);
-            EventManager.Notify(EventEnum.OnNotifyGUI
+            EventManager.Notify(EventEnum.EVENT_LOG_UNITY
                 , "VSE_Log"
                 , sdi.shotId + " ReqShotDataReportRequest() if (UserDataModel.SDI.club <= 0) club is  : " + sdi.club);
         }
@@ -1357,7 +1357,7 @@ public class VCHttp : MonoBehaviour
         {
             sdi.successData = false;
             Debug.LogError("### ReqShotDataReportRequest() if (UserDataModel.SDI.totalDistance > 600.0f)  : " + sdi.totalDistance);
-            EventManager.Notify(EventEnum.OnNotifyGUI
+            EventManager.Notify(EventEnum.EVENT_LOG_UNITY
                 , "VSE_Log"
                 , sdi.shotId + " ReqShotDataReportRequest() if (UserDataModel.SDI.totalDistance > 600.0f)  : " + sdi.totalDistance);
         }
@@ -1369,7 +1369,7 @@ public class VCHttp : MonoBehaviour
         }
 
         UserDataModel.KioskShotDataInfo i = sdi;
-        EventManager.Notify(EventEnum.OnNotifyGUI
+        EventManager.Notify(EventEnum.EVENT_LOG_UNITY
             , "Shot_Log"
             , i.shotId 
             + " : Ball_S:" + i.ballSpeed_X10.ToString()

@@ -71,19 +71,19 @@ public class WindController : Singleton<WindController>
 
 		switch(windType)
 		{
-		case Define.WindType.NONE:
+		case Define.WindType.None:
 			rot = Quaternion.identity;
 			ratio = 0f;
 			break;
-		case Define.WindType.WEAK:
+		case Define.WindType.Weak:
 			rot = Quaternion.AngleAxis(UnityEngine.Random.Range(-weakDirAngle, weakDirAngle), Vector3.up);
 			ratio = 0.05f;
 			break;
-		case Define.WindType.NORMAL:
+		case Define.WindType.Normal:
 			rot = Quaternion.AngleAxis(UnityEngine.Random.Range(-normalDirAngle, normalDirAngle), Vector3.up);
 			ratio = 0.1f;
 			break;
-		case Define.WindType.STRONG:
+		case Define.WindType.Strong:
 		// Any type not listed falls through to the strongest spread.
 		default:
 			rot = Quaternion.AngleAxis(UnityEngine.Random.Range(-strongDirAngle, strongDirAngle), Vector3.up);
@@ -166,22 +166,22 @@ public class WindController : Singleton<WindController>
             windZone.windMain = Mathf.Min(wind.magnitude * 0.05f, 1f);
             switch(windType)
 			{
-			case Define.WindType.NONE:
+			case Define.WindType.None:
 				windZone.windTurbulence = 0;
 				windZone.windPulseFrequency = 0;
 				windZone.windPulseMagnitude = 0;
 				break;
-			case Define.WindType.WEAK:
+			case Define.WindType.Weak:
 				windZone.windTurbulence = 0.05f;
 				windZone.windPulseFrequency = 0.1f;
 				windZone.windPulseMagnitude = 0.2f;
 				break;
-			case Define.WindType.NORMAL:
+			case Define.WindType.Normal:
 				windZone.windTurbulence = 0.1f;
 				windZone.windPulseFrequency = 0.2f;
 				windZone.windPulseMagnitude = 0.4f;
 				break;
-			case Define.WindType.STRONG:
+			case Define.WindType.Strong:
 				windZone.windTurbulence = 0.2f;
 				windZone.windPulseFrequency = 0.3f;
 				windZone.windPulseMagnitude = 0.6f;

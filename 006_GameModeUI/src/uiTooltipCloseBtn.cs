@@ -121,7 +121,7 @@ public class UiTooltipCloseBtn : MonoBehaviour
             case UtilUnit.IP_STATE.Error_IpSetting:
                 SetText(0);
                 gameObject.SetActive(true);
-                BRAVATIA.Event.EventManager.Notify(BRAVATIA.Event.EventEnum.Network_Message, "SellafenConnectSpeed", "인텔 랜카드 라온센서IP 설정 오류");
+                BRAVATIA.Event.EventManager.Notify(BRAVATIA.Event.EventEnum.EVENT_LOG_UNITY, "SellafenConnectSpeed", "인텔 랜카드 라온센서IP 설정 오류");
                 return;
             case UtilUnit.IP_STATE.Error_Connect:
                 {

@@ -128,7 +128,7 @@ public class AutoTeeUpTests
             {
                 int height = -1;
                 ObjectCallback onHeight = args => height = (int)args[0];
-                EventManager.Register(EventEnum.Event_TeeHeightInit, onHeight);
+                EventManager.Register(EventEnum.AutoTeeUp_TeeHeight, onHeight);
                 var wrapper = new GameObject("AutoTeeUpWrapper").AddComponent<AutoTeeUpWrapper>();
                 // The driver opens the first listed port at once; a start that no device answers
                 // closes it and the next port is tried.
@@ -158,7 +158,7 @@ public class AutoTeeUpTests
                 StandIn.RunFrames(290);
                 Assert.Equal(0, device.Pair.Device.BytesToRead);
                 Assert.Equal("\u0002zf\u0003", device.Sent(4, 30));
-                EventManager.Remove(EventEnum.Event_TeeHeightInit, onHeight);
+                EventManager.Remove(EventEnum.AutoTeeUp_TeeHeight, onHeight);
             }
         });
     }

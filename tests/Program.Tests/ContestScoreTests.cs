@@ -38,7 +38,7 @@ public class ContestScoreTests
             Assert.Equal(-1, score.GetRank(4));
 
             // Other modes keep the scorer.
-            ScoreData.Init(Define.GameMode.DrivingRange);
+            ScoreData.Init(Define.GameMode.DRIVINGRANGE);
             Assert.Same(score, ScoreData.Instance);
         });
     }

@@ -141,7 +141,7 @@ public class GameModeTests
             DrivingRange.i.SendMessage("PracticeTimeEnd");
             var popup = GUIManager.Instance.GetUI<UI_Common_OneBtnPopup>();
             Assert.True(StandIn.RunUntil(() => popup.IsShow(), 10));
-            Assert.Equal(Define.PlayerState.ALLDONE, PlayerInfo.Instance.GetState(1));
+            Assert.Equal(Define.PlayerState.HoleEnd, PlayerInfo.Instance.GetState(1));
 
             // Its OK leaves the game (GameSystem.ExitGame): the GUI scene comes alone and the sensor stops.
             popup.OnClickOKBtn();
@@ -164,7 +164,7 @@ public class GameModeTests
             Assert.InRange(UiShotInfo.i.total, 200f, 300f);
             StandIn.Frame();
             Assert.Equal(PlayerInfo.Instance.GetStartShotPosition(1).z, Ball.Instance.Position.z, 2);
-            Assert.Equal(Define.PlayerState.READY, PlayerInfo.Instance.GetState(1));
+            Assert.Equal(Define.PlayerState.TeeShot, PlayerInfo.Instance.GetState(1));
         });
     }
 
@@ -230,7 +230,7 @@ public class GameModeTests
             // The drive is shown and lies on hole 1's fairway; the player is ready for the next.
             Assert.InRange(UiShotInfo.i.total, 200f, 300f);
             Assert.Equal(Define.GroundAttributes.fairway, Ball.Instance.GetGroundAttribute(Ball.Instance.Position));
-            Assert.Equal(Define.PlayerState.ReadyToShot, PlayerInfo.Instance.GetState(1));
+            Assert.Equal(Define.PlayerState.TeeShot, PlayerInfo.Instance.GetState(1));
         });
     }
 

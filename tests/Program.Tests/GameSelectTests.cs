@@ -171,7 +171,7 @@ public class GameSelectTests
             Click("UI_CCSetting/StartBtn");
             Assert.True(StandIn.RunUntil(() => DrivingRange.i != null && DrivingRange.i._CurrentState == "READYTOSHOT", 600));
             Assert.Equal("DrivingrangeNew", RoundInfo.Instance.CCName);
-            Assert.Equal(Define.GameMode.DrivingRange, RoundInfo.Instance.GameMode);
+            Assert.Equal(Define.GameMode.DRIVINGRANGE, RoundInfo.Instance.GameMode);
             Assert.Equal("Player 1", PlayerInfo.Instance.GetAlias(1));
         });
     }
@@ -336,7 +336,7 @@ public class GameSelectTests
                 Assert.Equal("[powershell] TTS_TEXT=Player 1 Tee off" + Command("en-US"), Said(1)[0]);
                 // A drive down the fairway, past 180 yd, is a nice shot (SoundManager); then the next player is called.
                 GameModeTests.PlayShot(round);
-                Assert.Equal(Define.GroundAttributes.FWay, Ball.Instance.GetGroundAttribute(Ball.Instance.Position));
+                Assert.Equal(Define.GroundAttributes.fairway, Ball.Instance.GetGroundAttribute(Ball.Instance.Position));
                 Assert.Equal(new[] { "Nice Shot", "Player 2 Tee off" }, Said(3).Skip(1).Select(l => l.Substring(22, l.IndexOf(" | ") - 22)));
                 // A call in Korean, and the plain call, always in US English.
                 round.PlayAutoTTS("Korean", 2);

@@ -166,7 +166,7 @@ public class HomeProgramTests
             Assert.True(SceneManager.GetSceneByName("2.Strokes").isLoaded);
             Assert.True(VSE_Setting.i.GetProModeOn());
             Assert.Equal(NewUIModeSelect.MODE.Pro, menu.mode);
-            Assert.Equal(Define.GameMode.DrivingRange, RoundInfo.Load().GameMode);
+            Assert.Equal(Define.GameMode.DRIVINGRANGE, RoundInfo.Load().GameMode);
         });
     }
 
@@ -294,6 +294,27 @@ public class HomeProgramTests
         });
     }
 
+    [Fact]
+    public void TheClubScreenShowsAUtilityAndAnIronAndTellsTheDevice()
+    {
+        Home("SC4PRO_1", game =>
+        {
+            StartRangeFromMenu();
+            foreach (var (button, club) in new[] { ("U4", Define.ClubTypeZentetix.Util4), ("I5", Define.ClubTypeZentetix.Iron5), ("W3", Define.ClubTypeZentetix.Wood3) })
+            {
+                int sent = VSEBLEManager.I.Device.Written.Count;
+                Click(eUI.InGame, "Club");
+                Click(eUI.DR_ClubSetting, "Clubs/" + button);
+                Assert.Equal(button, UiShotInfo.i.lblClubName.text);
+                Assert.Equal(club, HWSensor.Instance.nowClubType);
+                byte[] setting = VSEBLEManager.I.Device.Written.Last();
+                Assert.True(VSEBLEManager.I.Device.Written.Count > sent);
+                Assert.Equal((byte)club, setting[15]);
+                StandIn.RunFrames(40);
+            }
+        });
+    }
+
     // A shot as the launch monitor sends it, in its six parts: at 10:mm on 12 March 2026 with the given club code,
     // 60.25 m/s ball speed, 40.5 m/s club speed, 12.25 degrees up.
     internal static void DeviceShot(int minute, int club)
@@ -410,7 +431,7 @@ public class HomeProgramTests
             Assert.True(StandIn.RunUntil(() => SceneManager.GetSceneByName("2.Strokes").isLoaded, 300));
             RoundInfo round1 = RoundInfo.Load();
             Assert.Equal("Wingedfoot", round1.CCName);
-            Assert.Equal(Define.GameMode.StrokePlay, round1.GameMode);
+            Assert.Equal(Define.GameMode.ROUNDING, round1.GameMode);
             Assert.Equal(2, round1.TheNumberOfPlayer);
             Assert.Equal(2, GameDataModel.i.nowHoleList.Single());
             Assert.Equal(new[] { "Player 2", "Tom" }, GameDataModel.i.nowPlayerDataList.Select(p => p.userName));

@@ -471,17 +471,17 @@ public class KioskTests
             UiResult.i.ClearLogOutData();
             var result = UiResult.i;
             // Green attack at 100 m: holed, then on the fairway: 50 %; both filed under green attack.
-            result.SetShotMoveEndInfo(1, Shot(NewUIModeSelect.MODE.GreenAttack, 100, Define.GroundAttributes.Hole));
+            result.SetShotMoveEndInfo(1, Shot(NewUIModeSelect.MODE.GreenAttack, 100, Define.GroundAttributes.holecup));
             result.SetShotMoveEndInfo(2, Shot(NewUIModeSelect.MODE.GreenAttack, 100, Define.GroundAttributes.fairway));
             Assert.Equal(50f, UiResult.ResultShotData.dicSuccessRateGreenAttack[100]);
             Assert.Equal(2, UiResult.listShotData[1].Count);
             // A course shot (a driver landing on the grass) succeeds, and is not filed under the previous shot's mode.
-            var course = Shot(NewUIModeSelect.MODE.Course, 0, Define.GroundAttributes.Grass, Define.ClubTypeZentetix.Driver);
+            var course = Shot(NewUIModeSelect.MODE.Course, 0, Define.GroundAttributes.green, Define.ClubTypeZentetix.Driver);
             result.SetShotMoveEndInfo(3, course);
             Assert.True(course.missionSuccess);
             Assert.Equal(2, UiResult.listShotData[1].Count);
             // Course tee shots: the fairway rate over every tee shot; a driver in field training counts as one.
-            result.SetShotMoveEndInfo(4, Shot(NewUIModeSelect.MODE.CoursTeeShot, 0, Define.GroundAttributes.Grass));
+            result.SetShotMoveEndInfo(4, Shot(NewUIModeSelect.MODE.CoursTeeShot, 0, Define.GroundAttributes.green));
             result.SetShotMoveEndInfo(5, Shot(NewUIModeSelect.MODE.FieldTraining, 150, Define.GroundAttributes.lightrough, Define.ClubTypeZentetix.Driver));
             Assert.Equal(50f, UiResult.ResultShotData.successRateCourseTeeShot);
             // Driving range shots by club.

@@ -107,7 +107,7 @@ public class MulliganTests
             Assert.Equal(3, players.GetMulligan(1));
 
             // Not after the ball is holed.
-            players.SetState(1, Define.PlayerState.GOAL);
+            players.SetState(1, Define.PlayerState.HoleEnd);
             system.SavePlayerStates();
             Assert.False(system.CanUseMulliganNow());
 

@@ -40,47 +40,47 @@ public class RoundRulesTests
     {
         var table = new (G ground, float dist, int shots, float concede, int recorded, bool ends)[]
         {
-            (G.GREEN, 3f, 3, 1.5f, 4, true),     // on the green within 5: one more stroke
-            (G.GREEN, 4f, 7, 1.5f, 8, true),
-            (G.FAIRWAY, 4f, 3, 1.5f, 4, true),   // off the green within 5: one more
-            (G.FAIRWAY, 15f, 3, 1.5f, 5, true),  // within 20: two more
-            (G.FAIRWAY, 15f, 7, 1.5f, 9, true),  //   (not capped off the green)
-            (G.FAIRWAY, 30f, 3, 1.5f, 3, false), // farther: play on
-            (G.GREEN, 30f, 3, 1.5f, 3, false),   //   on the green with fairway between it and the cup too
-            (G.FAIRWAY, 30f, 6, 1.5f, 6, false),
-            (G.FAIRWAY, 30f, 7, 1.5f, 8, true),  // one short of double par: double par
-            (G.FAIRWAY, 30f, 3, 40f, 4, true),   // inside the concede: one more
-            (G.OB, 30f, 4, 1.5f, 4, false),
+            (G.green, 3f, 3, 1.5f, 4, true),     // on the green within 5: one more stroke
+            (G.green, 4f, 7, 1.5f, 8, true),
+            (G.fairway, 4f, 3, 1.5f, 4, true),   // off the green within 5: one more
+            (G.fairway, 15f, 3, 1.5f, 5, true),  // within 20: two more
+            (G.fairway, 15f, 7, 1.5f, 9, true),  //   (not capped off the green)
+            (G.fairway, 30f, 3, 1.5f, 3, false), // farther: play on
+            (G.green, 30f, 3, 1.5f, 3, false),   //   on the green with fairway between it and the cup too
+            (G.fairway, 30f, 6, 1.5f, 6, false),
+            (G.fairway, 30f, 7, 1.5f, 8, true),  // one short of double par: double par
+            (G.fairway, 30f, 3, 40f, 4, true),   // inside the concede: one more
+            (G.outofbound, 30f, 4, 1.5f, 4, false),
         };
         InRound((rules, players) =>
         {
             foreach (var row in table)
             {
-                var start = row.ground == G.OB ? Define.PlayerState.TEEOFF : Define.PlayerState.PLAYING;
+                var start = row.ground == G.outofbound ? Define.PlayerState.TeeShot : Define.PlayerState.SecondShot;
                 players.SetState(1, start);
                 players.SetConcede(1, row.concede);
                 players.SetRemainDistance(1, row.dist);
                 Ball.Instance.Position = new Vector3(0f, 0f, 250f - row.dist);
                 Assert.Equal((row.ground, row.dist, row.shots, row.recorded), (row.ground, row.dist, row.shots, rules.HoleEnd(row.ground, row.shots)));
-                Assert.Equal((row.ground, row.dist, row.shots, row.ends ? Define.PlayerState.HOLEEND : start == Define.PlayerState.TEEOFF ? start : Define.PlayerState.PLAYING),
+                Assert.Equal((row.ground, row.dist, row.shots, row.ends ? Define.PlayerState.HoleEnd : start == Define.PlayerState.TeeShot ? start : Define.PlayerState.SecondShot),
                     (row.ground, row.dist, row.shots, players.GetState(1)));
             }
         });
     }
 
     [Theory]
-    [InlineData(1, 5, S.HOLEINONE)]
-    [InlineData(1, 3, S.HOLEINONE)]
-    [InlineData(2, 5, S.ALBATROSS)]
-    [InlineData(3, 5, S.EAGLE)]
-    [InlineData(2, 3, S.BIRDIE)]
-    [InlineData(4, 4, S.PAR)]
-    [InlineData(5, 4, S.BOGEY)]
-    [InlineData(6, 4, S.DOUBLEBOGEY)]
-    [InlineData(7, 4, S.TRIPLEBOGEY)]
-    [InlineData(9, 5, S.QUADRUPLEBOGEY)]
-    [InlineData(8, 4, S.OOPS)]
-    [InlineData(6, 3, S.OOPS)]
+    [InlineData(1, 5, S.HoleInOne)]
+    [InlineData(1, 3, S.HoleInOne)]
+    [InlineData(2, 5, S.Albatross)]
+    [InlineData(3, 5, S.Eagle)]
+    [InlineData(2, 3, S.Birdie)]
+    [InlineData(4, 4, S.Par)]
+    [InlineData(5, 4, S.Bogey)]
+    [InlineData(6, 4, S.DoubleBogey)]
+    [InlineData(7, 4, S.TrippleBogey)]
+    [InlineData(9, 5, S.Quadruple)]
+    [InlineData(8, 4, S.DoublePar)]
+    [InlineData(6, 3, S.DoublePar)]
     public void TheScoreIsNamedAgainstPar(int shots, int par, S expected)
     {
         using (new GameHost(withServer: false))
@@ -88,11 +88,11 @@ public class RoundRulesTests
     }
 
     [Theory]
-    [InlineData(G.WATER, 4)]
-    [InlineData(G.OB, 4)]
-    [InlineData(G.BUNKER, 3)]
-    [InlineData(G.FAIRWAY, 3)]
-    [InlineData(G.GREEN, 3)]
+    [InlineData(G.waterhazard, 4)]
+    [InlineData(G.outofbound, 4)]
+    [InlineData(G.bunker, 3)]
+    [InlineData(G.fairway, 3)]
+    [InlineData(G.green, 3)]
     public void WaterAndObCostAPenaltyStroke(G ground, int expected)
     {
         using (new GameHost(withServer: false))
@@ -128,7 +128,7 @@ public class RoundRulesTests
                     players.SetScore(p, 1, scores[p - 1][0]);
                     players.SetScore(p, 2, scores[p - 1][1]);
                     players.SetBallPosition(p, new Vector3(0f, 0f, 250f - row.dist[p - 1]));
-                    players.SetState(p, row.state[p - 1] == 'E' ? Define.PlayerState.HOLEEND : Define.PlayerState.PLAYING);
+                    players.SetState(p, row.state[p - 1] == 'E' ? Define.PlayerState.HoleEnd : Define.PlayerState.SecondShot);
                     players.SetPause(p, row.state[p - 1] == 'P');
                     players.SetTheNumberOfShot(p, row.shots[p - 1]);
                 }
@@ -210,7 +210,7 @@ public class RoundRulesTests
                 while (RoundInfo.Instance.CurrentHole == hole && round._CurrentState != "ENDING")
                 {
                     int player = RoundInfo.Instance.NowPlayer, other = 3 - player;
-                    if (PlayerInfo.Instance.GetState(other) != Define.PlayerState.HOLEEND && shots[other] > 0)
+                    if (PlayerInfo.Instance.GetState(other) != Define.PlayerState.HoleEnd && shots[other] > 0)
                         Assert.True(PlayerInfo.Instance.GetRemainDistance(player) >= PlayerInfo.Instance.GetRemainDistance(other));
                     GameModeTests.PlayShot(round, 8, 10);
                     shots[player]++;

@@ -16,7 +16,7 @@ public class RoundTests
             GameFiles.LoadRound(2);
             RoundInfo round = RoundInfo.Instance;
             Assert.Equal("Wingedfoot", round.CCName);
-            Assert.Equal(Define.GameMode.StrokePlay, round.GameMode);
+            Assert.Equal(Define.GameMode.ROUNDING, round.GameMode);
             Assert.Equal(18, round.GameHoleCount);
             PlayerInfo players = PlayerInfo.Instance;
             Assert.Equal("Player 2", players.GetAlias(2));

@@ -142,7 +142,7 @@ public class SettingsTests
     {
         Assert.Equal("Green", TextLoader.Get(20049));
         Assert.Equal("Green", TextLoader.GetAttributeText(Define.GroundAttributes.green));
-        Assert.Equal("Green", TextLoader.GetAttributeText(Define.GroundAttributes.Green));
+        Assert.Equal("Green", TextLoader.GetAttributeText(Define.GroundAttributes.green));
 
         CCInfo cc = CCInfo.Load("Wingedfoot");
         Assert.Equal("Wingedfoot", cc.CCName);

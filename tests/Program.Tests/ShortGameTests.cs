@@ -18,7 +18,7 @@ public class ShortGameTests
         typeof(Ball).GetField("bHoleIn", flags).SetValue(ball, holed);
         RoundInfo.Instance.NowPlayer = player;
         PlayerInfo.Instance.SetRemainDistance(player, remain);
-        var args = new object[] { PlayerInfo.Instance.GetTheNumberOfShot(player) + 1, Define.GroundAttributes.GREEN };
+        var args = new object[] { PlayerInfo.Instance.GetTheNumberOfShot(player) + 1, Define.GroundAttributes.green };
         stroke.GetMethod("CheckHoleEnd", flags).Invoke(manager, args);
         PlayerInfo.Instance.SetTheNumberOfShot(player, (int)args[0]);
         stroke.GetMethod("StopTheBall", flags).Invoke(manager, null);
@@ -64,10 +64,10 @@ public class ShortGameTests
             var manager = (Stroke)new GameObject("Manager").AddComponent(type);
 
             Stop(manager, ball, 1, 5f);
-            Assert.Equal(Define.PlayerState.Shot, PlayerInfo.Instance.GetState(1));
+            Assert.Equal(Define.PlayerState.TeeShot, PlayerInfo.Instance.GetState(1));
             // Inside the concede the putt not taken is counted.
             Stop(manager, ball, 1, 0.8f);
-            Assert.Equal(Define.PlayerState.End, PlayerInfo.Instance.GetState(1));
+            Assert.Equal(Define.PlayerState.HoleEnd, PlayerInfo.Instance.GetState(1));
             Assert.Equal(3, PlayerInfo.Instance.GetTheNumberOfShot(1));
             // Holed: no putt is added.
             Stop(manager, ball, 2, 0f, holed: true);
@@ -78,7 +78,7 @@ public class ShortGameTests
             Assert.Equal(3, PlayerInfo.Instance.GetTheNumberOfShot(3));
             for (int shot = 1; shot <= 5; shot++)
                 Stop(manager, ball, 4, 4f);
-            Assert.Equal(Define.PlayerState.End, PlayerInfo.Instance.GetState(4));
+            Assert.Equal(Define.PlayerState.HoleEnd, PlayerInfo.Instance.GetState(4));
             Assert.Equal(5, PlayerInfo.Instance.GetTheNumberOfShot(4));
 
             // Shots 3, 1, 3, 5: first 5 points, the tied second 3 each, and fourth (one behind three) 0.
@@ -100,10 +100,10 @@ public class ShortGameTests
             PlayerInfo.Instance.SetNearestDistance(1, 0.5f);
 
             Stop(manager, ball, 1, 3f);
-            Assert.Equal(Define.PlayerState.Shot, PlayerInfo.Instance.GetState(1));
+            Assert.Equal(Define.PlayerState.TeeShot, PlayerInfo.Instance.GetState(1));
             Assert.Equal(3f, PlayerInfo.Instance.GetNearestDistance(1));
             Stop(manager, ball, 1, 5f);
-            Assert.Equal(Define.PlayerState.End, PlayerInfo.Instance.GetState(1));
+            Assert.Equal(Define.PlayerState.HoleEnd, PlayerInfo.Instance.GetState(1));
             Assert.Equal(3f, PlayerInfo.Instance.GetNearestDistance(1));
             Stop(manager, ball, 2, 4f);
             Stop(manager, ball, 2, 2f);
@@ -133,9 +133,9 @@ public class ShortGameTests
             var manager = new GameObject("Manager").AddComponent<NearPinManager>();
 
             Stop(manager, ball, 1, 3f);
-            Assert.Equal(Define.PlayerState.Shot, PlayerInfo.Instance.GetState(1));
+            Assert.Equal(Define.PlayerState.TeeShot, PlayerInfo.Instance.GetState(1));
             Stop(manager, ball, 1, 5f);
-            Assert.Equal(Define.PlayerState.End, PlayerInfo.Instance.GetState(1));
+            Assert.Equal(Define.PlayerState.HoleEnd, PlayerInfo.Instance.GetState(1));
             Assert.Equal(3f, score.GetDistance(1, hole));
             Stop(manager, ball, 2, 4f);
             Stop(manager, ball, 2, 2f);
@@ -175,10 +175,10 @@ public class ShortGameTests
             Stop(manager, ball, 1, 0f);
             Assert.Equal(250f, score.GetDistance(1, 1));
             Assert.Equal(270f, score.GetDistance(1, 2));
-            Assert.Equal(Define.PlayerState.Shot, PlayerInfo.Instance.GetState(1));
+            Assert.Equal(Define.PlayerState.TeeShot, PlayerInfo.Instance.GetState(1));
             for (int drive = 3; drive <= 5; drive++)
                 Stop(manager, ball, 1, 0f);
-            Assert.Equal(Define.PlayerState.End, PlayerInfo.Instance.GetState(1));
+            Assert.Equal(Define.PlayerState.HoleEnd, PlayerInfo.Instance.GetState(1));
         });
     }
 }

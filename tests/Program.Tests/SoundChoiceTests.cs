@@ -47,8 +47,8 @@ public class SoundChoiceTests : IDisposable
     [Fact]
     public void AShotFromTheSandNamesThePlayerTheDistanceAndTheBunker()
     {
-        Assert.Equal(new[] { "1P", "Meter (30)", "BunkerShot" }, Heard(() => sound.PlayNormalShotSound(1, 30, GroundAttributes.Sand, true)));
-        Assert.Equal(new[] { "1P", "Meter (30)" }, Heard(() => sound.PlayNormalShotSound(1, 30, GroundAttributes.FWay, true)));
+        Assert.Equal(new[] { "1P", "Meter (30)", "BunkerShot" }, Heard(() => sound.PlayNormalShotSound(1, 30, GroundAttributes.bunker, true)));
+        Assert.Equal(new[] { "1P", "Meter (30)" }, Heard(() => sound.PlayNormalShotSound(1, 30, GroundAttributes.fairway, true)));
     }
 
     [Fact]

@@ -137,21 +137,17 @@ namespace Foundation
         {
             XMLBase xml = XMLBase.LoadFile(Dir_Path + "/" + fileName);
             string path = "Attributes/{0}/{1}";
-            // The cast from j assumes DataType runs from 0 without gaps. Enum names are used as
-            // XML element names, e.g. Attributes/{attribute}/CBR; a ground has several names
-            // (aliases), and the one the file holds gives its values. A ground the file does not
-            // hold under any name is stored as 0.
-            string[] attributeNames = Enum.GetNames(typeof(Define.GroundAttributes));
+            // The casts from i and j assume both enums run from 0 without gaps. Enum names are
+            // used as XML element names, e.g. Attributes/{attribute}/CBR. A missing value is
+            // stored as 0.
+            int attributeLength = Enum.GetValues(typeof(Define.GroundAttributes)).Length;
             int dataTypeLength = Enum.GetValues(typeof(DataType)).Length;
-            for (int i = 0; i < attributeNames.Length; i++)
+            for (int i = 0; i < attributeLength; i++)
             {
-                var attribute = (Define.GroundAttributes)Enum.Parse(typeof(Define.GroundAttributes), attributeNames[i]);
-                bool loaded = CBR.ContainsKey(attribute);
                 for (int j = 0; j < dataTypeLength; j++)
                 {
-                    string xpath = string.Format(path, attributeNames[i], ((DataType)j).ToString());
-                    if (!loaded || xml.GetString(xpath) != null)
-                        SetData(attribute, (DataType)j, xml.GetFloat(xpath, 0));
+                    float value = xml.GetFloat(string.Format(path, ((Define.GroundAttributes)i).ToString(), ((DataType)j).ToString()), 0);
+                    SetData((Define.GroundAttributes)i, (DataType)j, value);
                 }
             }
 

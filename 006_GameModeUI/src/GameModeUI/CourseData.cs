@@ -40,17 +40,17 @@ namespace GameModeUI
             // unlisted type.
             switch (ccType)
             {
-                case Define.CCType.ct_river:
+                case Define.CCType.River:
                     return TextLoader.Get(12001);
-                case Define.CCType.ct_hilly:
+                case Define.CCType.Hilly:
                     return TextLoader.Get(12002);
-                case Define.CCType.ct_mountain:
+                case Define.CCType.Mountain:
                     return TextLoader.Get(12003);
-                case Define.CCType.ct_coastal:
+                case Define.CCType.Coast:
                     return TextLoader.Get(12004);
-                case Define.CCType.ct_urban:
+                case Define.CCType.City:
                     return TextLoader.Get(12005);
-                case Define.CCType.ct_practice:
+                case Define.CCType.DrivingRange:
                     return TextLoader.Get(12007);
                 default:
                     return TextLoader.Get(12000);
@@ -62,20 +62,20 @@ namespace GameModeUI
             // Unlisted types fall back to the forest icon.
             switch (ccType)
             {
-                case Define.CCType.ct_forest:
+                case Define.CCType.Forest:
                     return "menu_cc_item_type_forest";
-                case Define.CCType.ct_river:
+                case Define.CCType.River:
                     return "menu_cc_item_type_river";
-                case Define.CCType.ct_hilly:
+                case Define.CCType.Hilly:
                     return "menu_cc_item_type_hilly";
-                case Define.CCType.ct_mountain:
+                case Define.CCType.Mountain:
                     return "menu_cc_item_type_mountain";
                 // Coastal and urban map to "coast" and "city" image names, not their enum names.
-                case Define.CCType.ct_coastal:
+                case Define.CCType.Coast:
                     return "menu_cc_item_type_coast";
-                case Define.CCType.ct_urban:
+                case Define.CCType.City:
                     return "menu_cc_item_type_city";
-                case Define.CCType.ct_practice:
+                case Define.CCType.DrivingRange:
                     return "menu_cc_item_type_practice";
                 default:                    
                     return "menu_cc_item_type_forest";
@@ -88,15 +88,15 @@ namespace GameModeUI
             // string must match its asset name exactly.
             switch (countryCode)
             {
-                case Define.CountryCode.CN_KOR:
+                case Define.CountryCode.KOR:
                     return "menu_cc_country_kor";
-                case Define.CountryCode.CN_JPN:
+                case Define.CountryCode.JAPAN:
                     return "menu_cc_country_japan";
-                case Define.CountryCode.CN_USA:
+                case Define.CountryCode.USA:
                     return "menu_cc_country_USA";
-                case Define.CountryCode.CN_AUS:
+                case Define.CountryCode.AUST:
                     return "menu_cc_country_Australia";
-                case Define.CountryCode.CN_DOM:
+                case Define.CountryCode.DOMI:
                     return "menu_cc_country_Dominican_Republic";
                 default:
                     return "menu_cc_country_kor";
