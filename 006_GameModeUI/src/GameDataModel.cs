@@ -26,6 +26,8 @@ public class GameDataModel : MonoBehaviour
 
     // Courses read from StreamingAssets/CCInfo, as the select screens list them.
     List<CourseData> courseList;
+    // The course scene of the last game started, which a go-home (that unloads 2.Strokes only) leaves loaded.
+    Scene ccScene;
 
     void Awake()
     {
@@ -130,6 +132,13 @@ public class GameDataModel : MonoBehaviour
         File.WriteAllText(dir + "RoundInfo.xml", RoundInfoXml());
         File.WriteAllText(dir + "PlayerInfo.xml", PlayerInfoXml());
 
+        // The new game replaces the one that runs: its scenes go before the new ones load.
+        Scene strokes = SceneManager.GetSceneByName(STROKE_SCENE);
+        if (strokes.isLoaded)
+            SceneManager.UnloadSceneAsync(strokes);
+        if (ccScene.isLoaded)
+            SceneManager.UnloadSceneAsync(ccScene);
+
         SceneManager.sceneLoaded += AfterLoadedScene;
         SceneManager.LoadSceneAsync(STROKE_SCENE, LoadSceneMode.Additive);
     }
@@ -139,6 +148,7 @@ public class GameDataModel : MonoBehaviour
         // With the course in, the loading ends: the projector screen, shot HUD and minimap turn to the game.
         if (scene.name == nowCCName)
         {
+            ccScene = scene;
             SceneManager.sceneLoaded -= AfterLoadedScene;
             BRAVATIA.Event.EventManager.Notify(BRAVATIA.Event.EventEnum.EndLoadingSceneStroke);
             // The mode menu has done its part: it closes, and its loading screen soon after.

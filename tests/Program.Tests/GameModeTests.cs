@@ -292,4 +292,24 @@ public class GameModeTests
             Assert.True(game.Logged("HWDefault::Quit()"));
         });
     }
+
+    [Fact]
+    public void AModeChosenFromTheInGameBarReplacesTheRunningGame()
+    {
+        InGameFolder(game =>
+        {
+            StartFromMenu(game, "1.DrivingRange");
+            // (the menu takes a mode 2 s after the last)
+            StandIn.RunFrames(130);
+            HomeProgramTests.Click(NewUIManager.eUI.InGame, "Mode");
+            HomeProgramTests.Click(NewUIManager.eUI.ModeSelect, "2.GreenAttack");
+            Assert.True(StandIn.RunUntil(() => GreenAttackRange.i != null && GreenAttackRange.i._CurrentState == "READYTOSHOT", 900));
+            var scenes = Enumerable.Range(0, SceneManager.sceneCount).Select(n => SceneManager.GetSceneAt(n).name).ToList();
+            Assert.Equal(1, scenes.Count(name => name == "2.Strokes"));
+            Assert.Equal(1, scenes.Count(name => name == "DrivingrangeNew"));
+            Assert.Single(Object.FindObjectsOfType<Stroke>());
+            PlayShot(GreenAttackRange.i, 25, 30, 12);
+            Assert.InRange(UiShotInfo.i.total, 30f, 70f);
+        });
+    }
 }
