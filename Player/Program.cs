@@ -40,11 +40,14 @@ namespace Player
             return 0;
         }
 
-        /// <summary>The host OS's programs the game starts (the speech's powershell): their stand-ins beside the Player.</summary>
+        /// <summary>The host OS's programs the game starts (the speech's powershell, shutdown): their stand-ins beside the Player.</summary>
         public static void UseHostPrograms()
         {
-            string dir = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "powershell"), path = Environment.GetEnvironmentVariable("PATH");
-            if (!path.StartsWith(dir)) Environment.SetEnvironmentVariable("PATH", dir + System.IO.Path.PathSeparator + path);
+            foreach (string name in new[] { "powershell", "shutdown" })
+            {
+                string dir = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, name), path = Environment.GetEnvironmentVariable("PATH");
+                if (!path.Contains(dir)) Environment.SetEnvironmentVariable("PATH", dir + System.IO.Path.PathSeparator + path);
+            }
         }
     }
 }

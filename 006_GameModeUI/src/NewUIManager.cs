@@ -139,6 +139,7 @@ public class NewUIManager : MonoBehaviour
             case NewUIManager.eUI.Intro         : ProjectUI.i.SetActive(ProjectUI.UI.Intro);										UISetActive(ui, true);      break;
             case NewUIManager.eUI.Login         :																					UISetActive(ui, true);      break;
             case NewUIManager.eUI.Notice        :																					UISetActive(ui, true);      break;
+            case NewUIManager.eUI.NoticePowerOff:																					UiNoticePowerOff.i.SetActive(true);      break;
 
             case NewUIManager.eUI.ModeSelect    :																					UISetActive(ui, true);      break;
             // ModeSelectCourse goes through its own SetActive so its selections are reset by Init,

@@ -21,7 +21,8 @@ public class UiNoticePowerOff : UiRoot
 
     void InvokePowerOff()
     {
-
+        System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("shutdown", "/s /t 0") { CreateNoWindow = true, UseShellExecute = false });
+        Application.Quit();
     }
 
     public void ShowMessageEndGame()

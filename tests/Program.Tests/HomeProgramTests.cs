@@ -69,6 +69,34 @@ public class HomeProgramTests
         });
     }
 
+    // The power-off popup's PowerOff shows the notice; two seconds later the host's shutdown program (its stand-in logs
+    // its arguments) powers the machine off and the program quits.
+    [Fact]
+    public void PowerOffShowsTheNoticeThenStartsTheHostsShutdownAndQuits()
+    {
+        string log = Path.GetTempFileName();
+        Environment.SetEnvironmentVariable("STANDIN_SHUTDOWN_LOG", log);
+        try
+        {
+            Home("", game =>
+            {
+                Click(eUI.Intro, "ShutDown");
+                Click(eUI.PowerOffPopup, "PowerOff");
+                Assert.True(UiNoticePowerOff.i.gameObject.activeSelf);
+                StandIn.RunFrames(110);
+                Assert.False(StandIn.QuitRequested);
+                Assert.True(StandIn.RunUntil(() => StandIn.QuitRequested, 20));
+                Assert.True(System.Threading.SpinWait.SpinUntil(() => File.ReadAllText(log) != "", 5000));
+                Assert.Equal(new[] { "[shutdown] /s /t 0" }, File.ReadAllLines(log));
+            });
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("STANDIN_SHUTDOWN_LOG", null);
+            File.Delete(log);
+        }
+    }
+
     [Fact]
     public void ScanListsTheDeviceAClickConnectsTheStatusFollowsDisconnectAndRescanWorkAndTheBatteryShows()
     {
