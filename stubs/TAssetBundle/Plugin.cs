@@ -1,5 +1,5 @@
 // Stand-in for the TAssetBundle asset's plug-in interfaces and the host part that runs plug-ins:
-// it finds the [PluginModule] classes and uses a module's provider only when the module is available.
+// it finds the project's plug-ins and the [PluginModule] classes, and uses a module's provider only when the module is available.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -104,8 +104,7 @@ namespace TAssetBundle
         public static List<IAssetBundleProvider> CreateProviders(IAssetBundleManager manager, IEnumerable<PluginBase> plugins)
         {
             var providers = new List<IAssetBundleProvider>();
-            var modules = AppDomain.CurrentDomain.GetAssemblies()
-                .SelectMany(a => { try { return a.GetTypes(); } catch (ReflectionTypeLoadException e) { return e.Types.Where(t => t != null).ToArray(); } })
+            var modules = LoadedTypes()
                 .Select(t => new { Type = t, Attr = t.GetCustomAttribute<PluginModuleAttribute>() })
                 .Where(m => m.Attr != null)
                 .OrderBy(m => m.Attr.Order);
@@ -125,6 +124,19 @@ namespace TAssetBundle
                 }
             }
             return providers;
+        }
+
+        /// <summary>The plug-ins the project holds: one of each plug-in class in the loaded assemblies.</summary>
+        public static List<PluginBase> ProjectPlugins()
+        {
+            return LoadedTypes().Where(t => typeof(PluginBase).IsAssignableFrom(t) && !t.IsAbstract)
+                .Select(t => (PluginBase)ScriptableObject.CreateInstance(t)).ToList();
+        }
+
+        private static IEnumerable<Type> LoadedTypes()
+        {
+            return AppDomain.CurrentDomain.GetAssemblies()
+                .SelectMany(a => { try { return a.GetTypes(); } catch (ReflectionTypeLoadException e) { return e.Types.Where(t => t != null).ToArray(); } });
         }
     }
 }

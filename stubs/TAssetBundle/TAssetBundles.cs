@@ -1,4 +1,4 @@
-// Stand-in for the TAssetBundle asset's runtime: catalog check and update, bundle download into the engine's cache
+// Stand-in for the TAssetBundle asset's runtime: the manager's start (the project's plug-ins loaded), catalog check and update, bundle download into the engine's cache
 // through UnityWebRequest, and asset and scene loading from downloaded bundles (bundle = zip of the asset files,
 // catalog.json = {"hash","bundles":[{"name","file","size","hash"(SHA-1 of the file),"assets":[paths]}]}).
 using System;
@@ -36,7 +36,23 @@ namespace TAssetBundle
             public List<string> assets = new List<string>();
         }
 
-        public static void SetRemoteUrl(string url) { remoteUrl = url?.TrimEnd('/'); }
+        /// <summary>
+        /// The first scene's setup starts the library's manager: it loads the plug-ins the project holds and the providers
+        /// of their available modules.
+        /// </summary>
+        public static void SetRemoteUrl(string url)
+        {
+            remoteUrl = url?.TrimEnd('/');
+            List<PluginBase> plugins = PluginHost.ProjectPlugins();
+            Logger.Log("plug-ins: " + string.Join(", ", plugins.Select(p => p.GetType().Name)) + "; asset bundle providers from them: "
+                + PluginHost.CreateProviders(new Manager(), plugins).Count);
+        }
+
+        private class Manager : IAssetBundleManager
+        {
+            public bool EnableDebuggingLog => false;
+        }
+
         public static void SetWebRequestBeforeSendCallback(Action<UnityWebRequest, WebRequestCommand> callback) { beforeSend = callback; }
         public static void SetWebRequestResultCallback(Action<UnityWebRequest, WebRequestCommand> callback) { onResult = callback; }
 

@@ -1,10 +1,10 @@
-using System.Collections.Generic;
 using TAssetBundle;
 using TAssetBundle.Plugin.PlayAssetDelivery;
 using UnityEngine;
 using Xunit;
 
 // Part 008, the Play Asset Delivery plug-in, as the asset-bundle library loads it.
+[Collection("Engine")]
 public class PlayAssetDeliveryTests
 {
     private class Manager : IAssetBundleManager
@@ -12,12 +12,17 @@ public class PlayAssetDeliveryTests
         public bool EnableDebuggingLog => false;
     }
 
+    // The library loads the project's plug-ins as the first scene sets it up.
     [Fact]
     public void ModuleReportsItselfUnavailableSoNoProviderIsUsed()
     {
-        var plugin = ScriptableObject.CreateInstance<PlayAssetDelivery>();
-        List<IAssetBundleProvider> providers = PluginHost.CreateProviders(new Manager(), new PluginBase[] { plugin });
-        Assert.Empty(providers);
+        using (var game = new GameHost())
+        {
+            game.Start();
+            Assert.True(StandIn.RunUntil(() => game.Logged("[TAssetBundle] plug-ins: "), 300));
+            Assert.True(game.Logged("[TAssetBundle] plugin module AssetBundleProviderPluginModule is not available"));
+            Assert.True(game.Logged("[TAssetBundle] plug-ins: PlayAssetDelivery; asset bundle providers from them: 0"));
+        }
     }
 
     [Fact]
