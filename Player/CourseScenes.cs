@@ -163,7 +163,8 @@ namespace Player
 
         // What the practice modes look up on the range map (each switches itself off in the other modes): the green
         // attack's tee markers every 10 m / 10 yd toward its cups 220 m (the 10 m target: 30 m) up the range, and the
-        // field training's nine target cups 250 m out with its markers toward them, both made as the editor made them.
+        // field training's nine target cups 250 m out with its markers toward them, both made as the editor made them, and
+        // the putting practice's green.
         internal static void PracticeTargets()
         {
             GameObject cup = GameObject.Find("marks/hole_1/hole_cup");
@@ -186,6 +187,20 @@ namespace Player
                 field.hole_list.Add(Child(field, "hole_cup_" + n, new Vector3((n - 4) * 15f, 0f, 250f)).gameObject);
             field.CreateChildDummy();
             field.gameObject.SetActive(true);
+
+            // The putting green off the range's left (30 m by 50 m, its surface 1 cm up), with its cup and the spots every
+            // metre / yard from the cup toward the root 20 m in front of it.
+            var green = new GameObject("GRN_PuttingGreen");
+            green.transform.position = new Vector3(-100f, 0f, 55f);
+            green.AddComponent<BoxCollider>().size = new Vector3(30f, 0.02f, 50f);
+            var putting = Inactive("GreenPuttingDummyManager").AddComponent<GreenPuttingDummyManager>();
+            var root = Child(putting, "GreenPuttingDummyRoot", new Vector3(-100f, 0f, 40f)).gameObject.AddComponent<GreenPuttingDummyRoot>();
+            root.org_hole_cup = Child(putting, "hole_cup", new Vector3(-100f, 0.01f, 60f)).gameObject;
+            root.rootMeter = Child(root, "meter", Vector3.zero);
+            root.rootYard = Child(root, "yard", Vector3.zero);
+            root.CreateChildDummy();
+            putting.rootGreenPuttingDummy.Add(root);
+            putting.gameObject.SetActive(true);
         }
 
         private static GameObject Inactive(string name)

@@ -447,6 +447,14 @@ public class NewUIModeSelect : MonoBehaviour
 			}			
 			break;
 			
+		// Putting has no counter slot, so it is logged as an error below.
+		case MODE.Putting:
+			NewUIManager.I.UISetActive(NewUIManager.eUI.Loading, true);
+			VSEBLEManager.I.bIsShotEnable = true;
+			CancelInvoke("InvokeChangeMode");
+			Invoke("InvokeChangeMode", 0.3f);
+			break;
+
 		case MODE.Pro:
             buttonIndex = 5;
             // Pro mode is changed unless it is already on and a DrivingRange exists, in which case

@@ -71,6 +71,8 @@ public class SceneLoader : MonoBehaviour
                 return gameObject.AddComponent<GreenAttackRange>();
             case Define.GameMode.FieldTraining:
                 return gameObject.AddComponent<FieldTrainingRange>();
+            case Define.GameMode.Putting:
+                return gameObject.AddComponent<PuttingRange>();
             case Define.GameMode.PuttingNear:
                 return gameObject.AddComponent<PuttingNearManager>();
             case Define.GameMode.PuttingStroke:

@@ -212,6 +212,31 @@ public class GameModeTests
         });
     }
 
+    // Putting practice from the home menu, which has no putting screen: the ball lies on the default length's spot (5, in
+    // yards, the default unit), a putt from the device rolls toward the cup, and the next ball lies on the spot again.
+    [Fact]
+    public void PuttingPracticePutsEveryBallOnTheLengthsSpot()
+    {
+        HomeProgramTests.Home("SC4PRO_1", game =>
+        {
+            // (the length as a fresh program has it)
+            UiPuttingSetting.puttingRange = 5;
+            HomeProgramTests.OpenModeMenu();
+            HomeProgramTests.Click(NewUIManager.eUI.ModeSelect, "5.Putting");
+            Assert.True(StandIn.RunUntil(() => PuttingRange.i != null && PuttingRange.i._CurrentState == "READYTOSHOT", 900));
+            StandIn.Frame();
+            Vector3 spot = Ball.Instance.Position, cup = GreenPuttingDummyRoot.i.org_hole_cup.transform.position;
+            Assert.Equal(5f * 0.9144f, Vector3.Distance(spot, cup), 1);
+            Assert.Equal(Define.ClubTypeZentetix.Putter, HWSensor.Instance.nowClubType);
+            HomeProgramTests.SendShot(5, 30, 2.5f);
+            Assert.True(StandIn.RunUntil(() => PuttingRange.i._CurrentState == "MOVEBALL", 100));
+            Assert.True(StandIn.RunUntil(() => PuttingRange.i._CurrentState == "READYTOSHOT", 3000));
+            Assert.InRange(Vector3.Distance(Stroke.shotData.ballStop, cup), 0f, 0.5f);
+            StandIn.Frame();
+            Assert.Equal(spot, Ball.Instance.Position);
+        });
+    }
+
     [Fact]
     public void DrivingRangeOnACourseMapFliesTheDriveDownTheHole()
     {

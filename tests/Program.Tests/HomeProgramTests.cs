@@ -33,7 +33,7 @@ public class HomeProgramTests
         StandIn.Frame();
     }
 
-    static void Home(string devices, Action<GameHost> test)
+    internal static void Home(string devices, Action<GameHost> test)
     {
         GameModeTests.InGameFolder(game =>
         {
@@ -295,13 +295,19 @@ public class HomeProgramTests
     }
 
     // A shot as the launch monitor sends it, in its six parts: at 10:mm on 12 March 2026 with the given club code,
-    // 60.25 m/s ball speed, 40.5 m/s club speed, 12.25 degrees up.
-    internal static void DeviceShot(int minute, int club)
+    // 60.25 m/s ball speed (or the given one), 40.5 m/s club speed, 12.25 degrees up.
+    internal static void SendShot(int minute, int club, float speed = 60.25f)
     {
+        string ball = BitConverter.ToString(BitConverter.GetBytes(speed)).Replace("-", "");
         foreach (string part in new[] { string.Format("0A00 01 1A 03 0C 0A {0:X2} 00 01 {1:X2} 00002841 02", minute, club),
-            "0A00 02 0000803F 0000CC41 00007142", "0A00 03 00002242 00004441 00803443", "0A00 04 00804843 0000F441 00803B45",
+            "0A00 02 0000803F 0000CC41 " + ball, "0A00 03 00002242 00004441 00803443", "0A00 04 00804843 0000F441 00803B45",
             "0A00 05 000020C0 0000C03F FDFF 0400 01", "0A00 06 F00A A2FE F9FF 0300 FEFF" })
             Assert.True(VSEBLEManager.I.Device.SC4_Notify(SC4PROConstant.UUID_RX_FULL, DeviceMessageTests.Frame(115, part)));
+    }
+
+    internal static void DeviceShot(int minute, int club)
+    {
+        SendShot(minute, club);
         Assert.True(StandIn.RunUntil(() => DrivingRange.i._CurrentState == "MOVEBALL", 100));
         Assert.True(StandIn.RunUntil(() => DrivingRange.i._CurrentState == "READYTOSHOT", 3000));
         StandIn.RunFrames(30);

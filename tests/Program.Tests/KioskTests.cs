@@ -449,12 +449,29 @@ public class KioskTests
             UICamera.Click(UiModeSelectCourse.i.listBtnHoleCount[1].gameObject);
             Assert.Equal("btnHoleSelect", UiModeSelectCourse.i.listBtnHoleCount[1].normalSprite);
 
-            // The putting button starts the putting game: its round and the game scene.
+            // The putting button starts the putting practice on the range's green, the ball on the spot of the length
+            // chosen above (in yards, the unit chosen).
             UiRoot.ShowUI(UiRoot.UI.ModeSelect, true);
             UICamera.Click(UiModeSelect.i.transform.Find("5_btnPutting").gameObject);
-            Assert.True(StandIn.RunUntil(() => SceneManager.GetSceneByName("2.Strokes").isLoaded, 120));
+            Assert.True(StandIn.RunUntil(() => PuttingRange.i != null && PuttingRange.i._CurrentState == "READYTOSHOT", 900));
             Assert.Equal(Define.GameMode.Putting, RoundInfo.Instance.GameMode);
-        });
+            StandIn.Frame();
+            Vector3 cup = GreenPuttingDummyRoot.i.org_hole_cup.transform.position;
+            Assert.Equal(10f * 0.9144f, Vector3.Distance(Ball.Instance.Position, cup), 1);
+
+            // The in-game menu's putting screen: 5, then 15; the ball moves to each length's spot.
+            UiRoot.ShowUI(UiRoot.UI.InGame, true);
+            UICamera.Click(UiInGame.i.listRoot[0].transform.Find("btnPuttingSetting").gameObject);
+            foreach (int length in new[] { 5, 15 })
+            {
+                UICamera.Click(UiPuttingSetting.i.listBtnLenght[length / 5 - 1].gameObject);
+                Assert.Equal(length * 0.9144f, Vector3.Distance(Ball.Instance.Position, cup), 1);
+            }
+            // A putt: the statistics file it under its length.
+            Vector3 spot = Ball.Instance.Position;
+            GameModeTests.PlayShot(PuttingRange.i, 2.5f, 0, 30);
+            Assert.Equal(spot, UiResult.dicPuttingShotDataFromRange[15].Last().ballStart);
+        }, withAssets: true);
     }
 
     private static UiResult.ResultShotData Shot(NewUIModeSelect.MODE mode, int target, Define.GroundAttributes ground, Define.ClubTypeZentetix club = Define.ClubTypeZentetix.Iron7)
