@@ -71,6 +71,8 @@ public class SceneLoader : MonoBehaviour
                 return gameObject.AddComponent<GreenAttackRange>();
             case Define.GameMode.FieldTraining:
                 return gameObject.AddComponent<FieldTrainingRange>();
+            case Define.GameMode.Putting:
+                return gameObject.AddComponent<PuttingRange>();
             case Define.GameMode.Putting_Near:
                 return gameObject.AddComponent<PuttingNearManager>();
             case Define.GameMode.Putting_Stroke:
