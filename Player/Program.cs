@@ -6,7 +6,8 @@ namespace Player
 {
     /// <summary>
     /// The host's part of the engine: loads the first scene and runs frames until the program quits,
-    /// until the frame limit, or until the scene after the first has run a while.
+    /// until the frame limit, or until the scene after the first (or the user's last command) has run a while.
+    /// Between frames it does the user's commands that come on the standard input (see Commands).
     /// Arguments: [first scene] [--frames N] [--linger N].
     /// </summary>
     public static class Program
@@ -30,10 +31,18 @@ namespace Player
                 if (scene.name != firstScene) lastLoad = Time.frameCount;
             };
             StandIn.LoadFirstScene(firstScene);
+            Commands.ReadInput();
+            string line;
             while (!StandIn.QuitRequested && Time.frameCount < maxFrames
                 && (lastLoad < 0 || Time.frameCount - lastLoad < linger))
             {
-                StandIn.Frame();
+                if (!Commands.Next(out line))
+                    StandIn.Frame();
+                else if (!Commands.Run(line))
+                    break;
+                // After the user's last command the game lingers as after the scene's load.
+                else if (lastLoad >= 0)
+                    lastLoad = Time.frameCount;
             }
             Console.WriteLine("[Player] stopped at frame " + Time.frameCount + (StandIn.QuitRequested ? ", the program quit" : ""));
             StandIn.Shutdown();

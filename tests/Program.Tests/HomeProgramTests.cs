@@ -294,14 +294,11 @@ public class HomeProgramTests
         });
     }
 
-    // A shot as the launch monitor sends it, in its six parts: at 10:mm on 12 March 2026 with the given club code,
-    // 60.25 m/s ball speed, 40.5 m/s club speed, 12.25 degrees up.
+    // A shot as the launch monitor sends it: at 10:mm on 12 March 2026 with the given club code, 60.25 m/s ball speed,
+    // 12.25 degrees up, 2.5 degrees left, 3000 rpm on an axis tilted 1.5 degrees, 40.5 m/s club speed.
     internal static void DeviceShot(int minute, int club)
     {
-        foreach (string part in new[] { string.Format("0A00 01 1A 03 0C 0A {0:X2} 00 01 {1:X2} 00002841 02", minute, club),
-            "0A00 02 0000803F 0000CC41 00007142", "0A00 03 00002242 00004441 00803443", "0A00 04 00804843 0000F441 00803B45",
-            "0A00 05 000020C0 0000C03F FDFF 0400 01", "0A00 06 F00A A2FE F9FF 0300 FEFF" })
-            Assert.True(VSEBLEManager.I.Device.SC4_Notify(SC4PROConstant.UUID_RX_FULL, DeviceMessageTests.Frame(115, part)));
+        Assert.True(Player.Commands.Shot(VSEBLEManager.I.Device, new DateTime(2026, 3, 12, 10, minute, 0), 60.25f, 12.25f, -2.5f, 3000, 1.5f, club, 40.5f));
         Assert.True(StandIn.RunUntil(() => DrivingRange.i._CurrentState == "MOVEBALL", 100));
         Assert.True(StandIn.RunUntil(() => DrivingRange.i._CurrentState == "READYTOSHOT", 3000));
         StandIn.RunFrames(30);
@@ -336,6 +333,21 @@ public class HomeProgramTests
     }
 
     [Fact]
+    public void ATypedSessionSignsInStartsTheRangeAndPlaysAShot()
+    {
+        Home("SC4PRO_1", game =>
+        {
+            SignInWithSubscription(game);
+            foreach (string line in new[] { "click UI Root/ModeSelect/1.DrivingRange", "frames 900", "shot 60 12 -2 3000 1.5 1 40", "frames 1500" })
+                Assert.True(Player.Commands.Run(line));
+            Assert.Equal("READYTOSHOT", DrivingRange.i._CurrentState);
+            Assert.Equal(new[] { 60f, 12f, -2f, 40f }, new[] { VSEBLEManager.I.fSpeed, VSEBLEManager.I.fShotAngle, VSEBLEManager.I.fSideAngle, VSEBLEManager.I.fClubSpeed });
+            Assert.Equal((UiShotInfo.i.total * 1.09361f).ToString("0.0"), UiShotInfo.i.lblShotRange.text);
+            Assert.InRange(UiShotInfo.i.total, 150f, 250f);
+        });
+    }
+
+    [Fact]
     public void PowerOffUpdateRemovesTheUpdateFolderMarksTheCacheAndQuits()
     {
         Home("SC4PRO_1", game =>
@@ -366,10 +378,7 @@ public class HomeProgramTests
     // A player slot's name typed in and left, as the name input takes it.
     static void TypeName(int slot, string name)
     {
-        var input = Ui(eUI.ModeSelectCourseMultiPlay).transform.Find("PlayerSetting/Player" + slot + "/NameInput").GetComponent<UIInput>();
-        input.isSelected = true;
-        input.value = name;
-        input.isSelected = false;
+        Player.Commands.Type(Ui(eUI.ModeSelectCourseMultiPlay).transform.Find("PlayerSetting/Player" + slot + "/NameInput").GetComponent<UIInput>(), name);
     }
 
     [Fact]
