@@ -24,16 +24,25 @@ namespace Player
 
         private static void Build()
         {
-            new GameObject("NewUIManager").AddComponent<NewUIManager>().gameObject.AddComponent<VSE_TypeJson>();
+            var manager = new GameObject("NewUIManager").AddComponent<NewUIManager>();
+            manager.gameObject.AddComponent<VSE_TypeJson>();
             new GameObject("VSEBLEManager").AddComponent<VSEBLEManager>();
             new GameObject("GameDataModel").AddComponent<GameDataModel>();
             new GameObject("UserDataModel").AddComponent<UserDataModel>();
             new GameObject("LocalShotDataManager").AddComponent<LocalShotDataManager>();
+            // The GUI manager, awake before the projector screen, whose shot labels reach it in their Awake.
+            new GameObject("GUIManager").AddComponent<GUIManager>();
             // The projector screen with its in-game HUD (the HUD's parts find the in-game bar as they wake).
             GameObject projectUI;
             if (StandIn.TryGetPrefab("Assets/Prefabs/ProjectUI.prefab", out projectUI))
                 Object.Instantiate(projectUI).name = "ProjectUI";
+            // What every shot's end reaches (Stroke.ShotEnd): the result screen's records and the shot upload (after the
+            // projector screen, which reads the settings the upload's server is chosen by).
+            new GameObject("UiResult").AddComponent<UiResult>();
+            new GameObject("VCHttp").AddComponent<VCHttp>();
+            // The screens sit under the registry's object, which outlives the scene (NewUIManager.Awake).
             var root = new GameObject("UI Root").transform;
+            root.SetParent(manager.transform);
             Screen<UiTooltipCloseBtn>(root, "TooltipCloseBtn");
 
             // The popups first: the intro opens the device-connect popup as it comes up.
@@ -79,10 +88,15 @@ namespace Player
 
             CourseScreens(root);
 
+            Intro(root);
+        }
+
+        // The intro (its start connects the launch monitor) with its touch and power buttons.
+        internal static void Intro(Transform root)
+        {
             var intro = Screen<NewUIIntro>(root, "Intro");
             Button(intro, "Screen", "btnScreen");
             Button(intro, "ShutDown", "btnShotDown");
-
         }
 
         // The course pickers (one course, or a round for several players) and the players' slots.
@@ -189,18 +203,7 @@ namespace Player
                     Child(Button(s, s.rootButton.transform, d.ToString(), "btnSelectRange", true).transform, "Label").AddComponent<UILabel>();
             });
             Button(greenAttack, "OK", "btnOK");
-            var fieldTraining = Screen<NewUIFieldTrainingRangeSelect>(root, "FT_RangeSelect", s =>
-            {
-                s.rootButton = Child(s.transform, "Ranges");
-                for (int d = 30; d <= 220; d += 10)
-                {
-                    var group = Child(Button(s, s.rootButton.transform, d.ToString(), "btnSelectRange", true).transform, "TextGroup");
-                    group.AddComponent<UITable>();
-                    Child(group.transform, "Label").AddComponent<UILabel>();
-                    Child(group.transform, "Unit").AddComponent<UILabel>();
-                }
-            });
-            Button(fieldTraining, "OK", "btnOK");
+            FieldTrainingPicker(root);
 
             var goHome = Screen<NewUIGoHomePopup>(root, "GoHomePopup");
             Button(goHome, "OK", "btnOk");
@@ -219,6 +222,23 @@ namespace Player
             });
             Button(result, "Home", "btnHome", true);
             Hidden(result);
+        }
+
+        // Field training's distance picker, which the mode reads at each tee-up.
+        internal static void FieldTrainingPicker(Transform root)
+        {
+            var fieldTraining = Screen<NewUIFieldTrainingRangeSelect>(root, "FT_RangeSelect", s =>
+            {
+                s.rootButton = Child(s.transform, "Ranges");
+                for (int d = 30; d <= 220; d += 10)
+                {
+                    var group = Child(Button(s, s.rootButton.transform, d.ToString(), "btnSelectRange", true).transform, "TextGroup");
+                    group.AddComponent<UITable>();
+                    Child(group.transform, "Label").AddComponent<UILabel>();
+                    Child(group.transform, "Unit").AddComponent<UILabel>();
+                }
+            });
+            Button(fieldTraining, "OK", "btnOK");
         }
 
         // A screen that does not hide itself is off once the scene has woken (and it has registered).

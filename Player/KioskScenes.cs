@@ -65,6 +65,10 @@ namespace Player
             // The game's assets, from the cache the asset loader (0.AssetLoader) filled on an earlier start.
             StandIn.TryGetPrefab("Assets/Prefabs/AssetBundleInfo.prefab", out GameObject assets);
             UnityEngine.Object.Instantiate(assets);
+            // The screen registry, whose object outlives the scene with the screens under it, and the launch monitor's link.
+            var manager = new GameObject("NewUIManager");
+            manager.AddComponent<NewUIManager>();
+            new GameObject("VSEBLEManager").AddComponent<VSEBLEManager>();
             // The kiosk's GUI manager with the kiosk score board, awake before the projector screen's shot labels, which reach it in theirs.
             var gui = new GameObject("GUIManager");
             gui.SetActive(false);
@@ -94,7 +98,7 @@ namespace Player
             new GameObject("LogText").AddComponent<LogText>();
             new GameObject("ScreenLog").AddComponent<ScreenLog>();
 
-            var root = new GameObject("UI Root");
+            var root = Part(manager, "UI Root");
             // The sensor network warning: one text per problem (socket, sensor IP, speed, socket while filming).
             var tooltip = Part<UiTooltipCloseBtn>(root, "TooltipCloseBtn");
             tooltip.listText = new List<GameObject>();
@@ -114,6 +118,8 @@ namespace Player
             var intro = Part<UiIntro>(root, "Intro");
             Button(intro.gameObject, "btnScreen", intro, "btnScreen", false);
             Button(intro.gameObject, "btnShotDown", intro, "btnShotDown", false);
+            // The intro the kiosk's screens return to at a session's end (eUI.Intro); its start connects the launch monitor.
+            ChooseModeScene.Intro(root.transform);
 
             var loginGo = Part(root, "Login");
             var login = loginGo.AddComponent<UiLogin>();
@@ -124,6 +130,14 @@ namespace Player
             foreach (string mode in new[] { "1_btnDrivingRange", "2_btnGreenAttack", "3_btnCourseTeeShot", "4_btnCourse", "5_btnPutting", "6_btnPro", "7_btnFieldTraining" })
                 Button(modeSelect.gameObject, mode, modeSelect, "btnMode", true, "Text");
             Button(modeSelect.gameObject, "btnLogOut", modeSelect, "btnLogOut");
+            // Home hides the menu for the exit popup (UiRoot.btnHome, given the menu); return goes back to the game.
+            modeSelect.buttonHome = Button(modeSelect.gameObject, "btnHome");
+            modeSelect.buttonHome.onClick.Add(new EventDelegate(modeSelect, "btnHome", modeSelect.gameObject));
+            modeSelect.buttonRetrun = Button(modeSelect.gameObject, "btnReturn", modeSelect, "btnReturn", false);
+            Button(modeSelect.gameObject, "btnStats", modeSelect, "btnStats", false);
+            Button(modeSelect.gameObject, "btnSetting", modeSelect, "btnSetting", false);
+            // The mode the game's strokes read (NewUIModeSelect.I.mode), which this menu writes.
+            Part<NewUIModeSelect>(root, "NewUIModeSelect");
 
             var course = Part<UiModeSelectCourse>(root, "ModeSelectCourse");
             course.listBtnHoleCount = Buttons(course.gameObject, course, "btnHoleCount", "Label", "1_9Hole", "2_18Hole");
@@ -168,6 +182,8 @@ namespace Player
             var fieldButtons = Part(fieldTraining, "rootButton");
             fieldTraining.AddComponent<UiFieldTrainingRangeSelect>().rootButton = fieldButtons;
             Buttons(fieldButtons, fieldTraining.GetComponent<UiFieldTrainingRangeSelect>(), "btnSelectRange", "Label", Names(10, 230, 10));
+            // The picker field training reads through the registry at each tee-up.
+            ChooseModeScene.FieldTrainingPicker(root.transform);
 
             var putting = Part<UiPuttingSetting>(root, "PuttingSetting");
             putting.listBtnLenght = Buttons(putting.gameObject, putting, "btnRange", "label", Names(5, 30, 5));
@@ -189,11 +205,34 @@ namespace Player
                 result.listResultRoot.Add(Part(result.gameObject, "root" + tab));
                 result.listResultRootSelect.Add(Part(result.gameObject, "rootSelect" + tab));
             }
+            // The plots' guide lines (range, green attack, putting) as the touch screen's camera sees them, with the
+            // metres each spans, and the putting plots' distance marks.
+            result.uiCamera = Part<Camera>(root, "Camera");
+            result.uiCamera.orthographic = true;
+            result.uiCamera.orthographicSize = 1f;
+            result.dummyDrivingRange = Guide(result.listResultRoot[0], 300f);
+            result.dummyGreenAttack = Guide(result.listResultRoot[1], 10f);
+            result.dummyPutting = Guide(result.listResultRoot[2], 2f);
+            result.rangePutting1 = Part(result.listResultRoot[2], "rangePutting1");
+            result.rangePutting2 = Part(result.listResultRoot[2], "rangePutting2");
+            foreach (string mark in new[] { "0.5", "1", "1.5", "2" })
+                Part<UILabel>(result.rangePutting1, mark);
+            foreach (string mark in Names(1, 4, 1))
+                Part<UILabel>(result.rangePutting2, mark);
 
             foreach (Type screen in new[]
             { typeof(UiLoding), typeof(UiNotice), typeof(UiNoticePowerOff), typeof(UiGoHomePopup),
             })
                 Part(root, screen.Name.Substring(2)).AddComponent(screen);
+        }
+
+        // A plot's guide line: its base at the plot's foot, its end near the top, and the metres it spans.
+        private static UiResult.ResultUiDummyInfo Guide(GameObject plot, float metres)
+        {
+            var guide = new UiResult.ResultUiDummyInfo { dummyBase = Part(plot, "dummyBase").transform, dummyEnd = Part(plot, "dummyEnd").transform, length = metres };
+            guide.dummyBase.position = new Vector3(0f, -0.8f, 0f);
+            guide.dummyEnd.position = new Vector3(0f, 0.8f, 0f);
+            return guide;
         }
 
         // The course's player slots (six), each with its tee position and mulligan lists; the slots are set before the panel wakes.

@@ -181,7 +181,9 @@ namespace Player
             gui.GetComponent<GUIManager>()._uiCamera = uiCamera;
             StandIn.TryGetPrefab("Assets/Prefabs/ProjectUI.prefab", out gui.GetComponent<GUIManager>()._ProjectUI);
             gui.SetActive(true);
-            new GameObject("UiResult").AddComponent<UiResult>();
+            // The scenes games start from hold their own result screen.
+            if (!UiResult.i)
+                new GameObject("UiResult").AddComponent<UiResult>();
             // The kiosk's first scene holds its own sleep prompt.
             if (!UiSensorSleep.i)
                 new GameObject("UiSensorSleep").AddComponent<UiSensorSleep>();

@@ -10,18 +10,12 @@ using Xunit;
 [Collection("Engine")]
 public class GameModeTests
 {
-    // The program at its mode menu, which holds the game's data models (that scene's builder is not this job's), and a
-    // mode started as the menu's button does (its mode kept by the menu, then the game data model's choice and next), up
-    // to the first tee-up.
+    // The program at its mode menu, which holds the game's data models, and a mode started as the menu's button does (its
+    // mode kept by the menu, then the game data model's choice and next), up to the first tee-up.
     internal static Stroke StartMode(GameHost game, NewUIModeSelect.MODE menu, System.Action<GameDataModel> select, string ready, int players = 1)
     {
         game.Start();
         Assert.True(StandIn.RunUntil(() => SceneManager.GetActiveScene().name == "1.ChooseMode", 900));
-        // (and the in-game menu, with the parts its scene gives it)
-        StandIn.Wire(NewUIInGame.I);
-        new GameObject("GameDataModel").AddComponent<GameDataModel>();
-        new GameObject("UserDataModel").AddComponent<UserDataModel>();
-        new GameObject("LocalShotDataManager").AddComponent<LocalShotDataManager>();
         StandIn.Frame();
         NewUIModeSelect.I.mode = menu;
         select(GameDataModel.i);
@@ -41,7 +35,6 @@ public class GameModeTests
     {
         game.Start();
         Assert.True(StandIn.RunUntil(() => SceneManager.GetActiveScene().name == "1.ChooseMode", 900));
-        StandIn.Wire(NewUIInGame.I);
         HomeProgramTests.OpenModeMenu();
         HomeProgramTests.Click(NewUIManager.eUI.ModeSelect, button);
         Assert.True(StandIn.RunUntil(() => Stroke.instance != null && Stroke.instance._CurrentState == "READYTOSHOT", 900));
@@ -193,10 +186,7 @@ public class GameModeTests
         InGameFolder(game =>
         {
             Stroke mode = StartFromMenu(game, "7.FieldTraining");
-            // The menu's distance picker (its screen registered closed, as its Awake does) picks 50.
-            var picker = new GameObject("FT_RangeSelect");
-            NewUIManager.I.AddUIDic(NewUIManager.eUI.FT_RangeSelect, picker);
-            picker.SetActive(false);
+            // The menu's distance picker picks 50.
             StandIn.RunFrames(10);
             FieldTrainingRange.i.IndexRange = 4;
             StandIn.Frame();

@@ -302,8 +302,8 @@ public class HomeProgramTests
             "0A00 02 0000803F 0000CC41 00007142", "0A00 03 00002242 00004441 00803443", "0A00 04 00804843 0000F441 00803B45",
             "0A00 05 000020C0 0000C03F FDFF 0400 01", "0A00 06 F00A A2FE F9FF 0300 FEFF" })
             Assert.True(VSEBLEManager.I.Device.SC4_Notify(SC4PROConstant.UUID_RX_FULL, DeviceMessageTests.Frame(115, part)));
-        Assert.True(StandIn.RunUntil(() => DrivingRange.i._CurrentState == "MOVEBALL", 100));
-        Assert.True(StandIn.RunUntil(() => DrivingRange.i._CurrentState == "READYTOSHOT", 3000));
+        Assert.True(StandIn.RunUntil(() => Stroke.instance._CurrentState == "MOVEBALL", 100));
+        Assert.True(StandIn.RunUntil(() => Stroke.instance._CurrentState == "READYTOSHOT", 3000));
         StandIn.RunFrames(30);
     }
 
@@ -319,6 +319,8 @@ public class HomeProgramTests
             Click(eUI.DR_OptionSetting, "OK");
             DeviceShot(5, 3);
             DeviceShot(7, 11);
+            // Each shot's end went on to the shot upload (UserDataModel to VCHttp) without an exception.
+            Assert.DoesNotContain(StandIn.LogLines, l => l.StartsWith("[Exception]"));
 
             Click(eUI.InGame, "Result");
             Assert.True(Ui(eUI.Result).activeSelf);

@@ -401,10 +401,10 @@ public class KioskTests
             Assert.True(StandIn.RunUntil(() => !UiSensorSleep.i.gameObject.activeSelf, 361));
             Assert.True(StandIn.RunUntil(() => UiSensorSleep.i.gameObject.activeSelf, 1200));
 
-            // Logout: the server is told the booking's schedule, the notice ends the session and the intro follows.
+            // Home, then logout: the server is told the booking's schedule, the notice ends the session and the intro follows.
             long schedule = VCHttp.tVSE.scheduleNo;
-            UICamera.Click(UiModeSelect.i.transform.Find("btnLogOut").gameObject);
-            Assert.True(UiExitPopup.i.gameObject.activeSelf);
+            UICamera.Click(UiModeSelect.i.buttonHome.gameObject);
+            Assert.True(UiExitPopup.i.gameObject.activeSelf && !UiModeSelect.i.gameObject.activeSelf);
             UICamera.Click(UiExitPopup.i.transform.Find("btnOk").gameObject);
             Assert.True(StandIn.RunUntil(() => Api(game).Logouts.Count == 1, 60));
             Assert.Equal(schedule, (long)Api(game).Logouts[0]["scheduleNo"]);
@@ -418,6 +418,52 @@ public class KioskTests
     }
 
     [Fact]
+    public void TheLaunchMonitorsShotsPlayARangeAndAFieldTrainingTheirResultsShowAndTheSessionsEndBringsBackTheIntro()
+    {
+        Kiosk(game =>
+        {
+            // The intro connects the launch monitor in range; the member booked at the counter is at the menu.
+            Environment.SetEnvironmentVariable("SC4_BLE_DEVICES", "SC4PRO_1");
+            try
+            {
+                StartRegistered(game, "member7");
+                Assert.True(VSEBLEManager.I.IsConnected);
+                Assert.True(StandIn.RunUntil(() => UiModeSelect.i.gameObject.activeSelf, 60));
+                UICamera.Click(UiModeSelect.i.transform.Find("1_btnDrivingRange").gameObject);
+                Assert.True(StandIn.RunUntil(() => DrivingRange.i != null && DrivingRange.i._CurrentState == "READYTOSHOT", 900));
+                StandIn.RunFrames(60);
+                HomeProgramTests.DeviceShot(5, 3);
+                UICamera.Click(UiInGame.i.listRoot[0].transform.Find("btnResult").gameObject);
+                Assert.True(UiResult.i.listResultRoot[0].activeSelf && UiResult.i.lblDrivingRangeAverage.enabled);
+
+                // Field training from the menu's button, and a shot.
+                UICamera.Click(UiInGame.i.listRoot[0].transform.Find("btnMode").gameObject);
+                UICamera.Click(UiModeSelect.i.transform.Find("7_btnFieldTraining").gameObject);
+                Assert.True(StandIn.RunUntil(() => FieldTrainingRange.i != null && FieldTrainingRange.i._CurrentState == "READYTOSHOT", 900));
+                StandIn.RunFrames(60);
+                HomeProgramTests.DeviceShot(7, 11);
+                // The menu over the game: its stats button shows the results on the target tab, return goes back.
+                UiRoot.ShowUI(UiRoot.UI.InGame, true);
+                UICamera.Click(UiInGame.i.listRoot[0].transform.Find("btnMode").gameObject);
+                UICamera.Click(UiModeSelect.i.transform.Find("btnStats").gameObject);
+                Assert.True(UiResult.i.listResultRoot[1].activeSelf && UiResult.i.lblGreenAttackAverage.enabled);
+                UICamera.Click(UiModeSelect.i.buttonRetrun.gameObject);
+                Assert.False(UiModeSelect.i.gameObject.activeSelf);
+                Assert.DoesNotContain(StandIn.LogLines, l => l.StartsWith("[Exception]"));
+
+                // The booking ends: the notice ends the session and leaves the game, then the intro comes back.
+                Booking(game, -1);
+                UntilPolled(game, Api(game).Polled.Count + 1);
+                Assert.True(StandIn.RunUntil(() => NewUIManager.I.dicUi[NewUIManager.eUI.Intro].activeSelf, 600));
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("SC4_BLE_DEVICES", null);
+            }
+        }, withAssets: true);
+    }
+
+    [Fact]
     public void ModeMenuStartsPuttingAndTheOptionsPickersAndCoursePickerKeepTheChoices()
     {
         Kiosk(game =>
@@ -425,8 +471,9 @@ public class KioskTests
             StartRegistered(game);
             GuestAtTheMenu();
 
-            // Options: yards, saved with the settings; the putting lengths then show in feet.
-            UiRoot.ShowUI(UiRoot.UI.DR_OptionSetting);
+            // The menu's settings: yards, saved with the settings; the putting lengths then show in feet.
+            UICamera.Click(UiModeSelect.i.transform.Find("btnSetting").gameObject);
+            Assert.True(UiOptionDR.i.gameObject.activeSelf);
             UICamera.Click(UiOptionDR.i.listBtnLenght[1].gameObject);
             Assert.Equal(UiOptionDR.MeterYard.Yard, UiOptionDR.Meter_Yard);
             Assert.Equal(1, VSE_Setting.i.vse_data.Meter_Yard);

@@ -1,10 +1,11 @@
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
-// Part 006's three screen registries (NewUIManager, UiRoot, GUIManager), each with a few of the
-// program's screens under it as a scene holds them.
+// Part 006's three screen registries (NewUIManager, UiRoot, GUIManager): the first two in the scenes that hold them,
+// the last with a few of the program's screens under it as a scene holds them.
 [Collection("Engine")]
 public class ScreenRegistryTests
 {
@@ -31,28 +32,23 @@ public class ScreenRegistryTests
         StandIn.Frame();
     }
 
+    // The home program's registry (1.ChooseMode): its screens sit under its object and outlive the scene.
     [Fact]
-    public void NewUIManagerSwitchesTheScreensThatRegisteredThemselves()
+    public void NewUIManagerSwitchesItsScreensWhichOutliveAGamesEnd()
     {
-        using (var host = new GameHost(withServer: false))
+        GameModeTests.InGameFolder(host =>
         {
-            NewUIManager manager = null;
-            LoadScene("NewUI", () =>
-            {
-                manager = new GameObject("NewUIManager").AddComponent<NewUIManager>();
-                Child<NewUILoading>(manager.gameObject, "Loading");
-                Child<NewUIExitPopup>(manager.gameObject, "ExitPopup");
-                Child<NewUIPowerOffPopup>(manager.gameObject, "PowerOffPopup");
-            });
+            host.Start();
+            Assert.True(StandIn.RunUntil(() => SceneManager.GetActiveScene().name == Player.ChooseModeScene.Name, 900));
+            NewUIManager manager = NewUIManager.I;
             var ui = manager.dicUi;
-            Assert.Same(manager, NewUIManager.I);
-            Assert.Equal(new[] { NewUIManager.eUI.Loading, NewUIManager.eUI.ExitPopup, NewUIManager.eUI.PowerOffPopup }, ui.Keys.ToArray());
-            Assert.All(ui.Values, go => Assert.False(go.activeSelf));
+            Assert.All(ui.Values, go => Assert.True(go.transform.IsChildOf(manager.transform)));
+            Assert.False(ui[NewUIManager.eUI.Loading].activeSelf || ui[NewUIManager.eUI.ExitPopup].activeSelf);
 
             manager.ShowUI(NewUIManager.eUI.Loading);
             Assert.True(ui[NewUIManager.eUI.Loading].activeSelf && manager.bIsLoading);
             manager.ShowUI(NewUIManager.eUI.ExitPopup, hideAll: true);
-            Assert.False(ui[NewUIManager.eUI.Loading].activeSelf || manager.bIsLoading);
+            Assert.False(ui[NewUIManager.eUI.Loading].activeSelf || manager.bIsLoading || ui[NewUIManager.eUI.Intro].activeSelf);
             Assert.True(ui[NewUIManager.eUI.ExitPopup].activeSelf);
             manager.UISetActive(NewUIManager.eUI.ExitPopup, false);
             Assert.False(ui[NewUIManager.eUI.ExitPopup].activeSelf);
@@ -61,50 +57,44 @@ public class ScreenRegistryTests
             manager.ShowUI(NewUIManager.eUI.PowerOffPopup);
             Assert.False(ui[NewUIManager.eUI.PowerOffPopup].activeSelf);
             Assert.True(host.Logged("Error...  ShowUI() : PowerOffPopup"));
-        }
+
+            // A game's end loads the GUI scene alone (Stroke.ExitGameFunc): the registry and its screens are still there.
+            TAssetBundle.TAssetBundles.LoadSceneAsync(AssetBundleInfo.i.GetSceneAssetRef("3.GUI"), LoadSceneMode.Single);
+            Assert.True(StandIn.RunUntil(() => SceneManager.GetActiveScene().name == "3.GUI", 300));
+            Assert.Same(manager, NewUIManager.I);
+            Assert.All(ui.Values, go => Assert.True(go != null));
+            manager.ShowUI(NewUIManager.eUI.Intro);
+            Assert.True(ui[NewUIManager.eUI.Intro].activeSelf && ProjectUI.i.goIntro.activeSelf);
+        });
     }
 
+    // The kiosk's screens (Intro) under UiRoot.
     [Fact]
     public void UiRootIntroResetsEveryScreenAndShowsTheIntro()
     {
-        using (new GameHost(withServer: false))
+        using (var host = new GameHost(withServer: false))
         {
-            UiIntro intro = null;
-            UiLoding loading = null;
-            UiModeSelectCourse course = null;
-            ProjectUI project = null;
-            GameObject tee2 = null;
-            LoadScene("Ui", () =>
-            {
-                // The project screen (which loads the settings) is up before the screens wake.
-                project = new GameObject("ProjectUI").AddComponent<ProjectUI>();
-                var root = new GameObject("UI Root");
-                Child<UiRemainTimeAndShotCount>(root, "RemainTimeAndShotCount");
-                intro = Child<UiIntro>(root, "Intro");
-                loading = Child<UiLoding>(root, "Loading");
-                course = Child<UiModeSelectCourse>(root, "ModeSelectCourse");
-                course.listBtnHoleCount.Add(Child<UIButton>(course.gameObject, "1Hole"));
-                course.listBtnTeePos.Add(Child<UIButton>(course.gameObject, "1Tee"));
-                tee2 = Button(course.gameObject, "2Tee", course, "btnTeePos", passButton: true);
-                course.listBtnTeePos.Add(tee2.GetComponent<UIButton>());
-            });
-            Assert.Equal(new UiRoot[] { intro, loading, course }, UiRoot.listUi.Where(ui => ui != null));
-            Assert.False(loading.gameObject.activeSelf || course.gameObject.activeSelf);
+            host.Start(Player.KioskScenes.Scene);
+            StandIn.Frame();
+            UiModeSelectCourse course = UiModeSelectCourse.i;
+            GameObject tee2 = course.listBtnTeePos[1].gameObject;
+            Assert.Contains(UiIntro.i, UiRoot.listUi);
+            Assert.False(UiLoding.i.gameObject.activeSelf || course.gameObject.activeSelf);
 
             UiRoot.ShowUI(UiRoot.UI.ModeSelectCourse, hideAll: true);
-            Assert.False(intro.gameObject.activeSelf);
+            Assert.False(UiIntro.i.gameObject.activeSelf);
             Assert.True(course.gameObject.activeSelf && UiRemainTimeAndShotCount.i.gameObject.activeSelf == false);
             UICamera.Click(tee2);
             Assert.Equal(1, UiModeSelectCourse.SelectTeePosIndex);
             UiRoot.ShowUI(UiRoot.UI.Loading);
-            Assert.True(loading.gameObject.activeSelf && course.gameObject.activeSelf);
+            Assert.True(UiLoding.i.gameObject.activeSelf && course.gameObject.activeSelf);
 
             UiRoot.ShowUI(UiRoot.UI.Intro, hideAll: true);
             Assert.Equal(-999, UiModeSelectCourse.SelectTeePosIndex);
             Assert.Equal("btnHoleUnSelect", tee2.GetComponent<UIButton>().normalSprite);
-            Assert.False(loading.gameObject.activeSelf || course.gameObject.activeSelf || UiRemainTimeAndShotCount.i.gameObject.activeSelf);
-            Assert.True(intro.gameObject.activeSelf && project.goIntro.activeSelf);
-            Assert.False(project.goInGame.activeSelf);
+            Assert.False(UiLoding.i.gameObject.activeSelf || course.gameObject.activeSelf || UiRemainTimeAndShotCount.i.gameObject.activeSelf);
+            Assert.True(UiIntro.i.gameObject.activeSelf && ProjectUI.i.goIntro.activeSelf);
+            Assert.False(ProjectUI.i.goInGame.activeSelf);
         }
     }
 
