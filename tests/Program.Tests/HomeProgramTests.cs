@@ -353,8 +353,8 @@ public class HomeProgramTests
     internal static void DeviceShot(int minute, int club)
     {
         SendShot(minute, club);
-        Assert.True(StandIn.RunUntil(() => DrivingRange.i._CurrentState == "MOVEBALL", 100));
-        Assert.True(StandIn.RunUntil(() => DrivingRange.i._CurrentState == "READYTOSHOT", 3000));
+        Assert.True(StandIn.RunUntil(() => Stroke.instance._CurrentState == "MOVEBALL", 100));
+        Assert.True(StandIn.RunUntil(() => Stroke.instance._CurrentState == "READYTOSHOT", 3000));
         StandIn.RunFrames(30);
     }
 
@@ -370,6 +370,8 @@ public class HomeProgramTests
             Click(eUI.DR_OptionSetting, "OK");
             DeviceShot(5, 3);
             DeviceShot(7, 11);
+            // Each shot's end went on to the shot upload (UserDataModel to VCHttp) without an exception.
+            Assert.DoesNotContain(StandIn.LogLines, l => l.StartsWith("[Exception]"));
 
             Click(eUI.InGame, "Result");
             Assert.True(Ui(eUI.Result).activeSelf);
