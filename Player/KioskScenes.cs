@@ -194,6 +194,7 @@ namespace Player
             { typeof(UiLoding), typeof(UiNotice), typeof(UiNoticePowerOff), typeof(UiGoHomePopup),
             })
                 Part(root, screen.Name.Substring(2)).AddComponent(screen);
+            SideJobScenes.Kiosk();
         }
 
         // The course's player slots (six), each with its tee position and mulligan lists; the slots are set before the panel wakes.

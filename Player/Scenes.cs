@@ -172,6 +172,7 @@ namespace Player
             }
             CourseScenes.Screens(gui.transform);
             GameSelectScenes.RoundHud(gui.transform);
+            SideJobScenes.Strokes(gui.transform);
             gui.AddComponent<GUIManager>();
             // NGUI's camera: orthographic, the screen's height two units.
             var uiCamera = new GameObject("UICamera").AddComponent<Camera>();

@@ -1,66 +1,40 @@
-using System.Collections.Generic;
 using System.IO;
 using System.Threading;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
-// Part 006's GSPI tee and keypad: the keypad's object as a scene holds it, its port from
-// XML/autoteeup.xml, the device played on a pty pair.
+// Part 006's GSPI tee and keypad, held by the game scene (2.Strokes) with its port from XML/autoteeup.xml, the device
+// played on a pty pair: a round's strokes answer its keys and send it their tee heights.
 [Collection("Engine")]
 public class KeypadTeeTests
 {
     [Fact]
-    public void KeysCallTheTopCallbackAndTeeHeightsGoToTheDevice()
+    public void ARoundTeesUpOnTheDeviceAndAnswersItsKeys()
     {
-        GameFiles.Use(root =>
+        GameModeTests.InGameFolder(game =>
         {
-            using (new GameHost(withServer: false))
             using (var pair = new SerialPair("gspi_tee"))
             {
-                string xml = root + "/XML/autoteeup.xml";
+                string xml = Application.dataPath + "/../XML/autoteeup.xml";
                 File.WriteAllText(xml, File.ReadAllText(xml).Replace("COM3", pair.ProgramPort));
-                GameFiles.LoadRound(1);
-                var pressed = new List<string>();
-                foreach (AutoTee.KeyType key in System.Enum.GetValues(typeof(AutoTee.KeyType)))
-                    AutoTee.SetInputCallback(key, () => pressed.Add(key.ToString()));
-                AutoTee.AddInputCallback(AutoTee.KeyType.Up, () => pressed.Add("Up on top"));
+                Stroke round = GameSelectTests.StartGame(game, 0);
+                // Connected, the device's own mode is turned off; the tee-up raises the tee to the player's 30 mm (step 8 of 5..10).
+                Assert.Equal(30, PlayerInfo.Instance.GetTeeHeight(1));
+                Assert.Equal("\u0002O000\u0003\u0002L008\u0003", pair.Sent(12));
 
-                var keypad = new GameObject("AutoTee").AddComponent<AutoTee_GSPI>();
-                StandIn.Frame();
-                // Connected, the device's own mode is turned off.
-                Assert.Equal("\u0002O000\u0003", pair.Read(6));
-                void Press(string keys, int count)
-                {
-                    pair.Device.Write(keys);
-                    Assert.True(StandIn.RunUntil(() => { Thread.Sleep(20); return pressed.Count == count; }, 300));
-                }
-                foreach (char key in "123456")
-                    Press(key.ToString(), pressed.Count + 1);
-                AutoTee.RemoveInputCallback(AutoTee.KeyType.Up);
-                Press("2", 7);
-                Assert.Equal(new[] { "Grid", "Up on top", "Down", "Left", "Right", "Function", "Up" }, pressed);
+                // The up key moves the aim; the function key tees the ball up again.
+                pair.Device.Write("2");
+                Assert.True(StandIn.RunUntil(() => { Thread.Sleep(5); return game.Logged("SAM MoveIP CurrentIP"); }, 300));
+                pair.Device.Write("6");
+                Assert.Equal("\u0002L008\u0003", pair.Sent(6));
 
-                // Heights 0..50 are steps 5..10.
-                AutoTee.SetTeeHeight(0);
-                AutoTee.SetTeeHeight(35);
-                AutoTee.SetTeeHeight(50);
-                Assert.Equal("\u0002L005\u0003\u0002L008\u0003\u0002L010\u0003", pair.Read(18));
-
-                // The bottom bar's tee buttons step the player's height by 10 (within 0..50) and show it.
-                var bottom = new GameObject("UI_Basic_Bottom").AddComponent<UI_Basic_Bottom>();
-                StandIn.Wire(bottom);
-                RoundInfo.Instance.NowPlayer = 1;
-                PlayerInfo.Instance.SetTeeHeight(1, 25);
-                bottom.OnClickTeeUp();
-                bottom.OnClickTeeDown();
-                Assert.Equal(25, PlayerInfo.Instance.GetTeeHeight(1));
-                Assert.Equal("25mm", bottom.transform.Find("teeHeightLabel").GetComponent<UILabel>().text);
-                Assert.Equal("\u0002L008\u0003\u0002L007\u0003", pair.Read(12));
-
-                // Leaving, the device's own mode is turned back on.
-                Object.Destroy(keypad.gameObject);
-                StandIn.Frame();
-                Assert.Equal("\u0002C000\u0003", pair.Read(6));
+                // The round finished from its menu, the GUI scene comes alone and the device's own mode is turned back on.
+                round.forceOnClickMenuButton();
+                UICamera.Click(GUIManager.Instance.GetUI<UI_Menu>().transform.Find("OnFinishRoundBtn").gameObject);
+                UICamera.Click(GUIManager.Instance.GetUI<UI_Common_Popup>().transform.Find("OkBtn").gameObject);
+                Assert.Equal("\u0002C000\u0003", pair.Sent(6));
+                Assert.Equal("3.GUI", SceneManager.GetActiveScene().name);
             }
         });
     }

@@ -43,6 +43,13 @@ public sealed class SerialPair : IDisposable
         return text;
     }
 
+    // Runs frames (a few ms apart, so the serial line keeps up) until the program sent count bytes; those bytes.
+    public string Sent(int count, int maxFrames = 300)
+    {
+        Xunit.Assert.True(UnityEngine.StandIn.RunUntil(() => { Thread.Sleep(5); return Device.BytesToRead >= count; }, maxFrames));
+        return Read(count);
+    }
+
     public void Dispose()
     {
         Device.Close();
