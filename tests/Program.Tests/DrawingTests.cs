@@ -5,8 +5,8 @@ using UnityEngine;
 using Vectrosity;
 using Xunit;
 
-// Part 006's replay-screen pen (DrawingTouch): lines drawn with the mouse, the drawing menu's
-// buttons, and shapes matched by the gesture recognizer and redrawn.
+// Part 006's replay-screen pen (DrawingTouch), as the kiosk scene holds it: lines drawn with the mouse, the drawing
+// menu's buttons, and shapes matched by the gesture recognizer and redrawn.
 [Collection("Engine")]
 public class DrawingTests
 {
@@ -38,23 +38,17 @@ public class DrawingTests
     [Fact]
     public void DrawnLinesUndoRedoAndClearAndATriangleIsRecognisedAndRedrawn()
     {
-        using (var host = new GameHost(withServer: false))
+        KioskTests.Kiosk(game =>
         {
-            var go = new GameObject("Drawing");
-            var recognizer = go.AddComponent<Recognizer>();
-            var triangle = new GesturePattern { id = "Triangle" };
-            triangle.gesture.lines.Add(new GestureLine { points = Triangle() });
-            recognizer.patterns.Add(triangle);
-            var drawing = go.AddComponent<DrawingTouch>();
-            drawing.recognizer = recognizer;
-            var buttons = new Dictionary<string, GameObject>();
-            foreach (string name in new[] { "2_btnClear", "3_btnUndo", "4_btnRedo" })
-            {
-                var button = new GameObject(name).AddComponent<UIButton>();
-                button.onClick.Add(new EventDelegate(drawing, "btnDrawingMenu_FromReplayUi", button.gameObject));
-                buttons[name] = button.gameObject;
-            }
+            // A guest's range at the kiosk, with its in-game overlay, whose replay pen draws while it shows.
+            KioskTests.StartRegistered(game);
+            KioskTests.GuestAtTheMenu();
+            UICamera.Click(UiModeSelect.i.transform.Find("1_btnDrivingRange").gameObject);
+            Assert.True(StandIn.RunUntil(() => DrivingRange.i != null && DrivingRange.i._CurrentState == "READYTOSHOT", 900));
+            UiRoot.ShowUI(UiRoot.UI.InGame, true);
             StandIn.Frame();
+            DrawingTouch drawing = DrawingTouch.i;
+            Transform menu = UiInGame.i.rootDrawingSubMenu.transform;
             var lines = (List<VectorLine>)typeof(DrawingTouch).GetField("listVecLine", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(drawing);
 
             // A stroke with one bend keeps its ends and the point where the sharpest turn's segment starts.
@@ -67,19 +61,19 @@ public class DrawingTests
 
             // A closed stroke with corners is matched (on a worker thread) and redrawn as a triangle.
             Drag(Triangle());
-            Assert.True(StandIn.RunUntil(() => { System.Threading.Thread.Sleep(10); return host.Logged("] Triangle"); }, 100));
+            Assert.True(StandIn.RunUntil(() => { System.Threading.Thread.Sleep(10); return game.Logged("] Triangle"); }, 100));
             Assert.Equal(2, lines.Count);
             Assert.Equal(new[] { new Vector2(500, 400), new Vector2(400, 200), new Vector2(600, 200), new Vector2(500, 400) }, lines[1].points2);
 
             // Undo hides the last line and redo shows it again; clear removes all.
-            UICamera.Click(buttons["3_btnUndo"]);
+            UICamera.Click(menu.Find("3_btnUndo").gameObject);
             Assert.Equal(0, lines[1].color.a);
-            UICamera.Click(buttons["4_btnRedo"]);
+            UICamera.Click(menu.Find("4_btnRedo").gameObject);
             Assert.Equal(255, lines[1].color.a);
             var first = lines[0];
-            UICamera.Click(buttons["2_btnClear"]);
+            UICamera.Click(menu.Find("2_btnClear").gameObject);
             Assert.Empty(lines);
             Assert.True(first.isDestroyed);
-        }
+        }, withAssets: true);
     }
 }

@@ -18,7 +18,7 @@ public class KioskTests
     private static KioskApi Api(GameHost game) => game.Server.Service<KioskApi>();
 
     // withAssets: the asset bundles in the cache, as an earlier start of the asset loader left them.
-    private static void Kiosk(Action<GameHost> test, bool withAssets = false)
+    internal static void Kiosk(Action<GameHost> test, bool withAssets = false)
     {
         string cache = GameHost.NewCachePath();
         if (withAssets)
@@ -52,7 +52,7 @@ public class KioskTests
     }
 
     // A registered terminal, started; with a member, booked for that member (who logs in at the counter).
-    private static void StartRegistered(GameHost game, string member = null)
+    internal static void StartRegistered(GameHost game, string member = null)
     {
         TestCall(game, "/__test/kiosk/terminal", new JObject { ["deviceId"] = AdapterId() });
         if (member != null)
@@ -85,7 +85,7 @@ public class KioskTests
     }
 
     // A guest touches the intro and logs in without the code: the mode menu opens.
-    private static void GuestAtTheMenu()
+    internal static void GuestAtTheMenu()
     {
         UICamera.Click(UiIntro.i.transform.Find("btnScreen").gameObject);
         UICamera.Click(UiLogin.i.btnGuestLogin.gameObject);

@@ -3,8 +3,8 @@ using BRAVATIA.Event;
 using UnityEngine;
 using Xunit;
 
-// Part 006's debug views: the error log viewer (LogUI), the six screen-log lines (ScreenLog) and the
-// debug hotkeys (TestCoder).
+// Part 006's debug views: the error log viewer (LogUI, which no scene or call names: built alone), the six screen-log
+// lines (ScreenLog, as the game scene holds it) and the debug hotkeys (TestCoder, which nothing calls).
 [Collection("Engine")]
 public class LogViewTests
 {
@@ -54,14 +54,14 @@ public class LogViewTests
     [Fact]
     public void ScreenLogLinesAreSetByEventAndHotkeysCallTheirCallbacks()
     {
-        using (new GameHost(withServer: false))
+        GameModeTests.InGameFolder(game =>
         {
-            var screen = InScene<ScreenLog>("ScreenLog");
-            // As the ball notifies it: the line's index, then its text; indexes past the six are ignored.
-            EventManager.Notify(EventEnum.ScreenLog, 2, "cf : 0.3");
+            // The range's ball tells the game scene's screen log its ground values as it starts; indexes past the six are ignored.
+            GameModeTests.StartDrivingRange(game);
+            ScreenLog screen = ScreenLog.i;
+            Assert.StartsWith("cf : ", screen.logo2.text);
             EventManager.Notify(EventEnum.ScreenLog, 6, "dropped");
             screen.Log5("five");
-            Assert.Equal("cf : 0.3", screen.logo2.text);
             Assert.Equal("five", screen.logo5.text);
 
             var called = new List<string>();
@@ -83,6 +83,6 @@ public class LogViewTests
             StandIn.Frame();
             Assert.Equal(new[] { "F1", "F3" }, called);
             TestCoder.Destroy();
-        }
+        });
     }
 }
