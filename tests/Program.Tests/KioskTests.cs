@@ -33,6 +33,8 @@ public class KioskTests
             {
                 // As in a new program: no tee device chosen until the wrapper's Init.
                 AutoTeeUpWrapper.typeAutoTeeUp = AutoTeeUpWrapper.AutoTeeUpType.None;
+                // (and no screens listed yet: a hand-made one an earlier test left would be hidden with the kiosk's)
+                UiRoot.listUi.Clear();
                 UserDataModel.userID = string.Empty;
                 UserDataModel.isGuestLogin = true;
                 foreach (string host in new[] { "vse-staging.kiosk.example", "203.0.113.10", "image.example" })
