@@ -224,6 +224,7 @@ namespace Player
             { typeof(UiLoding), typeof(UiNotice), typeof(UiNoticePowerOff), typeof(UiGoHomePopup),
             })
                 Part(root, screen.Name.Substring(2)).AddComponent(screen);
+            SideJobScenes.Kiosk();
         }
 
         // A plot's guide line: its base at the plot's foot, its end near the top, and the metres it spans.
