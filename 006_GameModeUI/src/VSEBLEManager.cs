@@ -1,3 +1,4 @@
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using sc4_ble;
@@ -5,7 +6,8 @@ using sc4_ble;
 /// <summary>
 /// The game's link to the SC4 launch monitor over BLE: scans, connects, subscribes to the
 /// device's notifications, parses its frames with VSEBLEParser and the SC4Pro classes, keeps the
-/// last shot's values and hands each shot to HWSensor.
+/// last shot's values and hands each shot to HWSensor. Like the sensor, the link is kept across scene
+/// loads, one instance.
 /// </summary>
 public class VSEBLEManager : MonoBehaviour
 {
@@ -58,8 +60,14 @@ public class VSEBLEManager : MonoBehaviour
 
     void Awake()
     {
-        if (instance == null)
-            instance = this;
+        // A later scene's copy goes: the link made before stays.
+        if (instance != null && instance != this)
+        {
+            Destroy(gameObject);
+            return;
+        }
+        instance = this;
+        DontDestroyOnLoad(gameObject);
         ble.Notified += OnNotified;
     }
 
@@ -114,7 +122,15 @@ public class VSEBLEManager : MonoBehaviour
         if (bIsConnecting)
             return;
         bIsConnecting = true;
+        StartCoroutine(Connect(deviceName));
+    }
+
+    // A radio link takes time: the connection is opened now and finished on a later frame, so the
+    // caller's own lines still run against the screen it was started from.
+    IEnumerator Connect(string deviceName)
+    {
         string result = ble.SC4_Connect_Device(deviceName);
+        yield return null;
         if (result.StartsWith("OK"))
         {
             ble.SC4_GetServiceList();
@@ -125,7 +141,7 @@ public class VSEBLEManager : MonoBehaviour
         if (!result.StartsWith("OK"))
         {
             Debug.LogWarning("VSEBLEManager : connect " + deviceName + " failed : " + result);
-            return;
+            yield break;
         }
         strConnectedDeviceName = deviceName;
         PlayerPrefs.SetString(LAST_DEVICE_KEY, deviceName);
@@ -163,9 +179,14 @@ public class VSEBLEManager : MonoBehaviour
         if (!IsConnected)
             return;
         var info = new SC4ProDeviceSettingDataInfo();
-        info.setFlag = SC4PROConstant.Setting_1_Flag_Unit | SC4PROConstant.Setting_1_Flag_Club;
+        info.setFlag = SC4PROConstant.Setting_1_Flag_Club;
         info.club = (uint)nDeiveClub;
-        info.unit = (uint)nUnitSetting;
+        // km/h has no unit code (-1): the frame then goes without the unit.
+        if (nUnitSetting >= 0)
+        {
+            info.setFlag |= SC4PROConstant.Setting_1_Flag_Unit;
+            info.unit = (uint)nUnitSetting;
+        }
         var setting = new SC4ProDeviceSetting(SC4PROConstant.BLECMD_DeviceSetting);
         setting.SetData(info);
         byte[] frame;

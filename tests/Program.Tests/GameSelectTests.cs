@@ -211,12 +211,15 @@ public class GameSelectTests
     }
 
     // A game (the mode's only one, or the named one of its game page) of Wingedfoot for two guests, started from the game
-    // select, up to the first tee-up and the in-game screens.
+    // select (with no host: the one that is up), up to the first tee-up and the in-game screens.
     internal static Stroke StartGame(GameHost game, int mode, string gameItem = null, System.Action setUp = null, string course = "Winged Foot")
     {
-        game.Start();
-        Assert.True(StandIn.RunUntil(() => SceneManager.GetActiveScene().name == "1.ChooseMode", 900));
-        SceneManager.LoadScene("SelectGameScene");
+        if (game != null)
+        {
+            game.Start();
+            Assert.True(StandIn.RunUntil(() => SceneManager.GetActiveScene().name == "1.ChooseMode", 900));
+            SceneManager.LoadScene("SelectGameScene");
+        }
         ChooseMode(mode);
         // The kiosk's in-game screen, where a round shows the mulligans left, with its labels as its scene (not this
         // job's) holds them.

@@ -74,20 +74,27 @@ public class HomeProgramTests
     {
         Home("", game =>
         {
-            Environment.SetEnvironmentVariable("SC4_BLE_DEVICES", "SC4PRO_7");
+            Environment.SetEnvironmentVariable("SC4_BLE_DEVICES", "SC4PRO_6,SC4PRO_7");
             Click(eUI.DeviceConnect, "ReScan");
-            var row = Ui(eUI.DeviceConnect).transform.Find("Device0");
+            var row = Ui(eUI.DeviceConnect).transform.Find("Device1");
             Assert.True(row.gameObject.activeSelf);
             Assert.Equal("SC4PRO_7", row.GetComponent<UIScanDeviceItem>().lbDeviceName.text);
-            Assert.False(Ui(eUI.DeviceConnect).transform.Find("Device1").gameObject.activeSelf);
+            Assert.False(Ui(eUI.DeviceConnect).transform.Find("Device2").gameObject.activeSelf);
 
             NewUIManager.I.UISetActive(eUI.StatusDR, true);
             var icon = Ui(eUI.StatusDR).GetComponent<NewUIStatusDashboard>().sprSensorNetwork;
             StandIn.Frame();
             Assert.Equal("icoProblem", icon.spriteName);
-            Click(eUI.DeviceConnect, "Device0");
+            // The second row connects: its own lines clear the still open popup's rows, the link is made a frame later.
+            int logged = StandIn.LogLines.Count;
+            UICamera.Click(row.gameObject);
+            Assert.True(Ui(eUI.DeviceConnect).activeSelf);
+            Assert.False(row.gameObject.activeSelf);
+            StandIn.Frame();
             Assert.Equal("SC4PRO_7", VSEBLEManager.I.strConnectedDeviceName);
             Assert.False(Ui(eUI.DeviceConnect).activeSelf);
+            Assert.Single(UnityEngine.Object.FindObjectsOfType<UIDeviceConnect>(true));
+            Assert.DoesNotContain(StandIn.LogLines.Skip(logged), l => l.StartsWith("[Exception]"));
             StandIn.RunFrames(40);
             Assert.Equal("icoAvailable", icon.spriteName);
 
@@ -107,8 +114,8 @@ public class HomeProgramTests
             Assert.False(VSEBLEManager.I.IsConnected);
             StandIn.RunFrames(40);
             Assert.Equal("icoProblem", icon.spriteName);
-            Assert.True(settings.deviceItem[0].gameObject.activeSelf);
-            Click(eUI.DeviceSettings, "Device0");
+            Assert.True(settings.deviceItem[1].gameObject.activeSelf);
+            Click(eUI.DeviceSettings, "Device1");
             Assert.True(VSEBLEManager.I.IsConnected);
             Assert.Equal("SC4PRO_7", settings.lbConDeviceName.text);
         });
@@ -235,6 +242,11 @@ public class HomeProgramTests
             byte[] setting = VSEBLEManager.I.Device.Written.Last();
             Assert.Equal(new byte[] { (byte)'S', SC4PROConstant.BLECMD_DeviceSetting }, setting.Take(2));
             Assert.Equal(2, setting[5]);
+            // km/h has no code: its setting goes without the unit flag and unit, the club part still sent.
+            int sent = VSEBLEManager.I.Device.Written.Count;
+            Click(eUI.DR_OptionSetting, "Speed/1");
+            Assert.Equal(sent + 1, VSEBLEManager.I.Device.Written.Count);
+            Assert.Equal(new byte[] { SC4PROConstant.Setting_1_Flag_Club, 0, 0, 0 }, VSEBLEManager.I.Device.Written.Last().Skip(2).Take(4));
             Click(eUI.DR_OptionSetting, "OK");
             Assert.False(Ui(eUI.DR_OptionSetting).activeSelf);
 
@@ -295,16 +307,38 @@ public class HomeProgramTests
     }
 
     // A shot as the launch monitor sends it, in its six parts: at 10:mm on 12 March 2026 with the given club code,
-    // 60.25 m/s ball speed, 40.5 m/s club speed, 12.25 degrees up.
-    internal static void DeviceShot(int minute, int club)
+    // 60.25 m/s ball speed, 40.5 m/s club speed, 12.25 degrees up; played in the range, or in the given game.
+    internal static void DeviceShot(int minute, int club, Stroke mode = null)
     {
+        mode = mode ?? DrivingRange.i;
         foreach (string part in new[] { string.Format("0A00 01 1A 03 0C 0A {0:X2} 00 01 {1:X2} 00002841 02", minute, club),
             "0A00 02 0000803F 0000CC41 00007142", "0A00 03 00002242 00004441 00803443", "0A00 04 00804843 0000F441 00803B45",
             "0A00 05 000020C0 0000C03F FDFF 0400 01", "0A00 06 F00A A2FE F9FF 0300 FEFF" })
             Assert.True(VSEBLEManager.I.Device.SC4_Notify(SC4PROConstant.UUID_RX_FULL, DeviceMessageTests.Frame(115, part)));
-        Assert.True(StandIn.RunUntil(() => DrivingRange.i._CurrentState == "MOVEBALL", 100));
-        Assert.True(StandIn.RunUntil(() => DrivingRange.i._CurrentState == "READYTOSHOT", 3000));
+        Assert.True(StandIn.RunUntil(() => mode._CurrentState == "MOVEBALL", 100));
+        Assert.True(StandIn.RunUntil(() => mode._CurrentState == "READYTOSHOT", 3000));
         StandIn.RunFrames(30);
+    }
+
+    [Fact]
+    public void TheLinkMadeAtHomeOutlivesTheSceneLoadsAndItsShotFliesInARoundFromTheGuiScene()
+    {
+        Home("SC4PRO_1", game =>
+        {
+            // The intro connected; the game select loads alone, and its round, quit, loads the GUI scene alone.
+            Assert.True(VSEBLEManager.I.IsConnected);
+            SceneManager.LoadScene("SelectGameScene");
+            Stroke round = GameSelectTests.StartGame(null, 0);
+            round.forceOnClickMenuButton();
+            UICamera.Click(GUIManager.Instance.GetUI<UI_Menu>().transform.Find("OnFinishRoundBtn").gameObject);
+            UICamera.Click(GUIManager.Instance.GetUI<UI_Common_Popup>().transform.Find("OkBtn").gameObject);
+            Assert.True(StandIn.RunUntil(() => SceneManager.GetActiveScene().name == "3.GUI" && Stroke.instance == null, 600));
+            Assert.Equal("SC4PRO_1", VSEBLEManager.I.strConnectedDeviceName);
+            Assert.Single(UnityEngine.Object.FindObjectsOfType<VSEBLEManager>());
+            round = GameSelectTests.StartGame(null, 0);
+            DeviceShot(5, 3, round);
+            Assert.Equal(1, PlayerInfo.Instance.GetTheNumberOfShot(1));
+        });
     }
 
     [Fact]
@@ -486,6 +520,8 @@ public class HomeProgramTests
             }
             Assert.Equal("Firmware update completed.", settings.lbMSG.text);
             Assert.Equal(8192, new FileInfo(Application.temporaryCachePath + "/Firmware/app.bin").Length);
+            // The link is made again a frame later.
+            StandIn.Frame();
             Assert.Equal("SC4PRO_9", VSEBLEManager.I.strConnectedDeviceName);
             Assert.Equal("SC4PRO_9", settings.lbConDeviceName.text);
         });
