@@ -53,7 +53,7 @@ namespace Player
             Set(Screen(gui, typeof(UI_ShortGame_Remain_Distance)), "rateCurve",
                 new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 1f)));
             foreach (var type in new[] { typeof(UI_HoleDistanceHeight), typeof(UI_ShortGame_Fly_Distance),
-                typeof(UI_Stroke_Result_Score), typeof(UI_Shot_Result), typeof(UI_ShortGame_Menu) })
+                typeof(UI_Stroke_Result_Score), typeof(UI_Shot_Result) })
                 Screen(gui, type);
             Rows<Item_PlayerInfo>(Screen(gui, typeof(UI_NearPin_PlayerInfo)), "playerUI", 6, typeof(Item_PlayerInfo_NearPin));
             Rows<UIWidget>(Screen(gui, typeof(UI_NearPin_Start)), "playerColorWidget");

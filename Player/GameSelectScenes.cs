@@ -10,7 +10,9 @@ namespace Player
     /// <summary>
     /// The game select scene (SelectGameScene) and the GUI scene (3.GUI) that a game returns to: the GUI
     /// manager with the select screens (mode, game type, player setup with its login window, course
-    /// choice), the login and data holders, and in the GUI scene the admin login popup and its manager.
+    /// choice), the login and data holders, what the game code calls in every program (the kiosk link,
+    /// the result screen, the range's club picker, the in-game bar), and in the GUI scene the admin
+    /// login popup and its manager.
     /// </summary>
     public static class GameSelectScenes
     {
@@ -29,6 +31,14 @@ namespace Player
             new GameObject("GameDataModel").AddComponent<GameDataModel>();
             new GameObject("UserDataModel").AddComponent<UserDataModel>();
             new GameObject("LocalShotDataManager").AddComponent<LocalShotDataManager>();
+            // What the shared game code calls with every shot and at a round's end: the kiosk link and the result screen.
+            new GameObject("VCHttp").AddComponent<VCHttp>();
+            new GameObject("UiResult").AddComponent<UiResult>();
+            ClubPicker();
+            // The in-game bar a round's strokes reach (NewUIInGame.I): the one kept with the screen registry from the home
+            // program, else one of its own under the registry's object (NewUIManager.I), which outlives the scene loads.
+            if (UnityEngine.Object.FindObjectOfType<NewUIInGame>(true) == null)
+                InGameBar(NewUIManager.I.transform);
             var gui = new GameObject("GUIManager");
             gui.SetActive(false);
             SelectGameMode(Screen<UI_SelectGameMode>(gui.transform));
@@ -44,6 +54,29 @@ namespace Player
             new GameObject("SelectGameScene").AddComponent<SelectGameScene>();
             if (morePopups != null)
                 Set(new GameObject("AdminFeatureManager").AddComponent<AdminFeatureManager>(), "WarningObject", Child<UILabel>(gui.transform, "Warning").gameObject);
+        }
+
+        // The range's club picker, closed: a button per club, named as the picker reads them, and its OK (the range on a
+        // course map sets it to the driver).
+        private static void ClubPicker()
+        {
+            var picker = new GameObject("ClubSelectDR").AddComponent<UiClubSelectDR>();
+            picker.tfRootButton = new GameObject("Clubs").transform;
+            picker.tfRootButton.SetParent(picker.transform);
+            foreach (string club in new[] { "Driver", "W3", "W4", "W5", "W6", "W7", "U2", "U3", "U4", "U5", "U7", "I3", "I4", "I5", "I6", "I7", "I8", "I9", "PW", "GW", "SW", "LW", "PUTTER" })
+                Button(picker.tfRootButton, club, picker, "onClickClub", true);
+            Button(picker.transform, "OK", picker, "btnOK");
+        }
+
+        // The in-game bar with its two roots (the range's and the practice ranges'), which a round shows and whose
+        // mulligan count it updates.
+        private static void InGameBar(Transform registry)
+        {
+            var bar = new GameObject("InGame");
+            bar.transform.SetParent(registry);
+            var inGame = bar.AddComponent<NewUIInGame>();
+            foreach (string root in new[] { "RootDR", "RootRange" })
+                inGame.listRoot.Add(Child<UIWidget>(bar.transform, root).gameObject);
         }
 
         private static T Screen<T>(Transform gui) where T : IGUI
@@ -181,10 +214,11 @@ namespace Player
             Button(go.transform, "CloseBtn", login, "CloseLoginWindow");
         }
 
-        // The round HUD screens of the game scene's GUI manager: the player list (a row per player), the menu popup
-        // (scorecard, mulligan, skip hole, quit) with the confirm popup its choices open, and the scorecard popups of
-        // 6, 9 and 18 holes it opens, the hole's result banner, and the long drive's scorecard, bottom bar, menu, start banner (a distance per drive)
-        // and player list (the near-pin contest's screens are in CourseScenes).
+        // The round HUD screens of the game scene's GUI manager: the player list (a row per player), the menu popups of the
+        // round, the short games and the long drive (scorecard, mulligan, skip hole, quit) with the menu button, the bottom
+        // bars of the rounds and short games, the confirm popup the menus' choices open, and the scorecard popups of 6, 9
+        // and 18 holes they open, the hole's result banner, and the long drive's scorecard, bottom bar (with its menu
+        // button), start banner (a distance per drive) and player list (the near-pin contest's screens are in CourseScenes).
         public static void RoundHud(Transform gui)
         {
             var list = RoundScreen<UI_PlayerInfo>(gui, GUIManager.UIType.GUI);
@@ -192,9 +226,17 @@ namespace Player
             for (int i = 0; i < 6; i++)
                 rows.Add(Child<UI_PlayerInfo_Item>(list.transform, "Player" + (i + 1)));
             Set(list, "playerList", rows);
-            var menu = RoundScreen<UI_Menu>(gui, GUIManager.UIType.Popup);
-            foreach (var choice in new[] { "OnScoreBtn", "OnMuliganBtn", "OnSkipHoleBtn", "OnFinishRoundBtn", "OnClose" })
-                Button(menu.transform, choice, menu, choice);
+            Menu<UI_Menu>(gui);
+            Menu<UI_ShortGame_Menu>(gui);
+            Menu<UI_LongDrive_Menu>(gui);
+            // The menu button: its click asks the mode's manager, which the scene loader's object takes on as a game starts,
+            // to open the mode's menu.
+            var menuButton = Child<UIButtonMessage>(gui, "MenuBtn");
+            menuButton.target = UnityEngine.Object.FindObjectOfType<SceneLoader>().gameObject;
+            menuButton.functionName = "forceOnClickMenuButton";
+            RoundScreen<UI_Basic_Bottom>(gui, GUIManager.UIType.GUI);
+            RoundScreen<UI_Round_Bottom>(gui, GUIManager.UIType.GUI);
+            RoundScreen<UI_Short_Bottom>(gui, GUIManager.UIType.GUI);
             var confirm = RoundScreen<UI_Common_Popup>(gui, GUIManager.UIType.Popup);
             Button(confirm.transform, "OkBtn", confirm, "OnClickOKBtn");
             Button(confirm.transform, "CancelBtn", confirm, "OnClickCancelBtn");
@@ -202,8 +244,8 @@ namespace Player
                 ScoreCard<UI_Game_ScoreCard9_PopUp>(gui, 9), ScoreCard<UI_Game_ScoreCard18_Popup>(gui, 18) })
                 Button(card.transform, "CloseBtn", card, "OnCloseBtn");
             ContestCard<UI_ScoreCard_LongDrive, Item_ScoreCard_LongDrive>(gui, "shotList", 5);
-            RoundScreen<UI_LongDrive_Bottom>(gui, GUIManager.UIType.GUI);
-            RoundScreen<UI_LongDrive_Menu>(gui, GUIManager.UIType.Popup);
+            var bottom = RoundScreen<UI_LongDrive_Bottom>(gui, GUIManager.UIType.GUI);
+            Button(bottom.transform, "MenuBtn", bottom, "OnClickMenu");
             var drives = RoundScreen<UI_LongDrive_Start>(gui, GUIManager.UIType.GUI);
             Set(drives, "distanceLabel", Rows<UILabel>(drives.transform, "Drive").GetRange(0, 5));
             Set(drives, "playerColorWidget", Rows<UIWidget>(drives.transform, "Player"));
@@ -215,6 +257,14 @@ namespace Player
             foreach (Define.ScoreType term in Enum.GetValues(typeof(Define.ScoreType)))
                 images.Add(new UI_Result_Score.Score { type = term, body = Child<UISprite>(result.transform, term.ToString()).gameObject });
             Set(result, "scoreImage", images);
+        }
+
+        // A menu popup with its choices (scorecard, mulligan, skip hole, quit) and its close button.
+        private static void Menu<T>(Transform gui) where T : UI_Menu
+        {
+            var menu = RoundScreen<T>(gui, GUIManager.UIType.Popup);
+            foreach (var choice in new[] { "OnScoreBtn", "OnMuliganBtn", "OnSkipHoleBtn", "OnFinishRoundBtn", "OnClose" })
+                Button(menu.transform, choice, menu, choice);
         }
 
         // A contest's scorecard popup: a column per drive, and a row per player with a distance and a best mark for each.
@@ -300,10 +350,11 @@ namespace Player
             return go.AddComponent<T>();
         }
 
-        private static GameObject Button(Transform parent, string name, MonoBehaviour target, string method)
+        // A button whose click calls the target's handler (with the button's object for a handler that takes the pressed object).
+        private static GameObject Button(Transform parent, string name, MonoBehaviour target, string method, bool passSelf = false)
         {
             var button = Child<UIButton>(parent, name);
-            button.onClick.Add(new EventDelegate(target, method));
+            button.onClick.Add(passSelf ? new EventDelegate(target, method, button.gameObject) : new EventDelegate(target, method));
             return button.gameObject;
         }
     }

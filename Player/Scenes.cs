@@ -181,14 +181,16 @@ namespace Player
             gui.GetComponent<GUIManager>()._uiCamera = uiCamera;
             StandIn.TryGetPrefab("Assets/Prefabs/ProjectUI.prefab", out gui.GetComponent<GUIManager>()._ProjectUI);
             gui.SetActive(true);
-            new GameObject("UiResult").AddComponent<UiResult>();
+            // The scene a game starts from holds the result screen; the game scene adds its own only where there is none.
+            if (!UiResult.i)
+                new GameObject("UiResult").AddComponent<UiResult>();
             // The kiosk's first scene holds its own sleep prompt.
             if (!UiSensorSleep.i)
                 new GameObject("UiSensorSleep").AddComponent<UiSensorSleep>();
             new GameObject("ScreenLog").AddComponent<ScreenLog>();
         }
 
-        // The driving range map: a flat fairway 320 m long from behind the tee, the tees and the cup of
+        // The driving range map: a flat fairway 320 m long from behind the tee, the tees, the cup and the area of
         // its one hole, the sun, and the range's scene settings.
         private static void DrivingRangeScene()
         {
@@ -207,6 +209,10 @@ namespace Player
             var cup = new GameObject("hole_cup").transform;
             cup.SetParent(hole);
             cup.position = new Vector3(0f, 0f, 250f);
+            // The hole's area (in bounds) under the range's middle 100 m, as a course map has it for a round played here.
+            var area = new GameObject("Inbound_1") { layer = LayerMask.NameToLayer("Inbound") };
+            area.transform.position = new Vector3(0f, -2f, 140f);
+            area.AddComponent<BoxCollider>().size = new Vector3(100f, 0.2f, 320f);
 
             new GameObject("Directional Light").AddComponent<Light>();
             new GameObject("DrivingRangeController").AddComponent<DrivingRangeController>();

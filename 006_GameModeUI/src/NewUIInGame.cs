@@ -30,7 +30,8 @@ public class NewUIInGame : MonoBehaviour
     {
         if (instance == null)
         {
-            instance = FindObjectOfType(typeof(NewUIInGame)) as NewUIInGame;
+            // Inactive ones too: the bar hides itself as it wakes, and a bar not found here is made again, empty.
+            instance = FindObjectOfType(typeof(NewUIInGame), true) as NewUIInGame;
 
             if (instance == null)
             {

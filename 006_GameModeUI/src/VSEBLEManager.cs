@@ -61,6 +61,8 @@ public class VSEBLEManager : MonoBehaviour
         if (instance == null)
             instance = this;
         ble.Notified += OnNotified;
+        // The link outlives the scene loads: a game's end loads the GUI scene alone.
+        DontDestroyOnLoad(gameObject);
     }
 
     void OnDestroy()

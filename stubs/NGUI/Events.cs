@@ -1,5 +1,6 @@
 // Stand-in for NGUI's event side: EventDelegate lists, UICamera's messages to the touched object
-// (OnPress, OnClick, OnHover, OnDrag...), UIEventListener delegates and UIButton's onClick list.
+// (OnPress, OnClick, OnHover, OnDrag...), UIEventListener delegates, UIButton's onClick list and
+// UIButtonMessage's message.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -263,6 +264,21 @@ public class UIButton : UIButtonColor
             {
                 current = null;
             }
+        }
+    }
+}
+
+// A click sends the message named in the scene to the target object (the button's own if none is set).
+public class UIButtonMessage : MonoBehaviour
+{
+    public GameObject target;
+    public string functionName;
+
+    private void OnClick()
+    {
+        if (enabled && !string.IsNullOrEmpty(functionName))
+        {
+            (target != null ? target : gameObject).SendMessage(functionName, gameObject, SendMessageOptions.DontRequireReceiver);
         }
     }
 }

@@ -35,7 +35,8 @@ public class CourseScoreTests : IDisposable
     {
         game.Server.Services.Insert(0, kiosk);
         StandInHosts.Set(KioskHost, "http://127.0.0.1:" + game.Server.Port);
-        new GameObject("VCHttp").AddComponent<VCHttp>();
+        // The GUI scene, which holds the kiosk link.
+        game.Start("3.GUI");
         StandIn.Frame();
         UserDataModel.userID = "kim";
         UserDataModel.isGuestLogin = false;

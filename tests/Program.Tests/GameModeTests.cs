@@ -217,16 +217,10 @@ public class GameModeTests
     {
         InGameFolder(game =>
         {
-            // No menu in the code names a course for the range: it is the range's choice on the course the course list picked.
-            // The menu's club picker, which the range sets to the driver, is up.
-            new GameObject("UiClubSelectDR").AddComponent<UiClubSelectDR>();
-            Stroke mode = StartMode(game, NewUIModeSelect.MODE.DravingRange, data =>
-            {
-                data.SelectModeDrivingRange();
-                typeof(GameDataModel).GetProperty("nowCCName").SetValue(data, "Wingedfoot");
-            }, "READYTOSHOT");
+            // The game select's practice, played alone on the course the course choice picks.
+            Stroke mode = GameSelectTests.StartGame(game, 1, guests: 0);
             Assert.IsType<DrivingRangeCourse>(mode);
-            PlayShot(mode);
+            GameSelectTests.PlayShot(mode);
             // The drive is shown and lies on hole 1's fairway; the player is ready for the next.
             Assert.InRange(UiShotInfo.i.total, 200f, 300f);
             Assert.Equal(Define.GroundAttributes.fairway, Ball.Instance.GetGroundAttribute(Ball.Instance.Position));

@@ -210,23 +210,33 @@ public class GameSelectTests
         });
     }
 
-    // A game (the mode's only one, or the named one of its game page) of Wingedfoot for two guests, started from the game
-    // select, up to the first tee-up and the in-game screens.
-    internal static Stroke StartGame(GameHost game, int mode, string gameItem = null, System.Action setUp = null, string course = "Winged Foot")
+    // The Player's start with the launch monitor in range, which the home program connects, and a home game (the range,
+    // started from the home menu) quit from its menu: the game's end loads the GUI scene alone, with the game select.
+    private static void EndHomeGame(GameHost game)
     {
-        game.Start();
-        Assert.True(StandIn.RunUntil(() => SceneManager.GetActiveScene().name == "1.ChooseMode", 900));
-        SceneManager.LoadScene("SelectGameScene");
+        HomeProgramTests.StartHome(game, "SC4PRO_1");
+        System.Environment.SetEnvironmentVariable("SC4_BLE_DEVICES", null);
+        Assert.True(VSEBLEManager.I.IsConnected);
+        HomeProgramTests.StartRangeFromMenu();
+        Menu<UI_Menu>("OnFinishRoundBtn");
+        UICamera.Click(GUIManager.Instance.GetUI<UI_Common_Popup>().transform.Find("OkBtn").gameObject);
+        Assert.True(StandIn.RunUntil(() => SceneManager.GetActiveScene().name == "3.GUI" && Stroke.instance == null, 600));
+    }
+
+    // A game (the mode's only one, or the named one of its game page) of Wingedfoot for the guests (two; none in the
+    // practice mode, which is played alone), started from the game select after a home game, up to the first tee-up and the
+    // in-game screens.
+    internal static Stroke StartGame(GameHost game, int mode, string gameItem = null, System.Action setUp = null, string course = "Winged Foot", int guests = 2)
+    {
+        EndHomeGame(game);
         ChooseMode(mode);
-        // The kiosk's in-game screen, where a round shows the mulligans left, with its labels as its scene (not this
-        // job's) holds them.
-        StandIn.Wire(NewUIInGame.I);
         if (gameItem != null)
             Click("UI_SelectGameType/MoveBody/" + gameItem);
-        Click("UI_PlayerSetting/Player0/AddPanel/AddGuestBtn");
-        Click("UI_PlayerSetting/Player1/AddPanel/AddGuestBtn");
+        for (int i = 0; i < guests; i++)
+            Click("UI_PlayerSetting/Player" + i + "/AddPanel/AddGuestBtn");
         setUp?.Invoke();
-        Click("UI_PlayerSetting/NextBtn");
+        if (guests > 0)
+            Click("UI_PlayerSetting/NextBtn");
         UICamera.Click(Enumerable.Range(0, 4).Select(i => Find("UI_CCSetting/Course" + i))
             .Single(i => i.activeSelf && i.transform.Find("ccNameLabel").GetComponent<UILabel>().text == course));
         UICamera.Click(Find("UI_CCSetting/StartBtn"));
@@ -249,11 +259,34 @@ public class GameSelectTests
         return round;
     }
 
-    // A menu choice (the menu opened as the kiosk's menu button does) confirmed, up to the next tee-up.
+    // The mode's menu opened by a button of the game scene (its menu button), and a choice on it clicked.
+    private static void Menu<T>(string choice, string menuButton = "MenuBtn") where T : UI_Menu
+    {
+        UICamera.Click(GUIManager.Instance.transform.Find(menuButton).gameObject);
+        Assert.True(GUIManager.Instance.IsShow<T>());
+        UICamera.Click(GUIManager.Instance.GetUI<T>().transform.Find(choice).gameObject);
+    }
+
+    // A device shot (its six parts as the launch monitor notifies them: the ball's speed in m/s, launch angle and direction in
+    // degrees, 47 m/s club speed, 2700 rpm, at 25 degrees and 1013.25 hPa) when the mode is ready; the frames run until the
+    // ball has stopped and the mode is ready for the next shot (or the game has ended).
+    internal static void PlayShot(Stroke mode, float speed = 70, float angle = 12, int club = 1, float side = 0)
+    {
+        string F(float v) => System.BitConverter.ToString(System.BitConverter.GetBytes(v)).Replace("-", "");
+        Assert.True(StandIn.RunUntil(() => mode._CurrentState == "READYTOSHOT", 600));
+        // (the state's start runs in the next frame)
+        StandIn.Frame();
+        foreach (string part in new[] { "0A00 01 1A 03 0C 0A 00 00 01 " + club.ToString("X2") + " 00002841 02", "0A00 02 " + F(1013.25f) + F(25) + F(speed),
+            "0A00 03 " + F(47) + F(angle) + "00000000", "0A00 04 00000000 00000000 " + F(2700), "0A00 05 " + F(side) + "00000000 0000 0000 01", "0A00 06 0000 0000 0000 0000 0000" })
+            Assert.True(VSEBLEManager.I.Device.SC4_Notify(SC4PROConstant.UUID_RX_FULL, DeviceMessageTests.Frame(115, part)));
+        Assert.True(StandIn.RunUntil(() => mode._CurrentState == "MOVEBALL", 100));
+        Assert.True(StandIn.RunUntil(() => mode._CurrentState == "READYTOSHOT" || mode._CurrentState == "ENDING", 3000), mode._CurrentState);
+    }
+
+    // A menu choice confirmed, up to the next tee-up.
     private static void Choose(Stroke round, string choice)
     {
-        round.forceOnClickMenuButton();
-        UICamera.Click(GUIManager.Instance.GetUI<UI_Menu>().transform.Find(choice).gameObject);
+        Menu<UI_Menu>(choice);
         UICamera.Click(GUIManager.Instance.GetUI<UI_Common_Popup>().transform.Find("OkBtn").gameObject);
         Assert.False(GUIManager.Instance.IsShow<UI_Common_Popup>());
         StandIn.RunFrames(5);
@@ -282,7 +315,7 @@ public class GameSelectTests
             Assert.True(map.gameObject.activeSelf);
             Assert.Equal(map.Find("holePointer").localPosition.ToString(), map.Find("holeInfoBody").localPosition.ToString());
 
-            GameModeTests.PlayShot(round);
+            PlayShot(round);
             StandIn.RunFrames(2);
             // Player 2, farther from the cup, plays next; player 1's row shows the distance left.
             Assert.Equal(2, RoundInfo.Instance.NowPlayer);
@@ -304,8 +337,7 @@ public class GameSelectTests
             Assert.EndsWith(" 2", list.GetComponent<UI_PlayerInfo>().lblHoleNumber.text);
 
             // Quitting ends the game: the GUI scene comes back with the game select.
-            round.forceOnClickMenuButton();
-            UICamera.Click(GUIManager.Instance.GetUI<UI_Menu>().transform.Find("OnFinishRoundBtn").gameObject);
+            Menu<UI_Menu>("OnFinishRoundBtn");
             UICamera.Click(GUIManager.Instance.GetUI<UI_Common_Popup>().transform.Find("OkBtn").gameObject);
             Assert.True(StandIn.RunUntil(() => SceneManager.GetActiveScene().name == "3.GUI" && Stroke.instance == null, 600));
             StandIn.RunFrames(30);
@@ -335,7 +367,7 @@ public class GameSelectTests
                 Stroke round = StartGame(game, 0);
                 Assert.Equal("[powershell] TTS_TEXT=Player 1 Tee off" + Command("en-US"), Said(1)[0]);
                 // A drive down the fairway, past 180 yd, is a nice shot (SoundManager); then the next player is called.
-                GameModeTests.PlayShot(round);
+                PlayShot(round);
                 Assert.Equal(Define.GroundAttributes.FWay, Ball.Instance.GetGroundAttribute(Ball.Instance.Position));
                 Assert.Equal(new[] { "Nice Shot", "Player 2 Tee off" }, Said(3).Skip(1).Select(l => l.Substring(22, l.IndexOf(" | ") - 22)));
                 // A call in Korean, and the plain call, always in US English.
@@ -360,8 +392,7 @@ public class GameSelectTests
             Stroke round = StartRound(game);
             // Hole 1 skipped: both players are scored double par, 8 on its par 4.
             Choose(round, "OnSkipHoleBtn");
-            round.forceOnClickMenuButton();
-            UICamera.Click(GUIManager.Instance.GetUI<UI_Menu>().transform.Find("OnScoreBtn").gameObject);
+            Menu<UI_Menu>("OnScoreBtn");
             var card = GUIManager.Instance.GetUI<UI_Game_ScoreCard18_Popup>();
             Assert.True(card.IsShow());
             string Label(string path) => card.transform.Find(path).GetComponent<UILabel>().text;
@@ -381,22 +412,34 @@ public class GameSelectTests
         });
     }
 
+    // A one-player round on the one hole of the range map: the menu's scorecard is the six-hole one; played with short
+    // shots, the hole ends a shot before double par and the round with its final scorecard, whose end data goes to the kiosk
+    // link (a guest's is not sent).
     [Fact]
-    public void AShortRoundsScorecardIsTheSixHoleOne()
+    public void AShortRoundShowsTheSixHoleScorecardAndIsPlayedToItsFinalScorecard()
     {
         GameModeTests.InGameFolder(game =>
         {
-            // A round on the one hole of the range map.
-            Stroke round = StartGame(game, 0, course: "Driving Range");
+            Stroke round = StartGame(game, 0, course: "Driving Range", guests: 1);
             Assert.IsType<RoundingManager>(round);
-            round.forceOnClickMenuButton();
-            UICamera.Click(GUIManager.Instance.GetUI<UI_Menu>().transform.Find("OnScoreBtn").gameObject);
+            Menu<UI_Menu>("OnScoreBtn");
             var card = GUIManager.Instance.GetUI<UI_Game_ScoreCard6_Popup>();
             Assert.True(card.IsShow());
             Assert.False(GUIManager.Instance.IsShow<UI_Game_ScoreCard18_Popup>());
             string Label(string path) => card.transform.Find(path).GetComponent<UILabel>().text;
             Assert.Equal(new[] { "1", "4", "", "", "4" }, new[] { Label("Hole1"), Label("Par1"), Label("Hole2"), Label("Par6"), Label("parTotalLabel") });
             Assert.Equal("-", Label("Player1/Hole1/scoreLabel"));
+            UICamera.Click(card.transform.Find("CloseBtn").gameObject);
+
+            for (int shot = 1; shot < 7; shot++)
+                PlayShot(round, 8, 10);
+            Assert.Equal("READYTOSHOT", round._CurrentState);
+            PlayShot(round, 8, 10);
+            Assert.Equal("ENDING", round._CurrentState);
+            Assert.True(StandIn.RunUntil(() => GUIManager.Instance.IsShow<UI_Game_ScoreCard18_View_VC>(), 300));
+            Assert.Equal(8, PlayerInfo.Instance.GetScore(1, 1));
+            Assert.True(game.Logged("return... VCHttpShot::ReqCourseEndData()"));
+            Assert.DoesNotContain(StandIn.LogLines, l => l.StartsWith("[Exception]") && l.Contains("UserDataModel"));
         });
     }
 
@@ -404,12 +447,14 @@ public class GameSelectTests
     [Fact]
     public void TheBottomBarsNameTheBallsLieAlike()
     {
-        using (var game = new GameHost())
+        GameModeTests.InGameFolder(game =>
         {
-            game.Start();
-            Assert.True(StandIn.RunUntil(() => SceneManager.GetActiveScene().name == "1.ChooseMode", 900));
-            var bars = new UI_Bottom[] { Bar<UI_Basic_Bottom>(), Bar<UI_Round_Bottom>(), Bar<UI_Short_Bottom>() };
-            Ball ball = AssetBundleInfo.i.GetGameObject("Ball").GetComponent<Ball>();
+            // The game scene's bars (closed), in a range started from the home menu, whose ground gives way to the test's.
+            HomeProgramTests.StartHome(game, "");
+            HomeProgramTests.StartRangeFromMenu();
+            Object.DestroyImmediate(GameObject.Find("Terrain"));
+            var bars = new UI_Bottom[] { GUIManager.Instance.GetUI<UI_Basic_Bottom>(), GUIManager.Instance.GetUI<UI_Round_Bottom>(), GUIManager.Instance.GetUI<UI_Short_Bottom>() };
+            Ball ball = Ball.Instance;
             // The course's area under the ground (in bounds).
             var area = new GameObject("Inbound_1") { layer = LayerMask.NameToLayer("Inbound") };
             area.transform.position = new Vector3(0f, -2f, 0f);
@@ -434,25 +479,14 @@ public class GameSelectTests
                     Assert.Equal(lie[1], bar.transform.Find("fieldStateLabel").GetComponent<UILabel>().text);
                 }
             }
-        }
+        });
     }
 
-    // A bottom bar as its scene holds it, closed.
-    private static T Bar<T>() where T : UI_Bottom
-    {
-        var go = new GameObject(typeof(T).Name);
-        go.SetActive(false);
-        T bar = go.AddComponent<T>();
-        StandIn.Wire(bar);
-        return bar;
-    }
-
-    // A contest's scorecard opened by its menu's score button (called as the menu's scene wires it).
-    private static T OpenCard<T>(Stroke round, System.Action scoreButton) where T : ScoreCard
+    // A contest's scorecard opened by its menu's score button, the menu opened by the given button.
+    private static T OpenCard<TMenu, T>(string menuButton = "MenuBtn") where TMenu : UI_Menu where T : ScoreCard
     {
         StandIn.RunFrames(2);
-        round.forceOnClickMenuButton();
-        scoreButton();
+        Menu<TMenu>("OnScoreBtn", menuButton);
         var card = GUIManager.Instance.GetUI<T>();
         Assert.True(card.IsShow());
         return card;
@@ -466,10 +500,10 @@ public class GameSelectTests
             Stroke round = StartGame(game, 2, "Game0");
             Assert.IsType<NearPinManager>(round);
             // Three shots of the four of the first hole, farther from the pin first.
-            GameModeTests.PlayShot(round, 30, 30, 5);
-            GameModeTests.PlayShot(round);
-            GameModeTests.PlayShot(round, 40, 20, 5);
-            var card = OpenCard<UI_ScoreCard_NearPin>(round, () => GUIManager.Instance.GetUI<UI_ShortGame_Menu>().OnScoreBtn());
+            PlayShot(round, 30, 30, 5);
+            PlayShot(round);
+            PlayShot(round, 40, 20, 5);
+            var card = OpenCard<UI_ShortGame_Menu, UI_ScoreCard_NearPin>();
             var score = (NearPinScore)ScoreData.Instance;
             string Label(string path) => card.transform.Find(path).GetComponent<UILabel>().text;
             foreach (int player in new[] { 1, 2 })
@@ -487,7 +521,7 @@ public class GameSelectTests
             card.CloseUI();
             Assert.False(card.IsShow());
             // The hole's last shot: the nearer is the hole's best player, paid first place.
-            GameModeTests.PlayShot(round, 35, 25, 5);
+            PlayShot(round, 35, 25, 5);
             Assert.Equal(GameModeTests.AssertNearerPaidFirst(new[] { 0, score.GetDistance(1, 0), score.GetDistance(2, 0) }), score.GetBestPlayer(0));
         });
     }
@@ -497,14 +531,15 @@ public class GameSelectTests
     {
         GameModeTests.InGameFolder(game =>
         {
-            Stroke round = StartGame(game, 2, "Game1");
+            // On the one hole of the range map.
+            Stroke round = StartGame(game, 2, "Game1", course: "Driving Range");
             Assert.IsType<LongDriveManager>(round);
-            // A drive each, the second player's hooked out of bounds to the left (the other holes lie to the right); each
-            // shows in its column, an in-bounds one as the best (the wind may take the first out too).
-            GameModeTests.PlayShot(round);
-            GameModeTests.PlayShot(round, 65, 12, side: -25);
+            // A drive each, the second player's hooked out of the hole's bounds to the left; each shows in its column, an
+            // in-bounds one as the best (the wind may take the first out too).
+            PlayShot(round);
+            PlayShot(round, 65, 12, side: -25);
             Assert.Equal(-1, ((LongDriveScore)ScoreData.Instance).GetDistance(2, 1));
-            var card = OpenCard<UI_ScoreCard_LongDrive>(round, () => GUIManager.Instance.GetUI<UI_LongDrive_Menu>().OnScoreBtn());
+            var card = OpenCard<UI_LongDrive_Menu, UI_ScoreCard_LongDrive>("UI_LongDrive_Bottom/MenuBtn");
             var score = (LongDriveScore)ScoreData.Instance;
             string Label(string path) => card.transform.Find(path).GetComponent<UILabel>().text;
             foreach (int player in new[] { 1, 2 })
@@ -517,6 +552,10 @@ public class GameSelectTests
             }
             UICamera.Click(card.transform.Find("CloseBtn").gameObject);
             Assert.False(card.IsShow());
+            // Five drives each: the contest ends with its final scorecard.
+            while (round._CurrentState != "ENDING")
+                PlayShot(round);
+            Assert.True(StandIn.RunUntil(() => card.IsShow(), 300));
         });
     }
 

@@ -27,9 +27,11 @@ public class OnlineRecordTests
         }
     }
 
-    // The game's info object, as the scene holds it, with a fresh session.
-    private static void NewGameInfo()
+    // The game select scene, whose handle the shot service answers; the game's info object (which no scene holds: nothing in
+    // the game calls the online records) with a fresh session.
+    private static void NewGameInfo(GameHost game)
     {
+        game.Start("SelectGameScene");
         new GameObject("GameInfo").AddComponent<GameInfo>();
         GameInfo.UserToken = null;
     }
@@ -40,9 +42,9 @@ public class OnlineRecordTests
         using (var game = new GameHost())
         {
             RegisterUser(game, "kim", "pw1");
-            NewGameInfo();
+            NewGameInfo(game);
             JSONObject user = null;
-            new GameObject("APIHandle").AddComponent<APIHandle>().SetLoginCallback(u => user = u);
+            APIHandle.Instance.SetLoginCallback(u => user = u);
             APIService.Instance.Login("kim", "pw1");
             Assert.True(StandIn.RunUntil(() => user != null, 10));
             Assert.Equal("Kim", user.GetField("nickName").str);
@@ -85,9 +87,9 @@ public class OnlineRecordTests
         using (var game = new GameHost())
         {
             RegisterUser(game, "lee", "pw2");
-            NewGameInfo();
+            NewGameInfo(game);
             bool called = false;
-            new GameObject("APIHandle").AddComponent<APIHandle>().SetLoginCallback(u => called = true);
+            APIHandle.Instance.SetLoginCallback(u => called = true);
             APIService.Instance.Login("lee", "wrong");
             StandIn.RunFrames(3);
             Assert.False(called);
