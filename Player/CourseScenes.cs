@@ -42,7 +42,7 @@ namespace Player
         }
 
         // The course minimaps, the short games' screens and the hole-end scorecard of the GUI manager (closed), with the
-        // markers and rows for each of the six players and the scorecard's 18 holes.
+        // markers and rows for each of the six players and the scorecard's 18 holes; the near-pin scorecard's close button.
         internal static void Screens(Transform gui)
         {
             foreach (var type in new[] { typeof(UI_Minimap), typeof(UI_Minimap_ShortGame) })
@@ -59,6 +59,7 @@ namespace Player
             Rows<UIWidget>(Screen(gui, typeof(UI_NearPin_Start)), "playerColorWidget");
             Component nearPinCard = Screen(gui, typeof(UI_ScoreCard_NearPin));
             Rows<UILabel>(nearPinCard, "holeList", 18);
+            Child(nearPinCard, "CloseBtn", Vector3.zero).gameObject.AddComponent<UIButton>().onClick.Add(new EventDelegate((MonoBehaviour)nearPinCard, "CloseUI"));
             var cards = Rows<ScoreCardItem>(nearPinCard, "itemList", 6, typeof(Item_ScoreCard_NearPin));
             for (int n = 0; n < cards.Count; n++)
             {

@@ -517,8 +517,7 @@ public class GameSelectTests
             }
             Assert.NotEqual(score.GetRank(1), score.GetRank(2));
             Assert.False(card.transform.Find("itemList3").gameObject.activeSelf);
-            // Its close button.
-            card.CloseUI();
+            UICamera.Click(card.transform.Find("CloseBtn").gameObject);
             Assert.False(card.IsShow());
             // The hole's last shot: the nearer is the hole's best player, paid first place.
             PlayShot(round, 35, 25, 5);
