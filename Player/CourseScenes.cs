@@ -42,7 +42,7 @@ namespace Player
         }
 
         // The course minimaps, the short games' screens and the hole-end scorecard of the GUI manager (closed), with the
-        // markers and rows for each of the six players and the scorecard's 18 holes.
+        // markers and rows for each of the six players and the scorecard's 18 holes; the near-pin scorecard's close button.
         internal static void Screens(Transform gui)
         {
             foreach (var type in new[] { typeof(UI_Minimap), typeof(UI_Minimap_ShortGame) })
@@ -53,12 +53,13 @@ namespace Player
             Set(Screen(gui, typeof(UI_ShortGame_Remain_Distance)), "rateCurve",
                 new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 1f)));
             foreach (var type in new[] { typeof(UI_HoleDistanceHeight), typeof(UI_ShortGame_Fly_Distance),
-                typeof(UI_Stroke_Result_Score), typeof(UI_Shot_Result), typeof(UI_ShortGame_Menu) })
+                typeof(UI_Stroke_Result_Score), typeof(UI_Shot_Result) })
                 Screen(gui, type);
             Rows<Item_PlayerInfo>(Screen(gui, typeof(UI_NearPin_PlayerInfo)), "playerUI", 6, typeof(Item_PlayerInfo_NearPin));
             Rows<UIWidget>(Screen(gui, typeof(UI_NearPin_Start)), "playerColorWidget");
             Component nearPinCard = Screen(gui, typeof(UI_ScoreCard_NearPin));
             Rows<UILabel>(nearPinCard, "holeList", 18);
+            Child(nearPinCard, "CloseBtn", Vector3.zero).gameObject.AddComponent<UIButton>().onClick.Add(new EventDelegate((MonoBehaviour)nearPinCard, "CloseUI"));
             var cards = Rows<ScoreCardItem>(nearPinCard, "itemList", 6, typeof(Item_ScoreCard_NearPin));
             for (int n = 0; n < cards.Count; n++)
             {

@@ -60,6 +60,8 @@ public class AutoTee_GSPI : AutoTee
             // SetAutoModeOn sends the matching "C000" on disconnect.
             SetAutoModeOff();
 
+            // The stop a last disconnect set is cleared, or the new reader ends at once.
+            _StopHandle.Reset();
             thread = new Thread( ProcKey );
             thread.Start();
 

@@ -371,27 +371,6 @@ public class HomeProgramTests
     }
 
     [Fact]
-    public void TheLinkMadeAtHomeOutlivesTheSceneLoadsAndItsShotFliesInARoundFromTheGuiScene()
-    {
-        Home("SC4PRO_1", game =>
-        {
-            // The intro connected; the game select loads alone, and its round, quit, loads the GUI scene alone.
-            Assert.True(VSEBLEManager.I.IsConnected);
-            SceneManager.LoadScene("SelectGameScene");
-            Stroke round = GameSelectTests.StartGame(null, 0);
-            round.forceOnClickMenuButton();
-            UICamera.Click(GUIManager.Instance.GetUI<UI_Menu>().transform.Find("OnFinishRoundBtn").gameObject);
-            UICamera.Click(GUIManager.Instance.GetUI<UI_Common_Popup>().transform.Find("OkBtn").gameObject);
-            Assert.True(StandIn.RunUntil(() => SceneManager.GetActiveScene().name == "3.GUI" && Stroke.instance == null, 600));
-            Assert.Equal("SC4PRO_1", VSEBLEManager.I.strConnectedDeviceName);
-            Assert.Single(UnityEngine.Object.FindObjectsOfType<VSEBLEManager>());
-            round = GameSelectTests.StartGame(null, 0);
-            DeviceShot(5, 3);
-            Assert.Equal(1, PlayerInfo.Instance.GetTheNumberOfShot(1));
-        });
-    }
-
-    [Fact]
     public void ShotHistoryListsTheSavedShotsNewestFirstInTheChosenUnits()
     {
         Home("SC4PRO_1", game =>

@@ -20,8 +20,9 @@ public class KeypadTeeTests
                 File.WriteAllText(xml, File.ReadAllText(xml).Replace("COM3", pair.ProgramPort));
                 Stroke round = GameSelectTests.StartGame(game, 0);
                 // Connected, the device's own mode is turned off; the tee-up raises the tee to the player's 30 mm (step 8 of 5..10).
+                // The home game played before had it too, and turned its mode back on at its end.
                 Assert.Equal(30, PlayerInfo.Instance.GetTeeHeight(1));
-                Assert.Equal("\u0002O000\u0003\u0002L008\u0003", pair.Sent(12));
+                Assert.EndsWith("\u0002C000\u0003\u0002O000\u0003\u0002L008\u0003", pair.Sent(36));
 
                 // The up key moves the aim; the function key tees the ball up again.
                 pair.Device.Write("2");
