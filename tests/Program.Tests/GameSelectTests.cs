@@ -268,17 +268,14 @@ public class GameSelectTests
     }
 
     // A device shot (its six parts as the launch monitor notifies them: the ball's speed in m/s, launch angle and direction in
-    // degrees, 47 m/s club speed, 2700 rpm, at 25 degrees and 1013.25 hPa) when the mode is ready; the frames run until the
+    // degrees, 47 m/s club speed, 2700 rpm of back spin) when the mode is ready; the frames run until the
     // ball has stopped and the mode is ready for the next shot (or the game has ended).
     internal static void PlayShot(Stroke mode, float speed = 70, float angle = 12, int club = 1, float side = 0)
     {
-        string F(float v) => System.BitConverter.ToString(System.BitConverter.GetBytes(v)).Replace("-", "");
         Assert.True(StandIn.RunUntil(() => mode._CurrentState == "READYTOSHOT", 600));
         // (the state's start runs in the next frame)
         StandIn.Frame();
-        foreach (string part in new[] { "0A00 01 1A 03 0C 0A 00 00 01 " + club.ToString("X2") + " 00002841 02", "0A00 02 " + F(1013.25f) + F(25) + F(speed),
-            "0A00 03 " + F(47) + F(angle) + "00000000", "0A00 04 00000000 00000000 " + F(2700), "0A00 05 " + F(side) + "00000000 0000 0000 01", "0A00 06 0000 0000 0000 0000 0000" })
-            Assert.True(VSEBLEManager.I.Device.SC4_Notify(SC4PROConstant.UUID_RX_FULL, DeviceMessageTests.Frame(115, part)));
+        Assert.True(Player.Commands.Shot(VSEBLEManager.I.Device, new System.DateTime(2026, 3, 12, 10, 0, 0), speed, angle, side, 2700, 0, club, 47));
         Assert.True(StandIn.RunUntil(() => mode._CurrentState == "MOVEBALL", 100));
         Assert.True(StandIn.RunUntil(() => mode._CurrentState == "READYTOSHOT" || mode._CurrentState == "ENDING", 3000), mode._CurrentState);
     }
