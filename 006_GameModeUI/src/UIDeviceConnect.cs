@@ -97,7 +97,8 @@ public class UIDeviceConnect : MonoBehaviour
     {
         if (instance == null)
         {
-            instance = FindObjectOfType<UIDeviceConnect>();
+            // Hidden too: a row of the settings screen clears this popup's rows while it is hidden.
+            instance = FindObjectOfType<UIDeviceConnect>(true);
 
             if (instance == null)
             {
