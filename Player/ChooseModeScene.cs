@@ -204,6 +204,8 @@ namespace Player
             });
             Button(greenAttack, "OK", "btnOK");
             FieldTrainingPicker(root);
+            // The putting practice's lengths, which the green's manager reads as it wakes (the screen hides itself).
+            Screen<UiPuttingSetting>(root, "PuttingSetting");
 
             var goHome = Screen<NewUIGoHomePopup>(root, "GoHomePopup");
             Button(goHome, "OK", "btnOk");

@@ -194,6 +194,10 @@ namespace Player
             var green = new GameObject("GRN_PuttingGreen");
             green.transform.position = new Vector3(-100f, 0f, 55f);
             green.AddComponent<BoxCollider>().size = new Vector3(30f, 0.02f, 50f);
+            // The green is a piece of the range's hole area too, so a putt that stops on it is in bounds.
+            var greenArea = new GameObject("Inbound_1") { layer = LayerMask.NameToLayer("Inbound") };
+            greenArea.transform.position = new Vector3(-100f, -2f, 55f);
+            greenArea.AddComponent<BoxCollider>().size = new Vector3(30f, 0.2f, 50f);
             var putting = Inactive("GreenPuttingDummyManager").AddComponent<GreenPuttingDummyManager>();
             var root = Child(putting, "GreenPuttingDummyRoot", new Vector3(-100f, 0f, 40f)).gameObject.AddComponent<GreenPuttingDummyRoot>();
             root.org_hole_cup = Child(putting, "hole_cup", new Vector3(-100f, 0.01f, 60f)).gameObject;

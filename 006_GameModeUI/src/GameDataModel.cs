@@ -151,7 +151,9 @@ public class GameDataModel : MonoBehaviour
             ccScene = scene;
             SceneManager.sceneLoaded -= AfterLoadedScene;
             BRAVATIA.Event.EventManager.Notify(BRAVATIA.Event.EventEnum.EndLoadingSceneStroke);
-            // The mode menu has done its part: it closes, and its loading screen soon after.
+            // The mode menu (or the course screen that started the round) has done its part: it closes, and its loading
+            // screen soon after.
+            NewUIManager.I.UISetActive(NewUIManager.eUI.ModeSelectCourseMultiPlay, false);
             NewUIModeSelect.I.Hide();
             return;
         }

@@ -211,7 +211,7 @@ public class UiShotInfo : MonoBehaviour
         EventManager.Register(EventEnum.GoodShotClubInfo, Event_GoodShotClubInfo, false);
         EventManager.Register(EventEnum.EndLoadingSceneStroke, Event_EndLoadingSceneStroke, false);
         EventManager.Register(EventEnum.ClubChange, Event_ClubChange, false);
-        EventManager.Register(EventEnum.SpeedUnityChange, Event_MeterYardChange, false);
+        EventManager.Register(EventEnum.MeterYardChange, Event_MeterYardChange, false);
         EventManager.Register(EventEnum.SpeedUnityChange, Event_SpeedUnityChange, false);
         EventManager.Register(EventEnum.ChangeSecretMode, Event_ChangeSecretMode, false);
 
@@ -227,7 +227,7 @@ public class UiShotInfo : MonoBehaviour
         EventManager.Remove(EventEnum.GoodShotClubInfo, Event_GoodShotClubInfo);
         EventManager.Remove(EventEnum.EndLoadingSceneStroke, Event_EndLoadingSceneStroke);
         EventManager.Remove(EventEnum.ClubChange, Event_ClubChange);
-        EventManager.Remove(EventEnum.SpeedUnityChange, Event_MeterYardChange);
+        EventManager.Remove(EventEnum.MeterYardChange, Event_MeterYardChange);
         EventManager.Remove(EventEnum.SpeedUnityChange, Event_SpeedUnityChange);
         EventManager.Remove(EventEnum.ChangeSecretMode, Event_ChangeSecretMode);
         EventManager.Remove(EventEnum.FirstBound, Event_FirstBound);

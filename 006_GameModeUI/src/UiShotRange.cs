@@ -21,8 +21,8 @@ public class UiShotRange : MonoBehaviour
     {
         i = this;
 
-        EventManager.Remove(EventEnum.SpeedUnityChange, Event_MeterYardChange);
-        EventManager.Register(EventEnum.SpeedUnityChange, Event_MeterYardChange, false);
+        EventManager.Remove(EventEnum.MeterYardChange, Event_MeterYardChange);
+        EventManager.Register(EventEnum.MeterYardChange, Event_MeterYardChange, false);
         EventManager.Remove(EventEnum.ChangeSecretMode, Event_ChangeSecretMode);
         EventManager.Register(EventEnum.ChangeSecretMode, Event_ChangeSecretMode, false);
 
@@ -51,7 +51,7 @@ public class UiShotRange : MonoBehaviour
 
     void OnDestroy()
     {
-        EventManager.Remove(EventEnum.SpeedUnityChange, Event_MeterYardChange);
+        EventManager.Remove(EventEnum.MeterYardChange, Event_MeterYardChange);
         EventManager.Remove(EventEnum.ChangeSecretMode, Event_ChangeSecretMode);
     }
 

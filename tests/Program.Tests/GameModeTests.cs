@@ -202,8 +202,9 @@ public class GameModeTests
         });
     }
 
-    // Putting practice from the home menu, which has no putting screen: the ball lies on the default length's spot (5, in
-    // yards, the default unit), a putt from the device rolls toward the cup, and the next ball lies on the spot again.
+    // Putting practice from the home menu (its putting screen hidden): the ball lies on the default length's spot (5, in
+    // yards, the default unit), a putt from the device rolls toward the cup and stops in bounds, and the next ball lies on
+    // the spot again.
     [Fact]
     public void PuttingPracticePutsEveryBallOnTheLengthsSpot()
     {
@@ -222,6 +223,8 @@ public class GameModeTests
             Assert.True(StandIn.RunUntil(() => PuttingRange.i._CurrentState == "MOVEBALL", 100));
             Assert.True(StandIn.RunUntil(() => PuttingRange.i._CurrentState == "READYTOSHOT", 3000));
             Assert.InRange(Vector3.Distance(Stroke.shotData.ballStop, cup), 0f, 0.5f);
+            Assert.True(Ball.Instance.IsInbound(Stroke.shotData.ballStop, 1));
+            Assert.DoesNotContain(StandIn.LogLines, l => l.StartsWith("[Exception]"));
             StandIn.Frame();
             Assert.Equal(spot, Ball.Instance.Position);
         });

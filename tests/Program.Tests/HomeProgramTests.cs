@@ -415,6 +415,40 @@ public class HomeProgramTests
         });
     }
 
+    // The bounce turns a back-spun iron's spin against its run (physical_const.xml's CWV): it stops near where it lands.
+    [Fact]
+    public void AMidIronWithBackSpinStopsWithinAFewYardsOfItsCarry()
+    {
+        Home("SC4PRO_1", game =>
+        {
+            SignInWithSubscription(game);
+            foreach (string line in new[] { "click UI Root/ModeSelect/1.DrivingRange", "frames 900", "shot 48 19 0 6200 0 15 36", "frames 1500" })
+                Assert.True(Player.Commands.Run(line));
+            Assert.InRange(UiShotInfo.i.carry, 120f, 150f);
+            Assert.InRange(UiShotInfo.i.total - UiShotInfo.i.carry, -4f, 4f);
+        });
+    }
+
+    // The shot panel hears the distance unit's change (not the speed unit's) and redraws the shot in it, both ways.
+    [Fact]
+    public void ADistanceUnitChangeRedrawsTheShotPanelAtOnce()
+    {
+        Home("SC4PRO_1", game =>
+        {
+            StartRangeFromMenu();
+            DeviceShot(5, 1);
+            float total = UiShotInfo.i.total, carry = UiShotInfo.i.carry;
+            foreach (var (length, yards) in new[] { ("0", 1f), ("1", 1.09361f) })
+            {
+                NewUIManager.I.ShowUI(eUI.DR_OptionSetting);
+                Click(eUI.DR_OptionSetting, "Length/" + length);
+                Click(eUI.DR_OptionSetting, "OK");
+                Assert.Equal((total * yards).ToString("0.0"), UiShotInfo.i.lblShotRange.text);
+                Assert.Equal((carry * yards).ToString("0.0"), UiShotInfo.i.lblShotCarryRange.text);
+            }
+        });
+    }
+
     [Fact]
     public void PowerOffUpdateRemovesTheUpdateFolderMarksTheCacheAndQuits()
     {
@@ -491,6 +525,35 @@ public class HomeProgramTests
             Assert.Equal(2, round1.TheNumberOfPlayer);
             Assert.Equal(2, GameDataModel.i.nowHoleList.Single());
             Assert.Equal(new[] { "Player 2", "Tom" }, GameDataModel.i.nowPlayerDataList.Select(p => p.userName));
+        });
+    }
+
+    // A round from the course screen, go-home from its mode button, and a second round from the course screen, whose drive flies.
+    [Fact]
+    public void ASecondCourseRoundStartsAfterGoHome()
+    {
+        Home("SC4PRO_1", game =>
+        {
+            OpenModeMenu();
+            for (int round = 0; round < 2; round++)
+            {
+                Click(eUI.ModeSelect, "4.Course");
+                Assert.True(StandIn.RunUntil(() => Ui(eUI.ModeSelectCourseMultiPlay).activeSelf, 60));
+                Click(eUI.ModeSelectCourseMultiPlay, "Page0/Wingedfoot");
+                Click(eUI.ModeSelectCourseMultiPlay, "1Holes");
+                Click(eUI.ModeSelectCourseMultiPlay, "OK");
+                Assert.True(StandIn.RunUntil(() => Stroke.instance != null && Stroke.instance._CurrentState == "READYTOSHOT", 900));
+                StandIn.RunFrames(60);
+                if (round == 0)
+                {
+                    Click(eUI.InGame, "Mode");
+                    Click(eUI.GoHomePopup, "OK");
+                    Assert.True(StandIn.RunUntil(() => !SceneManager.GetSceneByName("2.Strokes").isLoaded, 120));
+                    StandIn.RunFrames(120);
+                }
+            }
+            DeviceShot(5, 1);
+            Assert.InRange(UiShotInfo.i.total, 200f, 300f);
         });
     }
 
