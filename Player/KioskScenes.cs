@@ -115,11 +115,11 @@ namespace Player
             sleep.tRestartWait = Part(Part(sleep.gameObject, "RestartWait"), "spinner").transform;
             sleep.btn_OK = Button(sleep.gameObject, "btnOK", sleep, "btnOK", false);
 
+            // The touch intro is also the one a session's end returns to (eUI.Intro), which connects the launch monitor as it shows.
             var intro = Part<UiIntro>(root, "Intro");
+            intro.gameObject.AddComponent<NewUIIntro>();
             Button(intro.gameObject, "btnScreen", intro, "btnScreen", false);
             Button(intro.gameObject, "btnShotDown", intro, "btnShotDown", false);
-            // The intro the kiosk's screens return to at a session's end (eUI.Intro); its start connects the launch monitor.
-            ChooseModeScene.Intro(root.transform);
 
             var loginGo = Part(root, "Login");
             var login = loginGo.AddComponent<UiLogin>();

@@ -235,7 +235,7 @@ public class DrivingRangeMiniMap : MonoBehaviour
         // The unit is fixed at shot start so every point of one flight uses the same scale.
         meter_yard = UtilUnit.Meter_Yard;
 
-        ballDir = Ball.Instance.Direction;
+        if (Ball.Instance != null) ballDir = Ball.Instance.Direction;
         ballInitPos = posBall;
 
         if (line == null)

@@ -100,8 +100,8 @@ public class UiShotRemainRange : UiRoot
 	{
 		string strRange = "";
 		// The value passed in only decides whether a number is shown. The number itself always
-		// comes from Stroke's remaining distance.
-		if (range > 0f)
+		// comes from Stroke's remaining distance, so none shows once the game has ended.
+		if (range > 0f && Stroke.instance != null)
 		{
 			float uiRange = UtilUnit.GetRangeUI(Stroke.instance.GetRemainDistance());
 			strRange = string.Format("{0:0.0}", uiRange);

@@ -466,6 +466,45 @@ public class KioskTests
     }
 
     [Fact]
+    public void ASessionsEndBringsBackTheTouchIntroAndTheNextGuestsShotFliesAndACounterMemberLogsIn()
+    {
+        Kiosk(game =>
+        {
+            Environment.SetEnvironmentVariable("SC4_BLE_DEVICES", "SC4PRO_1");
+            try
+            {
+                StartRegistered(game);
+                for (int session = 0; session < 2; session++)
+                {
+                    // A guest's booking: from the touch intro the guest plays the range and the launch monitor's shot flies.
+                    Booking(game, 600);
+                    UntilPolled(game, Api(game).Polled.Count + 1);
+                    GuestAtTheMenu();
+                    UICamera.Click(UiModeSelect.i.transform.Find("1_btnDrivingRange").gameObject);
+                    Assert.True(StandIn.RunUntil(() => DrivingRange.i != null && DrivingRange.i._CurrentState == "READYTOSHOT", 900));
+                    StandIn.RunFrames(60);
+                    HomeProgramTests.DeviceShot(session, 1);
+                    Assert.True(Ball.Instance.TotalDistance > 100f);
+                    // The booking ends: the notice ends the session, then the touch intro is back.
+                    Booking(game, -1);
+                    UntilPolled(game, Api(game).Polled.Count + 1);
+                    Assert.True(UiNotice.i.gameObject.activeSelf);
+                    Assert.True(StandIn.RunUntil(() => UiIntro.i.gameObject.activeSelf, 400));
+                }
+                // A member booked at the counter is logged in (the units change after the game has gone).
+                Booking(game, 600, "member7");
+                UntilPolled(game, Api(game).Polled.Count + 1);
+                Assert.True(StandIn.RunUntil(() => UiModeSelect.i.gameObject.activeSelf, 60));
+                Assert.Equal("member7", UserDataModel.userID);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("SC4_BLE_DEVICES", null);
+            }
+        }, withAssets: true);
+    }
+
+    [Fact]
     public void ModeMenuStartsPuttingAndTheOptionsPickersAndCoursePickerKeepTheChoices()
     {
         Kiosk(game =>
