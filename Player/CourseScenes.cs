@@ -152,6 +152,13 @@ namespace Player
                 if (length > 200f)
                     Mark(hole, "ip_0", new Vector3(x, 0f, length - 110f));
                 Mark(hole, "hole_cup", new Vector3(x, 0f, length));
+                // The cup the ball drops into: the engine's capsule scaled to a 108 mm cup, 103 mm deep, its rim level with the green.
+                var cup = new GameObject("Holecup") { layer = LayerMask.NameToLayer("Holecup") };
+                cup.transform.localScale = Vector3.one * 0.108f;
+                cup.transform.position = hole.Find("hole_cup").position + Vector3.down * 0.0486f;
+                cup.transform.SetParent(hole);
+                cup.AddComponent<CapsuleCollider>();
+                cup.AddComponent<HolecupController>();
                 var area = new GameObject("Inbound_" + n) { layer = LayerMask.NameToLayer("Inbound") };
                 area.transform.position = new Vector3(x, -2f, length / 2f);
                 area.AddComponent<BoxCollider>().size = new Vector3(HoleSpacing - 20f, 0.2f, length + 60f);

@@ -154,7 +154,9 @@ namespace Player
             var login = new GameObject("UI_PlayerLogin");
             login.SetActive(false);
             login.transform.SetParent(screen.transform);
-            Child<UILabel>(login.transform, "lbl_ID");
+            // The ID input shows what is typed in its label, which the login sends.
+            var id = Child<UILabel>(login.transform, "lbl_ID");
+            id.gameObject.AddComponent<UIInput>().label = id;
             Child<UIInput>(login.transform, "input_Password");
             Button(login.transform, "LoginBtn", login.AddComponent<Login_General>(), "OnLoginButtonHit");
             Set(screen, "UI_PlayerLogin", login);
@@ -351,7 +353,7 @@ namespace Player
         }
 
         // A button whose click calls the target's handler (with the button's object for a handler that takes the pressed object).
-        private static GameObject Button(Transform parent, string name, MonoBehaviour target, string method, bool passSelf = false)
+        internal static GameObject Button(Transform parent, string name, MonoBehaviour target, string method, bool passSelf = false)
         {
             var button = Child<UIButton>(parent, name);
             button.onClick.Add(passSelf ? new EventDelegate(target, method, button.gameObject) : new EventDelegate(target, method));

@@ -170,6 +170,9 @@ namespace Player
                 screen.transform.SetParent(gui.transform);
                 screen.AddComponent(ui);
             }
+            // The one-button notice's OK, which closes it.
+            Transform notice = gui.transform.Find(nameof(UI_Common_OneBtnPopup));
+            GameSelectScenes.Button(notice, "OkBtn", notice.GetComponent<UI_Common_OneBtnPopup>(), "OnClickOKBtn");
             CourseScenes.Screens(gui.transform);
             GameSelectScenes.RoundHud(gui.transform);
             SideJobScenes.Strokes(gui.transform);
@@ -210,6 +213,11 @@ namespace Player
             var cup = new GameObject("hole_cup").transform;
             cup.SetParent(hole);
             cup.position = new Vector3(0f, 0f, 250f);
+            // The contests' marks of the hole's cup and tee.
+            var mark = new GameObject("Hole").transform;
+            mark.SetParent(new GameObject("Holes").transform);
+            mark.position = cup.position;
+            new GameObject("StartPosition");
             // The hole's area (in bounds) under the range's middle 100 m, as a course map has it for a round played here.
             var area = new GameObject("Inbound_1") { layer = LayerMask.NameToLayer("Inbound") };
             area.transform.position = new Vector3(0f, -2f, 140f);

@@ -12,8 +12,10 @@ public class UIInput : MonoBehaviour
     public List<EventDelegate> onChange = new List<EventDelegate>();
     public List<EventDelegate> onSubmit = new List<EventDelegate>();
     public List<EventDelegate> onFocusLost = new List<EventDelegate>();
+    // The label that shows the text.
+    public UILabel label;
 
-    // The text, cut to characterLimit (0: no limit); a change runs onChange.
+    // The text, cut to characterLimit (0: no limit), shown in the label; a change runs onChange.
     public string value
     {
         get { return valueText; }
@@ -27,6 +29,10 @@ public class UIInput : MonoBehaviour
             if (text != valueText)
             {
                 valueText = text;
+                if (label != null)
+                {
+                    label.text = text;
+                }
                 EventDelegate.Execute(onChange);
             }
         }

@@ -137,7 +137,7 @@ public class GameModeTests
             Assert.Equal(Define.PlayerState.HoleEnd, PlayerInfo.Instance.GetState(1));
 
             // Its OK leaves the game (GameSystem.ExitGame): the GUI scene comes alone and the sensor stops.
-            popup.OnClickOKBtn();
+            UICamera.Click(popup.transform.Find("OkBtn").gameObject);
             Assert.True(StandIn.RunUntil(() => SceneManager.GetActiveScene().name == "3.GUI", 300));
             Assert.Equal(1, SceneManager.sceneCount);
             Assert.True(game.Logged("HWDefault::Quit()"));

@@ -119,10 +119,15 @@ public class GameSelectTests
             Assert.Equal(new[] { "Player 2" }, players.Select(p => p.userName));
             Assert.Equal("Player 2", Text("UI_PlayerSetting/Player0/userNameLabel"));
 
-            // A member signs in from the login window and is added from the login callback.
+            // A member signs in with the ID and password typed in the login window and is added from the login callback; a
+            // wrong password adds nobody.
             Click("UI_PlayerSetting/Player1/AddPanel/LoginBtn");
-            Find("UI_PlayerSetting/UI_PlayerLogin/lbl_ID").GetComponent<UILabel>().text = "kim";
-            Find("UI_PlayerSetting/UI_PlayerLogin/input_Password").GetComponent<UIInput>().value = "pw1";
+            Player.Commands.Type(Find("UI_PlayerSetting/UI_PlayerLogin/lbl_ID").GetComponent<UIInput>(), "kim");
+            Player.Commands.Type(Find("UI_PlayerSetting/UI_PlayerLogin/input_Password").GetComponent<UIInput>(), "pw2");
+            Click("UI_PlayerSetting/UI_PlayerLogin/LoginBtn");
+            Assert.True(StandIn.RunUntil(() => game.Logged("status = 401"), 60));
+            Assert.Single(players);
+            Player.Commands.Type(Find("UI_PlayerSetting/UI_PlayerLogin/input_Password").GetComponent<UIInput>(), "pw1");
             Click("UI_PlayerSetting/UI_PlayerLogin/LoginBtn");
             Assert.True(StandIn.RunUntil(() => players.Count == 2, 60));
             Assert.False(players[1].bGuest);
@@ -530,6 +535,8 @@ public class GameSelectTests
             // On the one hole of the range map.
             Stroke round = StartGame(game, 2, "Game1", course: "Driving Range");
             Assert.IsType<LongDriveManager>(round);
+            // The range holds the contests' marks the start finds.
+            Assert.DoesNotContain(StandIn.LogLines, l => l.StartsWith("[Exception]") && l.Contains("LongDriveManager"));
             // A drive each, the second player's hooked out of the hole's bounds to the left; each shows in its column, an
             // in-bounds one as the best (the wind may take the first out too).
             PlayShot(round);
