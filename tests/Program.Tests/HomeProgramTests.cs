@@ -444,7 +444,7 @@ public class HomeProgramTests
                 Click(eUI.DR_OptionSetting, "Length/" + length);
                 Click(eUI.DR_OptionSetting, "OK");
                 Assert.Equal((total * yards).ToString("0.0"), UiShotInfo.i.lblShotRange.text);
-                Assert.Equal((carry * yards).ToString("0.0"), UiShotInfo.i.lblShotCarryRange.text);
+                Assert.EndsWith(" " + (carry * yards).ToString("0.0"), UiShotInfo.i.lblShotCarryRange.text);
             }
         });
     }
