@@ -92,7 +92,7 @@ namespace Player
         }
 
         // The intro (its start connects the launch monitor) with its touch and power buttons.
-        internal static void Intro(Transform root)
+        private static void Intro(Transform root)
         {
             var intro = Screen<NewUIIntro>(root, "Intro");
             Button(intro, "Screen", "btnScreen");

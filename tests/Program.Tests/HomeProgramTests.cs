@@ -440,7 +440,7 @@ public class HomeProgramTests
             float total = UiShotInfo.i.total, carry = UiShotInfo.i.carry;
             foreach (var (length, yards) in new[] { ("0", 1f), ("1", 1.09361f) })
             {
-                NewUIManager.I.ShowUI(eUI.DR_OptionSetting);
+                Click(eUI.InGame, "Option");
                 Click(eUI.DR_OptionSetting, "Length/" + length);
                 Click(eUI.DR_OptionSetting, "OK");
                 Assert.Equal((total * yards).ToString("0.0"), UiShotInfo.i.lblShotRange.text);
