@@ -223,7 +223,7 @@ namespace JallaRen {
 		/// <summary>
 		/// The spin input is scaled by 0.006 before being treated as Euler angles, built into a
 		/// quaternion, and turned back into axis times angle times 1000. A zero spin gives w = 1,
-		/// so sin(angle) is 0 and the result divides by zero.
+		/// so sin(angle) is 0 and the result is a zero omega.
 		/// </summary>
 		public void init_omega(vector3 rpm) {
 			double deg_to_rad = (double)(Math.PI / 180.0);
@@ -252,6 +252,10 @@ namespace JallaRen {
 			double angle = (double)(Math.Acos(w));
 			double sa = (double)(Math.Sin(angle));
 			vector3 result = new vector3(0, 0, 0);
+			if (sa == 0) {
+				Omega = result;
+				return;
+			}
 			double f = 2.0 * angle * 1000;
 			result.x = x / sa * f;
 			result.y = y / sa * f;
@@ -297,7 +301,7 @@ namespace JallaRen {
 			double kl = lift_coefficient(cl);
 			double kd = drag_coefficient(reynolds_number(), cd);
 			vector3 lf = o.cross_product(v);
-			lf.normalize();
+			if (lf.length() > 0) lf.normalize();
 
 			double m = Mass;
 			vector3 vA = kl * v.length2() * lf;
@@ -396,7 +400,8 @@ namespace JallaRen {
 		public double Spin() {
 			double w = Omega.length();
 			double v = Velocity.length();
-			// The spin ratio divides by speed and is infinite when the ball is at rest.
+			// The spin ratio divides by speed and is taken as 0 when the ball is at rest.
+			if (v == 0) return 0;
 			return w * Radius / v;
 		}
 		public vector3 gravity = new vector3(0, -9.8, 0);
