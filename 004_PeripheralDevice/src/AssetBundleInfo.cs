@@ -164,6 +164,10 @@ public class AssetBundleInfo : MonoBehaviour
         (assetHandle) =>
         {
             go = Instantiate(assetHandle.Get());
+            if (unload_handle)
+            {
+                assetHandle.Release();
+            }
             callback(go);
         };
     }

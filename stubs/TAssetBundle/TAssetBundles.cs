@@ -152,6 +152,8 @@ namespace TAssetBundle
 
         public static void UnloadAll() { loaded.Clear(); }
 
+        internal static void Unload(Type type, string path) { loaded.Remove(type.FullName + "|" + path); }
+
         private static Object Load(string path, Type type)
         {
             string key = type.FullName + "|" + path;

@@ -112,5 +112,7 @@ namespace TAssetBundle
         public bool IsValid => Info.Asset != null;
         internal AssetHandle(string path, Object asset) { Info = new AssetInfo(path, asset); }
         public T Get() { return Info.Asset as T; }
+        /// <summary>Lets the loaded asset go, so the next load reads it from its bundle again.</summary>
+        public void Release() { TAssetBundles.Unload(typeof(T), Info.Path); }
     }
 }
