@@ -28,7 +28,7 @@ public class DrawLine : MonoBehaviour
             angle = -angle;
         }
 
-        Vector2 scale = new Vector2(0.5f, width);
+        Vector2 scale = new Vector2((pointB - pointA).magnitude * 0.5f, width);
         Vector2 pivot = new Vector2(pointA.x, pointA.y + 0.5F);
         GUIUtility.ScaleAroundPivot(scale, pivot);
         GUIUtility.RotateAroundPivot(angle, pointA);
