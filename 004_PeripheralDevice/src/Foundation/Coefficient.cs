@@ -272,7 +272,7 @@ namespace Foundation
                                 sb.CopyTo(k, tmpFailure, 0, (h - k));
                                 StringBuilder tmpFail = new StringBuilder();
                                 tmpFail.Append(tmpFailure);
-                                float dbTemp = float.Parse(tmpFail.ToString());
+                                float dbTemp = float.Parse(tmpFail.ToString(), System.Globalization.CultureInfo.InvariantCulture);
                                 datas[index, iIndex, jIndex] = dbTemp;
                                 jIndex++;
                                 k = (h);

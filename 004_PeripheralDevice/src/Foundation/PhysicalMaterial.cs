@@ -162,7 +162,7 @@ namespace Foundation
             for (int i = 0, max = factors.Count; i < max; i++)
             {
                 Define.PlayerLevel level = (Define.PlayerLevel)int.Parse(factors[i].Attributes["Level"].Value);
-                float value = float.Parse(factors[i].InnerText);
+                float value = float.Parse(factors[i].InnerText, System.Globalization.CultureInfo.InvariantCulture);
                 greenFactor.Add(level, value);
             }
 
@@ -171,7 +171,7 @@ namespace Foundation
             for (int i = 0, max = factors.Count; i < max; i++)
             {
                 Define.PlayerLevel level = (Define.PlayerLevel)int.Parse(factors[i].Attributes["Level"].Value);
-                float value = float.Parse(factors[i].InnerText);
+                float value = float.Parse(factors[i].InnerText, System.Globalization.CultureInfo.InvariantCulture);
                 windFactor.Add(level, value);
             }
 
@@ -183,9 +183,9 @@ namespace Foundation
             factors = originXml.SelectNodes("Const/Angle");
             for (int i = 0, max = factors.Count; i < max; i++)
             {
-                float rate = float.Parse(factors[i].Attributes["Value"].Value);
-                float cbr = float.Parse(factors[i].SelectSingleNode("CBR").InnerText);
-                float cbf = float.Parse(factors[i].SelectSingleNode("CBF").InnerText);
+                float rate = float.Parse(factors[i].Attributes["Value"].Value, System.Globalization.CultureInfo.InvariantCulture);
+                float cbr = float.Parse(factors[i].SelectSingleNode("CBR").InnerText, System.Globalization.CultureInfo.InvariantCulture);
+                float cbf = float.Parse(factors[i].SelectSingleNode("CBF").InnerText, System.Globalization.CultureInfo.InvariantCulture);
                 angleRate.Add(rate);
                 cbrAngle.Add(cbr);
                 cbfAngle.Add(cbf);
@@ -220,8 +220,8 @@ namespace Foundation
             factors = originXml.SelectNodes("Const/Speed");
             for (int i = 0, max = factors.Count; i < max; i++)
             {
-                float rate = float.Parse(factors[i].Attributes["Value"].Value);
-                float cf = float.Parse(factors[i].SelectSingleNode("CF").InnerText);
+                float rate = float.Parse(factors[i].Attributes["Value"].Value, System.Globalization.CultureInfo.InvariantCulture);
+                float cf = float.Parse(factors[i].SelectSingleNode("CF").InnerText, System.Globalization.CultureInfo.InvariantCulture);
                 velRate.Add(rate);
                 cfVel.Add(cf);
             }
