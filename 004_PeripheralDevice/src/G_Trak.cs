@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Runtime.InteropServices;
 using UnityEngine;
@@ -126,8 +127,8 @@ public class G_Trak : MonoBehaviour
     public static bool bIsConnected = false;
 
     /// <summary>
-    /// Upper bound of the trajectory buffer. gpGetTrajectoryPoint and gpClearFlightModelArray both
-    /// assume TrajPoints holds at least this many entries.
+    /// Upper bound of the trajectory buffer. gpGetTrajectoryPoint assumes TrajPoints holds at
+    /// least this many entries.
     /// </summary>
     const int numPointsToRequest = 2010;
 
@@ -291,8 +292,8 @@ public class G_Trak : MonoBehaviour
 
     /// <summary>
     /// Any packet marks the sensor as connected. Shot packets are space-separated, with speed,
-    /// launch angle, horizontal angle, back spin and side spin in fields 4 to 8. float.Parse uses
-    /// the current culture and throws on short or malformed lines.
+    /// launch angle, horizontal angle, back spin and side spin in fields 4 to 8. Short lines are
+    /// ignored. float.Parse uses the invariant culture and throws on malformed values.
     /// </summary>
     void OnDataFromSensor(DataType type, string data)
     {
@@ -312,16 +313,16 @@ public class G_Trak : MonoBehaviour
         }
         else
         {
-            if (aStrArray.Length == 0)
+            if (aStrArray.Length < 9)
             {
                 return;
             }
 
-            fBallSpeed = float.Parse(aStrArray[4]);
-            fLaunchAngle = float.Parse(aStrArray[5]);
-            fHorizontalAngle = float.Parse(aStrArray[6]);
-            fBackSpin = float.Parse(aStrArray[7]);
-            fSideSpin = float.Parse(aStrArray[8]);
+            fBallSpeed = float.Parse(aStrArray[4], CultureInfo.InvariantCulture);
+            fLaunchAngle = float.Parse(aStrArray[5], CultureInfo.InvariantCulture);
+            fHorizontalAngle = float.Parse(aStrArray[6], CultureInfo.InvariantCulture);
+            fBackSpin = float.Parse(aStrArray[7], CultureInfo.InvariantCulture);
+            fSideSpin = float.Parse(aStrArray[8], CultureInfo.InvariantCulture);
             OnBallSpinDataAvailable();
         }
     }
@@ -459,7 +460,7 @@ public class G_Trak : MonoBehaviour
 
     public static void gpClearFlightModelArray()
     {
-        Array.Clear(TrajPoints, 0, numPointsToRequest);
+        Array.Clear(TrajPoints, 0, TrajPoints.Length);
     }
 
 
