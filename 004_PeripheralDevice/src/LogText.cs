@@ -21,6 +21,8 @@ public class LogText : MonoBehaviour
     List<string> listBufferFileName = new List<string>();
     List<string> listBufferWriteString = new List<string>();
 
+    private readonly object fileLock = new object();
+
     bool bSwitchWriteString	= true;
 
     private int addCount = 0;
@@ -160,9 +162,12 @@ public class LogText : MonoBehaviour
         }
 
         // The two lists are appended as a pair. The flush loop relies on their indices matching.
-        listBufferFileName.Add(fileName);
-        listBufferWriteString.Add(sendString);
-        ++addCount;
+        lock (listBufferFileName)
+        {
+            listBufferFileName.Add(fileName);
+            listBufferWriteString.Add(sendString);
+            ++addCount;
+        }
     }
 
     public void Event_FileLogo(object[] args)
@@ -192,9 +197,12 @@ public class LogText : MonoBehaviour
 
         Debug.Log(sendString);
 
-        listBufferFileName.Add(fileName);
-        listBufferWriteString.Add(sendString);
-        ++addCount;
+        lock (listBufferFileName)
+        {
+            listBufferFileName.Add(fileName);
+            listBufferWriteString.Add(sendString);
+            ++addCount;
+        }
     }
 
     public void Event_FileLogoReo(object[] args)
@@ -205,14 +213,20 @@ public class LogText : MonoBehaviour
     System.Collections.Generic.IEnumerator<float> eWriteString1(string fileName, string writeString)
     {
         yield return MEC.Threading.SwitchToExternalThread(System.Threading.ThreadPriority.Normal);
-        File.AppendAllText(filePath + fileName + ".txt", DateTime.Now.ToString("HH:mm:ss ") + writeString + Environment.NewLine);
+        lock (fileLock)
+        {
+            File.AppendAllText(filePath + fileName + ".txt", DateTime.Now.ToString("HH:mm:ss ") + writeString + Environment.NewLine);
+        }
         yield return 0;
     }
 
     System.Collections.Generic.IEnumerator<float> eWriteString2(string fileName, string writeString)
     {
         yield return MEC.Threading.SwitchToExternalThread(System.Threading.ThreadPriority.Normal);
-        File.AppendAllText(filePath + fileName + ".txt", DateTime.Now.ToString("HH:mm:ss ") + writeString + Environment.NewLine);
+        lock (fileLock)
+        {
+            File.AppendAllText(filePath + fileName + ".txt", DateTime.Now.ToString("HH:mm:ss ") + writeString + Environment.NewLine);
+        }
         yield return 0;
     }
 
@@ -246,17 +260,34 @@ public class LogText : MonoBehaviour
         {
             // Count is taken once, so lines added during the writes stay queued and only the
             // written ones are removed.
-            int count = listBufferFileName.Count;
+            int count;
+            lock (listBufferFileName)
+            {
+                count = listBufferFileName.Count;
+            }
 
             if (count > 0)
             {
                 for (int i = 0; i < count; i++)
                 {
-                    File.AppendAllText(filePath + listBufferFileName[i] + ".txt", listBufferWriteString[i] + Environment.NewLine);
+                    string bufferName;
+                    string bufferText;
+                    lock (listBufferFileName)
+                    {
+                        bufferName = listBufferFileName[i];
+                        bufferText = listBufferWriteString[i];
+                    }
+                    lock (fileLock)
+                    {
+                        File.AppendAllText(filePath + bufferName + ".txt", bufferText + Environment.NewLine);
+                    }
                 }
 
-                listBufferFileName.RemoveRange(0, count);
-                listBufferWriteString.RemoveRange(0, count);
+                lock (listBufferFileName)
+                {
+                    listBufferFileName.RemoveRange(0, count);
+                    listBufferWriteString.RemoveRange(0, count);
+                }
             }
 
             yield return float.NegativeInfinity;
