@@ -62,12 +62,12 @@ namespace PeripheralDevice
 		private void DataReceived(object sender, System.IO.Ports.SerialDataReceivedEventArgs e)
 		{
 			string rxString = "";
-			byte rx = (byte)comm.ReadByte();
 
-			while (rx != 0xff)
+			while (comm.BytesToRead > 0)
 			{
+				byte rx = (byte)comm.ReadByte();
+				if (rx == 0xff) break;
 				rxString += ((char)rx).ToString();
-				rx = (byte)comm.ReadByte();
 			}
 		}
 		public override void Reset()
