@@ -40,6 +40,7 @@ public class TimeManager : MonoBehaviour {
         bPause = false;
         endTimeCallback = callback;
 
+        StopCoroutine("CheckTime");
         StartCoroutine("CheckTime");
     }
 
