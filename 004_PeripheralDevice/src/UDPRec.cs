@@ -27,6 +27,7 @@ public class UDPRec : MonoBehaviour
 
     public DataType eCurrentDataTyp = DataType.NONE;
     public string recPacket = "";
+    private readonly object packetLock = new object();
 
     private void Awake()
     {
@@ -87,20 +88,23 @@ public class UDPRec : MonoBehaviour
                     continue; //设备通讯
                 }
 
-                //数据信息类型
-                if (split[0] == "INFO")
+                lock (packetLock)
                 {
-                    eCurrentDataTyp = DataType.INFO_DATA;
-                }
-                else if(split[0] == "SHOT")
-                {
-                    eCurrentDataTyp = DataType.SHOT_DATA;
-                }
+                    //数据信息类型
+                    if (split[0] == "INFO")
+                    {
+                        eCurrentDataTyp = DataType.INFO_DATA;
+                    }
+                    else if(split[0] == "SHOT")
+                    {
+                        eCurrentDataTyp = DataType.SHOT_DATA;
+                    }
 
-                // Only the text between the first and second colon is kept: "SHOT:abc:def" gives
-                // "abc". An unknown first field still overwrites recPacket.
-                if (split.Length > 1)
-                    recPacket = split[1]; //split[1]是消息的实际内容
+                    // Only the text between the first and second colon is kept: "SHOT:abc:def" gives
+                    // "abc". An unknown first field still overwrites recPacket.
+                    if (split.Length > 1)
+                        recPacket = split[1]; //split[1]是消息的实际内容
+                }
             }
             catch (Exception err)
             {
@@ -130,15 +134,21 @@ public class UDPRec : MonoBehaviour
 	/// </summary>
 	void Update ()
 	{
-		//接收到消息，发送发送给触发机制(外部消息处理)
-		if (eCurrentDataTyp != DataType.NONE)
-        {
-            callback(eCurrentDataTyp, recPacket);
-            eCurrentDataTyp = DataType.NONE;
+		DataType type;
+		string packet;
+		lock (packetLock)
+		{
+			type = eCurrentDataTyp;
+			packet = recPacket;
+			eCurrentDataTyp = DataType.NONE;
+			//清空信息
+			recPacket = "";
+		}
 
+		//接收到消息，发送发送给触发机制(外部消息处理)
+		if (type != DataType.NONE)
+        {
+            callback(type, packet);
         }
-		
-        //清空信息
-		recPacket = "";
 	}
 }
