@@ -426,6 +426,7 @@ public class VelvaniaPlugin : MonoBehaviour
     private int nTrialCountForConnection = 0;
     public static bool bIsPutting = false;
     public static float fCarryFromSensor = 0;
+    private static volatile bool bSpinDataPending = false;
     public static void SetInitialDirection(Vector3 dir)
     {
         InitTarget=new Vector3(dir.x, 0, dir.z);
@@ -491,6 +492,12 @@ public class VelvaniaPlugin : MonoBehaviour
     /// </summary>
     public void Update()
     {
+        // Spin/flight data flagged by the native callback is handled here on the main thread.
+        if (bSpinDataPending)
+        {
+            bSpinDataPending = false;
+            OnBallSpinDataAvailable();
+        }
         var nowEvent = gpGetEventStatus();
         if (nowEvent == lastEvent)
         {
@@ -751,7 +758,7 @@ public class VelvaniaPlugin : MonoBehaviour
         }
         else if ( nType == 2)
         {
-            Instance.OnBallSpinDataAvailable();
+            bSpinDataPending = true;
         }
     }
     void OnDestroy()
