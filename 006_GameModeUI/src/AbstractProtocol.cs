@@ -134,7 +134,7 @@ public abstract class AbstractProtocol
         }
 
         // An empty body counts as an error even when the status indicates success.
-        if (resp == null || resp.DataAsText.Length == 0)
+        if (req.State == HTTPRequestStates.Finished && (resp == null || resp.DataAsText.Length == 0))
         {
             msg = "response is null or empty!";
             return Constants.InternalError.UnKnown;
