@@ -222,7 +222,7 @@ public abstract class AutoTee : MonoBehaviour
         }
         
         PlayerInfo.Instance.SetTeeHeight(RoundInfo.Instance.NowPlayer, setHeight);
-        Instance.ChangeTeeHeight(setHeight);
+        SetTeeHeight(setHeight);
     }
 
     /// <summary>
@@ -238,6 +238,6 @@ public abstract class AutoTee : MonoBehaviour
         }
 
         PlayerInfo.Instance.SetTeeHeight(RoundInfo.Instance.NowPlayer, setHeight);
-        Instance.ChangeTeeHeight(setHeight);
+        SetTeeHeight(setHeight);
     }
 }
