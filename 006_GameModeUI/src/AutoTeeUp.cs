@@ -172,6 +172,14 @@ public class AutoTeeUp : MonoBehaviour
 			}
 			return;
 		}
+		catch (System.UnauthorizedAccessException)
+		{
+			if (OnConnectFailed != null)
+			{
+				OnConnectFailed(portNames[portIndex]);
+			}
+			return;
+		}
 		catch (System.InvalidOperationException)
 		{
 			if (OnConnectFailed != null)
@@ -309,12 +317,11 @@ public class AutoTeeUp : MonoBehaviour
 		}
 		{
 			int etxIndex = -1;
-			// "> 0" rather than ">= 0": an ETX at index 0 cannot close a frame, and that case
-			// leaves the bytes in place until more data arrives.
-			while ((etxIndex = FindFirstEXTIndex()) > 0)
+			// An ETX at index 0 is a frame without STX: it is dropped below with the rest.
+			while ((etxIndex = FindFirstEXTIndex()) >= 0)
 			{
 				// A complete frame that doesn't start with STX means the stream is out of sync, so
-				// everything is discarded and the port closed.
+				// everything is discarded, the port closed and a reconnect asked for.
 				if (recvBuffer[0] != STX)
 				{
 					System.Array.Clear(recvBuffer, 0, recvBuffer.Length);
@@ -323,6 +330,10 @@ public class AutoTeeUp : MonoBehaviour
 					serialPort.Close();
 					recvState = false;
 					connected = false;
+					if (OnRecvTimeOut != null)
+					{
+						OnRecvTimeOut();
+					}
 					return;
 				}
 
