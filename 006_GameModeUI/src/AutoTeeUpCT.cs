@@ -173,6 +173,12 @@ public class AutoTeeUpCT  : MonoBehaviour
             AutoTeeUpWrapper.i.Recovery(10.0f);
             return;
         }
+        catch (System.UnauthorizedAccessException ex)
+        {
+            Debug.LogWarning("### SerialPort UnauthorizedAccessException : " + ex);
+            AutoTeeUpWrapper.i.Recovery(10.0f);
+            return;
+        }
 
         recvState = true;
         Debug.LogWarning("### AutoTeeUpCT SerialPort Connect : " + portNames[portIndex]);
@@ -301,9 +307,9 @@ public class AutoTeeUpCT  : MonoBehaviour
         }
         {
             int etxIndex = -1;
-            // Same framing rules as AutoTeeUp: a frame needs ETX past index 0 and STX at index 0,
-            // otherwise everything is dropped and the port closed.
-            while ((etxIndex = FindFirstEXTIndex()) > 0)
+            // Same framing rules as AutoTeeUp: a frame needs STX at index 0 before its ETX,
+            // otherwise everything is dropped, the port closed and recovery scheduled.
+            while ((etxIndex = FindFirstEXTIndex()) >= 0)
             {
                 if (recvBuffer[0] != STX)
                 {
@@ -313,6 +319,7 @@ public class AutoTeeUpCT  : MonoBehaviour
                     serialPort.Close();
                     recvState = false;
                     connected = false;
+                    AutoTeeUpWrapper.i.Recovery(10.0f);
                     return;
                 }
 
