@@ -145,7 +145,7 @@ public class XMLBase
             return initialValue;
         }
 
-        if (float.TryParse(s, out f))
+        if (float.TryParse(s, System.Globalization.NumberStyles.Float | System.Globalization.NumberStyles.AllowThousands, System.Globalization.CultureInfo.InvariantCulture, out f))
         {
             return f;
         }

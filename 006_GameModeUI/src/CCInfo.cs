@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.Xml;
 using UnityEngine;
 
@@ -58,10 +59,10 @@ public class CCInfo
         Text = int.Parse(doc.SelectSingleNode("CCInfo/Text").InnerText);
         Level = int.Parse(doc.SelectSingleNode("CCInfo/Level").InnerText);
         Intro = int.Parse(doc.SelectSingleNode("CCInfo/Intro").InnerText);
-        // float.Parse uses the current culture, so decimal strings can read differently on
-        // different systems.
-        windAngle = float.Parse(doc.SelectSingleNode("CCInfo/WindDir").InnerText);
-        windSpeed = float.Parse(doc.SelectSingleNode("CCInfo/WindSpeed").InnerText);
+        // float.Parse uses the invariant culture, so decimal strings read the same on
+        // every system.
+        windAngle = float.Parse(doc.SelectSingleNode("CCInfo/WindDir").InnerText, CultureInfo.InvariantCulture);
+        windSpeed = float.Parse(doc.SelectSingleNode("CCInfo/WindSpeed").InnerText, CultureInfo.InvariantCulture);
         windType = (Define.WindType)int.Parse(doc.SelectSingleNode("CCInfo/WindRandomType").InnerText);
 
         TheNumberOfHole = int.Parse(doc.SelectSingleNode("CCInfo/Course/TheNumberOfHole").InnerText);
