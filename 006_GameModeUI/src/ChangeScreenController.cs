@@ -37,15 +37,21 @@ public class ChangeScreenController : MonoBehaviour
     /// </summary>
     private void Start()
     {
-        // Start caches the RawImage, collapses the overlay to zero scale and deactivates it, so
-        // nothing is drawn until Show is called.
+        // Start caches the RawImage and, unless Show has already been called, collapses the
+        // overlay to zero scale and deactivates it, so nothing is drawn until Show is called.
         uiTexture = GetComponent<RawImage>();
         transform.position = Vector3.zero;
-        transform.localScale = Vector3.zero;
+        if (State == "idle")
+        {
+            transform.localScale = Vector3.zero;
+        }
         // The uvRect is sized in pixels, so the texture tiles once per pixel across the screen
         // rather than stretching.
         uiTexture.uvRect = new Rect(0, 0, Screen.width, Screen.height);
-        gameObject.SetActive(false);
+        if (State == "idle")
+        {
+            gameObject.SetActive(false);
+        }
     }
 
     /// <summary>
@@ -113,6 +119,7 @@ public class ChangeScreenController : MonoBehaviour
     {
         // The RawImage is fetched again here because Show may be called before Start has run.
         uiTexture = GetComponent<RawImage>();
+        transform.localScale = Vector3.one;
         gameObject.SetActive(true);
         AccumTime = 0;
         var color = uiTexture.color;
