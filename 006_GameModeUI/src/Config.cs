@@ -36,11 +36,11 @@ public class Config
         {
             foreach (string line in ConfigContent)
             {
-                string[] split = line.Split(new char[1] { '=' });
+                string[] split = line.Split(new char[1] { '=' }, 2);
 
-                // The match is a case-insensitive prefix, so "Client.API_Port" also matches
-                // "Client.API_PortX". The last matching line wins.
-                if (split[0].StartsWith(name, StringComparison.OrdinalIgnoreCase))
+                // The match is a case-insensitive comparison of the whole key, so
+                // "Client.API_Port" does not match "Client.API_PortX". The last matching line wins.
+                if (split[0].Trim().Equals(name, StringComparison.OrdinalIgnoreCase))
                 {
                     // A line without '=' throws here, ending the scan. The log shows its
                     // zero-based index, and any value found earlier is kept.
@@ -50,7 +50,7 @@ public class Config
                     }
                     else
                     {
-                        // A value containing '=' keeps only the text before the second '='.
+                        // A value containing '=' keeps all of the text after the first '='.
                         s = split[1].Replace("\"", "").Trim();
                     }
                 }
@@ -76,7 +76,7 @@ public class Config
 
         if (typeof(T) == typeof(bool))
         {
-            // Only "0" and "1" map directly. Other text falls through to Convert.ChangeType below.
+            // "0", "1", "true" and "false" map directly. Other text returns the default.
             if (s == "0")
             {
                 return (T)Convert.ChangeType(false, typeof(T));
@@ -85,10 +85,15 @@ public class Config
             {
                 return (T)Convert.ChangeType(true, typeof(T));
             }
+            else if (bool.TryParse(s, out bool parsed))
+            {
+                return (T)Convert.ChangeType(parsed, typeof(T));
+            }
             else
             {
                 Debug.Log("Error in " + ConfigFile + " in line " + l);
                 Debug.Log("Use default value for boolean config option: " + name + ". Default: " + value);
+                return value;
             }
         }
 
