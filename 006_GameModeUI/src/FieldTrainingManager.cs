@@ -219,8 +219,8 @@ public class FieldTrainingManager : MonoBehaviour
     public Transform rootYard;
 
     /// <summary>
-    /// Rebuilds both marker rows: i runs 1 to 22, so 22 meter and 22 yard markers named m_1…m_22
-    /// and y_1…y_22.
+    /// Rebuilds both marker rows: i runs 1 to 23, so 23 meter and 23 yard markers named m_1…m_23
+    /// and y_1…y_23.
     /// </summary>
     public void CreateChildDummy()
     {
@@ -240,7 +240,7 @@ public class FieldTrainingManager : MonoBehaviour
             go.name = "y_" + i;
             this.childYard.Add(ftd);
 
-            if (i >= _maxCount - 1)
+            if (i >= _maxCount)
             {
                 Vector3 pos = this.transform.position;
                 float range = 0;
