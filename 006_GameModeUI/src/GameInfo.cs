@@ -42,8 +42,7 @@ public class GameInfo : MonoBehaviour
     /// </summary>
     void Awake()
     {
-        // Duplicates destroy themselves but still run the Config calls below, resetting the static
-        // settings to defaults.
+        // Duplicates destroy themselves and return before the Config calls below.
         if(Instance == null)
         {
             Instance = this;
@@ -52,9 +51,10 @@ public class GameInfo : MonoBehaviour
         else
         {
             Destroy(gameObject);
+            return;
         }
 
-        // Every setting here is static and gets reset to its default on each Awake.
+        // Every setting here is static and gets set to its default on the singleton's Awake.
         ConfigConcedeDistance();
         ConfigGreenHardnes();
         ConfigHoleEndCondifion();
@@ -175,10 +175,10 @@ public class GameInfo : MonoBehaviour
     #region Field Type
     public static GameInfo.FieldType FindFieldType( int nFieldType )
     {
-        // Only 0 maps to NONE; every other value, including valid field codes, maps to OB.
-        if( nFieldType == 0 )
+        // Defined field codes map to their type; any other value maps to OB.
+        if( System.Enum.IsDefined( typeof(GameInfo.FieldType), nFieldType ) )
         {
-            return GameInfo.FieldType.NONE;
+            return (GameInfo.FieldType)nFieldType;
         }
 
         return GameInfo.FieldType.OB;
