@@ -414,6 +414,7 @@ namespace GestureRecognizer
             // mouse 뗏을 시에
             if (curDrawMode == DrawMode.Free && Input.GetMouseButtonUp(0) && canDraw)
             {
+                canDraw = false;
                 int v = line.points2.Count;
 
                 // 선택제거를 누른 경우 선이 없는 형태로 처리됨
@@ -749,6 +750,7 @@ namespace GestureRecognizer
                     {
                         if (canDraw)
                         {
+                            canDraw = false;
                             int v = line.points2.Count;
 
                             // 선택제거를 누른 경우 선이 없는 형태로 처리됨
