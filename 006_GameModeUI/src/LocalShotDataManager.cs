@@ -80,6 +80,15 @@ public class LocalShotDataManager : MonoBehaviour
             catch (System.Exception e)
             {
                 Debug.LogError("[LocalShotDataManager] 데이터 로드 중 오류 발생: " + e.Message);
+                // Keep a copy of the stored file, because the next save replaces it.
+                try
+                {
+                    File.Copy(strPath, strPath + ".bak", true);
+                }
+                catch (System.Exception copyEx)
+                {
+                    Debug.LogError("[LocalShotDataManager] 데이터 파일 복사 중 오류 발생: " + copyEx.Message);
+                }
             }
         }
         else
