@@ -77,8 +77,7 @@ public class MSCBaseProtocol : AbstractProtocol
 
     /// <summary>
     /// Returns null on every failure path after reporting through _actionError, except a missing
-    /// response with retries left, which is not reported, and the service error text, which only
-    /// logs.
+    /// response with retries left, which is not reported.
     /// </summary>
     protected MSCBaseResponseData OnRequestFinished(HTTPRequest request, HTTPResponse response, bool returnDirectly)
     {
@@ -106,6 +105,8 @@ public class MSCBaseProtocol : AbstractProtocol
         if (response.DataAsText == "vc api service is error")
         {
             Debug.LogError(_requestUrl + " => vc api service is error!!!");
+            _actionError?.Invoke(new AbstractResponseError(Constants.InternalError.UnKnown, response.StatusCode,
+                "vc api service is error", _requestUrl));
             return null;
         }
 
