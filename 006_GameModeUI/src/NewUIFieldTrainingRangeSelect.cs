@@ -151,6 +151,7 @@ public class NewUIFieldTrainingRangeSelect : MonoBehaviour {
         Singleton<SoundManager>.Instance.PlayClickUI();
         GUIManager.Instance.ShowUI<UI_Ball_Point>();
         GUIManager.Instance.GetUI<UI_Ball_Point>().UpdatePos();
+		GUIManager.Instance.ShowUI<UI_Minimap>();
         Ball.SetEnableShot(true);
 		NewUIManager.I.UISetActive(NewUIManager.eUI.FT_RangeSelect, false);
 	}
