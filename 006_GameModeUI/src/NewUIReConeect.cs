@@ -24,6 +24,7 @@ public class NewUIReConeect : MonoBehaviour
     }
     private void Awake()
     {
+        instance = this;
         NewUIManager.I.ui = NewUIManager.eUI.DeviceReConnect;
         NewUIManager.I.AddUIDic(NewUIManager.eUI.DeviceReConnect, this.gameObject);
         NewUIManager.I.UISetActive(NewUIManager.eUI.DeviceReConnect, false);
