@@ -130,8 +130,10 @@ public class RoundInfo
 
         int par = 0;
 		//par3 진행시 par에 사용되는 값 처리
-		for (int hole = startHoleIdx; hole < (holeEnd ? CurrentHole + 1 : CurrentHole); ++hole)
+		int endIdx = holeEnd ? GetCurrentHoleIdx() + 1 : GetCurrentHoleIdx();
+		for (int i = 0; i < endIdx && i < HoleInfo.Count; ++i)
         {
+			int hole = HoleInfo[i];
 			int tmpHolePar = CCInfo.Instance.holeData[hole].Par;
 
 			if (Singleton<GameSystem>.Instance.IsPar3Game)
