@@ -476,7 +476,7 @@ public class DrivingRange : Stroke
                     VSEBLEManager.I.nDeiveClub,
                     VSEBLEManager.I.fClubSpeed,
                     VSEBLEManager.I.fSpeed,
-                    VSEBLEManager.I.fSpeed / VSEBLEManager.I.fClubSpeed,
+                    VSEBLEManager.I.fClubSpeed != 0 ? VSEBLEManager.I.fSpeed / VSEBLEManager.I.fClubSpeed : 0,
                     VSEBLEManager.I.fShotAngle,
                     VSEBLEManager.I.fSideAngle,
                     VSEBLEManager.I.fSpinRate,

@@ -567,10 +567,10 @@ public class FieldTrainingRange : Stroke
         if (UiShotInfo.i.ballSpeed > 0.0f)
         {
             SC4ProShotData _shotData = new SC4ProShotData();
-            // The fifth value is ball speed over club speed, the smash factor; it has no guard
-            // against a zero club speed.
+            // The fifth value is ball speed over club speed, the smash factor; a zero club speed
+            // gives 0.
             _shotData.Init(VSEBLEManager.I.strShotIndex, VSEBLEManager.I.nDeiveClub, VSEBLEManager.I.fClubSpeed,
-                VSEBLEManager.I.fSpeed, VSEBLEManager.I.fSpeed / VSEBLEManager.I.fClubSpeed, VSEBLEManager.I.fShotAngle,
+                VSEBLEManager.I.fSpeed, VSEBLEManager.I.fClubSpeed != 0 ? VSEBLEManager.I.fSpeed / VSEBLEManager.I.fClubSpeed : 0, VSEBLEManager.I.fShotAngle,
                 VSEBLEManager.I.fSideAngle, VSEBLEManager.I.fSpinRate, VSEBLEManager.I.fBackSpin, VSEBLEManager.I.fSideAngle,
                 VSEBLEManager.I.fClubPath, UiShotInfo.i.total, UiShotInfo.i.carry, UiShotInfo.i.apex, (int)NewUIModeSelect.I.mode);
 

@@ -71,9 +71,9 @@ public class SC4ProShotData
         nClubType = (int)data.club;
         fClubSpeed = data.clubSpeed;
         fBallSpeed = data.ballSpeed;
-        // When the club speed is 0, this division gives infinity or NaN, and that value is stored
-        // and saved. For example, 150 / 100 gives 1.5.
-        fSmashFactor = fBallSpeed / fClubSpeed;
+        // When the club speed is 0, the smash factor stays 0, the same as the cleared value.
+        // For example, 150 / 100 gives 1.5.
+        fSmashFactor = fClubSpeed != 0 ? fBallSpeed / fClubSpeed : 0;
         fLaunchAngle = data.launchAngle;
         fLaunchDirection = data.launchDirection;
         fTotalSpin = data.totalSpin;
