@@ -181,12 +181,13 @@ public class SceneBlinder : MonoBehaviour
             yield return null;
         }
 
-        if (null != callback)
-        {
-            callback();
-        }
-
+        var finished = callback;
         callback = null;
+
+        if (null != finished)
+        {
+            finished();
+        }
     }
 
     /// <summary>
