@@ -140,7 +140,7 @@ public class SecretModeUI : UiRoot
 	public void SetActiveInGameUi(bool active)
 	{
 		// Defaults to the regular in-game UI. Only Putting mode swaps in inGamePutting.
-		inGame.SetActive(true);
+		inGame.SetActive(active);
 		inGamePutting.SetActive(false);
 		switch (UiModeSelect.i.mode)
 		{
@@ -151,7 +151,7 @@ public class SecretModeUI : UiRoot
 			case UiModeSelect.MODE.Putting:
 				{
 					inGame.SetActive(false);
-					inGamePutting.SetActive(true);
+					inGamePutting.SetActive(active);
 				}
 				break;
 			case UiModeSelect.MODE.Pro: break;
