@@ -53,7 +53,7 @@ public class UI_ShortGame_PlayerInfo_Item : MonoBehaviour
 			selectedPlayerName.text = playerName;
 			selectedDistanceHole.text = nearestDistance;
 			selectedScoreLabel.text = evenScore;
-			selectedBestPlayer.SetActive(false);
+			selectedBestPlayer.SetActive(bBestScore);
 		}
         else
 		{
@@ -63,7 +63,7 @@ public class UI_ShortGame_PlayerInfo_Item : MonoBehaviour
 			unselectedPlayerName.text = playerName;
 			unselectedDistanceHole.text = nearestDistance;
 			unselectedScoreLabel.text = evenScore;
-			unselectedBestPlayer.SetActive(false);
+			unselectedBestPlayer.SetActive(bBestScore);
 		}
 	}
 }
