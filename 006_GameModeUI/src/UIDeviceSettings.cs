@@ -25,6 +25,7 @@ public class UIDeviceSettings : MonoBehaviour
 
     void Awake()
     {
+        instance = this;
         NewUIManager.I.ui = NewUIManager.eUI.DeviceSettings;
         NewUIManager.I.AddUIDic(NewUIManager.eUI.DeviceSettings, gameObject);
 
@@ -76,6 +77,7 @@ public class UIDeviceSettings : MonoBehaviour
         // view.
         objDeviceInfo.SetActive(true);
         objFirmwareUpdate.SetActive(false);
+        objBTN.SetActive(true);
     }
     void OnDisable()
     {
