@@ -123,7 +123,7 @@ public abstract class UI_Game_ScoreCard : UI_ScoreCard {
 					if (i != j) {
 						int compareResult = 0;
 						if (callbackGetBetterScore == null) {
-							compareResult = playerData [i].totalScore - playerData [j].totalScore;
+							compareResult = playerData [j].totalScore - playerData [i].totalScore;
 							compareResult = Mathf.Clamp (compareResult, -1, 1);
 						} else {
 							// The comparer must return -1 when the second total is better than the
@@ -305,10 +305,10 @@ public abstract class UI_Game_ScoreCard : UI_ScoreCard {
 				}
 				if (RoundInfo.Instance.GameMode == Define.GameMode.ROUNDING) {
 					int totalScore = playerData[i].totalScore;
-					// An unfinished hole is left out of the total; the key is position + 1, which
-					// matches the hole number only when holes run from 1 in order.
+					// An unfinished hole is left out of the total; the key is the current hole
+					// number.
 					if (!playerData [i].bHoleEnd) {
-						totalScore -= playerData[i].scoreData [currentHoleIdx + 1];
+						totalScore -= playerData[i].scoreData [courseData.currentHoleIdx];
 					}
 					int temp = GetEvenParCount (currentHoleIdx, playerData [i].bHoleEnd);
 					int evenTotalScore = totalScore - temp;
