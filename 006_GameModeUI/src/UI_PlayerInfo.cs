@@ -122,7 +122,7 @@ public class UI_PlayerInfo : IGUI
 
     public void ResetPause(int playerIdx)
     {
-        playerList[playerIdx].gameObject.GetComponent<UI_PlayerInfo_Item>().ResetPause(playerIdx);
+        playerList[playerIdx - 1].gameObject.GetComponent<UI_PlayerInfo_Item>().ResetPause(playerIdx);
     }
 
 
