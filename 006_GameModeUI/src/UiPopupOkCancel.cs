@@ -77,10 +77,11 @@ public class UiPopupOkCancel : MonoBehaviour
         // The dialog hides before the callback runs, so a callback may reopen it with new content.
         // Clearing afterwards would then drop those new callbacks.
         this.gameObject.SetActive(false);
-        if (this.CallbackOk != null)
-            this.CallbackOk();
+        System.Action callback = this.CallbackOk;
         this.CallbackOk = null;
         this.CallbackCancel = null;
+        if (callback != null)
+            callback();
     }
 
     public void btnCancel()
@@ -88,10 +89,11 @@ public class UiPopupOkCancel : MonoBehaviour
         Singleton<SoundManager>.Instance.PlayClickUI();
 
         this.gameObject.SetActive(false);
-        if (this.CallbackCancel != null)
-            this.CallbackCancel();
+        System.Action callback = this.CallbackCancel;
         this.CallbackOk = null;
         this.CallbackCancel = null;
+        if (callback != null)
+            callback();
     }
     /// <summary>
     /// Closes the dialog without running either callback.
