@@ -796,6 +796,13 @@ public class UiResult : UiRoot
     {
         finalShotMode = -999;
         btnClickIndex = -999;
+
+        lastResultClub = Define.ClubTypeZentetix.Error;
+        lastResultGreenAttackRange = -999;
+        lastResultPuttingRange = -999;
+        lastShotClub = Define.ClubTypeZentetix.Error;
+        lastShotGreenAttackRange = -999;
+        lastShotPuttingRange = -999;
         
         for (int i = 0; i < listShotData.Count; i++) 
         {
