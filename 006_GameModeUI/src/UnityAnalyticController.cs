@@ -103,6 +103,10 @@ public class UnityAnalyticController
             {
                 bChanged = false;
             }
+            else
+            {
+                PlayerPrefs.SetString(Define.lastSavedDailyDateKey, DateTime.Now.ToString());
+            }
         }
         else
         {
@@ -161,14 +165,13 @@ public class UnityAnalyticController
         OutputDebug.Log("Send All Data And Init");
 
         Dictionary<string, int> gameDic = new Dictionary<string, int>();
-        // The first record for a key counts as 0, so each value is occurrences minus one; e.g.
-        // three matching records give 2.
+        // Each value is the number of matching records; e.g. three matching records give 3.
         for (int idx = 0, count = dailyDataList.Count; idx < count; idx++)
         {
             string key = this.dailyDataList[idx].GetKeyValue();
             if (!gameDic.ContainsKey(key))
             {
-                gameDic.Add(key, 0);
+                gameDic.Add(key, 1);
             }
             else
             {
