@@ -108,7 +108,7 @@ public class VCAdvertiaement : MonoBehaviour
 
             Debug.Log("imageListData: " + textData);
 
-            // Lines are split on '\n' only, so a "\r\n" index leaves a trailing '\r' on each name.
+            // Lines are split on '\n' only; a trailing '\r' from a "\r\n" index is trimmed below.
             string[] splitByName = textData.Split(new[] { '\n' }, System.StringSplitOptions.None);
 
             // 파일 개수만큼 리스트에 파일명 부터 저장하고 텍스처 다운로드(Coroutine) 로 전환, 텍스처 다운로드 완료 후 리스트에 저장 
@@ -116,8 +116,9 @@ public class VCAdvertiaement : MonoBehaviour
             string strEventLog = "VCAdvertiaement Image List: ";
             for (int i = 0; i < splitByName.Length; i++)
             {
-                // Lines of length 0 or 1 are skipped, which drops blank lines and a stray '\r'; a
-                // single-character name is dropped too.
+                splitByName[i] = splitByName[i].TrimEnd('\r');
+                // Lines of length 0 or 1 are skipped, which drops blank lines; a single-character
+                // name is dropped too.
                 if (1 < splitByName[i].Length)
                 {
                     // Names accumulate across retries; a retry only happens after a failed index
