@@ -252,7 +252,7 @@ public class VCHttp : MonoBehaviour
         // The offset is rounded toward zero to whole hours, so half-hour zones lose their 30
         // minutes. For example, +5:30 is sent as 5.
         DateTime localDateTime = System.DateTime.Now;
-        DateTime utcDateTime = System.DateTime.UtcNow;
+        DateTime utcDateTime = localDateTime.ToUniversalTime();
         TimeSpan timeZone = localDateTime - utcDateTime;
         hourTimeZone = (Int32)timeZone.TotalHours;
         strTimeZone = hourTimeZone.ToString();
