@@ -4,10 +4,10 @@ public static class VCMSCConstants
     public static readonly string MSCBaseUrlDev = "http://api-dev.shotservice.example/mysc2";
 
     /// <summary>
-    /// Static fields initialize in textual order, so this must stay below MSCBaseUrlDev; moved
-    /// above it, this would be null. Requests go to the test server.
+    /// Static fields initialize in textual order, so this must stay below MSCBaseUrlLive; moved
+    /// above it, this would be null. Requests go to the live server.
     /// </summary>
-    public static readonly string MSCBaseUrl = MSCBaseUrlDev;
+    public static readonly string MSCBaseUrl = MSCBaseUrlLive;
     public static readonly string MSCPlatformCode = "111";
 }
 

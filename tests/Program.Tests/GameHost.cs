@@ -33,7 +33,7 @@ public sealed class GameHost : IDisposable
             Server = new StandInServer { Log = null };
             Server.Start(0, StandInServer.FindDataDir(AppDomain.CurrentDomain.BaseDirectory));
             StandInHosts.Set("assets.example", "http://127.0.0.1:" + Server.Port);
-            StandInHosts.Set("api-dev.shotservice.example", "http://127.0.0.1:" + Server.Port);
+            StandInHosts.Set("api.shotservice.example", "http://127.0.0.1:" + Server.Port);
         }
         else
         {
