@@ -61,8 +61,10 @@ namespace AutoTee_Elremex_DLL
         {
             while (true)
             {
-                // ReadChar blocks until a character arrives, so the loop ends only through Abort.
-                char cData = (char)comms.ReadChar();
+                // ReadChar blocks until a character arrives, so the loop ends through Abort or when the port is closed.
+                char cData;
+                try { cData = (char)comms.ReadChar(); }
+                catch (Exception) { break; }
                 // Received text only grows; nothing here clears it.
                 strRxData += cData;
                 Thread.Sleep(150);
