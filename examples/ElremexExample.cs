@@ -6,7 +6,7 @@ using AutoTee_Elremex_DLL;
 namespace Examples
 {
     /// <summary>
-    /// 007 (Elremex_Class): opens the port (9600 8N1), moves the tee to the height, prints what the
+    /// AutoTeeElremexDLL (Elremex_Class): opens the port (9600 8N1), moves the tee to the height, prints what the
     /// device sent back within two seconds, and closes the port.
     /// </summary>
     public static class ElremexExample

@@ -7,7 +7,7 @@ using PeripheralDevice;
 namespace Examples
 {
     /// <summary>
-    /// 004's serial peripheral models: opens the model named on the port (9600 8N1, with the model's
+    /// PeripheralDevice's serial peripheral models: opens the model named on the port (9600 8N1, with the model's
     /// own settings) and sends one move: an auto tee-up the tee height (player 1's tee shot), a putting
     /// plate the value up on the left and down on the right, a swing plate a tilt x of the value for an
     /// iron (club 5). The frames go to the port.

@@ -4,7 +4,7 @@ using JallaRen;
 namespace Examples
 {
     /// <summary>
-    /// 001 (JallaRen.Phyz): the air's density and viscosity, the wind at a height, one Runge-Kutta
+    /// JallaRen.Phyz: the air's density and viscosity, the wind at a height, one Runge-Kutta
     /// step of a golf ball with back spin at the origin, then its bounce on flat ground there. Vectors are in
     /// the caller's axes (y up, z downrange).
     /// </summary>

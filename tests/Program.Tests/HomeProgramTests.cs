@@ -599,7 +599,7 @@ public class HomeProgramTests
             // The updater program (part 003) runs beside the game, on a display of its own.
             string bin = Path.GetDirectoryName(Application.dataPath);
             foreach (string file in Directory.GetFiles(Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory,
-                "../../../../../003_BLEBackgroundUpdater/bin", new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory).Parent.Name, "net48"))))
+                "../../../../../BLEBackgroundUpdater/bin", new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory).Parent.Name, "net48"))))
                 File.Copy(file, Path.Combine(bin, Path.GetFileName(file)), true);
             int display = new System.Random().Next(200, 900);
             using (var xvfb = Process.Start(new ProcessStartInfo("Xvfb", ":" + display + " -nolisten tcp") { UseShellExecute = false, RedirectStandardError = true }))

@@ -13,7 +13,7 @@ public class UpdaterTests
     {
         string testBin = AppDomain.CurrentDomain.BaseDirectory;
         string config = new DirectoryInfo(testBin).Parent.Name;
-        string exe = Path.GetFullPath(Path.Combine(testBin, "../../../../../003_BLEBackgroundUpdater/bin", config, "net48/BLEBackgroundUpdater.exe"));
+        string exe = Path.GetFullPath(Path.Combine(testBin, "../../../../../BLEBackgroundUpdater/bin", config, "net48/BLEBackgroundUpdater.exe"));
         var start = new ProcessStartInfo("xvfb-run", "-a -n " + new Random(Guid.NewGuid().GetHashCode()).Next(1000, 30000) + " mono \"" + exe + "\" " + string.Join(" ", args.Select(a => "\"" + a + "\"")))
         {
             UseShellExecute = false

@@ -3,7 +3,7 @@ using UnityEngine;
 
 public class SwingPlate_GSPI : SwingPlate
 {
-    // The plate driver of part 004 that the tilts go to, opened with this plate's settings.
+    // The plate driver of PeripheralDevice that the tilts go to, opened with this plate's settings.
     private PeripheralDevice.HWSwingPlate plate;
 
     protected override void Connect()
