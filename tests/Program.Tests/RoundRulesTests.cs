@@ -5,7 +5,7 @@ using Xunit;
 using G = Define.GroundAttributes;
 using S = Define.ScoreType;
 
-// Issue 6, job 9: the course round's rules (RoundingManager and the Stroke rules it plays by).
+// The course round's rules (RoundingManager and the Stroke rules it plays by).
 [Collection("Engine")]
 public class RoundRulesTests
 {
