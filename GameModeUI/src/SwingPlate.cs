@@ -96,11 +96,11 @@ public abstract class SwingPlate : MonoBehaviour
         Flat();
     }
 
-    public static void SetPlate(Vector3 ballPos, Vector3 targetPos)
+    public static void SetPlate(Vector3 ballPos, Vector3 targetDir)
     {
         if (Instance != null)
         {
-            Vector2 angle = Instance.CalPlateAngle(ballPos, targetPos);
+            Vector2 angle = Instance.CalPlateAngle(ballPos, targetDir);
             Instance.Move(angle.x, angle.y);
         }
     }
