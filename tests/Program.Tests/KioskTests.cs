@@ -443,6 +443,12 @@ public class KioskTests
                 UICamera.Click(UiModeSelect.i.transform.Find("7_btnFieldTraining").gameObject);
                 Assert.True(StandIn.RunUntil(() => FieldTrainingRange.i != null && FieldTrainingRange.i._CurrentState == "READYTOSHOT", 900));
                 StandIn.RunFrames(60);
+                // The picker's last target, 230: the ball lies that far from its cup (in meters, the member's unit).
+                UiRoot.ShowUI(UiRoot.UI.FT_RangeSelect);
+                UICamera.Click(UiFieldTrainingRangeSelect.i.rootButton.transform.Find("230").gameObject);
+                Assert.Equal(22, FieldTrainingRange.i.IndexRange);
+                Assert.Equal(230f, Vector3.Distance(Ball.Instance.Position, FieldTrainingManager.i.GetHoleCupPosition(22)), 1);
+                StandIn.RunFrames(60);
                 HomeProgramTests.DeviceShot(7, 11);
                 // The menu over the game: its stats button shows the results on the target tab, return goes back.
                 UiRoot.ShowUI(UiRoot.UI.InGame, true);
