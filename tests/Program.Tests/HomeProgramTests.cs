@@ -400,6 +400,23 @@ public class HomeProgramTests
         });
     }
 
+    // A device shot without a club speed goes to the local history with a smash factor of 0 (not ball speed over 0).
+    [Fact]
+    public void ARangeShotWithoutAClubSpeedIsSavedWithASmashFactorOfZero()
+    {
+        Home("SC4PRO_1", game =>
+        {
+            StartRangeFromMenu();
+            Assert.True(Player.Commands.Shot(VSEBLEManager.I.Device, new DateTime(2026, 3, 12, 10, 5, 0), 60.25f, 12.25f, -2.5f, 3000, 1.5f, 1, 0));
+            Assert.True(StandIn.RunUntil(() => DrivingRange.i._CurrentState == "MOVEBALL", 100));
+            Assert.True(StandIn.RunUntil(() => DrivingRange.i._CurrentState == "READYTOSHOT", 3000));
+            StandIn.Frame();
+            SC4ProShotData saved = LocalShotDataManager.I.lSaveShotData.Single();
+            Assert.Equal(0f, saved.fClubSpeed);
+            Assert.Equal(0f, saved.fSmashFactor);
+        });
+    }
+
     [Fact]
     public void ATypedSessionSignsInStartsTheRangeAndPlaysAShot()
     {
