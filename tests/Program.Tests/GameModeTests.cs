@@ -302,6 +302,9 @@ public class GameModeTests
             Assert.Equal(1, SceneManager.sceneCount);
             Assert.True(called);
             Assert.True(game.Logged("HWDefault::Quit()"));
+            // The fade-in that follows hides the blinder's root.
+            GameObject blind = Object.FindObjectOfType<SceneBlinder>().transform.Find("root").gameObject;
+            Assert.True(StandIn.RunUntil(() => !blind.activeSelf, 120));
         });
     }
 
