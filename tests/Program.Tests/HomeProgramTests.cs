@@ -331,6 +331,12 @@ public class HomeProgramTests
             Click(eUI.FT_RangeSelect, "Ranges/220");
             Assert.Equal(21, FieldTrainingRange.i.IndexRange);
             Assert.True(StandIn.RunUntil(() => !Ui(eUI.FT_RangeSelect).activeSelf, 60));
+            // Opened again and closed by its OK: the minimap is back.
+            Click(eUI.InGame, "AttackRange");
+            Assert.False(GUIManager.Instance.IsShow<UI_Minimap>());
+            Click(eUI.FT_RangeSelect, "OK");
+            Assert.False(Ui(eUI.FT_RangeSelect).activeSelf);
+            Assert.True(GUIManager.Instance.IsShow<UI_Minimap>());
         });
     }
 
