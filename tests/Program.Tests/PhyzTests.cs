@@ -62,6 +62,18 @@ public class PhyzTests
     }
 
     [Fact]
+    public void ZeroSpinLaunchStepsWithoutNaNAndABallAtRestHasNoSpinRatio()
+    {
+        // No spin: no lift, so only gravity and drag act.
+        var phyz = Ball(0, 10, 30, 0, 0);
+        phyz.RungeKutta(0.01, 1, 1);
+        Assert.False(double.IsNaN(phyz.Velocity.length()));
+        Assert.True(phyz.Velocity.y < 10 && phyz.Velocity.x < 30);
+
+        Assert.Equal(0.0, Ball(0, 0, 0).Spin());
+    }
+
+    [Fact]
     public void BounceMirrorsVelocityScaledByRestitutionOrStopsTheBall()
     {
         var phyz = Ball(0, 0, 1, 3000, 0);
