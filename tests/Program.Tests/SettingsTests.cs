@@ -158,6 +158,33 @@ public class SettingsTests
     }
 
     [Fact]
+    public void UnderACommaDecimalCultureTheCoursesWindAndThePhysicsTablesReadAsShipped()
+    {
+        // Drag, lift and side at 40 m/s and 2000 rpm, from the P_C?_0.dat tables read as shipped.
+        float cd, cl, cs, deCd, deCl, deCs;
+        new Foundation.Coefficient().SpinCoefficient_Interpolation(new Vector3(40f, 0f, 0f), new Vector3(2000f, 0f, 0f), out cd, out cl, out cs);
+        var culture = System.Globalization.CultureInfo.CurrentCulture;
+        try
+        {
+            // "3.5" would read as 35 with the dot as the thousands separator.
+            System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            Assert.Equal(3.5f, CCInfo.Load("Wingedfoot").windSpeed);
+            string course = Application.streamingAssetsPath + "/CCInfo/Wingedfoot/Wingedfoot.xml";
+            Assert.Equal(3.5f, XMLBase.LoadFile(course).GetFloat("CCInfo/WindSpeed", 0));
+            new Foundation.Coefficient().SpinCoefficient_Interpolation(new Vector3(40f, 0f, 0f), new Vector3(2000f, 0f, 0f), out deCd, out deCl, out deCs);
+            Assert.Equal(cd, deCd);
+            Assert.Equal(cl, deCl);
+            float rolling = 1f;
+            new Foundation.PhysicalMaterial().Get_CF(1.25f, ref rolling);
+            Assert.Equal(1.15f, rolling, 4);
+        }
+        finally
+        {
+            System.Globalization.CultureInfo.CurrentCulture = culture;
+        }
+    }
+
+    [Fact]
     public void EveryGroundNameHasItsTextAndOthersTheDefault()
     {
         Assert.Equal("Tee", TextLoader.GetAttributeText(Define.GroundAttributes.teeground));
