@@ -50,7 +50,7 @@ public class OnlineRecordTests
             Assert.Equal("Kim", user.GetField("nickName").str);
             Assert.NotNull(GameInfo.UserToken);
 
-            OnlineServiceManager.Instance.OnShotDataAvailable("CC07", 3, 2, 1, 0, 0, 200.5f, 180.5f,
+            OnlineServiceManager.Instance.OnShotDataAvailable("CC07", 3, 2, 1, 0, 2, 200.5f, 180.5f,
                 1, 4, 1f, 0f, 180f, 60, 12, -2, 2500, 300, false, false, 1);
             OnlineServiceManager.Instance.CreateSession("CC08", 5);
             StandInServers.ShotService service = game.Server.ShotService;
@@ -77,6 +77,8 @@ public class OnlineRecordTests
             Assert.Equal(20f, (float)shot["Roll"]);
             Assert.Equal(200.5f, (float)shot["Total"]);
             Assert.Equal(180f, (float)shot["EndZ"]);
+            // It ended on field code 2, the green, and is recorded so (not as OB).
+            Assert.Equal(2, (int)shot["field_type"]);
             Assert.Equal(Application.streamingAssetsPath + "/Golf.png", (string)shot["ImageLink"]);
         }
     }
