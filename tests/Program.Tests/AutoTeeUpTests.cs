@@ -113,6 +113,12 @@ public class AutoTeeUpTests
                 Assert.Equal("\u0002B\u0003", device.Sent(3));
                 Assert.Equal("\u0002M000\u0003", device.Sent(6));
                 Assert.True(AutoTeeUp.i.RecoveryCount >= 1);
+
+                // A stray ETX after the answer closes the port and reconnects; the height is asked and reported again.
+                device.Reply("\u0002M045\u0003" + "\u0003\u0002M047\u0003");
+                Assert.Equal("\u0002M000\u0003", device.Sent(6));
+                device.Reply("\u0002M047\u0003");
+                Assert.True(StandIn.RunUntil(() => height == 47, 120));
                 EventManager.Remove(EventEnum.AutoTeeUp_TeeHeight, onHeight);
             }
         });
@@ -158,6 +164,10 @@ public class AutoTeeUpTests
                 StandIn.RunFrames(290);
                 Assert.Equal(0, device.Pair.Device.BytesToRead);
                 Assert.Equal("\u0002zf\u0003", device.Sent(4, 30));
+
+                // A stray ETX after the answer closes the port and recovery tries the ports again.
+                device.Reply("\u0002M025\u0003" + "\u0003\u0002M030\u0003");
+                Assert.True(StandIn.RunUntil(() => AutoTeeUpCT.i.RecoveryCount >= 1, 120));
                 EventManager.Remove(EventEnum.AutoTeeUp_TeeHeight, onHeight);
             }
         });
