@@ -226,20 +226,20 @@ namespace JallaRen {
 		/// so sin(angle) is 0 and the result is a zero omega.
 		/// </summary>
 		public void init_omega(vector3 rpm) {
-			double deg_to_rad = (double)(Math.PI / 180.0);
-			double lr = (double)(0.006f);
+			double deg_to_rad = Math.PI / 180.0;
+			double lr = 0.006f;
 
-			double yaw = (double)(rpm.z * lr * deg_to_rad);
-			double pitch = (double)(rpm.y * lr * deg_to_rad);
-			double roll = (double)(-rpm.x * lr * deg_to_rad);
+			double yaw = rpm.z * lr * deg_to_rad;
+			double pitch = rpm.y * lr * deg_to_rad;
+			double roll = -rpm.x * lr * deg_to_rad;
 
-			double h = (double)(Math.Cos(yaw * 0.5));
-			double p = (double)(Math.Cos(pitch * 0.5));
-			double r = (double)(Math.Cos(roll * 0.5));
+			double h = Math.Cos(yaw * 0.5);
+			double p = Math.Cos(pitch * 0.5);
+			double r = Math.Cos(roll * 0.5);
 
-			double j = (double)(Math.Sin(yaw * 0.5));
-			double k = (double)(Math.Sin(pitch * 0.5));
-			double i = (double)(Math.Sin(roll * 0.5));
+			double j = Math.Sin(yaw * 0.5);
+			double k = Math.Sin(pitch * 0.5);
+			double i = Math.Sin(roll * 0.5);
 
 			double hr = h * r;
 			double ji = j * i;
@@ -249,8 +249,8 @@ namespace JallaRen {
 			double y = p * j * r + k * h * i;
 			double z = p * h * i - j * k * r;
 
-			double angle = (double)(Math.Acos(w));
-			double sa = (double)(Math.Sin(angle));
+			double angle = Math.Acos(w);
+			double sa = Math.Sin(angle);
 			vector3 result = new vector3(0, 0, 0);
 			if (sa == 0) {
 				Omega = result;
