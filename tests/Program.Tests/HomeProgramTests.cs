@@ -331,6 +331,12 @@ public class HomeProgramTests
             Click(eUI.FT_RangeSelect, "Ranges/220");
             Assert.Equal(21, FieldTrainingRange.i.IndexRange);
             Assert.True(StandIn.RunUntil(() => !Ui(eUI.FT_RangeSelect).activeSelf, 60));
+            // Opened again and closed by its OK: the minimap is back.
+            Click(eUI.InGame, "AttackRange");
+            Assert.False(GUIManager.Instance.IsShow<UI_Minimap>());
+            Click(eUI.FT_RangeSelect, "OK");
+            Assert.False(Ui(eUI.FT_RangeSelect).activeSelf);
+            Assert.True(GUIManager.Instance.IsShow<UI_Minimap>());
         });
     }
 
@@ -397,6 +403,23 @@ public class HomeProgramTests
             Assert.Equal(rows[0].data.fTotalDistance.ToString("0"), rows[0].textTotalDistance.text);
             Assert.Equal("60.3", rows[0].textBallSpeed.text);
             Assert.Equal("Driving Range", rows[0].textShotType.text);
+        });
+    }
+
+    // A device shot without a club speed goes to the local history with a smash factor of 0 (not ball speed over 0).
+    [Fact]
+    public void ARangeShotWithoutAClubSpeedIsSavedWithASmashFactorOfZero()
+    {
+        Home("SC4PRO_1", game =>
+        {
+            StartRangeFromMenu();
+            Assert.True(Player.Commands.Shot(VSEBLEManager.I.Device, new DateTime(2026, 3, 12, 10, 5, 0), 60.25f, 12.25f, -2.5f, 3000, 1.5f, 1, 0));
+            Assert.True(StandIn.RunUntil(() => DrivingRange.i._CurrentState == "MOVEBALL", 100));
+            Assert.True(StandIn.RunUntil(() => DrivingRange.i._CurrentState == "READYTOSHOT", 3000));
+            StandIn.Frame();
+            SC4ProShotData saved = LocalShotDataManager.I.lSaveShotData.Single();
+            Assert.Equal(0f, saved.fClubSpeed);
+            Assert.Equal(0f, saved.fSmashFactor);
         });
     }
 
@@ -599,7 +622,7 @@ public class HomeProgramTests
             // The updater program (part 003) runs beside the game, on a display of its own.
             string bin = Path.GetDirectoryName(Application.dataPath);
             foreach (string file in Directory.GetFiles(Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory,
-                "../../../../../003_BLEBackgroundUpdater/bin", new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory).Parent.Name, "net48"))))
+                "../../../../../BLEBackgroundUpdater/bin", new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory).Parent.Name, "net48"))))
                 File.Copy(file, Path.Combine(bin, Path.GetFileName(file)), true);
             int display = new System.Random().Next(200, 900);
             using (var xvfb = Process.Start(new ProcessStartInfo("Xvfb", ":" + display + " -nolisten tcp") { UseShellExecute = false, RedirectStandardError = true }))
