@@ -1,4 +1,4 @@
-// Stand-in for the shot service's device-firmware records (api-dev.shotservice.example/mysc2/v2/device-firmware/model/<model>)
+// Stand-in for the shot service's device-firmware records (api.shotservice.example/mysc2/v2/device-firmware/model/<model>)
 // and the firmware files they name: the newest image under Data/Servers/Firmware/<model>/ (<version>.bin, its init packet <version>.dat
 // beside it).
 using System;
