@@ -18,16 +18,16 @@ public class VSEBLEParser
     // below.
     string upperInvariant = characteristicUuid.Trim().Trim('{', '}').ToUpperInvariant();
     // Payload byte 1 is the command, so at least two bytes are required before it is read.
-    if (upperInvariant == "50340003-2065-6964-6461-63676E697773" && payload != null && payload.Length > 1)
+    if (upperInvariant == SC4PROConstant.UUID_RX_FULL && payload != null && payload.Length > 1)
     {
       switch (payload[1])
       {
-        case 100:
-          return (ParserBase) new SC4ProDeviceInfoAck((byte) 100);
-        case 110:
-        case 111:
-          return (ParserBase) new SC4ProDeviceSettingAck(payload[1]);
-        case 115:
+        case SC4PROConstant.BLECMD_DeviceInfo:
+          return new SC4ProDeviceInfoAck(SC4PROConstant.BLECMD_DeviceInfo);
+        case SC4PROConstant.BLECMD_DeviceSetting2:
+        case SC4PROConstant.BLECMD_DeviceSetting:
+          return new SC4ProDeviceSettingAck(payload[1]);
+        case SC4PROConstant.BLECMD_Shot:
           // Shot records arrive in several parts; byte 4 is the part index (0 to 6), so a shot
           // packet needs at least five bytes.
           if (payload.Length >= 5)
@@ -35,63 +35,63 @@ public class VSEBLEParser
             switch (payload[4])
             {
               case 0:
-                return (ParserBase) new SC4ProShot((byte) 115);
+                return new SC4ProShot(SC4PROConstant.BLECMD_Shot);
               case 1:
-                return (ParserBase) new SC4ProShot_1((byte) 115);
+                return new SC4ProShot_1(SC4PROConstant.BLECMD_Shot);
               case 2:
-                return (ParserBase) new SC4ProShot_2((byte) 115);
+                return new SC4ProShot_2(SC4PROConstant.BLECMD_Shot);
               case 3:
-                return (ParserBase) new SC4ProShot_3((byte) 115);
+                return new SC4ProShot_3(SC4PROConstant.BLECMD_Shot);
               case 4:
-                return (ParserBase) new SC4ProShot_4((byte) 115);
+                return new SC4ProShot_4(SC4PROConstant.BLECMD_Shot);
               case 5:
-                return (ParserBase) new SC4ProShot_5((byte) 115);
+                return new SC4ProShot_5(SC4PROConstant.BLECMD_Shot);
               case 6:
-                return (ParserBase) new SC4ProShot_6((byte) 115);
+                return new SC4ProShot_6(SC4PROConstant.BLECMD_Shot);
               default:
-                Debug.LogWarning((object) $"REX BLE : 알 수 없는 Shot Seq = {payload[4]}");
-                return (ParserBase) null;
+                Debug.LogWarning($"REX BLE : 알 수 없는 Shot Seq = {payload[4]}");
+                return null;
             }
           }
           else
           {
-            Debug.LogWarning((object) "REX BLE : 샷 데이터 패킷 길이가 너무 짧습니다.");
-            return (ParserBase) null;
+            Debug.LogWarning("REX BLE : 샷 데이터 패킷 길이가 너무 짧습니다.");
+            return null;
           }
-        case 116:
-          return (ParserBase) new SC4ProTimeAck((byte) 116);
-        case 118:
-          return (ParserBase) new SC4ProEqSettingsAck(payload[1]);
-        case 119:
-          return (ParserBase) new SC4ProShotReadyAck((byte) 119);
-        case 121:
-          return (ParserBase) new SC4ProDeviceStatusAck((byte) 121);
+        case SC4PROConstant.BLECMD_Sync:
+          return new SC4ProTimeAck(SC4PROConstant.BLECMD_Sync);
+        case SC4PROConstant.BLECMD_EqSetting:
+          return new SC4ProEqSettingsAck(payload[1]);
+        case SC4PROConstant.BLECMD_ShotReady:
+          return new SC4ProShotReadyAck(SC4PROConstant.BLECMD_ShotReady);
+        case SC4PROConstant.BLECMD_DeviceStatus:
+          return new SC4ProDeviceStatusAck(SC4PROConstant.BLECMD_DeviceStatus);
         default:
-          Debug.LogWarning((object) $"REX BLE : 알 수 없는 CMD=0x{payload[1]:X2}");
-          return (ParserBase) null;
+          Debug.LogWarning($"REX BLE : 알 수 없는 CMD=0x{payload[1]:X2}");
+          return null;
       }
     }
-    else if (upperInvariant == "50340002-2065-6964-6461-63676E697773" && payload != null && payload.Length > 1)
+    else if (upperInvariant == SC4PROConstant.UUID_TX_FULL && payload != null && payload.Length > 1)
     {
       // This characteristic only carries time (116) and shot-ready (119) commands; the others are
       // recognised only on the ...0003 characteristic.
       byte num = payload[1];
       switch (num)
       {
-        case 116:
-          return (ParserBase) new SC4ProTime((byte) 116);
-        case 119:
-          return (ParserBase) new SC4ProShotReady(num);
+        case SC4PROConstant.BLECMD_Sync:
+          return new SC4ProTime(SC4PROConstant.BLECMD_Sync);
+        case SC4PROConstant.BLECMD_ShotReady:
+          return new SC4ProShotReady(num);
         default:
-          Debug.LogWarning((object) $"REX BLE : 전송용 알 수 없는 CMD=0x{num:X2}");
-          return (ParserBase) null;
+          Debug.LogWarning($"REX BLE : 전송용 알 수 없는 CMD=0x{num:X2}");
+          return null;
       }
     }
     else
     {
       // Also reached when the UUID matches but the payload is null or shorter than two bytes.
-      Debug.LogWarning((object) ("REX BLE : 해당 특성(" + upperInvariant + ")용 Parser 미등록"));
-      return (ParserBase) null;
+      Debug.LogWarning("REX BLE : 해당 특성(" + upperInvariant + ")용 Parser 미등록");
+      return null;
     }
   }
 
