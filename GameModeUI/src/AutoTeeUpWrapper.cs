@@ -105,7 +105,7 @@ public class AutoTeeUpWrapper : MonoBehaviour
 
     public void SetTime(int t)
     {
-        if((int)typeAutoTeeUp == (int)AutoTeeUpType.None) {
+        if(typeAutoTeeUp == AutoTeeUpType.None) {
             return;
         }
         cbSetTime(t);

@@ -377,7 +377,7 @@ public class DrivingRangeCourse : Stroke
     /// <summary>
     /// Used as the light's X angle (pitch) despite the name, in degrees.
     /// </summary>
-    int light_rot_y = (int)45;
+    int light_rot_y = 45;
     void ChangeShotPositionFromTeeColor(TeeType teeType)
     {
         // Each ball is set 0.01 above the ground hit, or above the tee position itself if no

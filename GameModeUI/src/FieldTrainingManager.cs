@@ -18,7 +18,7 @@ public class FieldTrainingManager : MonoBehaviour
     public static bool IsTeeShot()
     {
         // 9+14 = 23 equals the length of dummyHoleCupIndex, the index used for the tee-shot hole.
-        if ((int)FieldTrainingManager.dummy_hole_Index == 9+14)
+        if (FieldTrainingManager.dummy_hole_Index == 9+14)
         {
             return true;
         }
@@ -46,7 +46,7 @@ public class FieldTrainingManager : MonoBehaviour
     {
         Debug.Log("FieldTrainingManager::GetHoleCupPosition() index : " + index);
         // The check for 23 comes first because the range check below still lets 23 through.
-        if ((int)index == dummyHoleCupIndex.Length)
+        if (index == dummyHoleCupIndex.Length)
         {
             return org_hole_cup.transform.position;
         }
@@ -55,7 +55,7 @@ public class FieldTrainingManager : MonoBehaviour
             Debug.LogError("Error..  FieldTrainingManager::GetHoleCupPosition() index : " + index);
             return Vector3.zero;
         }
-        return this.hole_list[dummyHoleCupIndex[(int)index]].transform.position;
+        return this.hole_list[dummyHoleCupIndex[index]].transform.position;
     }
 
     public static string strDummyHoleDistance = "100";
@@ -71,17 +71,17 @@ public class FieldTrainingManager : MonoBehaviour
         }
         // For the tee-shot hole, the label shows the tee-to-hole distance converted by UtilUnit
         // with two decimals.
-        if ((int)index == dummyHoleCupIndex.Length)
+        if (index == dummyHoleCupIndex.Length)
         {
             this.org_hole_cup.SetActive(true);
             float range = UtilUnit.GetRange(FieldTrainingManager.tee_hole_Distance);
             FieldTrainingManager.strDummyHoleDistance = string.Format( "{0:0.00}", range);
             return;
         }
-        this.hole_list[dummyHoleCupIndex[(int)index]].SetActive(true);
+        this.hole_list[dummyHoleCupIndex[index]].SetActive(true);
         // Target labels step by 10: index 0 gives "10", index 9 gives "100", matching the initial
         // label.
-        FieldTrainingManager.strDummyHoleDistance = (10 + ((int)index) * 10).ToString();
+        FieldTrainingManager.strDummyHoleDistance = (10 + index * 10).ToString();
     }
 
     private void Awake()
@@ -140,7 +140,7 @@ public class FieldTrainingManager : MonoBehaviour
     {
         // Index 23 places the ball on the tee-shot dummy; otherwise the marker of the chosen unit
         // at that index.
-        if ((int)index == dummyHoleCupIndex.Length)
+        if (index == dummyHoleCupIndex.Length)
         {
             return teeShotDummy.transform.position;
         }
@@ -149,11 +149,11 @@ public class FieldTrainingManager : MonoBehaviour
 
         if (NewUIOptionDR.Meter_Yard == NewUIOptionDR.MeterYard.Meter)
         {
-            v = this.childMeter[(int)index].transform.position;
+            v = this.childMeter[index].transform.position;
         }
         else
         {
-            v = this.childYard[(int)index].transform.position;
+            v = this.childYard[index].transform.position;
         }
         return v;
     }

@@ -106,7 +106,7 @@ public class PuttingStrokeManager : Stroke {
     protected override void PlayReadyToShotSound(){
         float distance = GetDistanceToNowHolecup(Ball.Instance.Position);
         distance = EnvironInfo.Instance.GetConvertedDistance(distance);
-        SoundManager.Instance.PlayDistanceSound(RoundInfo.Instance.NowPlayer, (int)(Mathf.RoundToInt((float)distance)), EnvironInfo.Instance.IsMeterUnit());
+        SoundManager.Instance.PlayDistanceSound(RoundInfo.Instance.NowPlayer, Mathf.RoundToInt((float)distance), EnvironInfo.Instance.IsMeterUnit());
     }
 
     protected override void PlayBallStopSound(GroundAttributes objectName){

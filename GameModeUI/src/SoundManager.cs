@@ -647,7 +647,7 @@ public class SoundManager : Singleton<SoundManager>
                 audioGo.name = "AudioChannel " + (i).ToString();
                 audioGo.transform.parent = transform;
 
-                effChannels[i] = audioGo.GetComponent<AudioSource>() as AudioSource;
+                effChannels[i] = audioGo.GetComponent<AudioSource>();
 
                 if (effLinearRollOff)
                     effChannels[i].rolloffMode = AudioRolloffMode.Linear;

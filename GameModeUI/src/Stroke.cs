@@ -152,7 +152,7 @@ public abstract class Stroke : IScene
         RoundInfo = global::RoundInfo.Load();
         EnvironInfo = global::EnvironInfo.Load();   //calibration 값이 여기에 속해 있다. 
         CCInfo = global::CCInfo.Load(RoundInfo.CCName);
-        PlayerInfo = global::PlayerInfo.Load((int)RoundInfo.TheNumberOfPlayer);
+        PlayerInfo = global::PlayerInfo.Load(RoundInfo.TheNumberOfPlayer);
         ScoreData.Init(global::RoundInfo.Instance.GameMode);
 
         if (NewUIModeSelect.I.mode == NewUIModeSelect.MODE.Course)
@@ -2318,10 +2318,10 @@ public abstract class Stroke : IScene
     {
         // 티 위치에서는 IP를 거쳐 홀까지의 거리를, 나머지는 잔여거리를 반환한다.
         Vector3 ballPos = Ball.Instance.Position;
-        Vector3 teePos = GetNowTeePosition(PlayerInfo.GetTeeType((int)RoundInfo.NowPlayer));
+        Vector3 teePos = GetNowTeePosition(PlayerInfo.GetTeeType(RoundInfo.NowPlayer));
         if (Vector3.Distance(ballPos, teePos) < 1)
         {
-            return SumIPDistance(PlayerInfo.GetTeeType((int)RoundInfo.NowPlayer));
+            return SumIPDistance(PlayerInfo.GetTeeType(RoundInfo.NowPlayer));
         }
         return GetDistanceToNowHolecup(ballPos);
     }

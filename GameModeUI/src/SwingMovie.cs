@@ -63,7 +63,7 @@ public class SwingMovie : MonoBehaviour
             IPAddress address = IPAddress.Parse("127.0.0.1");
             int port = 0x1fa3;
             IPEndPoint remoteEP = new IPEndPoint(address, port);
-            this.m_clientSocket.Connect((EndPoint) remoteEP);
+            this.m_clientSocket.Connect(remoteEP);
             if (this.m_clientSocket.Connected)
             {
                 // IsServer stays false after connecting; only a reply containing

@@ -128,7 +128,7 @@ public class UiLogin : UiRoot
         {
             if (null != pfQRCode)
             {
-                GameObject go = (GameObject)GameObject.Instantiate(pfQRCode);
+                GameObject go = GameObject.Instantiate(pfQRCode);
                 if (null != go)
                 {
                     e_qrController = go.GetComponent<QRCodeEncodeController>();

@@ -327,8 +327,8 @@ public class UiModeSelect : UiRoot
 				UiOptionDR.Meter_Yard = UiOptionDR.MeterYard.Meter;
 				UiOptionDR.Speed_Unit = UiOptionDR.SpeedUnit.Meter_S;
 			} else {
-				UiOptionDR.Meter_Yard = (UiOptionDR.MeterYard)((int)VSE_Setting.i.vse_data.Meter_Yard);
-				UiOptionDR.Speed_Unit = (UiOptionDR.SpeedUnit)((int)VSE_Setting.i.vse_data.Speed);
+				UiOptionDR.Meter_Yard = (UiOptionDR.MeterYard)VSE_Setting.i.vse_data.Meter_Yard;
+				UiOptionDR.Speed_Unit = (UiOptionDR.SpeedUnit)VSE_Setting.i.vse_data.Speed;
 			}
 
             UiOptionDR.i.ChangeUnit(false);

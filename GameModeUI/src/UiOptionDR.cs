@@ -67,7 +67,7 @@ public class UiOptionDR : UiRoot
         }
         get
         {
-            return (SpeedUnit)sSpeedUnit;
+            return sSpeedUnit;
         }
     }
 

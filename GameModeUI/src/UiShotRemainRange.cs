@@ -119,8 +119,8 @@ public class UiShotRemainRange : UiRoot
 
 		// The background width is the sum of all three label widths plus 30 for the gaps, and it
 		// is 5 taller than the number label.
-		uiBack.width = (int)lblText.width + (int)lblTextMeter.width + 30 + (int)lblTextDist.width;
-		uiBack.height = (int)lblText.height + 5;
+		uiBack.width = lblText.width + lblTextMeter.width + 30 + lblTextDist.width;
+		uiBack.height = lblText.height + 5;
 
 		lblTextMeter.transform.localPosition = posMeter;
 		lblTextDist.transform.localPosition = posDist;

@@ -171,7 +171,7 @@ namespace Foundation
                 if (jValue < 0)
                     fCoefficientValue = ((float)(-vA.z)) * rlFlag;
                 else
-                    fCoefficientValue = ((float)(vA.z)) * rlFlag;
+                    fCoefficientValue = vA.z * rlFlag;
 
             }
             return fCoefficientValue;

@@ -1292,7 +1292,7 @@ namespace PeripheralDevice
                 // leading 0x02; the trailing bytes are still zero at that point, so only STX and
                 // the ASCII text contribute. The checksum is then followed by 0x05 as the
                 // terminator.
-                sendBuffer[str1.Length + 1] = (byte)sum;
+                sendBuffer[str1.Length + 1] = sum;
                 sendBuffer[str1.Length + 2] = 0x05;
 
                 comm.Write(sendBuffer, 0, str1.Length + 3);

@@ -80,7 +80,7 @@ namespace PeripheralDevice
 
         private byte[] ToSendType(string data, int height)
         {
-            byte[] pDisp = new byte[] { 0x02, (byte)0x00, (byte)0x00, (byte)0x00, (byte)0x00, (byte)0x00, (byte)0x03 };
+            byte[] pDisp = new byte[] { 0x02, 0x00, 0x00, 0x00, 0x00, 0x00, 0x03 };
             // 방향 Parameter ((string) | "DN, NE, DE, SE, DS, SW, DW, NW" ||)
             // 높이 Parameter ((int)	|| 20 ~ 999 | || cm )                                    
             string txString = string.Format("{0:s2}{1:d3}", data, height);
@@ -206,7 +206,7 @@ namespace PeripheralDevice
 
                     // When both axes are outside the band, the amount is the sum of the truncated
                     // magnitudes: x = -3.5 and y = 4.2 give SE with 3 + 4 = 7.
-                    dis = (int)System.Math.Abs((int)System.Math.Abs(data1) + (int)System.Math.Abs(data2));
+                    dis = System.Math.Abs((int)System.Math.Abs(data1) + (int)System.Math.Abs(data2));
                 }
             }
             
