@@ -14,7 +14,7 @@ namespace BLE_Background_Updater
         static void Main(string[] args)
         {
             // Exit codes: 1 = missing arguments, 2 = connect failed, 3 = no service found, 4 =
-            // unhandled exception, 0 = update finished.
+            // unhandled exception or a transfer that has not ended in ten minutes, 0 = update finished.
             if (args.Length < 3) Environment.Exit(1);
 
             string targetDevice = args[0];
@@ -74,9 +74,12 @@ namespace BLE_Background_Updater
 
                 sc4Lib.SC4_DFU1(datPath, binPath, dfuCmd);
 
-                // Blocks until gDFUMode leaves 1; with no timeout this can wait indefinitely.
+                // Waits while gDFUMode stays 1, for at most ten minutes: a transfer that stalls or loses
+                // the device ends the updater with code 4.
+                int waited = 0;
                 while (sc4Lib.gDFUMode == 1)
                 {
+                    if (++waited > 600) Environment.Exit(4);
                     Thread.Sleep(1000);
                 }
 

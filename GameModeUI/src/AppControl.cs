@@ -125,7 +125,7 @@ public class AppControl : MonoBehaviour
     {
         yield return new WaitForSeconds(2f);
         // The 2 s delay gives the launched client time to open before focus is requested.
-        AppControl.SetForegroundWindow(Process.GetCurrentProcess().Handle);
+        AppControl.SetForegroundWindow(Process.GetCurrentProcess().MainWindowHandle);
     }
 
 	public void NewGame()

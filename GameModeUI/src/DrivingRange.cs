@@ -481,7 +481,7 @@ public class DrivingRange : Stroke
                     VSEBLEManager.I.fSideAngle,
                     VSEBLEManager.I.fSpinRate,
                     VSEBLEManager.I.fBackSpin,
-                    VSEBLEManager.I.fSideAngle,
+                    UiShotInfo.i.sideSpin,
                     VSEBLEManager.I.fClubPath,
                     UiShotInfo.i.total,
                     UiShotInfo.i.carry,

@@ -571,7 +571,7 @@ public class FieldTrainingRange : Stroke
             // gives 0.
             _shotData.Init(VSEBLEManager.I.strShotIndex, VSEBLEManager.I.nDeiveClub, VSEBLEManager.I.fClubSpeed,
                 VSEBLEManager.I.fSpeed, VSEBLEManager.I.fClubSpeed != 0 ? VSEBLEManager.I.fSpeed / VSEBLEManager.I.fClubSpeed : 0, VSEBLEManager.I.fShotAngle,
-                VSEBLEManager.I.fSideAngle, VSEBLEManager.I.fSpinRate, VSEBLEManager.I.fBackSpin, VSEBLEManager.I.fSideAngle,
+                VSEBLEManager.I.fSideAngle, VSEBLEManager.I.fSpinRate, VSEBLEManager.I.fBackSpin, UiShotInfo.i.sideSpin,
                 VSEBLEManager.I.fClubPath, UiShotInfo.i.total, UiShotInfo.i.carry, UiShotInfo.i.apex, (int)NewUIModeSelect.I.mode);
 
             LocalShotDataManager.I.AddNewShotData(_shotData);

@@ -14,14 +14,14 @@ public class PuttingStrokeManager : Stroke {
 
     protected override void SetLastBallPosition(Vector3 ballPos){
         GroundAttributes groundAttribute = Ball.Instance.GetFieldType(ballPos);
-        // OB and NoMove positions are kept as they are; any other ground is moved to a valid drop
-        // position.
+        // OB and NoMove positions are moved to a valid drop position; any other ground is kept as
+        // it is.
         switch(groundAttribute){
             case GroundAttributes.outofbound:
             case GroundAttributes.NoMove:
+                ballPos = FindValidDropPos(groundAttribute, ballPos);
                 break;
             default:
-                ballPos = FindValidDropPos(groundAttribute, ballPos);
                 break;
         }
         PlayerInfo.Instance.SetBallPosition(RoundInfo.Instance.NowPlayer, ballPos);

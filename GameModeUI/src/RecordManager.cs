@@ -29,12 +29,15 @@ public class RecordManager : Singleton<RecordManager>
     private WebCamTexture webCamTex;
 
     /// <summary>
-    /// Ring buffer: startFrame is the oldest valid slot and lastFrame the newest, and indices wrap
-    /// from 399 back to 0.
+    /// Ring buffer: startFrame is the oldest valid slot and lastFrame the one the next capture goes
+    /// to, and indices wrap from 399 back to 0.
     /// </summary>
     private RecordData[] recordData;
     private int startFrame;
     private int lastFrame;
+    // The replay's own cursor and end, so that replaying moves neither end of the ring.
+    private int replayFrame;
+    private int replayLastFrame;
     private System.Action afterReplayCallback;
 
     private bool bRecord;
@@ -110,7 +113,7 @@ public class RecordManager : Singleton<RecordManager>
     }
 
     /// <summary>
-    /// Per-tick loop: while replaying, shows the slot at startFrame and advances it; otherwise
+    /// Per-tick loop: while replaying, shows the slot at replayFrame and advances it; otherwise
     /// keeps the webcam playing and shows it live.
     /// </summary>
     IEnumerator WebcamPlay()
@@ -141,13 +144,13 @@ public class RecordManager : Singleton<RecordManager>
                         Debug.LogWarning("### recordData Count : " + 0);
                     }
 
-                    // The current slot is shown before advancing, so the slot at lastFrame is
-                    // shown too before replay ends.
-                    this.SetScreen(this.recordData[this.startFrame].texture);
+                    // The current slot is shown before advancing, so the slot at replayLastFrame
+                    // is shown too before replay ends.
+                    this.SetScreen(this.recordData[this.replayFrame].texture);
 
-                    // Replay ends when startFrame reaches lastFrame, and the callback then runs
-                    // once.
-                    if (false == this.TryNextFrame(ref this.startFrame, this.lastFrame))
+                    // Replay ends when replayFrame reaches replayLastFrame, and the callback then
+                    // runs once.
+                    if (false == this.TryNextFrame(ref this.replayFrame, this.replayLastFrame))
                     {
                         this.state = State.None;
                         if (null != this.afterReplayCallback)
@@ -259,13 +262,13 @@ public class RecordManager : Singleton<RecordManager>
     #endregion
 
     /// <summary>
-    /// Overwrites the ring pointers, so recording that continues after this moves them as well.
+    /// Sets the replay's cursor and end; the ring and a recording that continues are left as they are.
     /// </summary>
     private void StartReplay(int start, int last, System.Action callback)
     {
         this.state = State.ReplayingRecorded;
-        this.startFrame = start;
-        this.lastFrame = last;
+        this.replayFrame = start;
+        this.replayLastFrame = last;
         this.afterReplayCallback = callback;
     }
 
@@ -347,8 +350,9 @@ public class RecordManager : Singleton<RecordManager>
     }
 
     /// <summary>
-    /// Maps a realtime-since-startup timestamp to a slot: clamps to the oldest or newest slot,
-    /// otherwise returns the first slot newer than time.
+    /// Maps a realtime-since-startup timestamp to a slot: clamps to the oldest slot, or to lastFrame
+    /// when no slot up to the newest written one (before lastFrame) is newer, otherwise returns
+    /// the first slot newer than time.
     /// </summary>
     private int GetFrame(float time)
     {
@@ -356,7 +360,7 @@ public class RecordManager : Singleton<RecordManager>
         {
             return this.startFrame;
         }
-        if (this.recordData[this.lastFrame].time <= time)
+        if (this.recordData[(this.lastFrame + maxFrameCount - 1) % maxFrameCount].time <= time)
         {
             return this.lastFrame;
         }

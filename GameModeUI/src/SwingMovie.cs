@@ -42,6 +42,7 @@ public class SwingMovie : MonoBehaviour
     // Use this for initialization
     void Awake()
     {
+        m_Movie_Path = Application.dataPath + "/../Movie/";
     }
 
     // Use this for initialization
@@ -333,10 +334,9 @@ public class SwingMovie : MonoBehaviour
     }
 
     /// <summary>
-    /// Field initializer calls Application.dataPath while the component is being constructed,
-    /// before Awake.
+    /// Set in Awake: the engine allows no Application.dataPath while it constructs the component.
     /// </summary>
-    private string m_Movie_Path = Application.dataPath + "/../Movie/";
+    private string m_Movie_Path;
     public string Server_Msg = "";
     public bool Motion_Server_Upload_Yn = true;
 

@@ -37,6 +37,11 @@ public class TeeHeight : MonoBehaviour
 		EventManager.Remove(EventEnum.AutoTeeUp_TeeHeight, Event_TeeHeight);
 		EventManager.Register(EventEnum.AutoTeeUp_TeeHeight, Event_TeeHeight);
 	}
+
+	void OnDestroy()
+	{
+		EventManager.Remove(EventEnum.AutoTeeUp_TeeHeight, Event_TeeHeight);
+	}
 	
 	public void Event_TeeHeight(object[] args)
 	{

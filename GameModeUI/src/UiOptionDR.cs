@@ -156,8 +156,7 @@ public class UiOptionDR : UiRoot
     }
 
     /// <summary>
-    /// Repaints all toggles from the stored state. Auto replay is always drawn as On here, whatever
-    /// the saved value is.
+    /// Repaints all toggles from the stored state.
     /// </summary>
     public override void Init()
     {
@@ -166,8 +165,9 @@ public class UiOptionDR : UiRoot
         UpdateSecretModeButtonUI(VSE_Setting.i.GetSecretMode());
         // Assumes at least two auto replay and two ball type buttons; fewer would throw an index
         // error.
-        listBtnAutoReplay[0].normalSprite = "btnLengthSelectL";
-        listBtnAutoReplay[1].normalSprite = "btnLenghtUnSelectR";
+        bool autoReplay = VSE_Setting.i.GetAutoReplay();
+        listBtnAutoReplay[0].normalSprite = autoReplay ? "btnLengthSelectL" : "btnLenghtUnSelectL";
+        listBtnAutoReplay[1].normalSprite = autoReplay ? "btnLenghtUnSelectR" : "btnLengthSelectR";
 
         if (VSE_Setting.i.vse_data.backSpinType == 0)
         {

@@ -62,10 +62,10 @@ public class UiTooltipCloseBtn : MonoBehaviour
         }
 
 
-        // SetText runs before SetActive(true), so for HIKVISION or SELLAFEN_SIDE the panel still ends
-        // up shown.
-        SetText(3);
+        // SetText runs after SetActive(true), so for HIKVISION or SELLAFEN_SIDE the panel ends up
+        // hidden.
         gameObject.SetActive(true);
+        SetText(3);
     }
 
     // Start is called before the first frame update

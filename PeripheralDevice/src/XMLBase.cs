@@ -45,23 +45,20 @@ public class XMLBase
 
     /// <summary>
     /// Drops the file name and removes each ".." together with the segment before it:
-    /// "a/b/../c/f.xml" gives "a/c".
+    /// "a/b/../c/f.xml" gives "a/c", "a/b/../../c/f.xml" gives "c"; a ".." with no segment
+    /// before it stays: "../a/f.xml" gives "../a".
     /// </summary>
     static private string GetDirectory(string path)
     {
         List<string> paths = new List<string>(path.Split('/'));
         paths.RemoveAt(paths.Count - 1);
 
-        for (int i = paths.Count - 1; i >= 0; i--)
+        for (int i = 0; i < paths.Count; i++)
         {
-            if (paths[i] == "..")
+            if (paths[i] == ".." && i > 0 && paths[i - 1] != "..")
             {
-                paths.RemoveAt(i);
-                i--;
-                if (i >= 0)
-                {
-                    paths.RemoveAt(i);
-                }
+                paths.RemoveRange(i - 1, 2);
+                i -= 2;
             }
         }
 

@@ -102,7 +102,7 @@ public class GameModeTests
             // The ball flew and rolled on down the range; the HUD shows its distances (in yards, the default unit).
             float total = Ball.Instance.TotalDistance, carry = Ball.Instance.carryDistance;
             Assert.InRange(carry, 200f, total);
-            Assert.Equal(total, UiShotInfo.i.total, 1);
+            Assert.Equal(total, UiShotInfo.i.total, 0.01f);
             Assert.Equal((total * 1.09361f).ToString("0.0"), UiShotRange.i.lblText.text);
 
             // The minimap keeps the flight's path and where it ended.
@@ -119,7 +119,7 @@ public class GameModeTests
             SC4ProShotData saved = LocalShotDataManager.I.lSaveShotData.Single();
             Assert.Equal(70f, saved.fBallSpeed);
             Assert.Equal(47f, saved.fClubSpeed);
-            Assert.Equal(total, saved.fTotalDistance, 1);
+            Assert.Equal(total, saved.fTotalDistance, 0.01f);
             Assert.Equal(carry, saved.fDeviceCarry, 1);
         });
     }

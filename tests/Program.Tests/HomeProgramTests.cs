@@ -408,7 +408,7 @@ public class HomeProgramTests
 
     // A device shot without a club speed goes to the local history with a smash factor of 0 (not ball speed over 0).
     [Fact]
-    public void ARangeShotWithoutAClubSpeedIsSavedWithASmashFactorOfZero()
+    public void ARangeShotWithoutAClubSpeedIsSavedWithASmashFactorOfZeroAndItsSideSpin()
     {
         Home("SC4PRO_1", game =>
         {
@@ -420,6 +420,7 @@ public class HomeProgramTests
             SC4ProShotData saved = LocalShotDataManager.I.lSaveShotData.Single();
             Assert.Equal(0f, saved.fClubSpeed);
             Assert.Equal(0f, saved.fSmashFactor);
+            Assert.Equal(3000f * Mathf.Sin(1.5f * Mathf.Deg2Rad), saved.fSideSpin, 0);
         });
     }
 

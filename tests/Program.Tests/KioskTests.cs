@@ -382,6 +382,13 @@ public class KioskTests
             // This machine has no sensor card: the sensor network warning shows its IP-setting text.
             Assert.True(UiTooltipCloseBtn.i.gameObject.activeSelf && UiTooltipCloseBtn.i.listText[0].activeSelf);
             Assert.False(UiTooltipCloseBtn.i.listText[1].activeSelf);
+            // A sensor that never shows the warning keeps it hidden on a sensor API error.
+            UiTooltipCloseBtn.i.OnClick();
+            Define.SENSOR_TYPE sensor = HWSensor.nowSensor;
+            HWSensor.nowSensor = Define.SENSOR_TYPE.HIKVISION;
+            BRAVATIA.Event.EventManager.Notify(BRAVATIA.Event.EventEnum.Error_SensorApi, "timeout");
+            HWSensor.nowSensor = sensor;
+            Assert.False(UiTooltipCloseBtn.i.gameObject.activeSelf);
 
             // The member logged in at the counter opens the dashboard from the options: no sensor, the stored serial.
             Assert.True(StandIn.RunUntil(() => UiModeSelect.i.gameObject.activeSelf, 60));
@@ -524,6 +531,11 @@ public class KioskTests
             UICamera.Click(UiOptionDR.i.listBtnLenght[1].gameObject);
             Assert.Equal(UiOptionDR.MeterYard.Yard, UiOptionDR.Meter_Yard);
             Assert.Equal(1, VSE_Setting.i.vse_data.Meter_Yard);
+            // Auto replay off stays drawn off when the popup is reset.
+            UICamera.Click(UiOptionDR.i.listBtnAutoReplay[1].gameObject);
+            UiOptionDR.i.Reset();
+            Assert.False(VSE_Setting.i.GetAutoReplay());
+            Assert.Equal("btnLengthSelectR", UiOptionDR.i.listBtnAutoReplay[1].normalSprite);
             UiRoot.ShowUI(UiRoot.UI.PuttingSetting);
             UICamera.Click(UiPuttingSetting.i.listBtnLenght[1].gameObject);
             Assert.Equal(10, UiPuttingSetting.puttingRange);
@@ -672,7 +684,7 @@ public class KioskTests
             GameModeTests.DeviceShot();
             Assert.True(StandIn.RunUntil(() => DrivingRange.i._CurrentState == "MOVEBALL", 100));
             Assert.True(StandIn.RunUntil(() => DrivingRange.i._CurrentState != "MOVEBALL", 1500));
-            Assert.Equal(Ball.Instance.TotalDistance.ToString("0.0"), UiShotRange.i.lblText.text);
+            Assert.Equal(UiShotInfo.i.total.ToString("0.0"), UiShotRange.i.lblText.text);
 
             // A mulligan after the shot: the kiosk's player has none, so the checks refuse it.
             int shots = Ball.MuligunCheckShotCount;

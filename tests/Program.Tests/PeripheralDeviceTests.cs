@@ -100,8 +100,8 @@ public class PeripheralDeviceTests
             plate2.Close();
             AssertSent(pair, Write("00101", "0023") + Write("00101", "2332") +
                 Write("00301", "0fff") + Write("00101", "ffff") + Write("00201", "0000") + Write("00201", "0001"));
-            Assert.Equal(plate2.PUTTINGPLATE_HOLECUP_IN_3, plate2.CupIn("\u000600RSB01020040\u0003"));
-            Assert.Equal(plate2.PUTTINGPLATE_HOLECUP_IN_5, plate2.CupIn("\u000600RSB01020100\u0003"));
+            Assert.Equal(plate2.PUTTINGPLATE_HOLECUP_IN_3, plate2.CupIn("\u000600RSB01020004\u0003"));
+            Assert.Equal(plate2.PUTTINGPLATE_HOLECUP_IN_5, plate2.CupIn("\u000600RSB01020010\u0003"));
         }
     }
 

@@ -8,6 +8,24 @@ using Xunit;
 [Collection("Engine")]
 public class RecordReplayTests
 {
+    // The numbers of the frames a replay shows on the screen, each once, until its callback has run.
+    private static List<int> Replay(Renderer screen, System.Action<System.Action> start)
+    {
+        bool ended = false;
+        var shown = new List<int>();
+        start(() => ended = true);
+        Assert.True(StandIn.RunUntil(() =>
+        {
+            if (screen.material.mainTexture is Texture2D frame)
+            {
+                int n = Mathf.RoundToInt(frame.GetPixels()[0].r * 1000f);
+                if (shown.Count == 0 || shown[shown.Count - 1] != n) shown.Add(n);
+            }
+            return ended;
+        }, 400));
+        return shown;
+    }
+
     [Fact]
     public void RecordedFramesAreReplayedInOrderOntoTheScreensThenTheLiveCameraAgain()
     {
@@ -67,6 +85,17 @@ public class RecordReplayTests
                 Assert.Equal(1, done);
                 Assert.Equal(recorded, shot);
                 Assert.NotSame(blank, screen.material.mainTexture);
+
+                // Replayed again, the ring still holds every frame.
+                Assert.Equal(System.Linq.Enumerable.Range(1, recorded), Replay(screen, end => record.StartReplayAll(end)));
+                // While it records on, a replay from a time it recorded starts at the frame after that time.
+                record.StartToRecord();
+                StandIn.RunFrames(10);
+                float from = record.GetRecordTime();
+                int before = shot;
+                StandIn.RunFrames(20);
+                Assert.InRange(Replay(screen, end => record.StartReplay(from, end))[0], before, before + 2);
+                record.StopRecording();
                 RecordManager.Destroy();
             }
         });

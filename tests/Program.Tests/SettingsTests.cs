@@ -158,6 +158,22 @@ public class SettingsTests
     }
 
     [Fact]
+    public void ASettingsFileNamedThroughTwoParentFoldersIsMadeInTheFolderThatTheyReach()
+    {
+        string root = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+        try
+        {
+            XMLBase.LoadFile(root + "/a/b/../../c/f.xml");
+            Assert.True(File.Exists(root + "/c/f.xml"));
+            Assert.False(Directory.Exists(root + "/a"));
+        }
+        finally
+        {
+            Directory.Delete(root, true);
+        }
+    }
+
+    [Fact]
     public void UnderACommaDecimalCultureTheCoursesWindAndThePhysicsTablesReadAsShipped()
     {
         // Drag, lift and side at 40 m/s and 2000 rpm, from the P_C?_0.dat tables read as shipped.

@@ -37,6 +37,19 @@ public class ShortGameTests
         return scores;
     }
 
+    // Ground of the attribute that name gives, its top at centre's height, over the hole's bounds; the ball's
+    // rays hit every layer.
+    private static void Lay(Ball ball, string name, Vector3 size, Vector3 centre)
+    {
+        var ground = new GameObject(name);
+        ground.AddComponent<BoxCollider>().size = size;
+        ground.transform.position = centre + new Vector3(0f, -0.5f, 0f);
+        var inbound = new GameObject("Inbound_1") { layer = LayerMask.NameToLayer("Inbound") };
+        inbound.AddComponent<BoxCollider>().size = size;
+        inbound.transform.position = centre + new Vector3(0f, -5f, 0f);
+        typeof(Ball).GetField("layerMask", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(ball, (LayerMask)~0);
+    }
+
     private static void Play(Action<Ball> test)
     {
         GameFiles.Use(root =>
@@ -84,6 +97,25 @@ public class ShortGameTests
             // Shots 3, 1, 3, 5: first 5 points, the tied second 3 each, and fourth (one behind three) 0.
             SetScores(manager);
             Assert.Equal(new[] { 3, 5, 3, 0 }, Scores(4));
+        });
+    }
+
+    [Fact]
+    public void APuttThatStopsOnTheGreenIsPlayedFromWhereItStopped()
+    {
+        Play(ball =>
+        {
+            GameFiles.LoadRound(1);
+            var manager = new GameObject("Manager").AddComponent<PuttingStrokeManager>();
+            Lay(ball, "GRN_1", new Vector3(40f, 1f, 40f), Vector3.zero);
+            RoundInfo.Instance.NowPlayer = 1;
+            var stop = new Vector3(2f, 0f, 5f);
+            BindingFlags flags = BindingFlags.Instance | BindingFlags.NonPublic;
+            // The round and the putt's path, as the manager holds them once its scenes have loaded.
+            typeof(Stroke).GetField("RoundInfo", flags).SetValue(manager, RoundInfo.Instance);
+            typeof(Stroke).GetField("lastShotTraj", flags).SetValue(manager, new System.Collections.Generic.List<Vector3> { new Vector3(0f, 0f, -5f), stop });
+            typeof(Stroke).GetMethod("SetLastBallPosition", flags).Invoke(manager, new object[] { stop });
+            Assert.Equal(stop, PlayerInfo.Instance.GetBallPosition(1));
         });
     }
 
@@ -160,13 +192,7 @@ public class ShortGameTests
             var score = (LongDriveScore)ScoreData.Instance;
             var manager = new GameObject("Manager").AddComponent<LongDriveManager>();
             // The drive stops on the fairway, inside the hole's bounds.
-            var fairway = new GameObject("FWY_1");
-            fairway.AddComponent<BoxCollider>().size = new Vector3(100f, 1f, 400f);
-            fairway.transform.position = new Vector3(0f, -0.5f, 200f);
-            var inbound = new GameObject("Inbound_1") { layer = LayerMask.NameToLayer("Inbound") };
-            inbound.AddComponent<BoxCollider>().size = new Vector3(100f, 1f, 400f);
-            inbound.transform.position = new Vector3(0f, -5f, 200f);
-            typeof(Ball).GetField("layerMask", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(ball, (LayerMask)~0);
+            Lay(ball, "FWY_1", new Vector3(100f, 1f, 400f), new Vector3(0f, 0f, 200f));
             ball.transform.position = new Vector3(0f, 0f, 250f);
 
             ball.TotalDistance = 250f;

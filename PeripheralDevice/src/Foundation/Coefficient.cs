@@ -55,19 +55,20 @@ namespace Foundation
 
         /// <summary>
         /// CD uses the total spin in the xy plane, CL the x component and CS the y component. CS is
-        /// read from the CL table but without CL's sign flip. Indices round to the nearest grid
-        /// point: speed 47 gives column 9 (45), and spin 1800 gives row 4 (2000).
+        /// read from the CL table but without CL's sign flip. Indices are the grid point at or below
+        /// the value, the corner of the cell that holds it: speed 47 gives column 9 (45), and spin
+        /// 1800 gives row 3 (1500).
         /// </summary>
         public void SpinCoefficient_Interpolation(Vector3 v, Vector3 s, out float CD, out float CL, out float CS)
         {
             float Spin = Mathf.Sqrt(s.x * s.x + s.y * s.y);
             float Velocity = v.magnitude;
 
-            int IndexV = Mathf.RoundToInt(Spin * 0.002f);
-            int IndexSx = Mathf.RoundToInt(Mathf.Abs(s.x) * 0.002f);
-            int IndexSy = Mathf.RoundToInt(Mathf.Abs(s.y) * 0.002f);
+            int IndexV = Mathf.FloorToInt(Spin * 0.002f);
+            int IndexSx = Mathf.FloorToInt(Mathf.Abs(s.x) * 0.002f);
+            int IndexSy = Mathf.FloorToInt(Mathf.Abs(s.y) * 0.002f);
 
-            int IndexVelocity = Mathf.RoundToInt(Velocity / 5.0f);
+            int IndexVelocity = Mathf.FloorToInt(Velocity / 5.0f);
             CD = CoefficientConst("CD", IndexVelocity, IndexV, Velocity, Spin);
             CL = CoefficientConst("CL", IndexVelocity, IndexSx, Velocity, s.x);
             CS = CoefficientConst("CS", IndexVelocity, IndexSy, Velocity, s.y);

@@ -233,7 +233,7 @@ namespace PeripheralDevice
 			Thread.Sleep(150);
 		}
 		/// <summary>
-		/// Parses the same reply as PuttingPlateELREMEX, but the cup digits sit one position earlier.
+		/// Parses the same reply as PuttingPlateELREMEX, whose cup bits this plate writes too.
 		/// </summary>
 		protected int HoleInCheck(string rxString)
 		{
@@ -245,13 +245,13 @@ namespace PeripheralDevice
 				// CopyTo throws if fewer than four characters follow the marker.
 				rxString.CopyTo(startPos + 9, temp, 0, 4);
 
-				// The third digit carries cups 1–4 as 1, 2, 4 and 8. The first match wins.
-				if (temp[2] == '1') return PUTTINGPLATE_HOLECUP_IN_1;
-				if (temp[2] == '2') return PUTTINGPLATE_HOLECUP_IN_2;
-				if (temp[2] == '4') return PUTTINGPLATE_HOLECUP_IN_3;
-				if (temp[2] == '8') return PUTTINGPLATE_HOLECUP_IN_4;
-				// Cup 5 is the low bit of the second digit.
-				if ((temp[1] & 0x01) == 0x01) return PUTTINGPLATE_HOLECUP_IN_5;
+				// The last digit carries cups 1–4 as 1, 2, 4 and 8. The first match wins.
+				if (temp[3] == '1') return PUTTINGPLATE_HOLECUP_IN_1;
+				if (temp[3] == '2') return PUTTINGPLATE_HOLECUP_IN_2;
+				if (temp[3] == '4') return PUTTINGPLATE_HOLECUP_IN_3;
+				if (temp[3] == '8') return PUTTINGPLATE_HOLECUP_IN_4;
+				// Cup 5 is bit 0x10, the low bit of the third digit.
+				if ((temp[2] & 0x01) == 0x01) return PUTTINGPLATE_HOLECUP_IN_5;
 			}
 			return PUTTINGPLATE_HOLECUP_IN_NO;
 		}
