@@ -14,7 +14,7 @@ namespace BLE_Background_Updater
         static void Main(string[] args)
         {
             // Exit codes: 1 = missing arguments, 2 = connect failed, 3 = no service found, 4 =
-            // unhandled exception or a transfer that has not ended in ten minutes, 0 = update finished.
+            // unhandled exception or a transfer not ended in ten minutes, 0 = update finished.
             if (args.Length < 3) Environment.Exit(1);
 
             string targetDevice = args[0];
